@@ -1,0 +1,15 @@
+using NSPluginCommon;
+using NSGUIEngine;
+
+namespace DriverMPXPro
+{
+    /// <summary>
+    /// Built from a Driver; it declares no members of its own.
+    /// </summary>
+    public class ConnectExtended
+    {
+        public ConnectExtended(Driver driver)
+        {
+        }
+    }
+}

@@ -1,0 +1,29 @@
+namespace GUIEngine.WorkBench.ControlContainer
+{
+    /// <summary>
+    /// Holds identifiers for the control kinds.
+    /// </summary>
+    public class CONSTANTS
+    {
+        /// <summary>
+        /// Dient zur identifikation des ActiveX Elementes
+        /// </summary>
+        public enum CONTROLS
+        {
+            /// <summary>
+            /// The numbers are not contiguous. The values are ids, so keep existing numbers
+            /// unchanged.
+            /// </summary>
+            TreeView = 1,
+            ListView = 2,
+            GroupBar = 3,
+            ImageList = 4,
+            PropertyGrid = 5,
+            PictureBox = 6,
+            Panel=7,
+            GenericItem=9,
+            StatusStrip = 11,
+            ScrollableGroupBar = 14
+        }
+    }
+}

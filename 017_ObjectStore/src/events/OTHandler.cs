@@ -1,0 +1,7 @@
+namespace ObjectStore.events
+{
+	/// <summary>
+	/// OTHandler delegate.
+	/// </summary>
+	public delegate void OTHandler (OTAppEventArgs message);
+}

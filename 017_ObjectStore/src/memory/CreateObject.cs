@@ -1,0 +1,7 @@
+namespace ObjectStore.memory
+{
+	/// <summary>
+	/// CreateObject delegate.
+	/// </summary>
+	public delegate object CreateObject();
+}

@@ -1,0 +1,8 @@
+namespace ObjectStore.memory
+{
+	/// <summary>
+	/// UseObject delegate.
+	/// </summary>
+	public delegate void UseObject(object obj,object[] args);
+
+}

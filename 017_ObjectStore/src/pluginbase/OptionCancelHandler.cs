@@ -1,0 +1,9 @@
+using System;
+
+namespace ObjectStore.pluginbase
+{
+	/// <summary>
+	/// OptionCancelHandler Delegate
+	/// </summary>
+	public delegate void OptionCancelHandler(object sender);
+}

@@ -1,0 +1,7 @@
+namespace ObjectStore.reflection
+{
+	/// <summary>
+	/// DynamicInvokeHandler delegate.
+	/// </summary>
+	public delegate object DynamicInvokeHandler(object target, object[] paramters);
+}

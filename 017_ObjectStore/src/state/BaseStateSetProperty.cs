@@ -1,0 +1,7 @@
+namespace ObjectStore.state
+{
+	/// <summary>
+	/// Summary description for BaseStateSetProperty.
+	/// </summary>
+	public delegate void BaseStateSetProperty();
+}

@@ -1,0 +1,7 @@
+namespace ObjectStore.state
+{
+	/// <summary>
+	/// Summary description for ChangedTableEnableDelegate.
+	/// </summary>
+	public delegate bool ChangedTableEnableDelegate();
+}

@@ -1,0 +1,7 @@
+namespace ObjectStore.state
+{
+	/// <summary>
+	/// Summary description for LookupItemRemove.
+	/// </summary>
+	public delegate void LookupItemRemove(IDescriptableItemState ids);
+}

@@ -1,0 +1,7 @@
+namespace ObjectStore.state
+{
+	/// <summary>
+	/// Summary description for TableTriggerGroupItem.
+	/// </summary>
+	public delegate void TableTriggerGroupItem(int structureID);
+}

@@ -1,0 +1,7 @@
+namespace ObjectStore.state
+{
+	/// <summary>
+	/// Summary description for TableTriggerUpdateItem.
+	/// </summary>
+	public delegate void TableTriggerUpdateItem(int structureID,int indexID);
+}
