@@ -54,8 +54,8 @@ namespace File2CFHelper.HighLevel.CF
         public int Dimension = 16;
         public int Length = 16;
         public int BitPosition;
-        public int Type;
-        public int RW;
+        public string Type = "";
+        public string RW = "";
         public int AccessLevel;
         public bool Signed;
         public double Min;
@@ -87,7 +87,7 @@ namespace File2CFHelper.HighLevel.CF
         public int FirstStartupLength;
         public int FirstStartupBitPosition;
         public int FirstStartupDefault;
-        public int FunctionType;
+        public string FunctionType = "";
         public bool Force;
         public int EasyIndex = -1;
         public int ReadSeq;
