@@ -205,6 +205,19 @@ namespace Tests.ParameterFiles
         }
 
         [Fact]
+        public void EvdEvoReadsItsSettingsFileThroughItsOwnReader()
+        {
+            CommissioningEvdEvo.Common.Cfg cfg = new CommissioningEvdEvo.Common.Cfg(Path.Combine(PluginFolder("CommissioningEvdEvo"), "EvdEvo.XML"));
+            Assert.Equal("HW_TYPE", cfg.GetSetting("HWVarName"));
+            Assert.Equal(1, cfg.GetIntSetting("NrRelays"));
+            string custom = cfg.GetSetting(cfg.GetSetting("CustomVarSettings").Split(',')[0]);
+            Assert.Equal("DI1_CFG", custom);
+            Assert.Equal(3, cfg.GetSetting("DI1Options").Split(',').Length);
+            Assert.Equal(2, cfg.GetList("EvdEvo/Models/Families").Count);
+            Assert.Equal("P", cfg.GetList("EvdEvo/Models/Classes")[1].Attributes["name"].Value);
+        }
+
+        [Fact]
         public void RelaySettingsTranslateAndConvertThroughTheirRules()
         {
             SettingsManager settings = new SettingsManager(Path.Combine(PluginFolder("CommissioningMPXPro"), "MPXPro.XML"));
