@@ -65,6 +65,11 @@ namespace Tests.ListTable
 			this.OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
 		}
 
+		public void MoveMouse(Point p)
+		{
+			this.OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0));
+		}
+
 		public void Hold(Keys modifier, Keys key)
 		{
 			this.OnKeyDown(new KeyEventArgs(key | modifier));
@@ -153,6 +158,8 @@ namespace Tests.ListTable
 		[Fact]
 		public void FilledTableDrawsEachRowWithItsImageAndText()
 		{
+			this.table.RowHotTracking = true;
+			this.table.MoveMouse(this.table.CellPoint(2, CHOICE));
 			using (Bitmap shot = new Bitmap(this.table.Width, this.table.Height))
 			{
 				this.table.DrawToBitmap(shot, new Rectangle(Point.Empty, shot.Size));
@@ -163,6 +170,8 @@ namespace Tests.ListTable
 					Color image = shot.GetPixel(this.table.HeaderRect0(NAME).X + 8, p.Y);
 					Assert.Equal(Color.Red.ToArgb(), image.ToArgb());
 					Assert.True(DarkPixels(shot, this.table.CellRectOf(r, VALUE)) > 5);
+					Color back = shot.GetPixel(this.table.CellRectOf(r, CHOICE).Right - 20, p.Y);
+					Assert.Equal(r == 2, back.ToArgb() != Color.White.ToArgb());
 				}
 				Assert.Equal(-1, this.table.RowIndexAt(new Point(5, this.table.CellPoint(3, NAME).Y + 40)));
 			}
