@@ -59,8 +59,8 @@ namespace ObjectStore.configuration
 
 				try 
 				{
-					// A system property wins over the cached value and the file; a
-					// SecurityException falls through to them.
+					// A system property wins over the file; a SecurityException falls
+					// through to it.
 					sProp = ProtectedSystemProperties.getProperty(sPropertyName);
 					if (null != sProp) 
 					{
@@ -72,8 +72,6 @@ namespace ObjectStore.configuration
 					// ok 
 				}
 
-                if (null != m_sPropertyFound) return m_sPropertyFound;
-				
 				// Resolved against the current working directory, so the name "port" reads
 				// .\conf\port.ini. Only the first line is used.
 				String sPropFile = ".\\conf\\" + sPropertyName + ".ini";			  				

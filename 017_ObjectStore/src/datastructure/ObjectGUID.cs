@@ -1,6 +1,5 @@
 using System;
 using ObjectStore.xml;
-using ObjectStore.io.write;
 
 namespace ObjectStore.datastructure
 {

@@ -1,6 +1,5 @@
 using System;
 
-using ObjectStore.prospect;
 using ObjectStore.log;
 using ObjectStore.configuration;
 

@@ -1,5 +1,4 @@
 using System;
-using ObjectStore.io.write;
 
 namespace ObjectStore.state
 {

@@ -6,7 +6,6 @@ using ObjectStore.Core;
 using System.ComponentModel.Design;
 using ObjectStore.datastructure;
 using System.Drawing.Design;
-using ObjectStore.library.man;
 
 namespace ObjectStore.state
 {

@@ -1,5 +1,4 @@
 using System;
-using ObjectStore.general;
 
 namespace ObjectStore.state
 {

@@ -1,4 +1,3 @@
-using ObjectStore.general;
 
 namespace ObjectStore.state
 {

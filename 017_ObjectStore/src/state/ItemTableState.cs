@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Linq;
-using ObjectStore.io.write;
 
 namespace ObjectStore.state
 {
