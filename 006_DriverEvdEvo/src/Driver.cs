@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Collections;
-using Monitoring;
+using static DriverEvdEvo.Monitoring;
 using IDriver;
 
 namespace DriverEvdEvo
