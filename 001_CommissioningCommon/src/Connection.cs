@@ -271,7 +271,9 @@ namespace CommissioningCommon
         {
             WinLoad,
             Commissioning,
-            SmartKey            
+            SmartKey,
+            TypeLocal = Commissioning,
+            COMM_DESK = Commissioning
          };
 
         // delegates and events

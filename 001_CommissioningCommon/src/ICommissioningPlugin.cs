@@ -1,0 +1,38 @@
+namespace CommissioningCommon
+{
+    /// <summary>
+    /// What the shared controls need of the commissioning plug-in that hosts them: its variable
+    /// model, its connection and the lock of its .2CF/.2CD files while watching.
+    /// </summary>
+    public partial interface ICommissioningPlugin
+    {
+        IVarManager VarManager { get; }
+        Connection Connection { get; }
+        /// <summary>True while the files must not change (watching is running).</summary>
+        bool File2CxLocked { get; set; }
+        event OnConnectedDelegate OnConnected;
+        event OnDisconnectedDelegate OnDisconnected;
+        event OnErrorConnectingDelegate OnErrorConnecting;
+    }
+
+    /// <summary>A page (document) of a commissioning plug-in, as the plug-in drives it.</summary>
+    public partial interface IModule
+    {
+        bool CanClose();
+        void Close();
+        bool IsWorking();
+        void UpdateWorkspace();
+        void UpdateUserRight();
+        void UpdateView();
+        void UpdateFromOT();
+        bool[] ColsHidden { get; set; }
+    }
+
+    /// <summary>A control that edits the current filter of a VarManager.</summary>
+    public interface IVarFilterControl
+    {
+        IVarManager VarManager { set; }
+        ICommissioningPlugin Plugin { set; }
+        event OnChangeFilterDelegate OnChangedFilter;
+    }
+}
