@@ -7,6 +7,8 @@ namespace CommissioningCommon
     public partial interface ICommissioningPlugin
     {
         IVarManager VarManager { get; }
+        /// <summary>The plug-in's icons.</summary>
+        ImageStore Images { get; }
         Connection Connection { get; }
         /// <summary>True while the files must not change (watching is running).</summary>
         bool File2CxLocked { get; set; }
