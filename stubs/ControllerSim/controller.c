@@ -403,6 +403,7 @@ EXPORT uint16_t Raw_Set_Communication_Protocol(uint16_t id)
     if (!Raw_Is_Communication_Protocol_Available(id))
         return done(ST_NOT_AVAILABLE);
     protocol = id;
+    source = -1; /* a source type, where the family has them, is chosen anew */
     return done(ST_OK);
 }
 

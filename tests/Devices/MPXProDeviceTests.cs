@@ -13,7 +13,7 @@ namespace Tests.Devices
     /// </summary>
     public class MPXProDeviceTests : IDisposable
     {
-        private readonly DriverMPXPro.Driver driver = new DriverMPXPro.Driver();
+        private readonly IDriver.IDriver driver = new DriverMPXPro.Driver();
         private readonly string temp = Path.Combine(Path.GetTempPath(), "mpxdev-" + Guid.NewGuid().ToString("N"));
         private readonly ManualResetEventSlim online = new ManualResetEventSlim();
         private readonly ManualResetEventSlim offline = new ManualResetEventSlim();
