@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Threading;
 using CommissioningCommon;
 using Xunit;
 
@@ -10,27 +9,11 @@ namespace Tests.Devices
     /// 006's Driver against the EVD evolution stand-in (stubs/DriverEvdEvoDevice): RS485, tLAN and
     /// the model file as the device, as 002 reaches them.
     /// </summary>
-    public class EvdEvoDeviceTests : IDisposable
+    public class EvdEvoDeviceTests : DeviceTestBase
     {
-        private readonly IDriver.IDriver driver = new DriverEvdEvo.Driver();
-        private readonly string temp = Path.Combine(Path.GetTempPath(), "evddev-" + Guid.NewGuid().ToString("N"));
-        private readonly ManualResetEventSlim online = new ManualResetEventSlim();
-        private readonly ManualResetEventSlim offline = new ManualResetEventSlim();
-        private readonly IDriver.param_delegateMethod callback;
-
         public EvdEvoDeviceTests()
+            : base(() => new DriverEvdEvo.Driver())
         {
-            NativeStandIns.Load();
-            Directory.CreateDirectory(temp);
-            callback = code => (code != 0 ? online : offline).Set();
-            driver.Msg_Callback(callback);
-        }
-
-        public void Dispose()
-        {
-            driver.Disconnect_Device(1, false);
-            driver.Msg_Callback(null);
-            Directory.Delete(temp, true);
         }
 
         [Fact]
@@ -74,7 +57,7 @@ namespace Tests.Devices
             string fw = "", hw = "";
             Assert.Equal(0, driver.Get_Firmware_Version(ref fw));
             Assert.Equal(0, driver.Get_Hardware_Type(ref hw));
-            FWManagement manager = new FWManagement(Path.Combine(MPXProDeviceTests.PluginFolder("CommissioningEvdEvo"), "2CF"));
+            FWManagement manager = new FWManagement(Path.Combine(PluginFolder("CommissioningEvdEvo"), "2CF"));
             Assert.Equal("evdevo_12_172.2cf", Path.GetFileName(manager.Get2CF(fw, hw)));
             uint v;
             Assert.Equal(0, driver.Get_VariableEx(8192, 16, 0, 16, true, out v));

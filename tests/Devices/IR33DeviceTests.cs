@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Threading;
 using CommissioningCommon;
 using Xunit;
 
@@ -10,26 +9,11 @@ namespace Tests.Devices
     /// 007's Driver against the ir33 stand-in (stubs/DriverIR33Device): the device, the E2P
     /// programming key with its named sets, and the TXT model, as 003 reaches them.
     /// </summary>
-    public class IR33DeviceTests : IDisposable
+    public class IR33DeviceTests : DeviceTestBase
     {
-        private readonly IDriver.IDriver driver = new DriverIR33.Driver();
-        private readonly string temp = Path.Combine(Path.GetTempPath(), "ir33dev-" + Guid.NewGuid().ToString("N"));
-        private readonly ManualResetEventSlim online = new ManualResetEventSlim();
-        private readonly IDriver.param_delegateMethod callback;
-
         public IR33DeviceTests()
+            : base(() => new DriverIR33.Driver())
         {
-            NativeStandIns.Load();
-            Directory.CreateDirectory(temp);
-            callback = code => { if (code != 0) online.Set(); };
-            driver.Msg_Callback(callback);
-        }
-
-        public void Dispose()
-        {
-            driver.Disconnect_Device(0, false);
-            driver.Msg_Callback(null);
-            Directory.Delete(temp, true);
         }
 
         [Fact]
@@ -85,7 +69,7 @@ namespace Tests.Devices
             string fw = "", hw = "";
             Assert.Equal(0, driver.Get_Firmware_Version(ref fw));
             Assert.Equal(0, driver.Get_Hardware_Type(ref hw));
-            FWManagement manager = new FWManagement(Path.Combine(MPXProDeviceTests.PluginFolder("CommissioningIR33"), "2CF"));
+            FWManagement manager = new FWManagement(Path.Combine(PluginFolder("CommissioningIR33"), "2CF"));
             Assert.Equal("ir33_23_147.2cf", Path.GetFileName(manager.Get2CF(fw, hw)));
             Assert.Equal(0, driver.OpenFile(saved));
             Assert.Equal(0, driver.Set_Current_ConfigSet(1));

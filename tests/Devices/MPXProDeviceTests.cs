@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Threading;
 using CommissioningCommon;
 using File2CFHelper.HighLevel;
 using Xunit;
@@ -11,32 +10,11 @@ namespace Tests.Devices
     /// 008's Driver against the MPXPRO controller stand-in (stubs/DriverMPXProDevice): device (RS485
     /// and tLAN), programming key and model file, as 004 reaches them.
     /// </summary>
-    public class MPXProDeviceTests : IDisposable
+    public class MPXProDeviceTests : DeviceTestBase
     {
-        private readonly IDriver.IDriver driver = new DriverMPXPro.Driver();
-        private readonly string temp = Path.Combine(Path.GetTempPath(), "mpxdev-" + Guid.NewGuid().ToString("N"));
-        private readonly ManualResetEventSlim online = new ManualResetEventSlim();
-        private readonly ManualResetEventSlim offline = new ManualResetEventSlim();
-        private readonly IDriver.param_delegateMethod callback;
-
         public MPXProDeviceTests()
+            : base(() => new DriverMPXPro.Driver())
         {
-            NativeStandIns.Load();
-            Directory.CreateDirectory(temp);
-            callback = code => (code != 0 ? online : offline).Set();
-            driver.Msg_Callback(callback);
-        }
-
-        public void Dispose()
-        {
-            driver.Disconnect_Device(1, false);
-            driver.Msg_Callback(null);
-            Directory.Delete(temp, true);
-        }
-
-        internal static string PluginFolder(string plugin)
-        {
-            return Path.Combine(Path.GetDirectoryName(new Uri(typeof(File2CF).Assembly.CodeBase).LocalPath), plugin);
         }
 
         private void ConnectDevice(ushort source)

@@ -9,21 +9,11 @@ namespace Tests.Devices
     /// 009's Driver against the easy controller stand-in (stubs/DriverPJEZDevice): the device, the
     /// key with its EZ sets and the EasyIndex table, as 005 reaches them.
     /// </summary>
-    public class PJEZDeviceTests : IDisposable
+    public class PJEZDeviceTests : DeviceTestBase
     {
-        private readonly IDriver.IDriver driver = new DriverPJEZ.Driver();
-        private readonly string temp = Path.Combine(Path.GetTempPath(), "pjezdev-" + Guid.NewGuid().ToString("N"));
-
         public PJEZDeviceTests()
+            : base(() => new DriverPJEZ.Driver())
         {
-            NativeStandIns.Load();
-            Directory.CreateDirectory(temp);
-        }
-
-        public void Dispose()
-        {
-            driver.Disconnect_Device(1, false);
-            Directory.Delete(temp, true);
         }
 
         [Fact]
@@ -34,7 +24,7 @@ namespace Tests.Devices
             string db = "", hw = "";
             Assert.Equal(0, driver.Get_Database_Version(ref db));
             Assert.Equal(0, driver.Get_Hardware_Type(ref hw));
-            FWManagement manager = new FWManagement(Path.Combine(MPXProDeviceTests.PluginFolder("CommissioningPJEZ"), "2CF"), true);
+            FWManagement manager = new FWManagement(Path.Combine(PluginFolder("CommissioningPJEZ"), "2CF"), true);
             Assert.Equal("pjez_12_258.2cf", Path.GetFileName(manager.Get2CF(db, hw)));
 
             byte sets;
@@ -52,7 +42,7 @@ namespace Tests.Devices
         public void EasyIndexTableIsWrittenAndReadInOrderAndSavedWithTheModel()
         {
             string model = Path.Combine(temp, "PJEZS_R12.hex");
-            File.Copy(Path.Combine(MPXProDeviceTests.PluginFolder("CommissioningPJEZ"), "TXT", "TXT_32", "PJEZS_R12.hex"), model);
+            File.Copy(Path.Combine(PluginFolder("CommissioningPJEZ"), "TXT", "TXT_32", "PJEZS_R12.hex"), model);
             Assert.Equal(0, driver.Set_Communication_Protocol(5));
             Assert.Equal(0, driver.SetFilename(model));
             Assert.Equal(0, driver.Connect_Device("", "", 0, 0, 1, 0, 0));
