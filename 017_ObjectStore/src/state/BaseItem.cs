@@ -22,7 +22,7 @@ namespace ObjectStore.state
     /// Item wrapping a TI value inside a TS state. Changes are recorded in an ObjectStateList for
     /// undo/redo when state management is enabled.
     /// </summary>
-    public class BaseItem<TI, TS> : IExtendedGetItemState, ILookupEnabled
+    public class BaseItem<TI, TS> : IExtendedGetItemState, ILookupEnabled, IDescriptableItemState
         where TI : class, ICloneable
         where TS : class, IDescriptableState, new()
     {
