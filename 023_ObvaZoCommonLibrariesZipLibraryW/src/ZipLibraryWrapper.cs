@@ -3,7 +3,7 @@ using System.IO;
 using System.Collections;
 using System.Text.RegularExpressions;
 
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
 
@@ -921,7 +921,7 @@ namespace ObvaZo.CommonLibraries.ZipLibraryWrapper
             // deleting it here would lose every entry read into memory.
             bool Cancelled = Notify(s, RootDir, ModulePathName, ZipFile, BackupCurentDirectory, false);
 
-            ICSharpCode.SharpZipLib.Checksums.Crc32 ecrc = new ICSharpCode.SharpZipLib.Checksums.Crc32();
+            ICSharpCode.SharpZipLib.Checksum.Crc32 ecrc = new ICSharpCode.SharpZipLib.Checksum.Crc32();
             foreach (string FileName in htDirs.Keys)
             {
                 ZipEntry newEntry = new ZipEntry(FileName);

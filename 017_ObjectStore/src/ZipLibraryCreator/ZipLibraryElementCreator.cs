@@ -5,7 +5,7 @@ using System.IO;
 using System.Collections.Generic;
  
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.GZip;
 using System.Drawing;
 using System.Text;
@@ -782,7 +782,7 @@ namespace ObjectStore.ZipLibraryCreator
                 finally
                 {                    
                     if(fileZip != null)
-                        fileZip.Dispose();
+                        ((IDisposable)fileZip).Dispose();
                 }
                 if (zipFile != null)
                     zipFile.Close();
@@ -1473,8 +1473,8 @@ namespace ObjectStore.ZipLibraryCreator
                 }
                 if (libStream != null)
                 {
-                    // ForceClose is used because fs has already been disposed.
-                    libStream.ForceClose();
+                    // Disposed although fs has already been disposed, which it tolerates.
+                    libStream.Dispose();
                     libStream = null;
                 }
             }
@@ -1531,7 +1531,7 @@ namespace ObjectStore.ZipLibraryCreator
                 }
                 if (libStream != null)
                 {
-                    libStream.ForceClose();
+                    libStream.Dispose();
                     ((System.IO.Stream)libStream).Dispose();
                     libStream = null;
                 }
