@@ -51,6 +51,9 @@ namespace ObjectStore.ZipLibraryCreator
             bool hasCategory = libraryDefinition.Count > 0;
             string destLibHeaderXmlName = "library.otlib";
             string newLibPrefixName = Path.GetFileNameWithoutExtension(fullPathName);
+            // Without a name the staging folder below would be the temp folder itself.
+            if (newLibPrefixName.Length == 0)
+                return false;
 
             // The staging folder is named after the library and placed in the system temp folder.
             // Any leftover from an earlier run is removed, so old files do not end up in the
@@ -114,9 +117,7 @@ namespace ObjectStore.ZipLibraryCreator
                 index = 0;
                 foreach (string category in libraryDefinition.Keys)
                 { // genereo SubCategories Node
-                    List<string> subCategories = new List<string>();
-                    // This loops over the new empty list, not over libraryDefinition[category], so
-                    // no subcategory nodes are produced.
+                    List<string> subCategories = libraryDefinition[category];
                     foreach(string subcat in subCategories)
                     {
                         XMLDynamicNode subNode = new XMLDynamicNode();
@@ -737,16 +738,11 @@ namespace ObjectStore.ZipLibraryCreator
             if (!FileSystemPermissions.checkAndSetFileWritingAttributes(sourceLibPath))
                 return;
 
-            // An empty encrypted archive stream is first finished on the raw file; the element
-            // entry is then marked as encrypted inside an update.
+            // The element entry is marked as encrypted inside an update.
             FileStream zipFile = new FileStream(sourceLibPath, FileMode.Open, FileAccess.ReadWrite);
 
             try
             {
-                ZipOutputStream foooooo = new ZipOutputStream(zipFile);
-                foooooo.Password = password;
-                foooooo.Finish();
-                foooooo.Close();
 
                 string libraryName = Path.GetFileNameWithoutExtension(sourceLibPath);
                 ZipFile fileZip = new ZipFile(zipFile);
