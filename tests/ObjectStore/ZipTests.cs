@@ -47,15 +47,17 @@ namespace Tests.ObjectStore
         }
 
         [Fact]
-        public void WrongPasswordExtractsNothing()
+        public void WrongPasswordIsRefused()
         {
             string zip = Path.Combine(dir, "model.zip");
             string target = Path.Combine(dir, "out");
             ZipLibraryWrapper wrapper = new ZipLibraryWrapper();
             Assert.True(wrapper.Zip(zip, Path.Combine(dir, "model"), "", "right"));
 
-            Assert.ThrowsAny<Exception>(() => wrapper.UnZip(zip, target, "wrong"));
-            Assert.False(File.Exists(Path.Combine(target, "model", "a.txt")) && File.ReadAllText(Path.Combine(target, "model", "a.txt")) == "alpha");
+            Assert.False(wrapper.verifyFile(zip, "wrong"));
+            Exception e = Assert.ThrowsAny<Exception>(() => wrapper.UnZip(zip, target, "wrong"));
+            Assert.Contains("password", e.Message);
+            Assert.False(File.Exists(Path.Combine(target, "model", "a.txt")));
         }
     }
 }
