@@ -27,6 +27,8 @@ namespace CommissioningCommon
         void UpdateUserRight();
         void UpdateView();
         void UpdateFromOT();
+        /// <summary>Disables what the device's services do not allow.</summary>
+        void DisableFunctionality(Services services);
         bool[] ColsHidden { get; set; }
     }
 

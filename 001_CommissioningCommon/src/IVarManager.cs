@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using File2CFHelper.HighLevel;
+using File2CFHelper.HighLevel.CF;
 
 namespace CommissioningCommon
 {
@@ -11,6 +13,9 @@ namespace CommissioningCommon
     public partial interface IVarManager
     {
         #region Model
+        /// <summary>Builds the model from the .2CF, the .2CD (access levels, setups) and the .2CT (texts).</summary>
+        void Init(File2CF file2CF, File2CD file2CD, File2CT file2ct);
+        string[] GetConfigurations(Dictionary<string, Configuration> configs);
         void InitLogger(string filename);
         LoggerStatus GetLoggerStatus();
         void InitCategories2CF(string configuration);
@@ -35,6 +40,10 @@ namespace CommissioningCommon
         #endregion
 
         #region Workspace settings
+        /// <summary>Applies a workspace (.2CW): access levels, categories and variable settings.</summary>
+        void ApplyWorkspace(File2CD file2CW);
+        /// <summary>Writes the user's settings into the workspace.</summary>
+        File2CD FillWorkspace(File2CD file2cd);
         void SetCategoryHide(string category, bool hide);
         void SetFlagSave(string varName, bool value);
         void SetAccessLevel(string varName, string dest);

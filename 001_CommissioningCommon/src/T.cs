@@ -1,4 +1,5 @@
 using System;
+using File2CFHelper.HighLevel;
 
 namespace CommissioningCommon
 {
@@ -36,6 +37,18 @@ namespace CommissioningCommon
         public static string Get(string key, string def, params object[] pars)
         {
             return string.Format(Get(key, def), pars);
+        }
+
+        /// <summary>
+        /// The description, link and image of a key in the language, from the .2CT; the values
+        /// stay as they are when the .2CT has none.
+        /// </summary>
+        public static void SetLanguageDescription(File2CT file2CT, string lang, string key, ref string description, ref string link, ref string image)
+        {
+            if (file2CT != null)
+            {
+                file2CT.GetText(lang, key, ref description, ref link, ref image);
+            }
         }
     }
 }

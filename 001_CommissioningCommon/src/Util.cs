@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
+using ObjectStore.log;
 
 namespace CommissioningCommon
 {
@@ -72,6 +73,24 @@ namespace CommissioningCommon
 
         /// <summary>Where LogIt writes; set by SetLog. Null until then, and nothing is written.</summary>
         private static Action<LogLevel, string> logWriter;
+
+        /// <summary>
+        /// Sends the messages of LogIt to the plug-in's log: errors as errors, warnings as warnings,
+        /// information as information, the rest as debug.
+        /// </summary>
+        public static void SetLog(LogWrapper log)
+        {
+            logWriter = (level, text) =>
+            {
+                switch (level)
+                {
+                    case LogLevel.Error: log.Error(text); break;
+                    case LogLevel.Warning: log.Warn(text); break;
+                    case LogLevel.Info: log.Info(text); break;
+                    default: log.Debug(text); break;
+                }
+            };
+        }
 
         /// <summary>The level above which messages are dropped.</summary>
         public static LogLevel CurrentLogLevel => logLevel;

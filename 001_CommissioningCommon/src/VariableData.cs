@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using File2CFHelper.HighLevel;
 
 namespace CommissioningCommon
 {
@@ -247,6 +248,108 @@ namespace CommissioningCommon
         public static class DataType
         {
             public const VarType STRUCTURE = VarType.BitField;
+        }
+        #endregion
+
+        #region Constructors
+        /// <summary>An empty variable; its members are set one by one.</summary>
+        public VariableData()
+        {
+        }
+
+        /// <summary>
+        /// A variable of a .2CF as the VarManagers load it. Type, RW and FunctionType come as the
+        /// names the .2CF uses (any spelling of the enums above); the attributes as their device
+        /// numbers. The description is the .2CT's text for descriptionKey in the language, when it
+        /// has one.
+        /// </summary>
+        public VariableData(string name, int dimension, int length, int bitPosition, int address,
+            string type, string rw, int accessLevel, bool signed, double min, double max,
+            string minRifName, string maxRifName, bool isVolatile, double defaultValue, string viewFormat,
+            int order, string description, string descriptionKey, string configuration, bool virtualizable,
+            IODef ioDef, string fieldFormat, bool alarm, bool selected,
+            int readVisibility, int writeVisibility, int readUploadability, int writeUploadability,
+            int readFirstStartup, int writeFirstStartup, double readValue, double writeValue,
+            string lang, string father,
+            int visibilityAddress, int visibilityLength, int visibilityBitPosition, int visibilityDefault,
+            int uploadabilityAddress, int uploadabilityLength, int uploadabilityBitPosition, int uploadabilityDefault,
+            int firstStartupAddress, int firstStartupLength, int firstStartupBitPosition, int firstStartupDefault,
+            string functionType, string readRuleName, string[] readRulePars, string writeRuleName,
+            string[] writeRulePars, string rawWriteRuleName, string[] rawWriteRulePars, bool force,
+            File2CT file2ct, int easyIndex, int[] optionValues)
+        {
+            Name = name;
+            Dimension = dimension;
+            Length = length;
+            BitPosition = bitPosition;
+            Signed = signed;
+            Address = address;
+            AddressE2P = address;
+            AddressTXT = address;
+            Type = ParseName(type, VarType.Analog);
+            RW = ParseName(rw, ReadWriteMode.ReadOnly);
+            AccessLevel = accessLevel;
+            Min = min;
+            Max = max;
+            MinRifName = minRifName ?? "";
+            MaxRifName = maxRifName ?? "";
+            Specifications = isVolatile ? SpecificationsType.RealTimeVariable : SpecificationsType.None;
+            Default = defaultValue;
+            ViewFormat = viewFormat;
+            Description = description ?? "";
+            string link = "", image = "";
+            T.SetLanguageDescription(file2ct, lang, descriptionKey, ref description, ref link, ref image);
+            Description = description ?? "";
+            UserDescription = "";
+            Virtual = virtualizable;
+            Selected = selected;
+            ReadVisibility = (VisibilityOption)readVisibility;
+            WriteVisibility = (VisibilityOption)writeVisibility;
+            ReadUploadability = (UploadabilityOption)readUploadability;
+            WriteUploadability = (UploadabilityOption)writeUploadability;
+            ReadFirstStartup = (FirstStartupOption)readFirstStartup;
+            WriteFirstStartup = (FirstStartupOption)writeFirstStartup;
+            ReadValue = (int)readValue;
+            WriteValue = (int)writeValue;
+            Father = father ?? "";
+            VisibilityAddress = VisibilityAddressE2P = VisibilityAddressTXT = visibilityAddress;
+            VisibilityLength = visibilityLength;
+            VisibilityBitPosition = visibilityBitPosition;
+            VisibilityDefault = (VisibilityOption)visibilityDefault;
+            UploadabilityAddress = UploadabilityAddressE2P = UploadabilityAddressTXT = uploadabilityAddress;
+            UploadabilityLength = uploadabilityLength;
+            UploadabilityBitPosition = uploadabilityBitPosition;
+            UploadabilityDefault = (UploadabilityOption)uploadabilityDefault;
+            FirstStartupAddress = FirstStartupAddressE2P = FirstStartupAddressTXT = firstStartupAddress;
+            FirstStartupLength = firstStartupLength;
+            FirstStartupBitPosition = firstStartupBitPosition;
+            FirstStartupDefault = (FirstStartupOption)firstStartupDefault;
+            FunctionType = ParseName(functionType, FunctionOption.None);
+            ReadRuleName = readRuleName;
+            ReadRulePars = readRulePars;
+            WriteRuleName = writeRuleName;
+            WriteRulePars = writeRulePars;
+            RawWriteRuleName = rawWriteRuleName;
+            RawWriteRulePars = rawWriteRulePars;
+            Force = force;
+            EasyIndex = easyIndex;
+            foreach (int option in optionValues)
+            {
+                ValueOptions[option] = option.ToString();
+            }
+            Mode = RunMode.Real;
+            VarOrigin = Origin.FILE;
+        }
+
+        /// <summary>The member of the enum named as the text (any spelling, any case); fallback for "".</summary>
+        private static TEnum ParseName<TEnum>(string text, TEnum fallback) where TEnum : struct
+        {
+            TEnum value;
+            if (string.IsNullOrEmpty(text) || !Enum.TryParse(text.Trim(), true, out value))
+            {
+                return fallback;
+            }
+            return value;
         }
         #endregion
 
