@@ -1,0 +1,7 @@
+namespace CommissioningCommon.Sinoptic.Objects
+{
+	/// <summary>A visual object of a synoptic page (see BaseObject).</summary>
+	public interface IObject
+	{
+	}
+}
