@@ -284,8 +284,10 @@ namespace CommissioningCommon
             BitPosition = bitPosition;
             Signed = signed;
             Address = address;
-            AddressE2P = address;
-            AddressTXT = address;
+            // The key (E2P) and model (TXT) addresses come from the .2CF's own sections for them;
+            // a variable they do not list has none there.
+            AddressE2P = -1;
+            AddressTXT = -1;
             Type = ParseName(type, VarType.Analog);
             RW = ParseName(rw, ReadWriteMode.ReadOnly);
             AccessLevel = accessLevel;
@@ -312,15 +314,18 @@ namespace CommissioningCommon
             ReadValue = (int)readValue;
             WriteValue = (int)writeValue;
             Father = father ?? "";
-            VisibilityAddress = VisibilityAddressE2P = VisibilityAddressTXT = visibilityAddress;
+            VisibilityAddress = visibilityAddress;
+            VisibilityAddressE2P = VisibilityAddressTXT = -1;
             VisibilityLength = visibilityLength;
             VisibilityBitPosition = visibilityBitPosition;
             VisibilityDefault = (VisibilityOption)visibilityDefault;
-            UploadabilityAddress = UploadabilityAddressE2P = UploadabilityAddressTXT = uploadabilityAddress;
+            UploadabilityAddress = uploadabilityAddress;
+            UploadabilityAddressE2P = UploadabilityAddressTXT = -1;
             UploadabilityLength = uploadabilityLength;
             UploadabilityBitPosition = uploadabilityBitPosition;
             UploadabilityDefault = (UploadabilityOption)uploadabilityDefault;
-            FirstStartupAddress = FirstStartupAddressE2P = FirstStartupAddressTXT = firstStartupAddress;
+            FirstStartupAddress = firstStartupAddress;
+            FirstStartupAddressE2P = FirstStartupAddressTXT = -1;
             FirstStartupLength = firstStartupLength;
             FirstStartupBitPosition = firstStartupBitPosition;
             FirstStartupDefault = (FirstStartupOption)firstStartupDefault;
