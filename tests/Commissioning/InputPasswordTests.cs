@@ -35,6 +35,7 @@ namespace Tests.Commissioning
             var rights = new Dictionary<string, UserRight>
             {
                 { "Service", new UserRight("Service", stored, 2, Origin.FILE) },
+                { "User", new UserRight("User", "", 3, Origin.FILE) },
             };
             DialogResult result;
 
@@ -43,6 +44,9 @@ namespace Tests.Commissioning
 
             Assert.Equal(255, Login("Service", "4321", rights, out result));
             Assert.NotEqual(DialogResult.OK, result);
+
+            // A level stored without a password opens with an empty one.
+            Assert.Equal(3, Login("User", "", rights, out result));
         }
     }
 }
