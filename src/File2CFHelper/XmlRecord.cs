@@ -8,7 +8,7 @@ namespace File2CFHelper
     /// <summary>
     /// Maps the public fields of a record (strings, numbers, booleans, enums) to the attributes of
     /// an XML element of the same names. Attributes that are absent leave the field at its initial
-    /// value; numbers are written and read in the invariant culture.
+    /// value; numbers are written and read in the invariant culture, enums are read by name or number.
     /// </summary>
     internal static class XmlRecord
     {
@@ -37,6 +37,9 @@ namespace File2CFHelper
                 if (!IsSimple(field.FieldType))
                     continue;
                 object value = field.GetValue(record);
+                // Enums are written as numbers: several names may stand for one value.
+                if (value is Enum)
+                    value = Convert.ChangeType(value, Enum.GetUnderlyingType(field.FieldType));
                 if (value != null)
                     element.SetAttribute(field.Name, Convert.ToString(value, CultureInfo.InvariantCulture));
             }

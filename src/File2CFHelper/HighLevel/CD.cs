@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using CommissioningCommon;
 
 namespace File2CFHelper.HighLevel.CD
 {
@@ -59,9 +60,9 @@ namespace File2CFHelper.HighLevel.CD
     {
         public string Name = "";
         public double Value;
-        public int Visibility;
-        public int Uploadability;
-        public int FirstStartup;
+        public VariableData.VisibilityOption Visibility;
+        public VariableData.UploadabilityOption Uploadability;
+        public VariableData.FirstStartupOption FirstStartup;
 
         public SetupVariable(string name)
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using CommissioningCommon;
 
 namespace File2CFHelper.HighLevel.CF
 {
@@ -54,8 +55,8 @@ namespace File2CFHelper.HighLevel.CF
         public int Dimension = 16;
         public int Length = 16;
         public int BitPosition;
-        public string Type = "";
-        public string RW = "";
+        public VariableData.VarType Type;
+        public VariableData.ReadWriteMode RW;
         public int AccessLevel;
         public bool Signed;
         public double Min;
@@ -72,22 +73,22 @@ namespace File2CFHelper.HighLevel.CF
         public string FieldFormat = "";
         public bool Alarm;
         public string Father = "";
-        public int Visibility;
-        public int Uploadability;
-        public int FirstStartup;
+        public VariableData.VisibilityOption Visibility;
+        public VariableData.UploadabilityOption Uploadability;
+        public VariableData.FirstStartupOption FirstStartup;
         public int VisibilityAddress = -1;
         public int VisibilityLength;
         public int VisibilityBitPosition;
-        public int VisibilityDefault;
+        public VariableData.VisibilityOption VisibilityDefault;
         public int UploadabilityAddress = -1;
         public int UploadabilityLength;
         public int UploadabilityBitPosition;
-        public int UploadabilityDefault;
+        public VariableData.UploadabilityOption UploadabilityDefault;
         public int FirstStartupAddress = -1;
         public int FirstStartupLength;
         public int FirstStartupBitPosition;
-        public int FirstStartupDefault;
-        public string FunctionType = "";
+        public VariableData.FirstStartupOption FirstStartupDefault;
+        public VariableData.FunctionOption FunctionType;
         public bool Force;
         public int EasyIndex = -1;
         public int ReadSeq;
