@@ -191,7 +191,7 @@ namespace Tests.ParameterFiles
         [InlineData("CommissioningEvdEvo", "EvdEvo.XML", "FWHiVarName", "FW_HI", "EVD0", "S")]
         [InlineData("CommissioningIR33", "IR33.XML", "NrBankVarName", "NR_BANKS", "IR33", "0")]
         [InlineData("CommissioningMPXPro", "MPXPro.XML", "HWVarName", "HW_TYPE", "MX30", "M")]
-        [InlineData("CommissioningPJEZ", "PJEZ.XML", "NrRelays", "3", "PJEZ", "S")]
+        [InlineData("CommissioningPJEZ", "PJEZ.XML", "NrRelays", "", "PJEZ", "S")]
         public void EachFamilySettingsFileGivesSettingsFamiliesAndClasses(string plugin, string file, string setting, string value,
             string family, string cls)
         {
