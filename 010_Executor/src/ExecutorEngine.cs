@@ -14,7 +14,6 @@ using ObjectStore.configuration;
 using PluginTypes;
 using ObjectStore.events;
 using ObjectStore.pluginbase;
-using ObvaZoBE.Utils;
 using ObjectStore;
 using ObjectStore.stdout;
 
@@ -592,11 +591,11 @@ namespace Executor
                         {
                             if (sc.ItemState != null)
                             {
-                                tmpItemReferenceList.Add(new ExtGenericItemReference(sc.ItemState.StructureID, sc.ItemState.IndexID, StateChangeOperation.Insert));
+                                tmpItemReferenceList.Add(new ExtGenericItemReference(sc.ItemState.StructureID, sc.ItemState.IndexID, StateChangeOperation.Add));
                             }
                             else
                             {
-                                tmpItemReferenceList.Add(new ExtGenericItemReference(sc.StructureID, sc.IndexID, StateChangeOperation.Insert));
+                                tmpItemReferenceList.Add(new ExtGenericItemReference(sc.StructureID, sc.IndexID, StateChangeOperation.Add));
                             }
 
                         }
@@ -609,11 +608,11 @@ namespace Executor
                             {
                                 if (sc.ItemState != null)
                                 {
-                                    tmpItemReferenceList.Add(new ExtGenericItemReference(sc.ItemState.StructureID, sc.ItemState.IndexID, StateChangeOperation.Delete));
+                                    tmpItemReferenceList.Add(new ExtGenericItemReference(sc.ItemState.StructureID, sc.ItemState.IndexID, StateChangeOperation.Remove));
                                 }
                                 else
                                 {
-                                    tmpItemReferenceList.Add(new ExtGenericItemReference(sc.StructureID, sc.IndexID, StateChangeOperation.Delete));
+                                    tmpItemReferenceList.Add(new ExtGenericItemReference(sc.StructureID, sc.IndexID, StateChangeOperation.Remove));
                                 }
                             }
                             else
@@ -624,11 +623,11 @@ namespace Executor
                                     StructureChange sc1 = newlst.Get(zz);
                                     if (sc1.ItemState != null)
                                     {
-                                        tmpItemReferenceList.Add(new ExtGenericItemReference(sc1.ItemState.StructureID, sc1.ItemState.IndexID, StateChangeOperation.Delete));
+                                        tmpItemReferenceList.Add(new ExtGenericItemReference(sc1.ItemState.StructureID, sc1.ItemState.IndexID, StateChangeOperation.Remove));
                                     }
                                     else
                                     {
-                                        tmpItemReferenceList.Add(new ExtGenericItemReference(sc1.StructureID, sc1.IndexID, StateChangeOperation.Delete));
+                                        tmpItemReferenceList.Add(new ExtGenericItemReference(sc1.StructureID, sc1.IndexID, StateChangeOperation.Remove));
                                     }
                                 }
                             }
@@ -641,7 +640,7 @@ namespace Executor
                 }
                 else
                 {
-                    studitemref = new ExtGenericItemReference(stud.GetObjectGenericItemReference, StateChangeOperation.Update);
+                    studitemref = new ExtGenericItemReference(stud.GetObjectGenericItemReference, StateChangeOperation.Change);
                     if (stud.NewState is StructureChangeList)
                     {
                         // A negative IndexID means the reference gave no index, so the index of

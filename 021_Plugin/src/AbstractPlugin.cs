@@ -8,7 +8,6 @@ using GUIEngine.WorkBench.ControlContainer;
 using GUIEngine.WorkBench.DocumentContainer;
 
 using ObjectStore.configuration;
-using ObjectStore.data;
 using ObjectStore.dictionary;
 using ObjectStore.events;
 using ObjectStore.factory;
@@ -138,7 +137,7 @@ namespace Plugin
                 }
 
                 // Repeated reports for the same structure and index are merged with a bitwise OR
-                // rather than replaced, so Insert followed by Update on one index keeps both
+                // rather than replaced, so Add followed by Change on one index keeps both
                 // flags.
                 if (item.ContainsKey(index))
                     item[index] = item[index] | elem.ChangeOperation;

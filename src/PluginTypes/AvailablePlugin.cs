@@ -1,0 +1,16 @@
+using ObjectStore.pluginbase;
+using Plugin;
+
+namespace PluginTypes
+{
+    /// <summary>
+    /// A plug-in the plug-in manager has loaded: the assembly it came from, the plug-in and its
+    /// manifest.
+    /// </summary>
+    public class AvailablePlugin
+    {
+        public string AssemblyPath;
+        public IPluginInterface Instance;
+        public ManifestFile InternalManifestFile;
+    }
+}
