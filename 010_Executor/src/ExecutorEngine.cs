@@ -110,14 +110,16 @@ namespace Executor
         #region Executor Methods
         public void Initialize()
         {
-            // Every call adds the subscription again, and StartBE calls this overload for each
-            // plugin it starts.
+            // StartBE calls Initialize(name) for each engine it starts: the subscription is taken
+            // off before it is added, so it stays one.
+            ObjectStore.events.SubscriptionManager.Instance.RemoveDelegateSubscription("TranslateEventIntoActionEvent", new List<OTHandler> { TranslateEventIntoAction });
             ObjectStore.events.SubscriptionManager.Instance.AddDelegateSubscription("TranslateEventIntoActionEvent", TranslateEventIntoAction);
             foreach (PluginTypes.AvailableBusinessEngine ae in this.colAvailableBE.Values)
                 ae.Instance.Initialize();
         }
         public void Initialize(string name)
         {
+            ObjectStore.events.SubscriptionManager.Instance.RemoveDelegateSubscription("TranslateEventIntoActionEvent", new List<OTHandler> { TranslateEventIntoAction });
             ObjectStore.events.SubscriptionManager.Instance.AddDelegateSubscription("TranslateEventIntoActionEvent", TranslateEventIntoAction);
 
             PluginTypes.AvailableBusinessEngine be = null;
@@ -256,9 +258,7 @@ namespace Executor
             {
                 if (this.TrxStartManual)
                 {
-                    // The transaction is stopped before the stack is cleared, and TrxStartManual
-                    // is read after TrxStop, so this always returns false, even when the commit
-                    // succeeded.
+                    // The transaction is stopped before the stack is cleared.
                     this.TrxStop();
 
                     if (forceClearStack)
@@ -275,7 +275,7 @@ namespace Executor
                         CountSnapshot.PrintReport(this.beforeSnapshot, this.afterSnapshot, true);
                     }
 
-                    return this.TrxStartManual;
+                    return true;
                 }
 
                 return false;
@@ -294,8 +294,7 @@ namespace Executor
             {
                 if (this.TrxStartManual)
                 {
-                    // The flags are cleared first, so the Undo below runs outside a transaction;
-                    // the return value is false for the same reason as in the commit.
+                    // The flags are cleared first, so the Undo below runs outside a transaction.
                     this.TrxStop();
                     this.trxAborted = true;
                     // Reads the context and document stored for the transaction; trxInit cleared
@@ -306,7 +305,7 @@ namespace Executor
                         this.Undo(this.trxContext, this.trxDocument, new Hashtable());
                     }
                     forceClearStack = false;
-                    return TrxStartManual;
+                    return true;
                 }
                 return false;
             }
