@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CommissioningCommon;
 
 namespace File2CFHelper.HighLevel.CF
 {
@@ -46,7 +45,9 @@ namespace File2CFHelper.HighLevel.CF
     }
 
     /// <summary>
-    /// One parameter of the device. Addresses that a layout lacks are -1.
+    /// One parameter of the device. Type, RW and FunctionType are the names that VariableData
+    /// parses; the attributes (visibility, uploadability, first startup) their device numbers.
+    /// Addresses that a layout lacks are -1.
     /// </summary>
     public class Variable
     {
@@ -55,8 +56,8 @@ namespace File2CFHelper.HighLevel.CF
         public int Dimension = 16;
         public int Length = 16;
         public int BitPosition;
-        public VariableData.VarType Type;
-        public VariableData.ReadWriteMode RW;
+        public string Type = "";
+        public string RW = "";
         public int AccessLevel;
         public bool Signed;
         public double Min;
@@ -73,22 +74,22 @@ namespace File2CFHelper.HighLevel.CF
         public string FieldFormat = "";
         public bool Alarm;
         public string Father = "";
-        public VariableData.VisibilityOption Visibility;
-        public VariableData.UploadabilityOption Uploadability;
-        public VariableData.FirstStartupOption FirstStartup;
+        public int Visibility;
+        public int Uploadability;
+        public int FirstStartup;
         public int VisibilityAddress = -1;
         public int VisibilityLength;
         public int VisibilityBitPosition;
-        public VariableData.VisibilityOption VisibilityDefault;
+        public int VisibilityDefault;
         public int UploadabilityAddress = -1;
         public int UploadabilityLength;
         public int UploadabilityBitPosition;
-        public VariableData.UploadabilityOption UploadabilityDefault;
+        public int UploadabilityDefault;
         public int FirstStartupAddress = -1;
         public int FirstStartupLength;
         public int FirstStartupBitPosition;
-        public VariableData.FirstStartupOption FirstStartupDefault;
-        public VariableData.FunctionOption FunctionType;
+        public int FirstStartupDefault;
+        public string FunctionType = "";
         public bool Force;
         public int EasyIndex = -1;
         public int ReadSeq;
