@@ -4,7 +4,7 @@ namespace CommissioningCommon
     /// What the shared controls need of the commissioning plug-in that hosts them: its variable
     /// model, its connection and the lock of its .2CF/.2CD files while watching.
     /// </summary>
-    public partial interface ICommissioningPlugin
+    public interface ICommissioningPlugin
     {
         IVarManager VarManager { get; }
         /// <summary>The plug-in's icons.</summary>

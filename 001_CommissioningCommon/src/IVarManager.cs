@@ -10,7 +10,7 @@ namespace CommissioningCommon
     /// between raw and shown values, and the watching (sampling) of values. Implemented by each
     /// family's VarManager.
     /// </summary>
-    public partial interface IVarManager
+    public interface IVarManager
     {
         #region Model
         /// <summary>Builds the model from the .2CF, the .2CD (access levels, setups) and the .2CT (texts).</summary>

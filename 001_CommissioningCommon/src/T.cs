@@ -1,5 +1,6 @@
 using System;
 using File2CFHelper.HighLevel;
+using ObjectStore.dictionary;
 
 namespace CommissioningCommon
 {
@@ -7,10 +8,23 @@ namespace CommissioningCommon
     /// The texts of the shared controls (keys "%COMMON.*%"), translated through the dictionary that
     /// the plug-in gives to Init. Until then a key translates to itself, or to its default.
     /// </summary>
-    public static partial class T
+    public static class T
     {
         /// <summary>Translation of a key; null or "" when the dictionary has none.</summary>
         private static Func<string, string> lookup;
+
+        /// <summary>Translates through the dictionary from now on; null goes back to untranslated texts.</summary>
+        public static void Init(LocalizedDictionary dict)
+        {
+            if (dict == null)
+            {
+                lookup = null;
+            }
+            else
+            {
+                lookup = dict.GetCompleteItem;
+            }
+        }
 
         public static string Get(string key)
         {

@@ -13,7 +13,7 @@ namespace CommissioningCommon
     /// Helpers shared by the commissioning plug-ins and their drivers: logging, the encryption of
     /// the stored access-level passwords, fixed-point values, window placement and small dialogs.
     /// </summary>
-    public static partial class Util
+    public static class Util
     {
         /// <summary>
         /// Log levels, from the most to the least important. A message is written when its level

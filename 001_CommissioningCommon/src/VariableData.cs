@@ -12,7 +12,7 @@ namespace CommissioningCommon
     /// as numbers, so each enum below has one numeric set, and the other spellings the files use
     /// are members of equal value.
     /// </summary>
-    public partial class VariableData
+    public class VariableData
     {
         #region Enums
         /// <summary>Kind of value.</summary>
