@@ -110,7 +110,7 @@ namespace GUIEngine.WorkBench.ControlContainer
 			}
 		}
 
-		public GUIEngine.WorkBench.DataSourceUpdateMode DataSourceUpdateMode 
+		public DataSourceUpdateMode DataSourceUpdateMode 
 		{ 
 			get 
 			{ 

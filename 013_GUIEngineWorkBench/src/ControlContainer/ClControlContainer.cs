@@ -18,7 +18,6 @@ using GUIEngine.WorkBench.ControlContainer;
 using ObjectStore.Core;
 using ObjectStore.log;
 using ObvaZo;
-using ObvaZo.Globalization;
 
 #endregion
 
@@ -712,8 +711,9 @@ namespace GUIEngine.WorkBench.ControlContainer
 
         /// <summary>
         /// Returns the index of the new item, or the index of an existing item with the same name.
-        /// The new item is placed at 1,24 with size 115x495 before it is docked. An itemControl
-        /// that is not a ClControlItem throws a NullReferenceException when its Control is read.
+        /// The item is registered under name, context and type, and placed at 1,24 with size
+        /// 115x495 before it is docked. An itemControl that is not a ClControlItem throws a
+        /// NullReferenceException.
         /// </summary>
         public int Add(
             string name,
@@ -728,10 +728,9 @@ namespace GUIEngine.WorkBench.ControlContainer
             if (item != null)
                 return controlArray.IndexOf(item);
             
-            item = new ClControlItemFactory().CreateItem(name, itemControl.Text, context, type);
+            item = itemControl;
+            item.Name = name; item.Context = context; item.ID = type;
             ClControlItem cItem = item as ClControlItem;
-
-            cItem.Control = (itemControl as ClControlItem).Control;
             
             if (item != null)
             {
@@ -1449,7 +1448,7 @@ namespace GUIEngine.WorkBench.ControlContainer
 
                 Content content = dockingManager.Contents.Add(item.Control, item.Text);
 
-                item.Control.Dock = DockStyle.Fill;
+                item.Control.Dock = System.Windows.Forms.DockStyle.Fill;
                 content.UniqueName = item.Name;
                 item.Content = content;
 

@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using IGUIEngine;
-using IGUIEngine.GraphicLib;
 using Crownwood.DotNetMagic.Docking;
 
 

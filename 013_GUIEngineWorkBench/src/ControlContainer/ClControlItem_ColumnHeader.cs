@@ -18,7 +18,7 @@ namespace GUIEngine.WorkBench.ControlContainer
 
 		#region IControlItem_ColumnHeader Members
 
-		public new WorkBench.HorizontalAlignment TextAlign
+		public new HorizontalAlignment TextAlign
 		{
 			set
 			{

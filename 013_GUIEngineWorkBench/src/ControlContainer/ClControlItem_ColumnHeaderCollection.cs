@@ -17,7 +17,7 @@ namespace GUIEngine.WorkBench.ControlContainer
 
 		#region IControlItem_ColumnHeaderCollection Members
 
-		public IControlItem_ColumnHeader Add(string title, int width, WorkBench.HorizontalAlignment TextAlignment)
+		public IControlItem_ColumnHeader Add(string title, int width, HorizontalAlignment TextAlignment)
 		{
 			// The column is created in the real collection, and the returned wrapper points to it.
 			ClControlItem_ColumnHeader clHeader = new ClControlItem_ColumnHeader(internalCollection.Add(title, width, EnumTranslation.W2I_HorizontalAlignment(TextAlignment)));

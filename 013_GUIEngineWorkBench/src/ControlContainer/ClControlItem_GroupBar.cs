@@ -292,10 +292,10 @@ namespace GUIEngine.WorkBench.ControlContainer
             // the lookup methods later compare against group ids.
             ToolBoxTab grpTab = new ToolBoxTab(Name, -1);
             grpTab.Object = TagObject;
-            GroupBar.AddTab(grpTab);
+            int index = GroupBar.AddTab(grpTab);
             ((ToolBoxTab)grpTab).View = ViewMode.LargeIcon;
 
-            return 0;
+            return index;
         }
 
         public Int32 AddGroupBarTabItem(String TabName, String Name, Int32 ImageIndex)
@@ -325,7 +325,7 @@ namespace GUIEngine.WorkBench.ControlContainer
             // Every added item can be dragged, whatever DragEnabled says.
             pTab[lNewId].AllowDrag = true;
             pTab[lNewId].Object = TagObject;
-            return 0;
+            return lNewId;
 		}
    
         public String[] GetTabList()
@@ -569,7 +569,7 @@ namespace GUIEngine.WorkBench.ControlContainer
             dataToDrag["ID"] = sender.SmallImageIndex;
             dataToDrag["TAG"] = sender.Object;
 
-            GroupBar.DoDragDrop(dataToDrag, DragDropEffects.Copy);
+            GroupBar.DoDragDrop(dataToDrag, System.Windows.Forms.DragDropEffects.Copy);
         }
         #endregion
     }

@@ -261,7 +261,7 @@ namespace GUIEngine.WorkBench.ControlContainer
 			}
 		}
 
-		public WorkBench.View View
+		public View View
 		{
 			get
 			{
@@ -273,7 +273,7 @@ namespace GUIEngine.WorkBench.ControlContainer
 			}
 		}
 
-		public WorkBench.ColumnHeaderStyle HeaderStyle
+		public ColumnHeaderStyle HeaderStyle
 		{
 			get
 			{

@@ -197,9 +197,9 @@ namespace GUIEngine.WorkBench.ControlContainer
         {
             CustomProperty value = new CustomProperty(CategoryName, PropertyName, Value, Description, ReadOnly, Visible);
             this.CProperties.Add(value);
-            // Reassigning the same list makes the grid rebuild its rows, so the new entry appears
-            // at once.
-            this.PropertyGrid.SelectedObject = this.CProperties;
+            // Reassigning the same list makes the grid rebuild its rows on .NET; Mono's grid ignores
+            // the same object, so Refresh makes it read the rows again. The new entry appears at once.
+            this.PropertyGrid.SelectedObject = this.CProperties; this.PropertyGrid.Refresh();
             return 0;
         }
 
@@ -209,7 +209,7 @@ namespace GUIEngine.WorkBench.ControlContainer
         public int AddCustomProperty(string PropertyName, object Value)
         {
             this.CProperties.Add(new CustomProperty(PropertyName, Value));
-            this.PropertyGrid.SelectedObject = this.CProperties;
+            this.PropertyGrid.SelectedObject = this.CProperties; this.PropertyGrid.Refresh();
             return 0;
         }
 
@@ -217,7 +217,7 @@ namespace GUIEngine.WorkBench.ControlContainer
         {
             CustomProperty value = new CustomProperty(CategoryName, PropertyName, PropertyDisplayName, Value, Description, ReadOnly, Visible);
             this.CProperties.Add(value);
-            this.PropertyGrid.SelectedObject = this.CProperties;
+            this.PropertyGrid.SelectedObject = this.CProperties; this.PropertyGrid.Refresh();
             return 0;
         }
 
@@ -225,21 +225,21 @@ namespace GUIEngine.WorkBench.ControlContainer
         {
             CustomProperty value = new CustomProperty(CategoryName, PropertyName, PropertyDisplayName, Value, Description, ReadOnly, Visible, IsPwd);
             this.CProperties.Add(value);
-            this.PropertyGrid.SelectedObject = this.CProperties;
+            this.PropertyGrid.SelectedObject = this.CProperties; this.PropertyGrid.Refresh();
             return 0;
         }
 
         public int AddCustomProperty(string PropertyName, string PropertyDisplayName, object Value)
         {
             this.CProperties.Add(new CustomProperty(PropertyName, PropertyDisplayName, Value));
-            this.PropertyGrid.SelectedObject = this.CProperties;
+            this.PropertyGrid.SelectedObject = this.CProperties; this.PropertyGrid.Refresh();
             return 0;
         }
 
         public void RemoveCustomProperty(string PropertyName)
         {
             this.CProperties.Remove(PropertyName);
-            this.PropertyGrid.SelectedObject = this.CProperties;
+            this.PropertyGrid.SelectedObject = this.CProperties; this.PropertyGrid.Refresh();
         }
 
         /// <summary>
@@ -248,13 +248,13 @@ namespace GUIEngine.WorkBench.ControlContainer
         public void RemoveCustomProperty(int Index)
         {
             this.CProperties.RemoveAt(Index);
-            this.PropertyGrid.SelectedObject = this.CProperties;
+            this.PropertyGrid.SelectedObject = this.CProperties; this.PropertyGrid.Refresh();
         }
 
         public void SetPropertyReadOnly(int Index, bool ReadOnly)
         {
             this.CProperties[Index].ReadOnly = ReadOnly;
-            this.PropertyGrid.SelectedObject = this.CProperties;
+            this.PropertyGrid.SelectedObject = this.CProperties; this.PropertyGrid.Refresh();
         }
 
         /// <summary>
@@ -270,13 +270,13 @@ namespace GUIEngine.WorkBench.ControlContainer
                     property.ReadOnly = ReadOnly;
                 }
             }
-            this.PropertyGrid.SelectedObject = this.CProperties;
+            this.PropertyGrid.SelectedObject = this.CProperties; this.PropertyGrid.Refresh();
         }
 
         public void SetPropertyVisible(int Index, bool Visible)
         {
             this.CProperties[Index].Visible = Visible;
-            this.PropertyGrid.SelectedObject = this.CProperties;
+            this.PropertyGrid.SelectedObject = this.CProperties; this.PropertyGrid.Refresh();
         }
 
         /// <summary>
@@ -292,7 +292,7 @@ namespace GUIEngine.WorkBench.ControlContainer
                     property.Value = value;
                 }
             }
-            this.PropertyGrid.SelectedObject = this.CProperties;
+            this.PropertyGrid.SelectedObject = this.CProperties; this.PropertyGrid.Refresh();
         }
 
         public void SetPropertyVisible(string PropertyName, bool Visible)
@@ -304,7 +304,7 @@ namespace GUIEngine.WorkBench.ControlContainer
                     property.Visible = Visible;
                 }
             }
-            this.PropertyGrid.SelectedObject = this.CProperties;
+            this.PropertyGrid.SelectedObject = this.CProperties; this.PropertyGrid.Refresh();
         }
 
         /// <summary>
@@ -313,7 +313,7 @@ namespace GUIEngine.WorkBench.ControlContainer
         public void Reset()
         {
             this.CProperties.Clear();
-            this.PropertyGrid.SelectedObject = this.CProperties;
+            this.PropertyGrid.SelectedObject = this.CProperties; this.PropertyGrid.Refresh();
         }
 
         /// <summary>
@@ -492,11 +492,11 @@ namespace GUIEngine.WorkBench.ControlContainer
         {
             get
             {
-                return this.PropertyGrid.PropertySort;
+                return EnumTranslation.I2W_PropertySort(this.PropertyGrid.PropertySort);
             }
             set
             {
-                this.PropertyGrid.PropertySort = value;
+                this.PropertyGrid.PropertySort = EnumTranslation.W2I_PropertySort(value);
             }
         }
 

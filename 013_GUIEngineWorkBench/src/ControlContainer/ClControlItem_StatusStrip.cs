@@ -7,13 +7,9 @@ namespace GUIEngine.WorkBench.ControlContainer
     using System.Windows.Forms;
     using System.Drawing;
 
-    using IGUIEngine.WorkBench.Global;
 
-    using IGUIEngine.WorkBench.DocumentContainer;
 
     using GUIEngine.WorkBench.ControlEventArgs;
-    using GUIEngine.WorkBench.EventControlArgs;
-    using IGUIEngine.WorkBench.ControlContainer;
     using GUIEngine.WorkBench.Global;
     using ObjectStore.ui;
 
@@ -352,8 +348,8 @@ namespace GUIEngine.WorkBench.ControlContainer
             stl.Width = Width;
             stl.Height = (Control as StatusStrip).Height - 6;
             stl.Visible = true;
-            stl.BorderStyle = BorderStyle.Fixed3D;
-            stl.Anchor = AnchorStyles.Top;
+            stl.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
+            stl.Anchor = System.Windows.Forms.AnchorStyles.Top;
             stl.Font = new Font("Small Fonts", 6.75f);
             stl.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
             stl.AutoCompleteSource = AutoCompleteSource.CustomSource;
@@ -636,11 +632,10 @@ namespace GUIEngine.WorkBench.ControlContainer
             }
             else
             {
-                // Value is checked against the bar's current range, 0..100 when new, before
-                // Minimum and Maximum are applied. A value outside it throws.
-                pb.Value = Value;
+                // The range comes first, so Value is checked against it.
                 pb.Minimum = Minimum;
                 pb.Maximum = Maximum;
+                pb.Value = Value;
                 pb.Step = Step;
             }
             pb.Text = ToolTipText;

@@ -1,8 +1,8 @@
 namespace GUIEngine.WorkBench.Global
 {
     #region USE
+    using GUIEngine.WorkBench.ControlContainer;
 
-    using IGUIEngine.WorkBench.Global;
     #endregion USE
 
     /// <summary>

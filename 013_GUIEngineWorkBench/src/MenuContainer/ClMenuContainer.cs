@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Crownwood.DotNetMagic.Docking;
 using Crownwood.DotNetMagic.Common;
 using Crownwood.DotNetMagic.Controls;
-using Crownwood.DotNetMagic.Win32;
 using ObjectStore.configuration;
 using ObjectStore.factory;
 using ObjectStore.xml;
@@ -283,9 +282,8 @@ namespace GUIEngine.WorkBench.MenuContainer
     {
       ClContextItems context = mnuContextManager.Search(Context);
       object item = null;
-      // This throws NullReferenceException when Context was never registered, because Search
-      // result is used unchecked.
-      if (context.TryGetValue(Name, out item))
+      // A context that was never registered has no toolbars to show or hide.
+      if (context != null && context.TryGetValue(Name, out item))
       {
         if (item is ClMenuItem_ToolBar)
         {
@@ -372,7 +370,7 @@ namespace GUIEngine.WorkBench.MenuContainer
         switch (item.ID)
         {
           case GlobalDefinitions.GUIE_MENUITEM_MENUBAR:
-            toolstripMenuPanel.Controls.Remove(item as Control);
+            toolstripMenuPanel.Controls.Remove(item.Component as Control);
             break;
         }
         ClContextItems ctx = mnuContextManager.Search(context);

@@ -23,7 +23,17 @@ namespace GUIEngine.WorkBench.ControlContainer
             Panel=7,
             GenericItem=9,
             StatusStrip = 11,
-            ScrollableGroupBar = 14
+            ScrollableGroupBar = 14,
+            // The upper-case names the control container's default dock sides use.
+            TREEVIEW = TreeView,
+            LISTVIEW = ListView,
+            PROPERTYGRID = PropertyGrid,
+            PANEL = Panel,
+            MENU = 8,
+            WEBBROWSER = 10,
+            VARIABLEVIEW = 12,
+            LISTTABLE = 13,
+            CHECKTABLE = 15
         }
     }
 }

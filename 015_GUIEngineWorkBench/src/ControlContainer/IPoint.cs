@@ -6,7 +6,7 @@ namespace GUIEngine.WorkBench.ControlContainer
 {
 	/// <summary>
 	/// Engine-neutral point. The operators below cast their operands to ClPoint, so any other
-	/// subclass or a null operand throws NullReferenceException.
+	/// subclass or a null operand throws NullReferenceException (== and != take null).
 	/// </summary>
 	public abstract class IPoint
 	{
@@ -59,17 +59,18 @@ namespace GUIEngine.WorkBench.ControlContainer
 			return new ClPoint(point);
 		}
 		/// <summary>
-		/// Equality reads the native values of both sides, so comparing with null through == throws
-		/// instead of returning false.
+		/// Equality reads the native values of both sides; null equals only null.
 		/// </summary>
 		public static  bool  operator ==(  IPoint left, IPoint right)
 		{
+			if ((object)left == null || (object)right == null) return (object)left == (object)right;
 			System.Drawing.Point p1 = (left as ClPoint).NativeObject;
 			System.Drawing.Point p2 =  (right as ClPoint).NativeObject;
 			return (p1==p2);
 		}
 		public static  bool  operator !=(  IPoint left, IPoint right)
 		{
+			if ((object)left == null || (object)right == null) return (object)left != (object)right;
 			System.Drawing.Point p1 =  (left as ClPoint).NativeObject;
 			System.Drawing.Point p2 =  (right as ClPoint).NativeObject;
 			return (p1!=p2);

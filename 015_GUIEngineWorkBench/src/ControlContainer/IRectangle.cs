@@ -114,10 +114,11 @@ namespace GUIEngine.WorkBench.ControlContainer
 		#endregion
 		#region operators
 		/// <summary>
-		/// Both operands must be ClRectangle; a null operand throws instead of comparing.
+		/// Both operands must be ClRectangle; null equals only null.
 		/// </summary>
 		public static  bool operator ==( IRectangle left,  IRectangle right)
 		{
+			if ((object)left == null || (object)right == null) return (object)left == (object)right;
 			Rectangle left_ = (left as ClRectangle).NativeObject;
 			Rectangle right_ = (right as ClRectangle).NativeObject;
 			return ( left_ == right_);
@@ -125,6 +126,7 @@ namespace GUIEngine.WorkBench.ControlContainer
 		
 		public static  bool operator !=(IRectangle left, IRectangle right)
 		{
+			if ((object)left == null || (object)right == null) return (object)left != (object)right;
 			Rectangle left_ = (left as ClRectangle).NativeObject;
 			Rectangle right_ = (right as ClRectangle).NativeObject;
 			return ( left_ != right_);

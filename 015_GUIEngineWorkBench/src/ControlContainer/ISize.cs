@@ -38,11 +38,13 @@ namespace GUIEngine.WorkBench.ControlContainer
 		}
 		public static  bool operator ==( ISize sz1,  ISize sz2)
 		{
-			// Neither side is checked for null before its native value is read.
+			// Null equals only null.
+			if ((object)sz1 == null || (object)sz2 == null) return (object)sz1 == (object)sz2;
 			return (sz1 as ClSize).NativeObject == (sz2 as ClSize).NativeObject;
 		}
 		public static  bool operator !=( ISize sz1,  ISize sz2)
 		{
+			if ((object)sz1 == null || (object)sz2 == null) return (object)sz1 != (object)sz2;
 			return ( sz1 as ClSize).NativeObject != ( sz2 as ClSize).NativeObject;
 		}
 		public static explicit operator System.Drawing.Size(  ISize sz)

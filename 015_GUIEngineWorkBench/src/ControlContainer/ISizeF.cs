@@ -6,7 +6,7 @@ namespace GUIEngine.WorkBench.ControlContainer
 {
 	/// <summary>
 	/// Engine-neutral floating-point size. The operators cast their operands to ClSizeF, so other
-	/// subclasses or null throw.
+	/// subclasses or null throw (== and != take null).
 	/// </summary>
 	public abstract class ISizeF
 	{
@@ -38,11 +38,13 @@ namespace GUIEngine.WorkBench.ControlContainer
 		}
 		public static  bool operator ==( ISizeF sz1,  ISizeF sz2)
 		{
+			if ((object)sz1 == null || (object)sz2 == null) return (object)sz1 == (object)sz2;
 			// Exact float equality, so 0.1f+0.2f may not equal 0.3f.
 			return (sz1 as ClSizeF).NativeObject ==  (sz2 as ClSizeF).NativeObject;
 		}
 		public static  bool operator !=( ISizeF sz1,  ISizeF sz2)
 		{
+			if ((object)sz1 == null || (object)sz2 == null) return (object)sz1 != (object)sz2;
 			return ( sz1 as ClSizeF).NativeObject != ( sz2 as ClSizeF).NativeObject;
 		}
 		/// <summary>

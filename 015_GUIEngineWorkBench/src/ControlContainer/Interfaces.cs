@@ -1,4 +1,3 @@
-using GUIEngine.ObjectStore;
 using GUIEngine.WorkBench.ControlEventArgs;
 using SysGrap = System.Drawing.Graphics;
 using System.IO;

@@ -1,0 +1,30 @@
+using System.Drawing;
+
+namespace GUIEngine.WorkBench.ControlContainer
+{
+    /// <summary>
+    /// Wraps a System.Drawing.PointF, which is a value type. NativeObject returns a copy.
+    /// </summary>
+    public class ClPointF : IPointF
+    {
+        public ClPointF() { internalObject = new System.Drawing.PointF(); }
+
+        public ClPointF(System.Drawing.PointF obj)
+        {
+            internalObject = obj;
+        }
+
+        public ClPointF(float x, float y)
+        {
+            internalObject = new System.Drawing.PointF(x, y);
+        }
+
+        public System.Drawing.PointF NativeObject { get { return internalObject; } }
+
+        public override bool IsEmpty { get { return internalObject.IsEmpty; } }
+
+        public override float X { get { return internalObject.X; } set { internalObject.X = value; } }
+
+        public override float Y { get { return internalObject.Y; } set { internalObject.Y = value; } }
+    }
+}
