@@ -5,6 +5,7 @@ using GUIEngine;
 using GUIEngine.WorkBench;
 using GUIEngine.WorkBench.ControlContainer;
 using GUIEngine.WorkBench.MenuContainer;
+using Crownwood.DotNetMagic.Controls;
 using Crownwood.DotNetMagic.Docking;
 using Xunit;
 using CONSTANTS = GUIEngine.WorkBench.ControlContainer.CONSTANTS;
@@ -35,7 +36,11 @@ namespace Tests.GUI
 					wb.ControlContainer.Add(ctx + ".Tree", "Tree", ctx, (short)CONSTANTS.CONTROLS.TreeView);
 					wb.ControlContainer.Add(ctx + ".Props", "Props", ctx, (short)CONSTANTS.CONTROLS.PropertyGrid);
 				}
+				wb.DocumentContainer.Add("A.Home", "Home", "A", new DocView());
+				wb.DocumentContainer.Add("A.Setup", "Setup", "A", new DocView());
 				wb.Show("A");
+				TabbedGroups tabs = (TabbedGroups)wb.DocumentContainer.MDIManagerControl;
+				tabs.SelectedPage = tabs.TabPages.Cast<TabPage>().First(t => t.Text == "Setup");
 				wb.ControlContainer.ShowControl("A.Tree");
 				wb.ControlContainer.ShowControl("A.Props");
 				wb.ControlContainer.HideControl("A.Props");
@@ -58,6 +63,7 @@ namespace Tests.GUI
 				Assert.False(wb.ControlContainer.IsItemVisible("A.Props"));
 				Assert.False(wb.ControlContainer.IsItemVisible("B.Props"));
 				Assert.Equal(300, two.Left);
+				Assert.Equal("A.Setup", wb.DocumentContainer.Selected("A").Name);
 			}
 		}
 	}
