@@ -64,7 +64,7 @@ namespace GUIEngine.WorkBench.ControlContainer
 			}
 		}
 
-		public GUIEngine.WorkBench.PixelFormat PixelFormat 
+		public PixelFormat PixelFormat 
 		{ 
 			get 
 			{ 

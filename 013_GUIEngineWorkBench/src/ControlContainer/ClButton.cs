@@ -1448,7 +1448,7 @@ namespace GUIEngine.WorkBench.ControlContainer
 
         #region Click
 
-        public event ClEventArgs.EventClick Click;
+        public event EventClick Click;
 
         private void WE_Click(object sender, System.EventArgs e)
         {

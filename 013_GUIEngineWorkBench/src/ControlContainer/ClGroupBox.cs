@@ -58,27 +58,27 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// EnumAutoSizeMode in both directions: I2W when reading from the box and W2I when writing to
     /// it.
     /// </summary>
-    public GUIEngine.WorkBench.AutoSizeMode AutoSizeMode
+    public AutoSizeMode AutoSizeMode
     {
-      get { return GUIEngine.WorkBench.EnumAutoSizeMode.I2W_AutoSizeMode(internalObject.AutoSizeMode); }
-      set { internalObject.AutoSizeMode = GUIEngine.WorkBench.EnumAutoSizeMode.W2I_AutoSizeMode(value); }
+      get { return EnumAutoSizeMode.I2W_AutoSizeMode(internalObject.AutoSizeMode); }
+      set { internalObject.AutoSizeMode = EnumAutoSizeMode.W2I_AutoSizeMode(value); }
     }
 
     /// <summary>
     /// Each read builds a new ClRectangle around the current native value. Two reads therefore
     /// never return the same wrapper object, even when the rectangle has not changed.
     /// </summary>
-    public GUIEngine.WorkBench.IRectangle DisplayRectangle
+    public IRectangle DisplayRectangle
     { get { return new ClRectangle(internalObject.DisplayRectangle); } }
 
     /// <summary>
     /// FlatStyle is translated through EnumFlatStyle: I2W on read and W2I on write, the same way as
     /// the other enum properties.
     /// </summary>
-    public GUIEngine.WorkBench.FlatStyle FlatStyle
+    public FlatStyle FlatStyle
     {
-      get { return GUIEngine.WorkBench.EnumFlatStyle.I2W_FlatStyle(internalObject.FlatStyle); }
-      set { internalObject.FlatStyle = GUIEngine.WorkBench.EnumFlatStyle.W2I_FlatStyle(value); }
+      get { return EnumFlatStyle.I2W_FlatStyle(internalObject.FlatStyle); }
+      set { internalObject.FlatStyle = EnumFlatStyle.W2I_FlatStyle(value); }
     }
 
     public bool TabStop
@@ -103,10 +103,10 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// Anchor is a combinable set of edges. EnumAnchorStyles converts the whole value in each
     /// direction.
     /// </summary>
-    public GUIEngine.WorkBench.AnchorStyles Anchor
+    public AnchorStyles Anchor
     {
-      get { return GUIEngine.WorkBench.EnumAnchorStyles.I2W_AnchorStyles(internalObject.Anchor); }
-      set { internalObject.Anchor = GUIEngine.WorkBench.EnumAnchorStyles.W2I_AnchorStyles(value); }
+      get { return EnumAnchorStyles.I2W_AnchorStyles(internalObject.Anchor); }
+      set { internalObject.Anchor = EnumAnchorStyles.W2I_AnchorStyles(value); }
     }
 
     /// <summary>
@@ -114,7 +114,7 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// IPoint implementation, or null, becomes null after the 'as' cast, and reading NativeObject
     /// then throws a NullReferenceException.
     /// </summary>
-    public GUIEngine.WorkBench.IPoint AutoScrollOffset
+    public IPoint AutoScrollOffset
     {
       get { return new ClPoint(internalObject.AutoScrollOffset); }
       set { ClPoint c = value as ClPoint;  internalObject.AutoScrollOffset = c.NativeObject; }
@@ -131,7 +131,7 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// what is handed to the box. The getter wraps whatever image the box currently holds in a new
     /// ClImage.
     /// </summary>
-    public GUIEngine.WorkBench.IImage BackgroundImage
+    public IImage BackgroundImage
     {
       get { return new ClImage(internalObject.BackgroundImage); }
       set { ClImage c = value as ClImage;  internalObject.BackgroundImage = c.NativeObject; }
@@ -140,10 +140,10 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// <summary>
     /// ImageLayout is converted through EnumImageLayout: I2W on read and W2I on write.
     /// </summary>
-    public GUIEngine.WorkBench.ImageLayout BackgroundImageLayout
+    public ImageLayout BackgroundImageLayout
     {
-      get { return GUIEngine.WorkBench.EnumImageLayout.I2W_ImageLayout(internalObject.BackgroundImageLayout); }
-      set { internalObject.BackgroundImageLayout = GUIEngine.WorkBench.EnumImageLayout.W2I_ImageLayout(value); }
+      get { return EnumImageLayout.I2W_ImageLayout(internalObject.BackgroundImageLayout); }
+      set { internalObject.BackgroundImageLayout = EnumImageLayout.W2I_ImageLayout(value); }
     }
 
     /// <summary>
@@ -157,7 +157,7 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// The setter requires a ClRectangle and assigns position and size in one native call, so it
     /// differs from setting Location and Size separately.
     /// </summary>
-    public GUIEngine.WorkBench.IRectangle Bounds
+    public IRectangle Bounds
     {
       get { return new ClRectangle(internalObject.Bounds); }
       set { ClRectangle c = value as ClRectangle;  internalObject.Bounds = c.NativeObject; }
@@ -181,14 +181,14 @@ namespace GUIEngine.WorkBench.ControlContainer
       set { internalObject.CausesValidation = value; }
     }
 
-    public GUIEngine.WorkBench.IRectangle ClientRectangle
+    public IRectangle ClientRectangle
     { get { return new ClRectangle(internalObject.ClientRectangle); } }
 
     /// <summary>
     /// The setter requires a ClSize. Client size excludes the box's border and caption area, so it
     /// is smaller than Size.
     /// </summary>
-    public GUIEngine.WorkBench.ISize ClientSize
+    public ISize ClientSize
     {
       get { return new ClSize(internalObject.ClientSize); }
       set { ClSize c = value as ClSize;  internalObject.ClientSize = c.NativeObject; }
@@ -203,7 +203,7 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// <summary>
     /// Each read builds a new ClControlCollection over the box's live native Controls collection.
     /// </summary>
-    public GUIEngine.WorkBench.IControlCollection Controls
+    public IControlCollection Controls
     { get { return new ClControlCollection(internalObject.Controls); } }
 
     public bool Created
@@ -213,7 +213,7 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// The setter requires a ClCursor, and the getter wraps the native cursor in a new ClCursor on
     /// each read.
     /// </summary>
-    public GUIEngine.WorkBench.ICursor Cursor
+    public ICursor Cursor
     {
       get { return new ClCursor(internalObject.Cursor); }
       set { ClCursor c = value as ClCursor;  internalObject.Cursor = c.NativeObject; }
@@ -228,10 +228,10 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// <summary>
     /// DockStyle is converted through EnumDockStyle: I2W on read and W2I on write.
     /// </summary>
-    public GUIEngine.WorkBench.DockStyle Dock
+    public DockStyle Dock
     {
-      get { return GUIEngine.WorkBench.EnumDockStyle.I2W_DockStyle(internalObject.Dock); }
-      set { internalObject.Dock = GUIEngine.WorkBench.EnumDockStyle.W2I_DockStyle(value); }
+      get { return EnumDockStyle.I2W_DockStyle(internalObject.Dock); }
+      set { internalObject.Dock = EnumDockStyle.W2I_DockStyle(value); }
     }
 
     public bool Enabled
@@ -247,7 +247,7 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// The setter requires a ClFont. The native font then applies to the box's caption and is
     /// inherited by children that have not set their own font.
     /// </summary>
-    public GUIEngine.WorkBench.IFont Font
+    public IFont Font
     {
       get { return new ClFont(internalObject.Font); }
       set { ClFont c = value as ClFont;  internalObject.Font = c.NativeObject; }
@@ -304,7 +304,7 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// Overrides the base Location. It returns a new ClPoint per read, and the setter requires a
     /// ClPoint.
     /// </summary>
-    public override GUIEngine.WorkBench.IPoint Location
+    public override IPoint Location
     {
       get { return new ClPoint(internalObject.Location); }
       set { ClPoint c = value as ClPoint;  internalObject.Location = c.NativeObject; }
@@ -314,13 +314,13 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// The setter requires a ClSize. The native box clamps its Size against this value and
     /// MinimumSize.
     /// </summary>
-    public GUIEngine.WorkBench.ISize MaximumSize
+    public ISize MaximumSize
     {
       get { return new ClSize(internalObject.MaximumSize); }
       set { ClSize c = value as ClSize;  internalObject.MaximumSize = c.NativeObject; }
     }
 
-    public GUIEngine.WorkBench.ISize MinimumSize
+    public ISize MinimumSize
     {
       get { return new ClSize(internalObject.MinimumSize); }
       set { ClSize c = value as ClSize;  internalObject.MinimumSize = c.NativeObject; }
@@ -355,7 +355,7 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// The setter requires a ClRegion. The getter wraps the box's current native region in a new
     /// ClRegion.
     /// </summary>
-    public GUIEngine.WorkBench.IRegion Region
+    public IRegion Region
     {
       get { return new ClRegion(internalObject.Region); }
       set { ClRegion c = value as ClRegion;  internalObject.Region = c.NativeObject; }
@@ -370,17 +370,17 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// <summary>
     /// RightToLeft is converted through EnumRightToLeft: I2W on read and W2I on write.
     /// </summary>
-    public GUIEngine.WorkBench.RightToLeft RightToLeft
+    public RightToLeft RightToLeft
     {
-      get { return GUIEngine.WorkBench.EnumRightToLeft.I2W_RightToLeft(internalObject.RightToLeft); }
-      set { internalObject.RightToLeft = GUIEngine.WorkBench.EnumRightToLeft.W2I_RightToLeft(value); }
+      get { return EnumRightToLeft.I2W_RightToLeft(internalObject.RightToLeft); }
+      set { internalObject.RightToLeft = EnumRightToLeft.W2I_RightToLeft(value); }
     }
 
     /// <summary>
     /// Overrides the base Size. The setter requires a ClSize and is subject to the native
     /// MinimumSize and MaximumSize.
     /// </summary>
-    public override GUIEngine.WorkBench.ISize Size
+    public override ISize Size
     {
       get { return new ClSize(internalObject.Size); }
       set { ClSize c = value as ClSize;  internalObject.Size = c.NativeObject; }
@@ -435,7 +435,7 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// <summary>
     /// Each read wraps the box's current native preferred size in a new ClSize.
     /// </summary>
-    public GUIEngine.WorkBench.ISize PreferredSize
+    public ISize PreferredSize
     { get { return new ClSize(internalObject.PreferredSize); } }
 
     /// <summary>
@@ -448,7 +448,7 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// Converts a screen point to coordinates relative to the box's client area. The argument must
     /// be a ClPoint, and the result is a new ClPoint.
     /// </summary>
-    public GUIEngine.WorkBench.IPoint PointToClient(GUIEngine.WorkBench.IPoint p)
+    public IPoint PointToClient(IPoint p)
     {
       ClPoint c = p as ClPoint;
       return new ClPoint(internalObject.PointToClient(c.NativeObject));
@@ -517,7 +517,7 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// <summary>
     /// Converts a client point to screen coordinates. The argument must be a ClPoint.
     /// </summary>
-    public GUIEngine.WorkBench.IPoint PointToScreen(GUIEngine.WorkBench.IPoint p)
+    public IPoint PointToScreen(IPoint p)
     {
       ClPoint c = p as ClPoint;
       return new ClPoint(internalObject.PointToScreen(c.NativeObject));
@@ -527,7 +527,7 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// The argument must be a ClRectangle, and the result is a new ClRectangle in client
     /// coordinates.
     /// </summary>
-    public GUIEngine.WorkBench.IRectangle RectangleToClient(GUIEngine.WorkBench.IRectangle r)
+    public IRectangle RectangleToClient(IRectangle r)
     {
       ClRectangle c = r as ClRectangle;
       return new ClRectangle(internalObject.RectangleToClient(c.NativeObject));
@@ -537,7 +537,7 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// The argument must be a ClRectangle, and the result is a new ClRectangle in screen
     /// coordinates.
     /// </summary>
-    public GUIEngine.WorkBench.IRectangle RectangleToScreen(GUIEngine.WorkBench.IRectangle r)
+    public IRectangle RectangleToScreen(IRectangle r)
     {
       ClRectangle c = r as ClRectangle;
       return new ClRectangle(internalObject.RectangleToScreen(c.NativeObject));
@@ -559,7 +559,7 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// <summary>
     /// The factor must be a ClSizeF, and its NativeObject is passed as the scale factor.
     /// </summary>
-    public void Scale(GUIEngine.WorkBench.ISizeF factor)
+    public void Scale(ISizeF factor)
     {
       ClSizeF c = factor as ClSizeF;
       internalObject.Scale(c.NativeObject);
@@ -600,7 +600,7 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// Wraps the native Graphics in a Surface. The caller owns the drawing surface for as long as
     /// it uses it.
     /// </summary>
-    public GUIEngine.WorkBench.ISurface CreateGraphics()
+    public ISurface CreateGraphics()
     { return new Surface(internalObject.CreateGraphics()); }
 
     /// <summary>
@@ -633,7 +633,7 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// The bitmap must be a ClBitmap and the bounds must be a ClRectangle. Both are unwrapped
     /// before the native render.
     /// </summary>
-    public void DrawToBitmap(GUIEngine.WorkBench.IBitmap bitmap, GUIEngine.WorkBench.IRectangle targetBounds)
+    public void DrawToBitmap(IBitmap bitmap, IRectangle targetBounds)
     {
       ClBitmap c = bitmap as ClBitmap;
       ClRectangle r = targetBounds as ClRectangle;
@@ -650,7 +650,7 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// The point must be a ClPoint in client coordinates. The native child found there is wrapped
     /// in a new ClControl.
     /// </summary>
-    public GUIEngine.WorkBench.ControlContainer.IControl GetChildAtPoint(GUIEngine.WorkBench.IPoint pt)
+    public GUIEngine.WorkBench.ControlContainer.IControl GetChildAtPoint(IPoint pt)
     {
       ClPoint c = pt as ClPoint;
       return new ClControl(internalObject.GetChildAtPoint(c.NativeObject));
@@ -672,7 +672,7 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// <summary>
     /// The region must be a ClRegion. Only that area is marked for repaint.
     /// </summary>
-    public void Invalidate(GUIEngine.WorkBench.IRegion region)
+    public void Invalidate(IRegion region)
     {
       ClRegion c = region as ClRegion;
       internalObject.Invalidate(c.NativeObject);
@@ -681,7 +681,7 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// <summary>
     /// The region must be a ClRegion. Passing true also marks child controls inside that area.
     /// </summary>
-    public void Invalidate(GUIEngine.WorkBench.IRegion region, bool invalidateChildren)
+    public void Invalidate(IRegion region, bool invalidateChildren)
     {
       ClRegion c = region as ClRegion;
       internalObject.Invalidate(c.NativeObject, invalidateChildren);
@@ -690,7 +690,7 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// <summary>
     /// The rectangle must be a ClRectangle. Only that area is marked for repaint.
     /// </summary>
-    public void Invalidate(GUIEngine.WorkBench.IRectangle rc)
+    public void Invalidate(IRectangle rc)
     {
       ClRectangle c = rc as ClRectangle;
       internalObject.Invalidate(c.NativeObject);
@@ -700,7 +700,7 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// The rectangle must be a ClRectangle. Passing true also marks child controls inside that
     /// area.
     /// </summary>
-    public void Invalidate(GUIEngine.WorkBench.IRectangle rc, bool invalidateChildren)
+    public void Invalidate(IRectangle rc, bool invalidateChildren)
     {
       ClRectangle c = rc as ClRectangle;
       internalObject.Invalidate(c.NativeObject, invalidateChildren);
@@ -715,7 +715,7 @@ namespace GUIEngine.WorkBench.ControlContainer
     /// <summary>
     /// The proposed size must be a ClSize, and the native answer comes back as a new ClSize.
     /// </summary>
-    public GUIEngine.WorkBench.ISize GetPreferredSize(GUIEngine.WorkBench.ISize proposedSize)
+    public ISize GetPreferredSize(ISize proposedSize)
     {
       ClSize c = proposedSize as ClSize;
       return new ClSize(internalObject.GetPreferredSize(c.NativeObject));
@@ -724,7 +724,7 @@ namespace GUIEngine.WorkBench.ControlContainer
     public void ResetBindings()
     { internalObject.ResetBindings(); }
 
-    public override void InitForPopulation(GUIEngine.WorkBench.IPoint location, GUIEngine.WorkBench.ISize size)
+    public override void InitForPopulation(IPoint location, ISize size)
     { throw new Exception("The method or operation is not implemented."); }
 
     #endregion

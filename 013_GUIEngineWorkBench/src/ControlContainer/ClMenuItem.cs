@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Resources;
 using System.Windows.Forms;
 using GUIEngine.WorkBench;
-using GUIEngine.WorkBench.Internal;
 
 namespace GUIEngine.WorkBench.ControlContainer
 {

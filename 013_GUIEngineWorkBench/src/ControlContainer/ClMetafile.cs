@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Drawing.Text;
 using System.IO;
+using GUIEngine.WorkBench.Global;
 
 namespace GUIEngine.WorkBench.ControlContainer
 {

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using GUIEngine.WorkBench.ControlEventArgs;
-using GUIEngine.WorkBench.Enumerations;
 using GUIEngine.WorkBench;
 
 

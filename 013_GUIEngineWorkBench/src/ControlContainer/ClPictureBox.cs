@@ -3,9 +3,7 @@ using System.Drawing;
 using System.Drawing.Design;
 using System.ComponentModel;
 using System.Windows.Forms;
-using GUIEngine.WorkBench.ControlContainer.ControlCollections;
 using GUIEngine.WorkBench.ControlEventArgs;
-using GUIEngine.WorkBench.OptionForm;
 
 namespace GUIEngine.WorkBench.ControlContainer {
     /// <summary>

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
-using GUIEngine.WorkBench.Serialization;
 using GUIEngine.WorkBench.ControlEventArgs;
 
 namespace GUIEngine.WorkBench.ControlContainer
@@ -40,7 +39,7 @@ namespace GUIEngine.WorkBench.ControlContainer
 		/// <summary>
 		/// Raised with the sender and key code that CustomControl reports, passed on unchanged.
 		/// </summary>
-		public event PreProcessKey OnKeyCodeRecieved;
+		public event CustomControl.PreProcessKey OnKeyCodeRecieved;
 
 		/// <summary>
 		/// Gives code in this assembly the wrapped control without going through the engine

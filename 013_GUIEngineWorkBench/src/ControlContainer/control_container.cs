@@ -4,10 +4,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Drawing.Printing;
 using System.ComponentModel;
-using Bratazo.Toolbox;
-using IGUIEngine;
-using GUIEngine.WorkBench.EventHandler;
-using DotNetMagic;
+using GUIEngine.WorkBench.Global;
 
 namespace GUIEngine.WorkBench.ControlContainer
 {

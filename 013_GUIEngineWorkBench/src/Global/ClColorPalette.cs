@@ -3,7 +3,7 @@ namespace GUIEngine.WorkBench.Global
     #region USE
 
     using System;
-    using IGUIEngine.WorkBench.Global;
+    using GUIEngine.WorkBench.ControlContainer;
     using System.Drawing.Imaging;
     using System.Drawing;
 

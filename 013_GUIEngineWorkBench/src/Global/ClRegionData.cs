@@ -3,8 +3,8 @@ namespace GUIEngine.WorkBench.Global
     #region USE
 
     using System.Drawing.Drawing2D;
+    using GUIEngine.WorkBench.ControlContainer;
 
-    using IGUIEngine.WorkBench.Global;
 
     #endregion USE
 
