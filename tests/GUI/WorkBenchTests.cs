@@ -239,7 +239,13 @@ namespace Tests.GUI
 				Assert.DoesNotContain(bars.Controls.Cast<Control>(), c => c.Name == "B.ToolBar1");
 				Assert.Contains(bars.Controls.Cast<Control>(), c => c.Name == IGUIEngineConstants.GLOBAL_TOOLBARAPP);
 
+				wb.LockFromUpdate();
 				wb.Show("B");
+				Assert.True(wb.Updating);
+				Assert.Same(Cursors.WaitCursor, b.Form.Cursor);
+				wb.UnLockFromUpdate();
+				Assert.False(wb.Updating);
+				Assert.NotSame(Cursors.WaitCursor, b.Form.Cursor);
 				Application.DoEvents();
 				Assert.False(main.MenuBar.Items["A.ID_A"].Available, "A menu under B");
 				Assert.True(main.MenuBar.Items["B.ID_B"].Available);
