@@ -4,7 +4,7 @@ namespace CommissioningCommon
     /// What the shared controls need of the commissioning plug-in that hosts them: its variable
     /// model, its connection and the lock of its .2CF/.2CD files while watching.
     /// </summary>
-    public partial interface ICommissioningPlugin
+    public interface ICommissioningPlugin
     {
         IVarManager VarManager { get; }
         /// <summary>The plug-in's icons.</summary>
@@ -27,6 +27,8 @@ namespace CommissioningCommon
         void UpdateUserRight();
         void UpdateView();
         void UpdateFromOT();
+        /// <summary>Disables what the device's services do not allow.</summary>
+        void DisableFunctionality(Services services);
         bool[] ColsHidden { get; set; }
     }
 

@@ -1,4 +1,6 @@
 using System;
+using File2CFHelper.HighLevel;
+using ObjectStore.dictionary;
 
 namespace CommissioningCommon
 {
@@ -6,10 +8,23 @@ namespace CommissioningCommon
     /// The texts of the shared controls (keys "%COMMON.*%"), translated through the dictionary that
     /// the plug-in gives to Init. Until then a key translates to itself, or to its default.
     /// </summary>
-    public static partial class T
+    public static class T
     {
         /// <summary>Translation of a key; null or "" when the dictionary has none.</summary>
         private static Func<string, string> lookup;
+
+        /// <summary>Translates through the dictionary from now on; null goes back to untranslated texts.</summary>
+        public static void Init(LocalizedDictionary dict)
+        {
+            if (dict == null)
+            {
+                lookup = null;
+            }
+            else
+            {
+                lookup = dict.GetCompleteItem;
+            }
+        }
 
         public static string Get(string key)
         {
@@ -36,6 +51,18 @@ namespace CommissioningCommon
         public static string Get(string key, string def, params object[] pars)
         {
             return string.Format(Get(key, def), pars);
+        }
+
+        /// <summary>
+        /// The description, link and image of a key in the language, from the .2CT; the values
+        /// stay as they are when the .2CT has none.
+        /// </summary>
+        public static void SetLanguageDescription(File2CT file2CT, string lang, string key, ref string description, ref string link, ref string image)
+        {
+            if (file2CT != null)
+            {
+                file2CT.GetText(lang, key, ref description, ref link, ref image);
+            }
         }
     }
 }

@@ -14,7 +14,6 @@ using ObjectStore.configuration;
 using PluginTypes;
 using ObjectStore.events;
 using ObjectStore.pluginbase;
-using ObvaZoBE.Utils;
 using ObjectStore;
 using ObjectStore.stdout;
 
@@ -111,14 +110,16 @@ namespace Executor
         #region Executor Methods
         public void Initialize()
         {
-            // Every call adds the subscription again, and StartBE calls this overload for each
-            // plugin it starts.
+            // StartBE calls Initialize(name) for each engine it starts: the subscription is taken
+            // off before it is added, so it stays one.
+            ObjectStore.events.SubscriptionManager.Instance.RemoveDelegateSubscription("TranslateEventIntoActionEvent", new List<OTHandler> { TranslateEventIntoAction });
             ObjectStore.events.SubscriptionManager.Instance.AddDelegateSubscription("TranslateEventIntoActionEvent", TranslateEventIntoAction);
             foreach (PluginTypes.AvailableBusinessEngine ae in this.colAvailableBE.Values)
                 ae.Instance.Initialize();
         }
         public void Initialize(string name)
         {
+            ObjectStore.events.SubscriptionManager.Instance.RemoveDelegateSubscription("TranslateEventIntoActionEvent", new List<OTHandler> { TranslateEventIntoAction });
             ObjectStore.events.SubscriptionManager.Instance.AddDelegateSubscription("TranslateEventIntoActionEvent", TranslateEventIntoAction);
 
             PluginTypes.AvailableBusinessEngine be = null;
@@ -257,9 +258,7 @@ namespace Executor
             {
                 if (this.TrxStartManual)
                 {
-                    // The transaction is stopped before the stack is cleared, and TrxStartManual
-                    // is read after TrxStop, so this always returns false, even when the commit
-                    // succeeded.
+                    // The transaction is stopped before the stack is cleared.
                     this.TrxStop();
 
                     if (forceClearStack)
@@ -276,7 +275,7 @@ namespace Executor
                         CountSnapshot.PrintReport(this.beforeSnapshot, this.afterSnapshot, true);
                     }
 
-                    return this.TrxStartManual;
+                    return true;
                 }
 
                 return false;
@@ -295,8 +294,7 @@ namespace Executor
             {
                 if (this.TrxStartManual)
                 {
-                    // The flags are cleared first, so the Undo below runs outside a transaction;
-                    // the return value is false for the same reason as in the commit.
+                    // The flags are cleared first, so the Undo below runs outside a transaction.
                     this.TrxStop();
                     this.trxAborted = true;
                     // Reads the context and document stored for the transaction; trxInit cleared
@@ -307,7 +305,7 @@ namespace Executor
                         this.Undo(this.trxContext, this.trxDocument, new Hashtable());
                     }
                     forceClearStack = false;
-                    return TrxStartManual;
+                    return true;
                 }
                 return false;
             }
@@ -592,11 +590,11 @@ namespace Executor
                         {
                             if (sc.ItemState != null)
                             {
-                                tmpItemReferenceList.Add(new ExtGenericItemReference(sc.ItemState.StructureID, sc.ItemState.IndexID, StateChangeOperation.Insert));
+                                tmpItemReferenceList.Add(new ExtGenericItemReference(sc.ItemState.StructureID, sc.ItemState.IndexID, StateChangeOperation.Add));
                             }
                             else
                             {
-                                tmpItemReferenceList.Add(new ExtGenericItemReference(sc.StructureID, sc.IndexID, StateChangeOperation.Insert));
+                                tmpItemReferenceList.Add(new ExtGenericItemReference(sc.StructureID, sc.IndexID, StateChangeOperation.Add));
                             }
 
                         }
@@ -609,11 +607,11 @@ namespace Executor
                             {
                                 if (sc.ItemState != null)
                                 {
-                                    tmpItemReferenceList.Add(new ExtGenericItemReference(sc.ItemState.StructureID, sc.ItemState.IndexID, StateChangeOperation.Delete));
+                                    tmpItemReferenceList.Add(new ExtGenericItemReference(sc.ItemState.StructureID, sc.ItemState.IndexID, StateChangeOperation.Remove));
                                 }
                                 else
                                 {
-                                    tmpItemReferenceList.Add(new ExtGenericItemReference(sc.StructureID, sc.IndexID, StateChangeOperation.Delete));
+                                    tmpItemReferenceList.Add(new ExtGenericItemReference(sc.StructureID, sc.IndexID, StateChangeOperation.Remove));
                                 }
                             }
                             else
@@ -624,11 +622,11 @@ namespace Executor
                                     StructureChange sc1 = newlst.Get(zz);
                                     if (sc1.ItemState != null)
                                     {
-                                        tmpItemReferenceList.Add(new ExtGenericItemReference(sc1.ItemState.StructureID, sc1.ItemState.IndexID, StateChangeOperation.Delete));
+                                        tmpItemReferenceList.Add(new ExtGenericItemReference(sc1.ItemState.StructureID, sc1.ItemState.IndexID, StateChangeOperation.Remove));
                                     }
                                     else
                                     {
-                                        tmpItemReferenceList.Add(new ExtGenericItemReference(sc1.StructureID, sc1.IndexID, StateChangeOperation.Delete));
+                                        tmpItemReferenceList.Add(new ExtGenericItemReference(sc1.StructureID, sc1.IndexID, StateChangeOperation.Remove));
                                     }
                                 }
                             }
@@ -641,7 +639,7 @@ namespace Executor
                 }
                 else
                 {
-                    studitemref = new ExtGenericItemReference(stud.GetObjectGenericItemReference, StateChangeOperation.Update);
+                    studitemref = new ExtGenericItemReference(stud.GetObjectGenericItemReference, StateChangeOperation.Change);
                     if (stud.NewState is StructureChangeList)
                     {
                         // A negative IndexID means the reference gave no index, so the index of

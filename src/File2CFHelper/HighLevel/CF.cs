@@ -45,7 +45,9 @@ namespace File2CFHelper.HighLevel.CF
     }
 
     /// <summary>
-    /// One parameter of the device. Addresses that a layout lacks are -1.
+    /// One parameter of the device. Type, RW and FunctionType are the names that VariableData
+    /// parses; the attributes (visibility, uploadability, first startup) their device numbers.
+    /// Addresses that a layout lacks are -1.
     /// </summary>
     public class Variable
     {
