@@ -49,7 +49,7 @@ typedef struct {
 } memory_t;
 
 typedef struct { int start, length, address, size; } checksum_t;
-typedef struct { int address, length, bit; uint32_t own; } virtual_t;
+typedef struct { int set, address, length, bit; uint32_t own; } virtual_t;
 
 static memory_t memories[MEM_COUNT];
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
@@ -172,8 +172,8 @@ static void store_checksums(int m)
 
 /* ---- the template file ------------------------------------------------------------------- */
 
-/* A path from a UTF-16 string (BSTR or HGlobalUni), with the program's backslashes as '/'. */
-static void path_from_utf16(const uint16_t *text, char *out, size_t size)
+/* UTF-8 from a UTF-16 string (BSTR or HGlobalUni); a path gets the program's backslashes as '/'. */
+static void utf8_from_utf16(const uint16_t *text, char *out, size_t size, int path)
 {
     size_t n = 0;
     for (; text && *text && n + 4 < size; text++) {
@@ -182,7 +182,7 @@ static void path_from_utf16(const uint16_t *text, char *out, size_t size)
             c = 0x10000 + ((c - 0xD800) << 10) + (text[1] - 0xDC00);
             text++;
         }
-        if (c == '\\')
+        if (c == '\\' && path)
             c = '/';
         if (c < 0x80) {
             out[n++] = (char)c;
@@ -199,6 +199,28 @@ static void path_from_utf16(const uint16_t *text, char *out, size_t size)
             out[n++] = (char)(0x80 | ((c >> 6) & 0x3F));
             out[n++] = (char)(0x80 | (c & 0x3F));
         }
+    }
+    out[n] = 0;
+}
+
+static void path_from_utf16(const uint16_t *text, char *out, size_t size)
+{
+    utf8_from_utf16(text, out, size, 1);
+}
+
+/* UTF-16 from UTF-8, at most room units (characters beyond the basic plane are dropped). */
+static void utf16_from_utf8(const char *text, uint16_t *out, size_t room)
+{
+    const unsigned char *p = (const unsigned char *)text;
+    size_t n = 0;
+    while (*p && n < room) {
+        uint32_t c = *p++;
+        int more = c >= 0xF0 ? 3 : c >= 0xE0 ? 2 : c >= 0xC0 ? 1 : 0;
+        c &= more == 3 ? 0x07 : more == 2 ? 0x0F : more == 1 ? 0x1F : 0x7F;
+        while (more-- > 0 && (*p & 0xC0) == 0x80)
+            c = (c << 6) | (*p++ & 0x3F);
+        if (c < 0x10000)
+            out[n++] = (uint16_t)c;
     }
     out[n] = 0;
 }
@@ -269,7 +291,7 @@ static int save_template(const char *path)
     if (!f)
         return 0;
     memory_t *mem = &memories[MEM_FILE];
-    fprintf(f, "; %s model template\nfw=%u\nhw=%u\ndb=%u\n", FAMILY.name, mem->fw, mem->hw, mem->db);
+    fprintf(f, "; %s model template, in the plain format of the controller stand-in (stubs/ControllerSim)\nfw=%u\nhw=%u\ndb=%u\n", FAMILY.name, mem->fw, mem->hw, mem->db);
     for (int s = 0; s < FAMILY.sets[MEM_FILE]; s++) {
         fprintf(f, "[set %d]\n", s);
         if (mem->set_name[s][0])
@@ -632,7 +654,7 @@ EXPORT uint16_t Raw_Set_ConfigSet_Name(uint8_t index, const uint16_t *name)
     LOCK_AND_REACH(m);
     if (index >= FAMILY.sets[m] || !name)
         return done(ST_BAD_RESPONSE);
-    path_from_utf16(name, memories[m].set_name[index], NAME_LEN);
+    utf8_from_utf16(name, memories[m].set_name[index], NAME_LEN, 0);
     return done(ST_OK);
 }
 
@@ -645,11 +667,7 @@ EXPORT uint16_t Raw_Get_ConfigSet_Name(uint8_t index, uint16_t *name)
     size_t room = 0;
     while (name[room])
         room++;
-    const char *s = memories[m].set_name[index];
-    size_t i = 0;
-    for (; i < room && s[i]; i++)
-        name[i] = (uint8_t)s[i];
-    name[i] = 0;
+    utf16_from_utf8(memories[m].set_name[index], name, room);
     return done(ST_OK);
 }
 
@@ -728,7 +746,7 @@ EXPORT uint16_t Raw_SaveFile(const uint16_t *path)
 
 static void restore(const virtual_t *v)
 {
-    uint32_t *cell = &memories[MEM_DEVICE].cell[0][v->address];
+    uint32_t *cell = &memories[MEM_DEVICE].cell[v->set][v->address];
     uint32_t field = mask(v->length) << v->bit;
     *cell = (*cell & ~field) | (v->own << v->bit);
 }
@@ -745,12 +763,12 @@ EXPORT uint16_t Raw_Set_VirtualizationEx(int32_t a, uint8_t len, uint8_t bit, ui
     if (!valid(a, len, bit, 32) || type > 1)
         return done(ST_BAD_RESPONSE);
     int i = 0;
-    while (i < virtual_count && !(virtuals[i].address == a && virtuals[i].bit == bit))
+    while (i < virtual_count && !(virtuals[i].set == current_set && virtuals[i].address == a && virtuals[i].bit == bit))
         i++;
     if (type == 1 && i == virtual_count) {
         if (virtual_count == MAX_VIRTUAL)
             return done(ST_BAD_RESPONSE);
-        virtual_t v = { a, len, bit, (memories[MEM_DEVICE].cell[0][a] >> bit) & mask(len) };
+        virtual_t v = { current_set, a, len, bit, (memories[MEM_DEVICE].cell[current_set][a] >> bit) & mask(len) };
         virtuals[virtual_count++] = v;
     } else if (type == 0 && i < virtual_count) {
         restore(&virtuals[i]);
@@ -769,7 +787,7 @@ EXPORT uint16_t Raw_Virtualized_Variable_Control(uint8_t status)
         return done(ST_BAD_RESPONSE);
     if (status == 1 && !virtual_on)
         for (int i = 0; i < virtual_count; i++)
-            virtuals[i].own = (memories[MEM_DEVICE].cell[0][virtuals[i].address] >> virtuals[i].bit) & mask(virtuals[i].length);
+            virtuals[i].own = (memories[MEM_DEVICE].cell[virtuals[i].set][virtuals[i].address] >> virtuals[i].bit) & mask(virtuals[i].length);
     if (status != 1 && virtual_on)
         for (int i = 0; i < virtual_count; i++)
             restore(&virtuals[i]);

@@ -27,11 +27,11 @@ namespace Tests.Devices
             Assert.Equal(0, driver.Get_Num_ConfigSet(out sets));
             Assert.Equal(8, sets);
             Assert.Equal(0, driver.Set_Current_ConfigSet(3));
-            Assert.Equal(0, driver.Set_ConfigSet_Name(3, "Night"));
+            Assert.Equal(0, driver.Set_ConfigSet_Name(3, "Nacht kühl"));
             Assert.Equal(0, driver.Set_Variable(4096, 16, 0, true, unchecked((uint)-7)));
-            string name = "..........";
+            string name = "............";
             Assert.Equal(0, driver.Get_ConfigSet_Name(3, ref name));
-            Assert.Equal("Night", name);
+            Assert.Equal("Nacht kühl", name);
             uint v;
             Assert.Equal(0, driver.Get_Variable(4096, 16, 0, true, out v));
             Assert.Equal(0xFFF9u, v);
