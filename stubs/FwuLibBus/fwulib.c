@@ -15,6 +15,7 @@
  *     fw=206
  *     hw=150,MPXPRO full    (up to 3 hardware types it is for, with their descriptions)
  *     from=204              (the firmware versions it can upgrade, the compatibility list)
+ *     ; comment
  *     S1130000...           (any other line is a record of the image, sent one by one)
  * Any other file is refused (BAD_FILE_FORMAT).
  */
@@ -160,7 +161,7 @@ static uint16_t read_firmware(const char *path, firmware_t *fw)
         line[strcspn(line, "\r\n")] = 0;
         unsigned v;
         int n = 0;
-        if (line[0] == 0) {
+        if (line[0] == 0 || line[0] == ';') {
             continue;
         } else if (sscanf(line, "fw=%u", &v) == 1) {
             fw->info.fw_version = v;
