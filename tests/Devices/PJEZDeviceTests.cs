@@ -36,6 +36,16 @@ namespace Tests.Devices
             Assert.Equal(0, driver.Set_Current_ConfigSet(5));
             Assert.Equal(0, driver.Get_VariableEx(4098, 16, 0, 16, false, out v));
             Assert.Equal(15u, v);
+            driver.Disconnect_Device(1, false);
+
+            // The device answers with the same ids and keeps none of the key's sets.
+            Assert.Equal(0, driver.Set_Communication_Protocol(1));
+            Assert.Equal(0, driver.Connect_Device("COM6", "", 0, 0, 1, 0, 0));
+            Assert.Equal(0, driver.Get_Database_Version(ref db));
+            Assert.Equal("12", db);
+            Assert.Equal(0, driver.Set_Current_ConfigSet(5));
+            Assert.Equal(0, driver.Get_VariableEx(4098, 16, 0, 16, false, out v));
+            Assert.Equal(0u, v);
         }
 
         [Fact]
