@@ -1235,14 +1235,17 @@ namespace GUIEngine.WorkBench.ControlContainer
                                         // control per saved element is updated.
                                         processFlag = true;
 
+                                        // A table saved with no columns is an empty element:
+                                        // nothing is read here, so the next element is kept.
+                                        if (!xmlIn.IsEmptyElement)
                                         while (true)
                                         {
                                             if (!xmlIn.Read())
                                                 return;
 
                                             // Reading the columns ends at the first node that is
-                                            // not COLUMN. The outer loop then reads once more,
-                                            // which can skip the node that ended the list.
+                                            // not COLUMN (the end tag), which the outer loop then
+                                            // reads past.
                                             if (xmlIn.Name != "COLUMN")
                                                 break;
 
