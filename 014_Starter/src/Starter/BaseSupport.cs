@@ -62,7 +62,7 @@ namespace Starter
         /// </summary>
         public virtual void ManageAboutDialog(IAboutDlg dlg, Form owner)
         {
-            // do nothing
+            dlg.ShowDialog(owner);
         }
 
         /// <summary>

@@ -213,12 +213,14 @@ namespace Starter
             this.support.ManageGlobalMenuItems(MENU_OPTIONS, this.mainBar, this.mainForm, this.guiEngine, this.pluginManager, this.dictionary);
 
             ToolStripMenuItem extensions = this.NewMenu(MENU_EXTENSIONS, "MENU_EXTENSIONS");
-            foreach (AvailablePlugin plugin in this.pluginManager.AvailablePlugins.Values)
+            List<string> names = new List<string>(this.pluginManager.AvailablePlugins.Keys);
+            names.Sort();
+            foreach (string name in names)
             {
-                ToolStripMenuItem item = new ToolStripMenuItem(plugin.Instance.Name);
-                item.Name = ITEM_EXTENSION_PREFIX + plugin.Instance.Name;
+                ToolStripMenuItem item = new ToolStripMenuItem(name);
+                item.Name = ITEM_EXTENSION_PREFIX + name;
                 item.Tag = IGUIEngineConstants.GLOBAL_CONTEXT;
-                string context = plugin.Instance.Name;
+                string context = name;
                 item.Click += delegate { this.guiEngine.WorkBench.Show(context); };
                 extensions.DropDownItems.Add(item);
             }
