@@ -39,6 +39,7 @@ namespace Starter
         public const string MENU_HELP = "HELP";
         public const string ITEM_UNDO = "GLOBAL.ID_UNDO";
         public const string ITEM_REDO = "GLOBAL.ID_REDO";
+        public const string ITEM_OPTIONS = "GLOBAL.ID_OPTIONS";
         public const string ITEM_LAYOUT_EXPORT = "GLOBAL.ID_LAYOUT_EXPORT";
         public const string ITEM_LAYOUT_IMPORT = "GLOBAL.ID_LAYOUT_IMPORT";
         public const string ITEM_ABOUT = "GLOBAL.ID_ABOUT";
@@ -185,7 +186,7 @@ namespace Starter
         #region Menus
 
         /// <summary>
-        /// Edit (undo, redo), Options (layout export and import), Extensions (one entry per
+        /// Edit (undo, redo), Options (the plug-ins' options, layout export and import), Extensions (one entry per
         /// plug-in: shows its context) and Help (About) on the main menu bar; the support may change
         /// Options, Extensions and Help (ManageGlobalMenuItems).
         /// </summary>
@@ -207,6 +208,7 @@ namespace Starter
             this.support.SetUndoRedoLimits();
 
             ToolStripMenuItem options = this.NewMenu(MENU_OPTIONS, "MENU_OPTIONS");
+            options.DropDownItems.Add(this.NewItem(ITEM_OPTIONS, "MENU_PLUGIN_OPTIONS", new EventHandler(this.Options_Click)));
             options.DropDownItems.Add(this.NewItem(ITEM_LAYOUT_EXPORT, "MENU_LAYOUT_EXPORT", new EventHandler(this.LayoutExport_Click)));
             options.DropDownItems.Add(this.NewItem(ITEM_LAYOUT_IMPORT, "MENU_LAYOUT_IMPORT", new EventHandler(this.LayoutImport_Click)));
             strip.Items.Add(options);
@@ -273,6 +275,48 @@ namespace Starter
             IPluginInterface plugin = this.ForegroundPlugin(out document);
             if (plugin != null)
                 plugin.Redo(plugin.Name, document);
+        }
+
+        /// <summary>
+        /// The option pages of the plug-ins whose manifest says they have one
+        /// (IOptionsForPlugin.GetOptionWindow).
+        /// </summary>
+        public OptionsDlg NewOptionsDlg()
+        {
+            OptionsDlg dlg = new OptionsDlg();
+            dlg.Text = this.dictionary.GetDefaultItem("STARTER", "MENU_PLUGIN_OPTIONS").Replace("&", string.Empty).TrimEnd('.');
+            List<string> names = new List<string>(this.pluginManager.AvailablePlugins.Keys);
+            names.Sort();
+            foreach (string name in names)
+            {
+                AvailablePlugin plugin = this.pluginManager.AvailablePlugins[name];
+                IOptionsForPlugin options = plugin.Instance as IOptionsForPlugin;
+                if (!plugin.InternalManifestFile.HasOptionPage || options == null)
+                    continue;
+                IOptionsPageView page = options.GetOptionWindow();
+                if (page == null)
+                    continue;
+                if (string.IsNullOrEmpty(page.Context))
+                    page.Context = name;
+                dlg.AddPage(page);
+            }
+            return dlg;
+        }
+
+        /// <summary>
+        /// After the options are applied, the plug-ins whose options changed read their
+        /// configuration again (PLUGINCONFIGURATIONCHANGED with their CONTEXTSLIST).
+        /// </summary>
+        private void Options_Click(object sender, EventArgs e)
+        {
+            using (OptionsDlg dlg = this.NewOptionsDlg())
+            {
+                if (dlg.ShowDialog(this.mainForm) != DialogResult.OK || dlg.ModifiedContexts.Count == 0)
+                    return;
+                OTAppEventArgs args = new OTAppEventArgs("Starter");
+                args.EventData.Add("CONTEXTSLIST", new List<string>(dlg.ModifiedContexts));
+                SubscriptionManager.Instance.RaiseEvent(BusinessEngine.EventConstants.EVENT_PLUGINCONFIGURATIONCHANGED, args);
+            }
         }
 
         private void LayoutExport_Click(object sender, EventArgs e)
