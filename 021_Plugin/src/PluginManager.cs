@@ -20,7 +20,7 @@ namespace Plugin
     /// Loads the plug-ins and business engines that the manifests (*.manifest in a folder and its
     /// subfolders; the host gives ManifestFile.FullPluginBase) describe, and drives the plug-ins' life cycle: PluginManager,
     /// PluginManifest, JustStart and Name, ReadConfigurationData, Initialize and, once all plug-ins
-    /// of the start are loaded, EventSubscription; Dispose on Close. A manifest whose references
+    /// of the start are loaded, EventSubscription (the host disposes them on close). A manifest whose references
     /// are missing (or that references one that cannot start) is not loaded.
     /// A manifest's root holds one element per ManifestFile field (MANIFEST_FIELDS), with the value
     /// as text, References/Reference@Name,Type,Version and HelpBooks/HelpBook@language,file. The
@@ -148,7 +148,7 @@ namespace Plugin
         }
 
         /// <summary>
-        /// Closes the main form; closing it asks the plug-ins (Close).
+        /// Closes the main form; the host asks the plug-ins before it closes.
         /// </summary>
         public void CloseApplication(IPluginInterface plugin)
         {
@@ -189,25 +189,6 @@ namespace Plugin
             // Every plug-in of the start is available before the first builds its user interface.
             foreach (AvailablePlugin oPlugin in started)
                 this.SubscribeEvents(oPlugin);
-        }
-
-        /// <summary>
-        /// Asks every plug-in to close its context (its modified documents); when all agree,
-        /// disposes the plug-ins and the executor and returns true.
-        /// </summary>
-        public bool Close()
-        {
-            foreach (AvailablePlugin oPlugin in this.availablePlugins.Values)
-                if (!oPlugin.Instance.ClosePluginContext(this))
-                    return false;
-
-            foreach (AvailablePlugin oPlugin in this.availablePlugins.Values)
-                oPlugin.Instance.Dispose();
-            this.availablePlugins.Clear();
-
-            if (this.executor != null)
-                this.executor.Dispose();
-            return true;
         }
 
         private AvailablePlugin StartPlugin(ManifestFile manifest, bool justStart)
