@@ -17,11 +17,12 @@ using PluginTypes;
 namespace Plugin
 {
     /// <summary>
-    /// Loads the plug-ins and business engines that the manifests (*.manifest in a folder and its
-    /// subfolders; the host gives ManifestFile.FullPluginBase) describe, and drives the plug-ins' life cycle: PluginManager,
-    /// PluginManifest, JustStart and Name, ReadConfigurationData, Initialize and, once all plug-ins
-    /// of the start are loaded, EventSubscription (the host disposes them on close). A manifest whose references
-    /// are missing (or that references one that cannot start) is not loaded.
+    /// Loads the plug-ins and business engines that the manifests describe (*.manifest in a folder
+    /// and its subfolders; the host gives ManifestFile.FullPluginBase) and drives the plug-ins'
+    /// life cycle: PluginManager, PluginManifest, JustStart and Name, ReadConfigurationData,
+    /// Initialize and, once all plug-ins of the start are loaded, EventSubscription (the host
+    /// disposes them on close). A manifest whose references are missing (or that references one
+    /// that cannot start) is not loaded.
     /// A manifest's root holds one element per ManifestFile field (MANIFEST_FIELDS), with the value
     /// as text, References/Reference@Name,Type,Version and HelpBooks/HelpBook@language,file. The
     /// configuration sections (ApplicationData, IDEComponents, dictionary, Log ...) are the
@@ -122,15 +123,15 @@ namespace Plugin
         }
 
         /// <summary>
-        /// Keeps the assemblies of the started plug-ins and business engines, and answers the
-        /// run time's requests for them by name (they are loaded from their folders, where the run
-        /// time does not look).
+        /// Keeps the assemblies of the plug-ins and business engines that can start, and answers
+        /// the run time's requests for them by name (they are loaded from their folders, where the
+        /// run time does not look).
         /// </summary>
         public void CacheResolvedReferences()
         {
             foreach (ManifestFile manifest in this.manifests)
             {
-                if ((manifest.IsStarted || manifest.HasBeenMadeInitialization) && File.Exists(manifest.PathAbsoluteAssembly))
+                if (manifest.CanStart && !manifest.LoadingHasError && File.Exists(manifest.PathAbsoluteAssembly))
                 {
                     Assembly assembly = Assembly.LoadFrom(manifest.PathAbsoluteAssembly);
                     this.resolvedReferences[assembly.FullName] = assembly;
