@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+
+using ObjectStore.configuration;
+using ObjectStore.dictionary;
+using Starter;
+using Xunit.Abstractions;
+using Xunit.Sdk;
+
+namespace Tests.Starter
+{
+    /// <summary>
+    /// The program started once behind the key check (Program.Start), as the tests of the start
+    /// share it: the main window and its invoker can be set once per process. The program's folder
+    /// is a folder of the test's own with the manifests of two test plug-ins; the user's folder
+    /// (XDG_CONFIG_HOME under Mono) is another.
+    /// </summary>
+    public static class StartedProgram
+    {
+        public static readonly string[] Plugins = { "TestPluginA", "TestPluginB" };
+
+        private static StarterHost host;
+        public static string ProgramFolder;
+        public static string UserFolder;
+
+        public static StarterHost Host
+        {
+            get
+            {
+                if (host == null)
+                    host = Start();
+                return host;
+            }
+        }
+
+        private static StarterHost Start()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
+            ProgramFolder = Path.Combine(root, "program");
+            UserFolder = Path.Combine(root, "user");
+            Directory.CreateDirectory(ProgramFolder);
+            Directory.CreateDirectory(UserFolder);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", UserFolder);
+            foreach (string name in Plugins)
+                File.WriteAllText(Path.Combine(ProgramFolder, name + ".manifest"),
+                    "<Manifest><Name>" + name + "</Name><CompleteName>" + typeof(TestPlugin).FullName + "</CompleteName>" +
+                    "<LogicalType>Plugin</LogicalType><Version>1.0.0.0</Version><LoadOnStartUp>true</LoadOnStartUp>" +
+                    "<HasOptionPage>" + (name == Plugins[0]) + "</HasOptionPage>" +
+                    "<NameFileAssembly>" + typeof(TestPlugin).Assembly.Location + "</NameFileAssembly>" +
+                    "<ApplicationData/><IDEComponents/><dictionary type=\"EXTERNAL\" file=\"" + name + ".xml\"/></Manifest>");
+
+            BaseSupport support = new Support();
+            OTEnvironment.APP_NAME = support.ApplicationName;
+            NameValueCollection settings = new NameValueCollection();
+            settings["title"] = "Commissioning";
+            settings["language"] = "en";
+            settings["versionlabelex"] = "1.0.0";
+            StarterEnvironment.Configure(ProgramFolder, settings);
+            LocalizedDictionary dictionary = StarterEnvironment.LoadDictionary(AppDomain.CurrentDomain.BaseDirectory);
+
+            StarterHost started = Program.Start(support, dictionary);
+            started.MainForm.Show();
+            Application.DoEvents();
+            return started;
+        }
+
+        public static T Plugin<T>(string name) where T : class
+        {
+            return Host.PluginManager.AvailablePlugins[name].Instance as T;
+        }
+
+        public static ToolStripMenuItem MenuItem(string name)
+        {
+            return All(Host.MainForm.MainMenuStrip.Items).Single(i => i.Name == name);
+        }
+
+        private static IEnumerable<ToolStripMenuItem> All(ToolStripItemCollection items)
+        {
+            foreach (ToolStripMenuItem item in items.OfType<ToolStripMenuItem>())
+            {
+                yield return item;
+                foreach (ToolStripMenuItem child in All(item.DropDownItems))
+                    yield return child;
+            }
+        }
+
+        /// <summary>
+        /// Handles the main window's messages until the condition holds (or a minute has passed).
+        /// </summary>
+        public static bool PumpUntil(Func<bool> condition)
+        {
+            DateTime end = DateTime.Now.AddMinutes(1);
+            while (!condition() && DateTime.Now < end)
+                Application.DoEvents();
+            return condition();
+        }
+
+        /// <summary>
+        /// Clicks the menu item; the modal dialog it opens is given to the handler once shown,
+        /// and closed after it. Any other window opened meanwhile (a message box) is closed and
+        /// its text returned in unexpected.
+        /// </summary>
+        public static void ClickWithDialog<T>(string item, Action<T> handler, List<string> unexpected) where T : Form
+        {
+            HashSet<Form> seen = new HashSet<Form>();
+            EventHandler idle = delegate
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (form == Host.MainForm || !form.Visible || !seen.Add(form))
+                        continue;
+                    T dialog = form as T;
+                    if (dialog != null)
+                        handler(dialog);
+                    else
+                        unexpected.Add(form.Text + ": " + string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text)));
+                    if (!form.IsDisposed)
+                        form.Close();
+                }
+            };
+            Application.Idle += idle;
+            try
+            {
+                MenuItem(item).PerformClick();
+            }
+            finally
+            {
+                Application.Idle -= idle;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Runs the closing tests of a class after its other tests.
+    /// </summary>
+    public class ClosingLastOrderer : ITestCaseOrderer
+    {
+        public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase
+        {
+            return testCases.OrderBy(t => t.TestMethod.Method.Name.StartsWith("Closing") ? 1 : 0).ToList();
+        }
+    }
+}
