@@ -62,6 +62,19 @@ namespace Tests.Starter
         }
 
         [Fact]
+        public void EachPluginsIDEComponentsBecomeItsToolbarWithItsHandlerBoundByName()
+        {
+            TestPlugin plugin = StartedProgram.Plugin<TestPlugin>("TestPluginA");
+            ToolStrip toolbar = (ToolStrip)WorkBench.MenuContainer.Search("TestPluginA.ToolBar1").Component;
+
+            Assert.True(plugin.ToolBarFound);
+            ToolStripItem hello = toolbar.Items["TestPluginA.ID_HELLO"];
+            Assert.Equal("Hello", hello.Text);
+            hello.PerformClick();
+            Assert.Equal(new[] { "TestPluginA.ID_HELLO" }, plugin.Clicked);
+        }
+
+        [Fact]
         public void TheExtensionsMenuSwitchesBetweenThePluginsContexts()
         {
             TabbedGroups tabs = (TabbedGroups)WorkBench.DocumentContainer.MDIManagerControl;

@@ -51,7 +51,10 @@ namespace Tests.Starter
                     "<LogicalType>Plugin</LogicalType><Version>1.0.0.0</Version><LoadOnStartUp>true</LoadOnStartUp>" +
                     "<HasOptionPage>" + (name == Plugins[0]) + "</HasOptionPage>" +
                     "<NameFileAssembly>" + typeof(TestPlugin).Assembly.Location + "</NameFileAssembly>" +
-                    "<ApplicationData/><IDEComponents/><dictionary type=\"EXTERNAL\" file=\"" + name + ".xml\"/></Manifest>");
+                    "<ApplicationData/>" +
+                    "<IDEComponents><ToolBar name=\"" + name + ".ToolBar1\" text=\"" + name + "\">" +
+                    "<item name=\"" + name + ".ID_HELLO\" text=\"%TEST.HELLO%\"/><event name=\"Click\" method=\"Menu_Click\"/></ToolBar></IDEComponents>" +
+                    "<dictionary type=\"EXTERNAL\" file=\"" + name + ".xml\"><section name=\"TEST\"><item name=\"HELLO\" value=\"Hello\"/></section></dictionary></Manifest>");
 
             BaseSupport support = new Support();
             OTEnvironment.APP_NAME = support.ApplicationName;

@@ -1,6 +1,9 @@
+using System.Collections.Generic;
 using System.Windows.Forms;
 
 using GUIEngine;
+using GUIEngine.WorkBench;
+using GUIEngine.WorkBench.ControlEventArgs;
 using GUIEngine.WorkBench.DocumentContainer;
 using ObjectStore.pluginbase;
 using ObjectStore.state;
@@ -21,8 +24,17 @@ namespace Tests.Starter
             return new TestOptionsPage();
         }
 
+        public bool ToolBarFound;
+        public readonly List<string> Clicked = new List<string>();
+
+        private void Menu_Click(object sender, IEventArgs e, IEventElementParams otherParams)
+        {
+            Clicked.Add((string)otherParams["ITEM"]);
+        }
+
         public override void EventSubscription()
         {
+            ToolBarFound = PluginManager.GUIEngine.WorkBench.MenuContainer.Search(Name + ".ToolBar1") != null;
             Document = new TestDocument();
             Document.Text = Name + " document";
             PluginManager.GUIEngine.WorkBench.DocumentContainer.Add(Name + ".Doc", Document.Text, Name, Document);

@@ -10,11 +10,13 @@ using ObjectStore.Core;
 using ObjectStore.configuration;
 using ObjectStore.dictionary;
 using ObjectStore.events;
+using ObjectStore.factory;
 using ObjectStore.log;
 using ObjectStore.pluginbase;
 using ObjectStore.state;
 using ObjectStore.stdout;
 using ObjectStore.ui;
+using ObjectStore.xml;
 using Plugin;
 using PluginTypes;
 using Starter.Helpers;
@@ -28,7 +30,7 @@ namespace Starter
 
     /// <summary>
     /// The program behind the key check, as the plug-ins' host: the main window of the GUI engine,
-    /// the plug-ins whose manifests lie beside the program, the global menus (Edit, Options,
+    /// the plug-ins whose manifests lie beside the program with their IDE components, the global menus (Edit, Options,
     /// Extensions, Help), the events that the code raises for its host, and the closing.
     /// </summary>
     public class StarterHost
@@ -127,8 +129,14 @@ namespace Starter
 
             this.SubscribeHostEvents();
 
+            this.CreateIDEComponents();
             this.pluginManager = new PluginManager(this.guiEngine);
             this.pluginManager.LoadPlugins(ManifestFile.FullPluginBase);
+            foreach (AvailablePlugin plugin in this.pluginManager.AvailablePlugins.Values)
+            {
+                foreach (string unbound in IDEComponents.Bind(this.guiEngine, plugin.Instance))
+                    this.logger.Warn(plugin.Instance.Name + ": no handler bound to " + unbound);
+            }
             this.CopyPluginFiles();
 
             this.CreateMenus();
@@ -136,6 +144,36 @@ namespace Starter
 
             if (this.support.HasInitialContext && OTEnvironment.ContainsKey(OTEnvironment.APP_INITCTX))
                 this.guiEngine.WorkBench.Show(OTEnvironment.Get(OTEnvironment.APP_INITCTX));
+        }
+
+        /// <summary>
+        /// The menus, toolbars, popup menus and controls of the IDEComponents of the plug-ins
+        /// whose manifests lie beside the program (in the manifest's configuration file), made
+        /// before the plug-ins start and look for them.
+        /// </summary>
+        private void CreateIDEComponents()
+        {
+            if (!Directory.Exists(ManifestFile.FullPluginBase))
+                return;
+            IXMLNodeFactory factory = ObjectCreator.createObjectFromProperty(GlobalConfiguration.IMPL_XMLFACTORY, GlobalConfiguration.DEFAULT_IMPL_XMLFACTORY) as IXMLNodeFactory;
+            foreach (string file in Directory.GetFiles(ManifestFile.FullPluginBase, "*" + PluginManager.MANIFEST_EXTENSION, SearchOption.AllDirectories))
+            {
+                try
+                {
+                    IXMLNode manifest = factory.parseFromFile(file, true);
+                    IXMLNode name = manifest.getNode("Name", true);
+                    IXMLNode configFile = manifest.getNode("NameFileConfig", true);
+                    string folder = Path.GetDirectoryName(file);
+                    IXMLNode configuration = (configFile == null) ? manifest : factory.parseFromFile(Path.Combine(folder, configFile.TextValue.Trim()), true);
+                    IXMLNode section = configuration.getNode(IDEComponents.SECTION, true);
+                    if (name != null && section != null)
+                        IDEComponents.Create(this.guiEngine, section, name.TextValue.Trim(), folder);
+                }
+                catch (Exception ex)
+                {
+                    this.logger.Error("The IDE components of " + file + " were not made", ex);
+                }
+            }
         }
 
         /// <summary>
