@@ -1,6 +1,5 @@
-using System;
-using System.Collections.Generic;
 using System.Drawing;
+using GUIEngine.WorkBench.ControlContainer;
 
 namespace CommissioningCommon
 {
@@ -8,7 +7,7 @@ namespace CommissioningCommon
     /// The icons of a commissioning plug-in, taken by name from the image list of its GUI: the
     /// key of each image is the name of its ImageListEnum member.
     /// </summary>
-    public partial class ImageStore
+    public class ImageStore
     {
         public enum ImageListEnum
         {
@@ -23,22 +22,20 @@ namespace CommissioningCommon
             ticOrangeGrey, vote, voteDisabled,
         }
 
-        /// <summary>The image of a key of the image list.</summary>
-        private Func<string, Image> getImage;
-        private readonly Dictionary<ImageListEnum, Image> cache = new Dictionary<ImageListEnum, Image>();
+        private readonly IControlItem_ImageList imageList;
 
-        /// <summary>The image named as the member.</summary>
+        public ImageStore(IControlItem_ImageList imageList)
+        {
+            this.imageList = imageList;
+        }
+
+        /// <summary>The image named as the member; null when the list has none.</summary>
         public Image this[ImageListEnum key]
         {
             get
             {
-                Image image;
-                if (!cache.TryGetValue(key, out image))
-                {
-                    image = getImage(key.ToString());
-                    cache[key] = image;
-                }
-                return image;
+                IImage found = imageList.GetImageFromKey(key.ToString());
+                return found == null ? null : found.InternalObject as Image;
             }
         }
     }
