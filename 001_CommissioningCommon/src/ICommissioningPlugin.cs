@@ -18,7 +18,7 @@ namespace CommissioningCommon
     }
 
     /// <summary>A page (document) of a commissioning plug-in, as the plug-in drives it.</summary>
-    public partial interface IModule
+    public interface IModule
     {
         bool CanClose();
         void Close();
@@ -27,6 +27,8 @@ namespace CommissioningCommon
         void UpdateUserRight();
         void UpdateView();
         void UpdateFromOT();
+        /// <summary>Makes F1 on the page show the plug-in's help.</summary>
+        void EnableHelp(Help help);
         /// <summary>Disables what the device's services do not allow.</summary>
         void DisableFunctionality(Services services);
         bool[] ColsHidden { get; set; }
