@@ -34,6 +34,8 @@ namespace CommissioningCommon
         public string Category { get; set; } = "";
         public string Contain { get; set; } = "";
         public bool FilterGraphics { get; set; }
+        /// <summary>Only the super-parameters: the variables whose values are a list of options.</summary>
+        public bool FilterSuperPars { get; set; }
         public int AccessLevel { get; set; }
 
         public void ResetFilters()
@@ -41,13 +43,14 @@ namespace CommissioningCommon
             Category = "";
             Contain = "";
             FilterGraphics = false;
+            FilterSuperPars = false;
         }
 
         public List<string> GetFiltered()
         {
             bool byCategory = !string.IsNullOrEmpty(Category);
             bool byText = !string.IsNullOrEmpty(Contain);
-            if (!byCategory && !byText && !FilterGraphics && AccessLevel <= 0)
+            if (!byCategory && !byText && !FilterGraphics && !FilterSuperPars && AccessLevel <= 0)
             {
                 return null;
             }
@@ -66,6 +69,7 @@ namespace CommissioningCommon
                 if (var.AccessLevel < AccessLevel) continue;
                 if (byText && !ContainsText(var.Name) && !ContainsText(var.Description)) continue;
                 if (FilterGraphics && !IsGraphic(var)) continue;
+                if (FilterSuperPars && var.ValueOptions.Count == 0) continue;
                 result.Add(var.Name);
             }
             return result;

@@ -523,4 +523,10 @@ namespace CommissioningCommon
             return ValueOptions.TryGetValue(value, out text) ? text : value.ToString();
         }
     }
+
+    /// <summary>The variable types under the name the IR33 relays page gives them.</summary>
+    public static class VarType
+    {
+        public const VariableData.VarType Bool = VariableData.VarType.Bool;
+    }
 }

@@ -4,5 +4,5 @@ namespace CommissioningPJEZ.HomePage
     /// Gestione evento su selezione di un elemento
     /// </summary>
     /// <param name="model"></param>
-    public delegate void OnSelectedDelegate(string model);
+//    public delegate void OnSelectedDelegate(string model);
 }
