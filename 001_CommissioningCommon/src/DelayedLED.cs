@@ -6,7 +6,7 @@ namespace CommissioningCommon
 {
     /// <summary>
     /// A small picture that lights up: FlashImage shows ImageDelayed, which goes off again after
-    /// FlashTime milliseconds (a new flash restarts the time).
+    /// 300 milliseconds (a new flash restarts the time).
     /// </summary>
     public class DelayedLED : PictureBox
     {
@@ -20,13 +20,6 @@ namespace CommissioningCommon
 
         /// <summary>The image shown while lit.</summary>
         public Image ImageDelayed { get; set; }
-
-        /// <summary>How long a flash lasts, in milliseconds.</summary>
-        public int FlashTime
-        {
-            get { return timer.Interval; }
-            set { timer.Interval = value; }
-        }
 
         public void FlashImage()
         {

@@ -21,9 +21,6 @@ namespace CommissioningCommon
             timer.Tick += timer_Tick;
         }
 
-        /// <summary>Colour of the running block.</summary>
-        public Color BarColor { get; set; } = Color.LimeGreen;
-
         public void Start()
         {
             timer.Start();
@@ -48,7 +45,7 @@ namespace CommissioningCommon
             base.OnPaint(e);
             if (timer.Enabled)
             {
-                using (Brush brush = new SolidBrush(BarColor))
+                using (Brush brush = new SolidBrush(Color.LimeGreen))
                 {
                     e.Graphics.FillRectangle(brush, position, 0, BLOCK, Height);
                 }

@@ -9,9 +9,9 @@ namespace CommissioningCommon
     /// <summary>
     /// A plug-in's settings file (&lt;Family&gt;.XML): under its root element, Settings holds
     /// &lt;Setting name value/&gt; entries, Models/Families and Models/Classes the model families
-    /// and classes (name, description), and InOut the relay outputs (bit, short and long text),
-    /// whether a relay may serve several functions, and per-variable rules that turn a stored
-    /// value into the relay mask shown and back. Texts may be .2ct keys (see Translate).
+    /// and classes (name, description), and InOut whether a relay may serve several functions
+    /// and per-variable rules that turn a stored value into the relay mask shown. Descriptions
+    /// may be .2ct keys (see Translate).
     /// </summary>
     public class SettingsManager
     {
@@ -29,30 +29,19 @@ namespace CommissioningCommon
             internal string Key = "";
         }
 
-        public class Output
-        {
-            public int Bit;
-            public string ShortText = "";
-            public string LongText = "";
-            internal string ShortKey = "";
-            internal string LongKey = "";
-        }
-
         /// <summary>
-        /// OnShow turns a variable's stored value into the relay mask shown, OnSave the mask
-        /// back; each an expression over "value" (the operators of the .2cf rules).
+        /// OnShow turns a variable's stored value into the relay mask shown: an expression over
+        /// "value" (the operators of the .2cf rules).
         /// </summary>
         public class InOutRule
         {
             public string VarName = "";
             public string OnShow = "";
-            public string OnSave = "";
         }
 
         public class InOutSettings
         {
             public bool AllowMultipleSelection;
-            public List<Output> Outputs = new List<Output>();
             public Dictionary<string, InOutRule> Rules = new Dictionary<string, InOutRule>();
 
             /// <summary>
@@ -64,14 +53,6 @@ namespace CommissioningCommon
                 if (!Rules.TryGetValue(varName, out rule) || rule.OnShow == "")
                     return value;
                 return Apply(rule.OnShow, value);
-            }
-
-            public int ApplyOnSaveRule(string varName, int value)
-            {
-                InOutRule rule;
-                if (!Rules.TryGetValue(varName, out rule) || rule.OnSave == "")
-                    return value;
-                return Apply(rule.OnSave, value);
             }
 
             private static int Apply(string expression, int value)
@@ -119,20 +100,11 @@ namespace CommissioningCommon
             if (io != null)
             {
                 inOut.AllowMultipleSelection = string.Equals(io.GetAttribute("allowMultipleSelection"), "true", StringComparison.OrdinalIgnoreCase);
-                foreach (XmlElement e in Children(io, "Output"))
-                {
-                    Output o = new Output();
-                    o.Bit = int.Parse(e.GetAttribute("bit"), CultureInfo.InvariantCulture);
-                    o.ShortKey = o.ShortText = e.GetAttribute("short");
-                    o.LongKey = o.LongText = e.GetAttribute("long");
-                    inOut.Outputs.Add(o);
-                }
                 foreach (XmlElement e in Children(io, "Rule"))
                 {
                     InOutRule r = new InOutRule();
                     r.VarName = e.GetAttribute("var");
                     r.OnShow = e.GetAttribute("onShow");
-                    r.OnSave = e.GetAttribute("onSave");
                     inOut.Rules.Add(r.VarName, r);
                 }
             }
@@ -172,8 +144,8 @@ namespace CommissioningCommon
         }
 
         /// <summary>
-        /// Replaces the descriptions and relay texts by their text in that language from the
-        /// .2ct, where it holds the file's text as a key; the others keep the file's text.
+        /// Replaces the descriptions by their text in that language from the .2ct, where it holds
+        /// the file's text as a key; the others keep the file's text.
         /// </summary>
         public void Translate(string language, File2CT file2ct)
         {
@@ -181,11 +153,6 @@ namespace CommissioningCommon
                 f.Description = Lookup(file2ct, language, f.Key);
             foreach (Class c in modelClasses.Values)
                 c.Description = Lookup(file2ct, language, c.Key);
-            foreach (Output o in inOut.Outputs)
-            {
-                o.ShortText = Lookup(file2ct, language, o.ShortKey);
-                o.LongText = Lookup(file2ct, language, o.LongKey);
-            }
         }
 
         private static string Lookup(File2CT file2ct, string language, string key)

@@ -92,9 +92,6 @@ namespace CommissioningCommon
             };
         }
 
-        /// <summary>The level above which messages are dropped.</summary>
-        public static LogLevel CurrentLogLevel => logLevel;
-
         /// <summary>
         /// Sets the level from the plug-in configuration (its Log/@Level attribute): a level name in
         /// any of its spellings, or its number. An unknown text leaves the level as it is.

@@ -5,114 +5,66 @@ using System.Text;
 namespace IDriver
 {
     /// <summary>
-    /// The contract of a device driver: the public surface that every family's Driver class
+    /// The contract of a device driver as the plug-ins call it, which every family's Driver class
     /// (DriverEvdEvo, DriverIR33, DriverMPXPro, DriverPJEZ) implements over its native library.
     /// Calls return the library's status code: 0 = OK, 3 = service not available / driver error.
     /// </summary>
     public interface IDriver
     {
-        bool Is_Communication_Protocol_Available(ushort protId);
         bool Is_Function_Available(ushort serviceId, ushort protId);
-        bool Is_Service_Available(ushort serviceId, ushort protId);
-        ushort AddFile(byte cleanList, string filePath, ushort fileType);
         ushort Add_Device(uint lanaddr);
         ushort Add_DeviceInfo(ushort info_type, uint value);
-        ushort ChangeAddress(int address);
         ushort Collect_Version(ushort firstFile, out ushort endOfList, out target_info_struct targetInfo, byte reset);
         ushort Connect_Device(string comPort, string password, ushort size, ushort count, uint lanaddr, uint iniBaud, byte longSpace);
-        ushort DebugEvent_Callback(delegateMethod method);
         ushort Disconnect_Device(uint lanaddr, bool force);
-        ushort DontRestore();
-        ushort Download(string FilePath, ushort FileType);
         ushort Erase_EasyIndexTable();
-        ushort Erase_Logs();
-        ushort Event_Variable_Control(byte Status);
-        ushort FatAutopZip(byte enable);
         ushort Flush_Variables();
         ushort GetAddress(ref int address);
-        ushort GetInfo(ref pCO_info_struct pco_info);
-        ushort GetListModem(ushort inizio_lista, ref ushort fine_lista, ref byte[] NameModem);
-        ushort Get_Alarm_Status(int vaddr, byte vlength, byte vbitposition, out UInt32 vvalue);
         ushort Get_Attribute(int vaddr, byte vlength, byte vbitposition, out ushort vattribute);
         ushort Get_ConfigSet_Name(byte index, ref string configSetName);
-        ushort Get_Converter_Version(ref String version);
         ushort Get_Database_Version(ref string version);
         ushort Get_Driver_Version(ref String version);
         ushort Get_EasyIndex(ushort start, out ushort easy_index);
-        ushort Get_EventVariable(int vaddr, byte vlength, byte vbitposition, out UInt32 vvalue);
         ushort Get_FW_info(StringBuilder fileName, out Fw_info_struct fwInfo);
-        ushort Get_Firmware_Manifest(ref string manifest);
         ushort Get_Firmware_Version(ref string version);
         ushort Get_Hardware_Type(ref string type);
         ushort Get_Num_ConfigSet(out byte maxNum);
-        ushort Get_Sampled_Variable(int vaddr, byte vlength, byte vbitposition, out uint vvalue);
         ushort Get_Sampled_VariableEx(int vaddr, byte vlength, byte vbitposition, byte vdimension, bool signed, out uint vvalue);
         ushort Get_ServiceStatus(ref ushort result_code, ref ushort serviceID, ref ushort progress);
         ushort Get_Uploadability(int vaddr, byte vlength, byte vbitposition, out ushort vuploadability);
         ushort Get_Variable(int vaddr, byte vlength, byte vbitposition, bool signed, out uint vvalue);
         ushort Get_VariableEx(int vaddr, byte vlength, byte vbitposition, byte vdimension, bool signed, out uint vvalue);
         ushort Get_Visibility(int vaddr, byte vlength, byte vbitposition, out ushort vvisibility);
-        ushort Get_paramerror(uint lanaddr, out byte code_err_param);
         ushort IsAvailable(ushort code, ref ushort available);
-        ushort Loopback_Get(out uint vvalue, out byte vlength, out byte vbitposition);
-        ushort Loopback_Set(uint vvalue, byte vlength, byte vbitposition);
-        ushort Memory_Occupied(ref byte percent, ref byte NMbStor);
-        ushort Nand_Download(byte[] fileName, string dirPath);
-        ushort Nand_Erase(ushort blocks_type);
-        ushort Nand_EraseFile(byte[] fileName);
-        ushort Nand_GetFileCount(ref ushort numFiles);
-        ushort Nand_GetFileName(ushort firstFile, ref ushort endOfList, ref byte[] FileName);
-        ushort Nand_Upload(string filePath, byte[] fileName, ushort fileType);
         ushort OpenFile(string filePath);
-        ushort PCOSStop(ushort force);
-        ushort Ping(string comPort, int address);
         ushort ReadAndVerifyChecksum();
-        ushort RemotoInit(ushort Remoto_passwd, ushort Pco_adr, byte[] NameModem, byte[] DialNumber);
         ushort Reset_Checksum_Position();
-        ushort Restart_Application();
         ushort Sampled_Variable_Control(byte status);
         ushort SaveFile(string filePath);
         ushort Select_Device(uint lanaddr);
         ushort SetFilename(string filePath);
         ushort SetSourceType(ushort source_type);
-        ushort Set_Alarm_Status(int vaddr, byte vlength, byte vbitposition, UInt32 vvalue);
         ushort Set_Attribute(int vaddr, byte vlength, byte vbitposition, ushort vattribute);
         ushort Set_Checksum_Position(int start_params_addr, int params_length, int checksum_addr, byte checksum_length);
         ushort Set_Communication_Protocol(ushort protId);
         ushort Set_ConfigSet_Name(byte index, string configSetName);
         ushort Set_Current_ConfigSet(byte index);
-        ushort Set_DebugEvent_Atom(byte count, byte atomptr);
-        ushort Set_DebugEvent_VarChanged(int vaddr, byte vlength, byte vbitposition, byte vtype, byte vdimension, byte vsign);
-        ushort Set_DebugEvent_VarConst(int vaddr, byte vlength, byte vbitposition, byte vtype, byte vdimension, byte vsign, UInt32 const1, UInt32 const2, byte comparisontype);
-        ushort Set_DebugEvent_VarVar(Int32 v1addr, byte v1bitposition, Int32 v2addr, byte v2bitposition, byte vlength, byte vtype, byte vdimension, byte vsign, byte comparisontype);
         ushort Set_EasyIndex(ushort start, ushort easy_index);
-        ushort Set_Event_Variable(int vaddr, byte vlength, byte vbitposition, byte vtype, byte vdimension, byte vsign, bool enable);
         ushort Set_FW_filename(string filePath);
-        ushort Set_FunctionType(int vaddr, byte vlength, byte vbitposition, byte accessLevel);
-        ushort Set_OperationMode(ushort watchdog_position);
         ushort Set_SampleTime(int sampleTime);
         ushort Set_Sampled_Variable(int vaddr, byte vlength, byte vbitposition, bool enable);
         ushort Set_Uploadability(int vaddr, byte vlength, byte vbitposition, ushort vuploadability);
         ushort Set_Variable(int vaddr, byte vlength, byte vbitposition, bool signed, uint vvalue);
         ushort Set_VariableEx(int vaddr, byte vlength, byte vbitposition, byte vdimension, bool signed, uint vvalue);
-        ushort Set_Variable_Stimulus(int vaddr, byte vlength, byte vbitposition, string fileName);
         ushort Set_Virtualization(int vaddr, byte vlength, byte vbitposition, bool enable);
         ushort Set_Visibility(int vaddr, byte vlength, byte vbitposition, ushort vvisibility);
-        ushort Set_base_timeout(uint timeout);
-        ushort Set_num_cycles(ushort num);
-        ushort Step_Application();
-        ushort StopService();
-        ushort Stop_Application();
         ushort Upload();
         ushort Upload_FW(string filePath);
-        ushort Verify_File(string FilePath, ushort FileType);
         ushort Virtualized_Variable_Control(byte status);
         void InitDLL();
         void Msg_Callback(param_delegateMethod param_method);
-        void Offline_Callback(offline_delegateMethod method);
         void Sampled_Variable_Callback(delegateMethod method);
         void Set_EasyParamsSetSize(int nrBytes);
-        void Set_LogFileName(string path);
         void Set_ParametersSetSize(int len);
     }
 

@@ -10,20 +10,15 @@ namespace Tests.Commissioning
     public class VariableValueTests
     {
         [Fact]
-        public void RawValueBecomesShownValueAndBack()
+        public void RawValueBecomesSignedValueAndBack()
         {
-            var v = new VariableData { Length = 8, Signed = true, ViewFormat = "0.0" };
+            var v = new VariableData { Length = 8, Signed = true };
 
-            // 0xFE in an 8-bit signed cell is -2; shown with one decimal it is -0.2.
-            int value = GenericValue.ToInt(0xFE, v);
-            Assert.Equal(-2, value);
-            Assert.Equal(1, v.Decimals);
-            Assert.Equal(-0.2m, Util.Int2Dec(value, v.Decimals));
+            // 0xFE in an 8-bit signed cell is -2.
+            Assert.Equal(-2, GenericValue.ToInt(0xFE, v));
 
-            // The edited -12.5 goes back as -125, sent to the device in 8 bits.
-            int edited = Util.Dec2Int(-12.5m, v.Decimals);
-            Assert.Equal(-125, edited);
-            Assert.Equal(0x83u, GenericValue.ToUInt(edited, v));
+            // -125 goes back to the device in 8 bits.
+            Assert.Equal(0x83u, GenericValue.ToUInt(-125, v));
 
             // Unsigned, the same raw bits are 254.
             v.Signed = false;

@@ -223,17 +223,15 @@ namespace Tests.ParameterFiles
             SettingsManager settings = new SettingsManager(Path.Combine(PluginFolder("CommissioningMPXPro"), "MPXPro.XML"));
             Assert.Equal(6, settings.GetIntSetting("MaxBanks"));
             Assert.False(settings.InOut.AllowMultipleSelection);
-            Assert.Equal(4, settings.InOut.Outputs.Count);
             Assert.Equal(4, settings.InOut.ApplyOnShowRule("RL_ALARM", 64));
-            Assert.Equal(64, settings.InOut.ApplyOnSaveRule("RL_ALARM", 4));
             Assert.Equal(5, settings.InOut.ApplyOnShowRule("RL_LIGHT", 5));
             File2CT ct = new File2CT();
             Assert.True(ct.Load(Shipped("CommissioningMPXPro", "mpxpro_25_150.2ct")));
             settings.Translate("it", ct);
-            Assert.Equal("Rele 1", settings.InOut.Outputs[0].LongText);
-            Assert.Equal("Relay 3", settings.InOut.Outputs[2].LongText);
+            Assert.Equal("MPXPRO completo", settings.ModelFamilies["MX30"].Description);
+            Assert.Equal("MPXPRO light", settings.ModelFamilies["MX10"].Description);
             settings.Translate("en", ct);
-            Assert.Equal("Relay 1", settings.InOut.Outputs[0].LongText);
+            Assert.Equal("MPXPRO full", settings.ModelFamilies["MX30"].Description);
         }
 
         [Fact]
