@@ -20,14 +20,6 @@ namespace CommissioningCommon.Print.Sections
 		protected int vPos;
 		protected SectionInfo sectionInfo = new SectionInfo();
 
-		public int VPos
-		{
-			get { return vPos; }
-			set { vPos = value; }
-		}
-
-		public SectionInfo Info => sectionInfo;
-
 		public abstract bool Draw(PageInfo page);
 	}
 }
