@@ -12,7 +12,7 @@ namespace File2CFHelper.HighLevel
     /// </summary>
     public class File2CT
     {
-        public Dictionary<string, Language> Languages = new Dictionary<string, Language>(StringComparer.OrdinalIgnoreCase);
+        private Dictionary<string, Language> languages = new Dictionary<string, Language>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>
         /// False, with the object left as it was, when the file is missing or malformed.
@@ -43,7 +43,7 @@ namespace File2CFHelper.HighLevel
             {
                 return false;
             }
-            Languages = read;
+            languages = read;
             return true;
         }
 
@@ -54,8 +54,8 @@ namespace File2CFHelper.HighLevel
         public bool GetText(string language, string key, ref string description, ref string link, ref string image)
         {
             Language lang = null;
-            if (language == null || !Languages.TryGetValue(language, out lang))
-                foreach (Language first in Languages.Values)
+            if (language == null || !languages.TryGetValue(language, out lang))
+                foreach (Language first in languages.Values)
                 {
                     lang = first;
                     break;
