@@ -26,19 +26,12 @@ namespace CommissioningCommon
         void UpdateWorkspace();
         void UpdateUserRight();
         void UpdateView();
-        void UpdateFromOT();
         /// <summary>Makes F1 on the page show the plug-in's help.</summary>
         void EnableHelp(Help help);
-        /// <summary>Disables what the device's services do not allow.</summary>
-        void DisableFunctionality(Services services);
-        bool[] ColsHidden { get; set; }
     }
 
     /// <summary>A control that edits the current filter of a VarManager.</summary>
     public interface IVarFilterControl
     {
-        IVarManager VarManager { set; }
-        ICommissioningPlugin Plugin { set; }
-        event OnChangeFilterDelegate OnChangedFilter;
     }
 }
