@@ -93,7 +93,6 @@ namespace Tests.Starter
         [Fact]
         public void HelpAboutShowsTheProgramsData()
         {
-            StarterHost host = StartedProgram.Host;
             List<string> unexpected = new List<string>();
             string shown = null;
 
@@ -193,7 +192,6 @@ namespace Tests.Starter
         [Fact]
         public void TheHostAnswersThePluginsQuestionsAndFollowsTheirUndoableActions()
         {
-            StarterHost host = StartedProgram.Host;
             StartedProgram.MenuItem(StarterHost.ITEM_EXTENSION_PREFIX + "TestPluginA").PerformClick();
 
             Assert.True(PluginFunctions.IsPluginExist("TestPluginA"));

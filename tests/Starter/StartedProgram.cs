@@ -24,8 +24,6 @@ namespace Tests.Starter
         public static readonly string[] Plugins = { "TestPluginA", "TestPluginB" };
 
         private static StarterHost host;
-        public static string ProgramFolder;
-        public static string UserFolder;
 
         public static StarterHost Host
         {
@@ -40,13 +38,13 @@ namespace Tests.Starter
         private static StarterHost Start()
         {
             string root = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
-            ProgramFolder = Path.Combine(root, "program");
-            UserFolder = Path.Combine(root, "user");
-            Directory.CreateDirectory(ProgramFolder);
-            Directory.CreateDirectory(UserFolder);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", UserFolder);
+            string programFolder = Path.Combine(root, "program");
+            string userFolder = Path.Combine(root, "user");
+            Directory.CreateDirectory(programFolder);
+            Directory.CreateDirectory(userFolder);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", userFolder);
             foreach (string name in Plugins)
-                File.WriteAllText(Path.Combine(ProgramFolder, name + ".manifest"),
+                File.WriteAllText(Path.Combine(programFolder, name + ".manifest"),
                     "<Manifest><Name>" + name + "</Name><CompleteName>" + typeof(TestPlugin).FullName + "</CompleteName>" +
                     "<LogicalType>Plugin</LogicalType><Version>1.0.0.0</Version><LoadOnStartUp>true</LoadOnStartUp>" +
                     "<HasOptionPage>" + (name == Plugins[0]) + "</HasOptionPage>" +
@@ -62,7 +60,7 @@ namespace Tests.Starter
             settings["title"] = "Commissioning";
             settings["language"] = "en";
             settings["versionlabelex"] = "1.0.0";
-            StarterEnvironment.Configure(ProgramFolder, settings);
+            StarterEnvironment.Configure(programFolder, settings);
             LocalizedDictionary dictionary = StarterEnvironment.LoadDictionary(AppDomain.CurrentDomain.BaseDirectory);
 
             StarterHost started = Program.Start(support, dictionary);

@@ -11,13 +11,8 @@ namespace Starter
     public static class HardwareKeyCheck
     {
         /// <summary>
-        /// The text shown when the key is missing, if the dictionary has none.
-        /// </summary>
-        public const string DEFAULT_NOT_FOUND_MESSAGE = "Hardware key not found. Insert the key and start the program again.";
-
-        /// <summary>
         /// True when the key is found; otherwise false, with the message for the user
-        /// (%STARTER.HWKEY_NOTFOUND% of the dictionary, if it has it).
+        /// (%STARTER.HWKEY_NOTFOUND% of the dictionary).
         /// </summary>
         public static bool CheckKey(LocalizedDictionary dictionary, out string message)
         {
@@ -34,8 +29,7 @@ namespace Starter
         /// </summary>
         public static string NotFoundMessage(LocalizedDictionary dictionary)
         {
-            string message = dictionary == null ? string.Empty : dictionary.GetDefaultItem("STARTER", "HWKEY_NOTFOUND");
-            return string.IsNullOrEmpty(message) ? DEFAULT_NOT_FOUND_MESSAGE : message;
+            return dictionary.GetDefaultItem("STARTER", "HWKEY_NOTFOUND");
         }
     }
 }

@@ -91,11 +91,6 @@ namespace Starter
             get { return this.pluginManager; }
         }
 
-        public LocalizedDictionary Dictionary
-        {
-            get { return this.dictionary; }
-        }
-
         /// <summary>
         /// The copies of the plug-ins' files (see CopyPluginFiles).
         /// </summary>
@@ -114,8 +109,6 @@ namespace Starter
         public void Start()
         {
             this.guiEngine = GUIEngineLoader.LoadGUIEngine(".dll");
-            if (this.guiEngine == null)
-                throw new InvalidOperationException("No GUI engine beside the program.");
             // The engine builds the workbench over its own main window.
             this.mainForm = (Form)this.guiEngine.WorkBench.IDEMainForm;
             OTEnvironment.MainForm = this.mainForm;
@@ -319,7 +312,7 @@ namespace Starter
         /// The option pages of the plug-ins whose manifest says they have one
         /// (IOptionsForPlugin.GetOptionWindow).
         /// </summary>
-        public OptionsDlg NewOptionsDlg()
+        private OptionsDlg NewOptionsDlg()
         {
             OptionsDlg dlg = new OptionsDlg();
             dlg.Text = this.dictionary.GetDefaultItem("STARTER", "MENU_PLUGIN_OPTIONS").Replace("&", string.Empty).TrimEnd('.');
@@ -370,14 +363,9 @@ namespace Starter
         /// <summary>
         /// The layout dialog: export the workbench's layouts to a file, or import one.
         /// </summary>
-        public LayoutEditorForm NewLayoutEditor(bool isExporting)
-        {
-            return new LayoutEditorForm(isExporting, this.guiEngine, this.dictionary);
-        }
-
         private void ShowLayoutEditor(bool isExporting)
         {
-            using (LayoutEditorForm form = this.NewLayoutEditor(isExporting))
+            using (LayoutEditorForm form = new LayoutEditorForm(isExporting, this.guiEngine, this.dictionary))
             {
                 form.ShowDialog(this.mainForm);
             }
@@ -387,7 +375,7 @@ namespace Starter
         /// The about dialog with the program's data: the framework's own when the support uses
         /// it (UsesFrameworkAboutDlg), else the support shows it (ManageAboutDialog).
         /// </summary>
-        public AboutDlg NewAboutDlg()
+        private AboutDlg NewAboutDlg()
         {
             AboutDlg dlg = new AboutDlg();
             dlg.Title = this.dictionary.GetDefaultItem("STARTER", "MENU_ABOUT").Replace("&", string.Empty).TrimEnd('.');
@@ -426,8 +414,6 @@ namespace Starter
             this.hostHandlers["NOTIFY_SNAPSHOT_REPORT"] = new OTHandler(this.OnSnapshotReport);
             this.hostHandlers["MRUCHANGED"] = new OTHandler(this.OnMRUChanged);
             this.hostHandlers[OtStdOutput.OTSTDOUT_NAME + "." + OtStdOutputEvents.FLUSH_TO_OTSTDOUT_EVENT] = new OTHandler(this.OnStdOutFlush);
-            this.hostHandlers[OtStdOutput.OTSTDOUT_NAME + "." + OtStdOutputEvents.FLUSH_CLEAR_OTSTDOUT_EVENT] = new OTHandler(this.OnStdOutClear);
-            this.hostHandlers[OtStdOutput.OTSTDOUT_NAME + "." + OtStdOutputEvents.FLUSH_SETVIEW_OTSTDOUT_EVENT] = new OTHandler(this.OnStdOutSetView);
             foreach (KeyValuePair<string, OTHandler> handler in this.hostHandlers)
                 SubscriptionManager.Instance.AddDelegateSubscription(handler.Key, handler.Value);
         }
@@ -554,14 +540,6 @@ namespace Starter
             string line = string.IsNullOrEmpty(plugin as string) ? Convert.ToString(text) : plugin + ": " + text;
             Console.Out.WriteLine(line);
             this.logger.Info(line);
-        }
-
-        private void OnStdOutClear(OTAppEventArgs args)
-        {
-        }
-
-        private void OnStdOutSetView(OTAppEventArgs args)
-        {
         }
 
         #endregion
