@@ -137,7 +137,7 @@ namespace Plugin
                 }
 
                 // Repeated reports for the same structure and index are merged with a bitwise OR
-                // rather than replaced, so Add followed by Change on one index keeps both
+                // rather than replaced, so Insert followed by Update on one index keeps both
                 // flags.
                 if (item.ContainsKey(index))
                     item[index] = item[index] | elem.ChangeOperation;

@@ -1,8 +1,5 @@
 using GUIEngine.WorkBench.DocumentContainer;
 
-using ObjectStore.dictionary;
-using ObjectStore.events;
-using ObjectStore.log;
 using ObjectStore.pluginbase;
 using ObjectStore.state;
 using ObjectStore.xml;
@@ -16,26 +13,11 @@ namespace Plugin
     /// </summary>
     public interface IPluginInterface
     {
-        event AfterNotifyDelegate AfterNotify;
-
         string Name { get; }
         string Description { get; }
-        string Author { get; }
-        int MajorVersion { get; }
-        int MinorVersion { get; }
-        string LocalPath { get; }
-        bool JustStart { get; set; }
         IPluginManager PluginManager { get; set; }
         ManifestFile PluginManifest { get; set; }
-        LocalizedDictionary GenericDictionary { get; }
-        LogWrapper Log { get; }
-        IXMLNode ApplicationData { get; }
         IXMLNode IDEData { get; }
-        string DefaultBusinessEngine { get; }
-        bool EnableNotify { get; set; }
-        bool ErrorWhileLoading { get; }
-        bool OngoingUndoRedo { get; }
-        ChangeDictionary UndoRedoData { get; }
 
         void ReadConfigurationData(string pLocalPath);
         void Initialize();
@@ -49,23 +31,7 @@ namespace Plugin
 
         int Undo(string sContext, IManagedDocument oDocument);
         int Redo(string sContext, IManagedDocument oDocument);
-        int Undo(IManagedDocument oDocument);
-        int Redo(IManagedDocument oDocument);
-        int Cut(string sContext, IManagedDocument oDocument, string sBusinessEngine);
-        int Copy(string sContext, IManagedDocument oDocument, string sBusinessEngine);
-        int Paste(string sContext, IManagedDocument oDocument, string sBusinessEngine, object oData, bool newClonedCopy);
-        int Cut(IManagedDocument oDocument);
-        int Copy(IManagedDocument oDocument);
-        int Paste(IManagedDocument oDocument, object oData, bool newClonedCopy);
 
-        bool StartManualTransaction();
-        bool CommitManualTransaction();
-        bool RollbackCurrentTransaction();
-
-        void RaiseEvent(string eventName, OTAppEventArgs eventArgs);
-        void RaiseAsyncEvent(string eventName, OTAppEventArgs eventArgs);
-        void RaiseAsyncEvent(string eventName, OTAppEventArgs eventArgs, bool waitForAllCompleted);
-        void RequestForAppClose();
         /// <summary>Asks the modified documents of the plug-in's context to close; false when one refuses.</summary>
         bool ClosePluginContext(IPluginManager pluginManager);
     }

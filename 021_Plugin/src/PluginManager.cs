@@ -205,7 +205,6 @@ namespace Plugin
                 plugin.Name = manifest.Name;
 
                 AvailablePlugin oPlugin = new AvailablePlugin();
-                oPlugin.AssemblyPath = manifest.PathAbsoluteAssembly;
                 oPlugin.Instance = plugin;
                 oPlugin.InternalManifestFile = manifest;
                 this.availablePlugins[manifest.Name] = oPlugin;

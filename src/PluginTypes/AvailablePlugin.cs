@@ -4,12 +4,10 @@ using Plugin;
 namespace PluginTypes
 {
     /// <summary>
-    /// A plug-in the plug-in manager has loaded: the assembly it came from, the plug-in and its
-    /// manifest.
+    /// A plug-in the plug-in manager has loaded: the plug-in and its manifest.
     /// </summary>
     public class AvailablePlugin
     {
-        public string AssemblyPath;
         public IPluginInterface Instance;
         public ManifestFile InternalManifestFile;
     }

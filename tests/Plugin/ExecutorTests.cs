@@ -38,7 +38,7 @@ namespace Tests.Plugin
         public void ExecutorRunsUndoesAndRedoesAnActionOfTheEngineAManifestNames()
         {
             TestEngine engine;
-            IExecutor executor = NewExecutor(out engine);
+            ExecutorEngine executor = NewExecutor(out engine);
 
             Assert.Equal(Executor.Constants.EXECUTOR_OK, executor.Execute("CTX", null, "ObvaZoBE", "INC", Inc()));
             Assert.Equal(1, engine.Value);
@@ -60,7 +60,7 @@ namespace Tests.Plugin
         public void ManualTransactionCommitsAsOneActionAndRollsBack()
         {
             TestEngine engine;
-            IExecutor executor = NewExecutor(out engine);
+            ExecutorEngine executor = NewExecutor(out engine);
 
             Assert.True(executor.StartManualTransaction());
             Assert.False(executor.StartManualTransaction());
@@ -88,7 +88,7 @@ namespace Tests.Plugin
         public void TranslateEventIntoActionEventRunsTheActionOnce()
         {
             TestEngine engine;
-            IExecutor executor = NewExecutor(out engine);
+            ExecutorEngine executor = NewExecutor(out engine);
             // The first action starts the engine (Initialize(name)).
             executor.Execute("CTX", null, "ObvaZoBE", "INC", Inc());
 

@@ -114,7 +114,8 @@ namespace Tests.Plugin
                 Assert.Equal(new[] { "M", "X", "F" }, notified);
             }
         }
-            private static IGUIEngine Workbench(List<IDocumentItem> documents)
+
+        private static IGUIEngine Workbench(List<IDocumentItem> documents)
         {
             IDocumentContainer container = Fake.Of<IDocumentContainer>(m =>
             {

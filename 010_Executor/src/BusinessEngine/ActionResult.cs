@@ -20,7 +20,6 @@ namespace BusinessEngine
         public int ReturnCode
         {
             get { return this.returnCode; }
-            set { this.returnCode = value; }
         }
     }
 }
