@@ -9,23 +9,16 @@ namespace ObjectStore.events
     /// </summary>
     public class OTAppEventArgs : EventArgs
     {
-        private string source;
         private Dictionary<string, object> eventData = new Dictionary<string, object>();
         private bool cancel;
         private bool doIt;
         private bool needPreventiveCheck;
 
+        /// <summary>
+        /// src names who raises the event; no handler reads it.
+        /// </summary>
         public OTAppEventArgs(string src)
         {
-            source = src;
-        }
-
-        /// <summary>
-        /// Who raised the event (the name given to the constructor).
-        /// </summary>
-        public string Source
-        {
-            get { return source; }
         }
 
         public Dictionary<string, object> EventData

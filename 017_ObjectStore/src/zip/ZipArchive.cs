@@ -17,8 +17,8 @@ namespace ObjectStore.Zip
   {
     private FileStream file;
     private FileAccess access;
-    // The archive's entries as they will be written on Close, in order; null data means the
-    // entry is still the one in the file.
+    // The archive's entries as they will be written on Close, in order; an entry without a
+    // stream is still the one in the file.
     private List<string> names = new List<string>();
     private Dictionary<string, EntryStream> streams = new Dictionary<string, EntryStream>();
     private Dictionary<string, long> lengths = new Dictionary<string, long>();
