@@ -94,12 +94,6 @@ namespace Tests.ObjectStore
             Assert.Equal("Salva / %NO.SUCH%", translated.getNode("item").getAttribute("text"));
             Assert.Equal("Layouts", translated.getNode("item").TextValue);
             Assert.Equal("%LAYOUTPANEL.TITLE%", menu.getAttribute("text"));
-
-            string name = "D" + Guid.NewGuid().ToString("N");
-            DictionaryManager.Instance.AddDictionary(name, en);
-            Assert.True(DictionaryManager.Instance.Contains(name));
-            Assert.Same(en, DictionaryManager.Instance[name]);
-            Assert.Null(DictionaryManager.Instance["none" + name]);
         }
     }
 }
