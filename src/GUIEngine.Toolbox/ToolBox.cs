@@ -56,8 +56,6 @@ namespace GUIEngine.Toolbox
             }
         }
 
-        public int TabCount { get { return tabs.Count; } }
-
         public int TabHeight
         {
             get { return tabHeight; }

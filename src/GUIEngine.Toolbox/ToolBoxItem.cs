@@ -28,10 +28,6 @@ namespace GUIEngine.Toolbox
         internal ToolBoxTab tab;
         internal ToolBox parent;
 
-        public ToolBoxItem()
-        {
-        }
-
         public ToolBoxItem(string caption, int smallImageIndex, int largeImageIndex)
         {
             this.caption = caption;

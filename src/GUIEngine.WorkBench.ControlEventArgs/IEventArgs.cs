@@ -13,61 +13,40 @@ namespace GUIEngine.WorkBench.ControlEventArgs
 
 	public interface IMouseEventArgs : IEventArgs
 	{
-		int X { get; }
-		int Y { get; }
-		int Clicks { get; }
-		int Delta { get; }
 	}
 
 	public interface IKeyEventArgs : IEventArgs
 	{
-		bool Handled { get; set; }
-		bool SuppressKeyPress { get; set; }
-		int KeyValue { get; }
-		bool Control { get; }
-		bool Shift { get; }
-		bool Alt { get; }
 	}
 
 	public interface IPaintEventArgs : IEventArgs
 	{
-		IRectangle ClipRectangle { get; }
 	}
 
 	public interface IScrollEventArgs : IEventArgs
 	{
-		int NewValue { get; set; }
-		int OldValue { get; }
 	}
 
 	public interface IDrawItemEventArgs : IEventArgs
 	{
-		int Index { get; }
-		IRectangle Bounds { get; }
 	}
 
 	public interface ITreeViewEventArgs : IEventArgs
 	{
-		IControlItem_TreeNode Node { get; }
 	}
 
 	public interface ITreeViewCancelEventArgs : IEventArgs
 	{
-		IControlItem_TreeNode Node { get; }
-		bool Cancel { get; set; }
 	}
 
 	public interface INodeLabelEditEventArgs : IEventArgs
 	{
-		IControlItem_TreeNode Node { get; }
-		string Label { get; }
 		bool CancelEdit { get; set; }
 	}
 
 	public interface IPropertyValueChangedEventArgs : IEventArgs
 	{
 		IControlItem_GridItem ChangedItem { get; }
-		object OldValue { get; }
 	}
 
 	/// <summary>
@@ -80,6 +59,5 @@ namespace GUIEngine.WorkBench.ControlEventArgs
 
 	public interface IDocumentClosingEventArgs : IEventArgs
 	{
-		bool Cancel { get; set; }
 	}
 }

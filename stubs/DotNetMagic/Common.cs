@@ -8,8 +8,6 @@ namespace Crownwood.DotNetMagic.Common
     public enum VisualStyle
     {
         IDE = 0,
-        Plain = 1,
-        Office2003 = 2,
         Office2007Blue = 3,
         Office2007Silver = 4,
         Office2007Black = 5,

@@ -9,24 +9,6 @@ using System.Windows.Forms;
 namespace Crownwood.DotNetMagic.Controls
 {
     /// <summary>
-    /// Raised before the page menu shows; Cancel stops it.
-    /// </summary>
-    public class TGContextMenuEventArgs : CancelEventArgs
-    {
-        private readonly TabPage tabPage;
-        private readonly ContextMenuStrip contextMenu;
-
-        public TGContextMenuEventArgs(TabPage tabPage, ContextMenuStrip contextMenu)
-        {
-            this.tabPage = tabPage;
-            this.contextMenu = contextMenu;
-        }
-
-        public TabPage TabPage { get { return tabPage; } }
-        public ContextMenuStrip ContextMenu { get { return contextMenu; } }
-    }
-
-    /// <summary>
     /// Raised before a page closes through the close button or the page menu; Cancel keeps it.
     /// </summary>
     public class TGCloseRequestEventArgs : CancelEventArgs
@@ -39,6 +21,17 @@ namespace Crownwood.DotNetMagic.Controls
         }
 
         public TabPage TabPage { get { return tabPage; } }
+    }
+
+    /// <summary>
+    /// Raised before the page menu shows; Cancel stops it. A plugin's handler takes it as a
+    /// close request (IR33Plugin casts it so).
+    /// </summary>
+    public class TGContextMenuEventArgs : TGCloseRequestEventArgs
+    {
+        public TGContextMenuEventArgs(TabPage tabPage) : base(tabPage)
+        {
+        }
     }
 
     public class TabbedGroups : UserControl
@@ -93,11 +86,6 @@ namespace Crownwood.DotNetMagic.Controls
         {
             get { return tabs.SelectedTab; }
             set { tabs.SelectedTab = value; }
-        }
-
-        public ContextMenuStrip PageMenu
-        {
-            get { return pageMenu; }
         }
 
         /// <summary>
@@ -170,7 +158,7 @@ namespace Crownwood.DotNetMagic.Controls
                 if (tabs.GetTabRect(i).Contains(e.Location))
                 {
                     tabs.SelectedIndex = i;
-                    TGContextMenuEventArgs args = new TGContextMenuEventArgs(tabs.TabPages[i], pageMenu);
+                    TGContextMenuEventArgs args = new TGContextMenuEventArgs(tabs.TabPages[i]);
                     if (PageContextMenu != null)
                         PageContextMenu(this, args);
                     if (!args.Cancel)

@@ -67,11 +67,6 @@ namespace GUIEngine.WorkBench.DocumentContainer
             get { return new List<string>(docContextManager.Keys); }
         }
 
-        public bool Updating
-        {
-            get { return updating > 0; }
-        }
-
         /// <summary>
         /// Registers the document and, when its context is shown (or is GLOBAL), puts it in front
         /// and raises PageLoaded. A name already present only brings that document to the front.

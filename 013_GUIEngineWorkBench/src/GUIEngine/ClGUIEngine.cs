@@ -14,7 +14,7 @@ namespace GUIEngine
 	/// the wrapper layer (controls, documents and GDI+ objects behind interfaces) are not here:
 	/// they throw NotImplementedException.
 	/// </summary>
-	public class ClGUIEngine : IGUIEngine, IWindowForm
+	public class ClGUIEngine : IGUIEngine
 	{
 		/// <summary>
 		/// Office 2007 blue, the style the menu and docking code know.
@@ -58,11 +58,6 @@ namespace GUIEngine
 		public IControlContainer Controls
 		{
 			get { return workBench.ControlContainer; }
-		}
-
-		public object WindowForm
-		{
-			get { return mainForm; }
 		}
 
 		/// <summary>

@@ -55,7 +55,6 @@ namespace GUIEngine.WorkBench.DocumentContainer
 
 		object MDIManagerControl { get; }
 		List<string> Contexts { get; }
-		bool Updating { get; }
 
 		int Add(string name, string text, string context, IDocumentView document);
 		void Remove(string context, string name);

@@ -46,29 +46,17 @@ namespace GUIEngine.WorkBench.MenuContainer
 	/// </summary>
 	public interface IMenuContainer
 	{
-		List<IMenuItem> MenuBars();
-		int Count { get; }
 		List<string> Contexts();
 		void Show(string Context, bool Refresh);
 		void Hide(string Context, bool Refresh);
-		void Show(string[] ObjectToShow);
-		void Hide(string[] ObjectDontHide);
 		void ShowToolbar(string Context, string Name, bool Visible);
 		IMenuItem Search(string Name);
 		int Add(string Name, string Text, string Context, short Type);
 		void Remove(string name, string context);
 		void InitializeMainFrameBarManagement(object mdiContainer, int visualStyle);
-		void Attach2MainForm(object mainMenu);
 		void RefreshIDE();
-		void RegisterControlPopup(object contextControl, string popupmenuName);
-		void LockFromUpdate();
-		void UnLockFromUpdate();
-		bool Updating { get; }
-		void LoadLayout();
-		void LoadLayout(string contextToLoad);
 		void SaveLayout();
 		void SaveLayout(string contextToSave);
 		void Dispose();
-		void AddToExpiredList(string[] menus, string[] toolbars, string[] popups);
 	}
 }
