@@ -20,11 +20,5 @@ namespace GUIEngine.WorkBench.ControlContainer
         }
 
         public System.Drawing.PointF NativeObject { get { return internalObject; } }
-
-        public override bool IsEmpty { get { return internalObject.IsEmpty; } }
-
-        public override float X { get { return internalObject.X; } set { internalObject.X = value; } }
-
-        public override float Y { get { return internalObject.Y; } set { internalObject.Y = value; } }
     }
 }

@@ -14,9 +14,7 @@ namespace GUIEngine.WorkBench.ControlContainer
 		ISize Size { get; set; }
 		IPoint Location { get; set; }
 		IImage Image { get; set; }
-		bool Focus();
 		bool CloseOnHide { get; set; }
-		bool IsAutoHidden { get; }
 		CloseRequestHandler CloseRequest { get; set; }
 	}
 }

@@ -9,18 +9,5 @@ namespace GUIEngine.WorkBench.ControlContainer
 	public abstract class IPointF
 	{
 		internal System.Drawing.PointF internalObject;
-		public abstract bool IsEmpty{ get;}
-		public abstract float X{ get; set;}
-		public abstract float Y{ get; set;}
-
-		public override bool Equals(object obj)
-		{
-			return internalObject.Equals(obj);
-		}
-
-		public override int GetHashCode()
-		{
-			return internalObject.GetHashCode();
-		}
 	}
 }

@@ -29,15 +29,5 @@ namespace GUIEngine.WorkBench.ControlContainer
 		public abstract bool IntersectsWith(IRectangleF rect);
 		public abstract void Offset(IPointF pos);
 		public abstract void Offset(float x, float y);
-
-		public override bool Equals(object obj)
-		{
-			return internalObject.Equals(obj);
-		}
-
-		public override int GetHashCode()
-		{
-			return internalObject.GetHashCode();
-		}
 	}
 }
