@@ -279,7 +279,7 @@ namespace GUIEngine.WorkBench.ControlContainer
         }
    
 		/// <summary>
-		/// Returns 0 whatever happens; callers cannot learn the new tab's index from it.
+		/// Returns the new tab's index.
 		/// </summary>
 		public Int32 AddGroupBarTab(String Name)
 		{
