@@ -46,6 +46,11 @@ namespace GUIEngine.WorkBench.ControlEventArgs
 	public class ClTreeViewCancelEventArgs : ClEventArgs, ITreeViewCancelEventArgs
 	{
 		public ClTreeViewCancelEventArgs(TreeViewCancelEventArgs e) : base(e) { }
+		public bool Cancel
+		{
+			get { return ((TreeViewCancelEventArgs)baseEvent).Cancel; }
+			set { ((TreeViewCancelEventArgs)baseEvent).Cancel = value; }
+		}
 	}
 
 	public class ClNodeLabelEditEventArgs : ClEventArgs, INodeLabelEditEventArgs

@@ -35,8 +35,12 @@ namespace GUIEngine.WorkBench.ControlEventArgs
 	{
 	}
 
+	/// <summary>
+	/// Setting Cancel stops the tree's change (ClControlItem_TreeView's Before* events).
+	/// </summary>
 	public interface ITreeViewCancelEventArgs : IEventArgs
 	{
+		bool Cancel { get; set; }
 	}
 
 	public interface INodeLabelEditEventArgs : IEventArgs
