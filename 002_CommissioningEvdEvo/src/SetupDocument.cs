@@ -5,17 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Runtime.Remoting;
 
-using DevExpress.XtraLayout;
-using DevExpress.XtraEditors.Mask;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraGrid.Views.Base;
-using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraEditors;
-using DevExpress.XtraTab;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraPrintingLinks;
 
 using GUIEngine.WorkBench;
 using GUIEngine.WorkBench.DocumentContainer;
