@@ -49,6 +49,8 @@ namespace CommissioningCommon
 
         #region Device values
         bool ReadVariableValue(string varName, bool resetWriteValue, bool checkWritten);
+        /// <summary>Writes the variable's write value (and attributes) to the device.</summary>
+        bool WriteVariableValue(string varName);
         string VarToShow(string varName, bool readVar, int value);
         string VarToShow(VariableData var, bool readVar, int value);
         string VarToShow(string varName, bool readVar, double value);

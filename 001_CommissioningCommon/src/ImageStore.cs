@@ -20,6 +20,7 @@ namespace CommissioningCommon
             UNCHECK, Unlock, VISIBLE_ALL, VISIBLE_HIDDEN, VISIBLE_NONE, VarText, WatchedPause,
             WatchedRun, WatchedStep, WatchedStop, greenTick, greenTickDA, redX, ticOrange,
             ticOrangeGrey, vote, voteDisabled,
+            VarAnalog, VarDigital, VarInteger, VarBitField,
         }
 
         private readonly IControlItem_ImageList imageList;

@@ -554,7 +554,10 @@ namespace GUIEngine.WorkBench.ControlContainer.ListTable.Models
 			this.Invalidate();
 		}
 
-		private void EnsureVisible(int row)
+		/// <summary>
+		/// Scrolls the rows so that the row is shown.
+		/// </summary>
+		public void EnsureVisible(int row)
 		{
 			if (!this.vScroll.Visible)
 			{
