@@ -90,6 +90,7 @@ namespace CommissioningCommon
             table.Dock = DockStyle.Fill;
             table.TableModel = tableModel;
             table.ColumnModel = columnModel;
+            table.SizeChanged += new EventHandler(table_SizeChanged);
             table.CellClick += new CellMouseEventHandler(table_CellClick);
             table.CellDoubleClick += new CellMouseEventHandler(table_CellDoubleClick);
             table.CellMouseDown += new CellMouseEventHandler(table_CellMouseDown);
@@ -178,6 +179,10 @@ namespace CommissioningCommon
             colsWidth = null;
             colsFixed = null;
             imageColumn = null;
+            lock (paddedImages)
+            {
+                paddedImages.Clear();
+            }
         }
 
         /// <summary>
@@ -188,23 +193,29 @@ namespace CommissioningCommon
         {
         }
 
+        private delegate void FillDoneDelegate(Thread fill);
+
         private void FillThread()
         {
             FillTableReal();
             if (!bStopFill)
             {
+                // Not waited for, so that the thread ends even if FillDone starts another fill.
                 if (IsHandleCreated)
-                    Invoke(new MethodInvoker(FillDone));
+                    BeginInvoke(new FillDoneDelegate(FillDone), Thread.CurrentThread);
                 else
-                    Invoker.Instance.MainInvoke(new MethodInvoker(FillDone));
+                    Invoker.Instance.MainInvoke(new FillDoneDelegate(FillDone), Thread.CurrentThread);
             }
         }
 
         /// <summary>
-        /// After a fill: the sorting and the edited row the subclass asked to keep.
+        /// After a fill (unless another has started since): the sorting and the edited row the
+        /// subclass asked to keep.
         /// </summary>
-        private void FillDone()
+        private void FillDone(Thread fill)
         {
+            if (fill != fillThread)
+                return;
             if (sortingColumn >= 0 && sortingColumn < table.ColumnCount)
                 table.Sort(sortingColumn, sortingColumnOrder);
             if (posCellEdited.Row >= 0 && posCellEdited.Row < tableModel.Rows.Count)
@@ -294,9 +305,8 @@ namespace CommissioningCommon
             }
         }
 
-        protected override void OnSizeChanged(EventArgs e)
+        private void table_SizeChanged(object sender, EventArgs e)
         {
-            base.OnSizeChanged(e);
             LayoutColumns();
         }
 
