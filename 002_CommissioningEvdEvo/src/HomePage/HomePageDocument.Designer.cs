@@ -230,7 +230,7 @@ namespace CommissioningEvdEvo.HomePage
             this.panAccessLevel.Curvature = 15;
             this.panAccessLevel.CurveMode = CSharpCustomPanelControl.CornerCurveMode.Bottom;
             this.panAccessLevel.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.panAccessLevel.GradientMode = CSharpCustomPanelControl.LinearGradientMode.DiagonalForward;
+            this.panAccessLevel.GradientMode = CSharpCustomPanelControl.LinearGradientMode.ForwardDiagonal;
             this.panAccessLevel.Location = new System.Drawing.Point(444, 3);
             this.panAccessLevel.Name = "panAccessLevel";
             this.panAccessLevel.Size = new System.Drawing.Size(436, 579);
