@@ -152,14 +152,14 @@ namespace CommissioningCommon.Controls
             this.lblDescription.Dock = System.Windows.Forms.DockStyle.Top;
             this.lblDescription.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblDescription.Name = "lblDescription";
-            this.lblDescription.Size = new System.Drawing.Size(744, 13);
+            this.lblDescription.Size = new System.Drawing.Size(744, 16);
             // RelayControl
             this.Controls.Add(this.panRelay);
             this.Controls.Add(this.lblName);
             this.Controls.Add(this.lblDescription);
             this.Margin = new System.Windows.Forms.Padding(5);
             this.Name = "RelayControl";
-            this.Size = new System.Drawing.Size(744, 46);
+            this.Size = new System.Drawing.Size(744, 49);
             this.Resize += new System.EventHandler(this.RelayControl_Resize);
             this.ResumeLayout(false);
         }
