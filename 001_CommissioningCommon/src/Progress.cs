@@ -53,11 +53,9 @@ namespace CommissioningCommon
             this.Controls.Add(this.pbrProgress);
             this.Controls.Add(this.lblTitle);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
-            this.KeyPreview = true;
             this.Name = "Progress";
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.Progress_KeyDown);
             this.ResumeLayout(false);
         }
 
@@ -93,13 +91,16 @@ namespace CommissioningCommon
             get { return requestedESC; }
         }
 
-        private void Progress_KeyDown(object sender, KeyEventArgs e)
+        /// <summary>ESC pressed anywhere in the window.</summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            if (e.KeyCode == Keys.Escape && enableESC)
+            if (keyData == Keys.Escape && enableESC)
             {
                 Util.LogIt(Util.LogLevel.Debug, "Progress: ESC requested");
                 requestedESC = true;
+                return true;
             }
+            return base.ProcessCmdKey(ref msg, keyData);
         }
     }
 }
