@@ -14,6 +14,7 @@ namespace CommissioningCommon
     {
         private Label lblTitle;
         private ProgressBar pbrProgress;
+        private Timer tmrAuto;
         private bool enableESC;
         private volatile bool requestedESC;
 
@@ -26,6 +27,7 @@ namespace CommissioningCommon
         {
             this.lblTitle = new System.Windows.Forms.Label();
             this.pbrProgress = new System.Windows.Forms.ProgressBar();
+            this.tmrAuto = new System.Windows.Forms.Timer();
             this.SuspendLayout();
             // 
             // lblTitle
@@ -41,8 +43,12 @@ namespace CommissioningCommon
             this.pbrProgress.Location = new System.Drawing.Point(8, 44);
             this.pbrProgress.Name = "pbrProgress";
             this.pbrProgress.Size = new System.Drawing.Size(344, 20);
-            this.pbrProgress.MarqueeAnimationSpeed = 50;
             this.pbrProgress.TabIndex = 1;
+            // 
+            // tmrAuto
+            // 
+            this.tmrAuto.Interval = 100;
+            this.tmrAuto.Tick += new System.EventHandler(this.tmrAuto_Tick);
             // 
             // Progress
             // 
@@ -68,8 +74,8 @@ namespace CommissioningCommon
         /// <summary>The bar moves on its own (while messages are pumped) instead of showing ProgressValue.</summary>
         public bool AutoProgress
         {
-            get { return pbrProgress.Style == ProgressBarStyle.Marquee; }
-            set { pbrProgress.Style = value ? ProgressBarStyle.Marquee : ProgressBarStyle.Continuous; }
+            get { return tmrAuto.Enabled; }
+            set { tmrAuto.Enabled = value; }
         }
 
         /// <summary>Percentage done, 0-100.</summary>
@@ -89,6 +95,22 @@ namespace CommissioningCommon
         public bool RequestedESC
         {
             get { return requestedESC; }
+        }
+
+        /// <summary>While AutoProgress: the bar fills in steps and starts again.</summary>
+        private void tmrAuto_Tick(object sender, EventArgs e)
+        {
+            int next = pbrProgress.Value + 5;
+            pbrProgress.Value = next > pbrProgress.Maximum ? 0 : next;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                tmrAuto.Dispose();
+            }
+            base.Dispose(disposing);
         }
 
         /// <summary>ESC pressed anywhere in the window.</summary>
