@@ -508,26 +508,17 @@ namespace CommissioningCommon
         /// </summary>
         private bool ForEachVariable(List<string> varList, string text, Func<string, bool> work)
         {
-            bool esc = false;
-            using (Form progress = new Form())
+            using (Progress progress = new Progress())
             {
-                ProgressBar bar = new ProgressBar();
-                bar.Dock = DockStyle.Fill;
-                progress.Controls.Add(bar);
-                progress.Text = text;
-                progress.ClientSize = new Size(360, 24);
-                progress.FormBorderStyle = FormBorderStyle.FixedToolWindow;
-                progress.StartPosition = FormStartPosition.CenterScreen;
-                progress.ShowInTaskbar = false;
-                progress.KeyPreview = true;
-                progress.KeyDown += delegate(object sender, KeyEventArgs e) { esc |= e.KeyCode == Keys.Escape; };
+                progress.Title = text;
+                progress.EnableESC = true;
                 progress.Show();
                 for (int i = 0; i < varList.Count; i++)
                 {
-                    bar.Value = i * 100 / varList.Count;
+                    progress.ProgressValue = i * 100 / varList.Count;
                     progress.Refresh();
                     Application.DoEvents();
-                    if (esc || !work(varList[i]))
+                    if (progress.RequestedESC || !work(varList[i]))
                         return false;
                 }
             }
