@@ -1,6 +1,5 @@
 using System;
 using CommissioningCommon;
-using ListTable;
 
 namespace CommissioningMPXPro
 {

@@ -8,7 +8,6 @@ using File2CFHelper.HighLevel.CF;
 using CommissioningCommon;
 using System.Globalization;
 using System.Threading;
-using VarArray;
 using Category = CommissioningCommon.Category;
 
 namespace CommissioningMPXPro
@@ -319,7 +318,7 @@ namespace CommissioningMPXPro
             // An empty translation key falls back to the category name as the lookup key.
             if (key == "")
                 key = categoryName;
-            T.SetLanguageDescription(file2CT, lang, key, ref description, ref link, ref image);
+            CommissioningCommon.T.SetLanguageDescription(file2CT, lang, key, ref description, ref link, ref image);
             return description;
         }
         public bool HasBeenModified()
