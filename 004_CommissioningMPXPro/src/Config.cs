@@ -144,7 +144,7 @@ namespace CommissioningMPXPro
                     {
                         File2CFStatus = file2xxStatus.Valid;
                         // Check 2ct file existence and load it if the 2cf file is valid
-                        LoadFile2CT(filename.ToLower().Replace(".2cf", ".2ct"));
+                        LoadFile2CT(Path.ChangeExtension(filename, ".2ct"));
                         // Only successfully accepted files enter the recent list.
                         Recent2CF.Add(filename);
                     }
