@@ -9,7 +9,7 @@ namespace CommissioningPJEZ
     /// A named set of variables whose write values can be pushed into a variable manager or into
     /// one set of an Easy object.
     /// </summary>
-    public class Setup : CommissioningCommon.VarArray
+    public class Setup : VarArray
     {
         private string name = "";
         private bool erasable = true;
@@ -43,7 +43,7 @@ namespace CommissioningPJEZ
         /// </summary>
         /// <param name="varManager">varManager-ul în care se face export</param>
         /// <returns>true dacă s-a realizat apply</returns>
-        public bool ApplySetup(CommissioningCommon.VarManager varManager)
+        public bool ApplySetup(VarManager varManager)
         {
             // Variables in the setup that the manager does not know are skipped without error, so
             // the result is always true.
@@ -101,7 +101,7 @@ namespace CommissioningPJEZ
         /// This hides the base method so that it cannot fill a setup with every variable of the
         /// manager. Calling it always throws.
         /// </summary>
-        new private static void GetFromVarManager(CommissioningCommon.IVarManager varManager, CommissioningCommon.VarArray vars, bool read, bool write)
+        new private static void GetFromVarManager(CommissioningCommon.IVarManager varManager, VarArray vars, bool read, bool write)
         {
             throw new Exception("ERROR - DO NOT USE GetFromVarManager in Setups. Because after that, setup will contains all variables and this is not good");
         }
