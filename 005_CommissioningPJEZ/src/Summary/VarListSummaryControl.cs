@@ -26,6 +26,36 @@ namespace CommissioningPJEZ.Summary
 
         private System.ComponentModel.IContainer components;
 
+        /// <summary>
+        /// The steps of a fill that FillTableReal hands to the control's thread.
+        /// </summary>
+        private enum Actions
+        {
+            RefreshProgress,
+            AddRow,
+            EndProgress
+        }
+
+        private delegate void PerformActionDelegate(Actions action, int index, int total, Row row);
+
+        /// <summary>
+        /// On the control's thread: a fill starts on an empty grid, and each row it builds is added.
+        /// </summary>
+        private void PerformAction(Actions action, int index, int total, Row row)
+        {
+            switch (action)
+            {
+                case Actions.RefreshProgress:
+                    tableModel.Rows.Clear();
+                    break;
+                case Actions.AddRow:
+                    tableModel.Rows.Add(row);
+                    break;
+                case Actions.EndProgress:
+                    break;
+            }
+        }
+
         #region Table Indexes
         private const int TABLE_NAME_INDEX = 0;
         private const int TABLE_MAINSET_INDEX = 1;
@@ -170,7 +200,7 @@ namespace CommissioningPJEZ.Summary
                             // Relay in/out values go through the display rule before being turned
                             // into text. The short form fills the cell and the long form becomes
                             // its tooltip.
-                            if (cvar.Type == Variable.VariableType.RELE_IN_OUT)
+                            if (cvar.Type == VariableData.VarType.Relay)
                             {
                                 ReleInOutManager releManager = new ReleInOutManager(Config.ConfigStore.Settings, varManager);
                                 int mainValue = varManager.GetVarData(cvar.Name).WriteValue;
@@ -190,7 +220,7 @@ namespace CommissioningPJEZ.Summary
                             // get the "no visibility" icon.
                             if (cvar.Father != "" || visAddr >= 0)
                             {
-                                if (cvar.Type != Variable.VariableType.RELE_IN_OUT)
+                                if (cvar.Type != VariableData.VarType.Relay)
                                     switch (varManager.GetVarData(cvar.Name).WriteVisibility)
                                     {
                                         case VariableData.VisibilityOption.HIDDEN:
@@ -228,7 +258,7 @@ namespace CommissioningPJEZ.Summary
                             {
                                 int wr = 0, rd = 0;
                                 easy.GetSetupVariable(j, index2, out rd, out wr);
-                                if (cvar.Type == Variable.VariableType.RELE_IN_OUT)
+                                if (cvar.Type == VariableData.VarType.Relay)
                                 {
                                     ReleInOutManager releManager = new ReleInOutManager(Config.ConfigStore.Settings, varManager);
                                     wr = releManager.ApplyOnShowRule(cvar.Name, wr);
@@ -426,7 +456,7 @@ namespace CommissioningPJEZ.Summary
 
                             // Relay in/out values are exported as the raw stored number, not the
                             // short text shown in the table.
-                            if (cvar.Type == Variable.VariableType.RELE_IN_OUT)
+                            if (cvar.Type == VariableData.VarType.Relay)
                                 name = val.ToString();
                             else if (cvar.RW != VariableData.ReadWriteMode.READONLY)
                                 name = varManager.VarToShow(key,false,val);
@@ -437,7 +467,7 @@ namespace CommissioningPJEZ.Summary
                         case 2: //Write Vis
                             // Visibility is exported as the enum member name. It is left empty
                             // where the table would show the "no visibility" icon.
-                            if ((cvar.Father != "" || visAddr >= 0) && cvar.Type != Variable.VariableType.RELE_IN_OUT)
+                            if ((cvar.Father != "" || visAddr >= 0) && cvar.Type != VariableData.VarType.Relay)
                                 name = Enum.GetName(typeof(VariableData.VisibilityOption),varManager.GetVarData(cvar.Name).WriteVisibility);
                             else
                                 name = "";
@@ -452,7 +482,7 @@ namespace CommissioningPJEZ.Summary
                             {
                                 int wr = 0, rd = 0;
                                 easy.GetSetupVariable(j, index2, out wr, out rd);
-                                if (cvar.Type == Variable.VariableType.RELE_IN_OUT)
+                                if (cvar.Type == VariableData.VarType.Relay)
                                     name = wr.ToString();
                                 else if (cvar.RW != VariableData.ReadWriteMode.READONLY)
                                     name = varManager.VarToShow(key, false, wr);
