@@ -171,9 +171,9 @@ namespace CommissioningPJEZ
 					{
 						File2CFStatus = file2xxStatus.Valid;
 						// The 2CT file is looked for next to the 2CF file, under the same name
-						// with the lowercased path and the .2ct extension, for example "A.2CF"
+						// with the lowercased name and the .2ct extension, for example "A.2CF"
 						// gives "a.2ct".
-						LoadFile2CT(filename.ToLower().Replace(".2cf", ".2ct"));
+						LoadFile2CT(Path.Combine(Path.GetDirectoryName(filename), Path.GetFileName(filename).ToLower().Replace(".2cf", ".2ct")));
 						Recent2CF.Add(filename);
 					}                    
                 }
