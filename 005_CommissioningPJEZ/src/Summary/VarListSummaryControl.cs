@@ -481,7 +481,7 @@ namespace CommissioningPJEZ.Summary
                             if (index2 >= 0)
                             {
                                 int wr = 0, rd = 0;
-                                easy.GetSetupVariable(j, index2, out wr, out rd);
+                                easy.GetSetupVariable(j, index2, out rd, out wr);
                                 if (cvar.Type == VariableData.VarType.Relay)
                                     name = wr.ToString();
                                 else if (cvar.RW != VariableData.ReadWriteMode.READONLY)
