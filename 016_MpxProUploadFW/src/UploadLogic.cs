@@ -15,7 +15,7 @@ namespace MpxProUploadFW
     /// GetUploadStatus, Upload3End, Upload4LoadVar, then a verify scan that compares against the
     /// devices found before the update.
     /// </summary>
-    public class UploadLogic: IUploadLogic
+    public partial class UploadLogic: IUploadLogic
     {
         public const int MAXADDRESS = 207;
 

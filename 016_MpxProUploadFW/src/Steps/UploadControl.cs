@@ -4,13 +4,6 @@ using System;
 using System.IO.Ports;
 using System.Windows.Forms;
 using System.Drawing;
-using Quanolin.CommissioningCommon.Exceptions;
-using Quanolin.CommissioningCommon.Steps;
-using Quanolin.IDriver;
-using Quanolin.CommissioningCommon;
-using Quanolin.CommissioningCommon.PrjLib;
-using Quanolin.CommissioningCommon.Dialogs;
-using Quanolin.File2CFHelper;
 using System.Threading;
 
 #endregion
