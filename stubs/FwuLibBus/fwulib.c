@@ -8,7 +8,8 @@
  *     cycles=3
  *     node=1,205,150        (address,firmware,hardware type)
  * Ports are names only (a number): nothing opens a port. The scan runs on the library's own
- * thread and calls the device-found callback once for each node it finds; an upload runs on its
+ * thread and calls the device-found callback once for each node it finds (Get_ScanStatus: the node
+ * and cycle being scanned, cycles from 0; once done, cycle = cycles and node 0); an upload runs on its
  * own thread, reports its progress through Get_ServiceStatus and then gives each node the file's
  * firmware. A firmware file is plain text and must begin with the line "FWU FIRMWARE":
  *     FWU FIRMWARE
@@ -289,7 +290,7 @@ static void *scan(void *arg)
                 return NULL;
             }
             scan_node = (uint16_t)a;
-            scan_cycle = (uint16_t)c;
+            scan_cycle = (uint16_t)(c - 1); /* cycles count from 0, as the wizard reads them */
             node_t *n = node_at(a);
             device_found cb = NULL;
             node_info info = { 0, 0, 0, 0 };
@@ -310,6 +311,12 @@ static void *scan(void *arg)
             first_scan_done = 1;
         pthread_mutex_unlock(&lock);
     }
+    pthread_mutex_lock(&lock);
+    if (generation == mine) { /* done: cycle = cycles, no node */
+        scan_cycle = (uint16_t)cycles;
+        scan_node = 0;
+    }
+    pthread_mutex_unlock(&lock);
     return NULL;
 }
 

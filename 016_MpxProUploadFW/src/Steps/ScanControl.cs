@@ -185,8 +185,8 @@ namespace MpxProUploadFW.Steps
                 
             }
 
-            // Restart
-            tmr.Enabled = true;
+            // Restart while scanning: a stopped scan (this step left) polls no more
+            if (scanning) tmr.Enabled = true;
 
         }
 

@@ -145,7 +145,7 @@ namespace MpxProUploadFW.Steps
         private void tmr_Tick(object sender, EventArgs e)
         {
             // Paused while it runs, so slow status reads do not pile up ticks; re-enabled at the
-            // end even after StopVerify, which had switched it off.
+            // end only while the verify scan runs.
             tmr.Enabled = false;
             if (logic.GetScanStatusForVerify(out UploadLogic.ScanStatus status))
             {
@@ -162,7 +162,7 @@ namespace MpxProUploadFW.Steps
                 // 100 in cycle 1 gives (100 + 207) * 100 / 621 = 49 percent.
                 pbrScan.Value = ((status.Address + status.Cycle * 207) * 100) / 621;
             }
-            this.tmr.Enabled = true;
+            if (scanning) this.tmr.Enabled = true;
         }
 
         /// <summary>
