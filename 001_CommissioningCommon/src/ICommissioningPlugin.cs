@@ -12,6 +12,8 @@ namespace CommissioningCommon
         Connection Connection { get; }
         /// <summary>True while the files must not change (watching is running).</summary>
         bool File2CxLocked { get; set; }
+        /// <summary>Sets the plug-in's menus and tool bar for the page in front.</summary>
+        void SetMenu(IModule doc);
         event OnConnectedDelegate OnConnected;
         event OnDisconnectedDelegate OnDisconnected;
         event OnErrorConnectingDelegate OnErrorConnecting;

@@ -45,6 +45,14 @@ namespace CommissioningCommon
         void SetWriteUploadability(string varName, VariableData.UploadabilityOption uploadability);
         void SetWriteFirstStartup(string varName, VariableData.FirstStartupOption firstStartup);
         bool AccessLevelChangePassword(string levelName, string newPassword);
+        /// <summary>Adds a user level (erasable); a name already there is left as it is.</summary>
+        void AccessLevelAdd(string name, string password, int level);
+        /// <summary>Removes a level if it is erasable.</summary>
+        void AccessLevelRemove(string name);
+        /// <summary>Renames an erasable level, unless the new name is taken.</summary>
+        void AccessLevelRename(string oldName, string newName);
+        /// <summary>True when the current access level may change that level (it has no more rights).</summary>
+        bool AccessLevelCanModify(string levelName);
         #endregion
 
         #region Device values
