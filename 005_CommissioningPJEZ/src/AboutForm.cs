@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using Config;
+using static CommissioningPJEZ.Config;
 
 namespace CommissioningPJEZ
 {

@@ -30,6 +30,8 @@ using PJEZUploadFW;
 using DriverPJEZ;
 using ObjectStore;
 using ObvaZo.CommonLibraries.ZipLibraryWrapper;
+using DialogResult = System.Windows.Forms.DialogResult;
+using FormStartPosition = System.Windows.Forms.FormStartPosition;
 namespace CommissioningPJEZ {
 	public partial class PJEZPlugin : Plugin.AbstractPlugin, Plugin.IPluginInterface, Plugin.IOptionsForPlugin, ICommissioningPlugin {
 		#region Delegates
@@ -145,7 +147,7 @@ namespace CommissioningPJEZ {
 		/// return.
 		/// </summary>
 		private bool File2CFIsValid() {
-			if (Config.ConfigStore.File2CFStatus != Config.Store.File2CFStatusOption.Valid) {
+			if (Config.ConfigStore.File2CFStatus != Config.Store.file2xxStatus.Valid) {
 				MessageBox.Show(
 					T.Get("%PLUGIN.FILE2CFINVALIDMSG%",
 					      "File 2CF is not valid or not found. Please select a valid 2CF file before using Commissioning Tools."),
@@ -766,6 +768,50 @@ namespace CommissioningPJEZ {
 			return true;
 		}
 		
+		/// <summary>
+		/// The mirror of OpenTxt(string): the model file the driver is connected to gets the
+		/// identity of the selected 2CF (hardware, firmware, database), the main set's values and
+		/// visibilities at their model addresses (config set 0), the EZ list and the EZ sets; the
+		/// flush saves it.
+		/// </summary>
+		public bool SaveTxt(string filename) {
+			Util.LogIt(Util.LogLevel.INFO, "PJEZPlugin.SaveTxt filename:{0}", filename);
+			File2CF f2cf = Config.ConfigStore.File2CF;
+			uint hw, fw, db;
+			if (f2cf == null || !uint.TryParse(f2cf.Device.HWType, out hw) || !uint.TryParse(f2cf.Device.FWVer, out fw)
+				|| !uint.TryParse(f2cf.Device.DBVer.Replace(".", ""), out db)) {
+				return false;
+			}
+			using (Progress progress = new Progress()) {
+				progress.EnableESC = false;
+				progress.Title = T.Get("%PLUGIN.SAVING%", "Saving") + " ...";
+				progress.Show();
+				if (driver.Add_DeviceInfo(1, hw) != 0 || driver.Add_DeviceInfo(2, fw) != 0 || driver.Add_DeviceInfo(3, db) != 0) {
+					return false;
+				}
+				SetPacketSize(f2cf, Config.Store.DataSourceOption.Model);
+				SetCheckSum(f2cf, Config.Store.DataSourceOption.Model);
+				if (driver.Set_Current_ConfigSet(0) != 0) {
+					return false;
+				}
+				int varCount = varManager.GetVarCount();
+				int varIndex = 0;
+				foreach (VariableData variable in varManager.GetVariables().Values) {
+					int address = Config.ConfigStore.GetAddress(variable, Config.Store.DataSourceOption.Model);
+					if (address >= 0 && driver.Set_VariableEx(address, (byte) variable.Length, (byte) variable.BitPosition, (byte) variable.Dimension, variable.Signed, GenericValue.ToUInt(variable.WriteValue, variable)) != 0) {
+						return false;
+					}
+					int visAddr = Config.ConfigStore.GetVisibilityAddress(variable, Config.Store.DataSourceOption.Model);
+					if (visAddr >= 0 && driver.Set_Attribute(visAddr, (byte) variable.VisibilityLength, (byte) variable.VisibilityBitPosition, (ushort) variable.WriteVisibility) != 0) {
+						return false;
+					}
+					progress.ProgressValue = varIndex++ * 100 / varCount;
+				}
+				Easy easy = Config.ConfigStore.EasyObj;
+				return easy.EasyConf.SaveConfiguration(driver) && easy.WriteAll(driver, varManager) && driver.Flush_Variables() == 0;
+			}
+		}
+
 		/// <summary>
 		/// There are 3 fixed columns (name, main value, visibility), then one per setup. With 4
 		/// setups there are 7 columns.
@@ -1692,7 +1738,7 @@ namespace CommissioningPJEZ {
 				// check repeats until it reports nothing. Each pass opens one modal dialog per
 				// offending variable.
 				do {
-					safetyNets = varManager.CheckMinMax();
+					safetyNets = varManager.CheckMinMax(null);
 					foreach (string s in safetyNets) {
 						FixOutOfRange(s);
 					}

@@ -187,7 +187,7 @@ namespace PJEZUploadFW
                 fw_info info = new fw_info();
                 RAW_ERRORS err = Wrapper.Get_FW_info(filename, ref info);
 
-                if (err == RAW_ERRORS.OK)
+                if (err == RAW_ERRORS.RAW_OK)
                 {
                     outInfo.FWVersion = (int)info.fw_version;
                     outInfo.CompatibleHW = new int[info.nHwTypes];
@@ -233,10 +233,10 @@ namespace PJEZUploadFW
                 // The value from the first call is kept even when that call did not return OK.
                 fwList.Add(fwVersion);
 
-                while (err == RAW_ERRORS.OK)
+                while (err == RAW_ERRORS.RAW_OK)
                 {
                     err = Wrapper.GetCompatibility(false, out fwVersion);
-                    if (err == RAW_ERRORS.OK)
+                    if (err == RAW_ERRORS.RAW_OK)
                         fwList.Add(fwVersion);
                 }
                 
@@ -271,7 +271,7 @@ namespace PJEZUploadFW
 
                 // at every scan start the callback will be set to the default (newDeviceCallback).
                 // User can change the callback at any time (using Set_NewDeviceFound).
-                if (Wrapper.Set_NewDeviceFound(newDeviceCallback) == RAW_ERRORS.OK)
+                if (Wrapper.Set_NewDeviceFound(newDeviceCallback) == RAW_ERRORS.RAW_OK)
                 {
                     result = Connect();
 
@@ -335,7 +335,7 @@ namespace PJEZUploadFW
                 ushort cycle;
                 ushort firstCycleDone;
 
-                if (Wrapper.Get_ScanStatus(out addr, out cycle, out firstCycleDone) == RAW_ERRORS.OK)
+                if (Wrapper.Get_ScanStatus(out addr, out cycle, out firstCycleDone) == RAW_ERRORS.RAW_OK)
                 {
                     status.Address = addr;
                     status.Cycle = cycle;
@@ -359,7 +359,7 @@ namespace PJEZUploadFW
 
                 // Detaching the callback before disconnecting stops late device reports from
                 // reaching a dictionary the caller may already be reading.
-                if (Wrapper.Set_NewDeviceFound(null) == RAW_ERRORS.OK)
+                if (Wrapper.Set_NewDeviceFound(null) == RAW_ERRORS.RAW_OK)
                 {
                     if (Disconnect())
                         result = true;
@@ -464,7 +464,7 @@ namespace PJEZUploadFW
             bool result = false;
 
             node_info nfo;
-            if (connected && Wrapper.Get_Node_info(address, out nfo) == RAW_ERRORS.OK)
+            if (connected && Wrapper.Get_Node_info(address, out nfo) == RAW_ERRORS.RAW_OK)
             {
                 info.Address = (int)nfo.lan_addr;
                 info.FWVersion = (int)nfo.fw_version;
@@ -515,7 +515,7 @@ namespace PJEZUploadFW
                     {
                         DeviceInfo device = devices[address];
                         if (device.userSelected && device.ManualAdded &&
-                            Wrapper.Force_Add_Device(device.Address) != RAW_ERRORS.OK)
+                            Wrapper.Force_Add_Device(device.Address) != RAW_ERRORS.RAW_OK)
                         {
                             result = false;
                             break;
@@ -529,7 +529,7 @@ namespace PJEZUploadFW
                     {
                         DeviceInfo device = devices[address];
                         if (device.userSelected && !device.ManualAdded &&
-                            Wrapper.Add_Device(device.Address) != RAW_ERRORS.OK)
+                            Wrapper.Add_Device(device.Address) != RAW_ERRORS.RAW_OK)
                         {
                             result = false;
                             break;
@@ -733,7 +733,7 @@ namespace PJEZUploadFW
                 if (newDeviceCallbackForVerify == null)
                     newDeviceCallbackForVerify = new new_device_callback(NewDeviceFoundCallbackForVerify);
 
-                if (Wrapper.Set_NewDeviceFound(newDeviceCallbackForVerify) == RAW_ERRORS.OK)
+                if (Wrapper.Set_NewDeviceFound(newDeviceCallbackForVerify) == RAW_ERRORS.RAW_OK)
                 {
                     result = Connect();
 
@@ -762,7 +762,7 @@ namespace PJEZUploadFW
                     while (newDeviceManage)
                         System.Threading.Thread.Sleep(500);
 
-                    if (Wrapper.Set_NewDeviceFound(null) == RAW_ERRORS.OK)
+                    if (Wrapper.Set_NewDeviceFound(null) == RAW_ERRORS.RAW_OK)
                     {
                         if (Disconnect())
                             result = true;
@@ -1267,7 +1267,7 @@ namespace PJEZUploadFW
                             {
                                 if ((variable.FirstStartupValue == VariableData.FirstStartupOption.First) &&
                                     (variable.DefaultValue != variable.WriteValue))
-                                    driver.Set_Variable(variable.Address, (byte)variable.Length, (byte)variable.Dimension, (uint)variable.DefaultValue);
+                                    driver.Set_VariableEx(variable.Address, (byte)variable.Length, (byte)variable.BitPosition, (byte)variable.Dimension, variable.Signed, (uint)variable.DefaultValue);
                             }
                         }
                     }
@@ -1291,21 +1291,21 @@ namespace PJEZUploadFW
         /// </summary>
         private bool Connect(bool SetCommProto)
         {
-            if (Wrapper.Connect_Device(comPort) == RAW_ERRORS.OK &&
-                 Wrapper.Set_FW_filename(fwFilename) == RAW_ERRORS.OK)
+            if (Wrapper.Connect_Device(comPort) == RAW_ERRORS.RAW_OK &&
+                 Wrapper.Set_FW_filename(fwFilename) == RAW_ERRORS.RAW_OK)
             {
                 if (SetCommProto)
                 {
                     // Setting the bus protocol is tried twice before the connection is abandoned.
                     // Only a successful attempt marks the object as connected and initialized.
-                    if (Wrapper.Set_Communication_Protocol(GetWrapperProtocol(protocol)) == RAW_ERRORS.OK)
+                    if (Wrapper.Set_Communication_Protocol(GetWrapperProtocol(protocol)) == RAW_ERRORS.RAW_OK)
                     {
                         this.connected = true;
                         this.initialized = true;
                         return true;
                     }
                     
-                    if (Wrapper.Set_Communication_Protocol(GetWrapperProtocol(protocol)) == RAW_ERRORS.OK)
+                    if (Wrapper.Set_Communication_Protocol(GetWrapperProtocol(protocol)) == RAW_ERRORS.RAW_OK)
                     {
                         this.connected = true;
                         this.initialized = true;
@@ -1323,7 +1323,7 @@ namespace PJEZUploadFW
 
         private bool Disconnect()
         {
-            if (Wrapper.Disconnect_Device() == RAW_ERRORS.OK)
+            if (Wrapper.Disconnect_Device() == RAW_ERRORS.RAW_OK)
             {
                 this.connected = false;
                 this.initialized = false;

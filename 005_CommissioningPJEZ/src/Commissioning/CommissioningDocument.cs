@@ -8,7 +8,7 @@ using ObjectStore.state;
 using GUIEngine.WorkBench;
 
 using CommissioningPJEZ.Common;
-using CommissioningPJEZ.Config;
+using static CommissioningPJEZ.Config;
 using CommissioningCommon;
 
 namespace CommissioningPJEZ.Commissioning
@@ -269,7 +269,7 @@ namespace CommissioningPJEZ.Commissioning
 			UpdateView();
 		}
 
-		public void EnableHelp( Help help )
+		public void EnableHelp( CommissioningCommon.Help help )
 		{
 			Util.LogIt(Util.LogLevel.Information, "CommissioningDocument.EnableHelp");
 			help.EnablePanelHelp( this );
@@ -975,6 +975,38 @@ namespace CommissioningPJEZ.Commissioning
 				connection.Disconnect( ConfigStore.CommunicationAddress, false );
 			// The plugin is always put back offline and working is cleared, whatever InitDevice
 			// returned.
+			plugin.SetOnLine(false);
+			working = false;
+			return ret;
+		}
+
+		/// <summary>
+		/// Writes every set (the main set, then each EZ set in order) to the destination and,
+		/// when all were written, flushes them to it; the first set that fails stops the writing.
+		/// </summary>
+		private bool WriteAll( Store.DataDestinationOption dest )
+		{
+			Util.LogIt(Util.LogLevel.Debug, "CommissioningDocument.WriteAll Dest:{0}", dest.ToString());
+			if( working )
+				return false;
+			working = true;
+			bool ret = false;
+			RetInitDevice retInit = InitDevice( false, dest, "" );
+			switch( retInit )
+			{
+				case RetInitDevice.Ok:
+					ret = true;
+					for( int key = 0; ret && key < ConfigStore.EasyObj.GetSetupCount() + 1; key++ )
+						ret = WriteSingleSet( key, dest );
+					if( ret )
+						ret = plugin.Driver.Flush_Variables() == 0;
+					break;
+				case RetInitDevice.InvalidCom:
+				case RetInitDevice.NothingDone:
+					ret = true;
+					break;
+			}
+			connection.Disconnect( ConfigStore.CommunicationAddress, false );
 			plugin.SetOnLine(false);
 			working = false;
 			return ret;

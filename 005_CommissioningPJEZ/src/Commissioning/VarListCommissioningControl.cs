@@ -6,7 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using CommissioningCommon;
-using CommissioningPJEZ.Config;
+using static CommissioningPJEZ.Config;
 using File2CFHelper.HighLevel;
 using GUIEngine.WorkBench.ControlContainer.ListTable.Editors;
 using GUIEngine.WorkBench.ControlContainer.ListTable.Events;
@@ -20,6 +20,34 @@ namespace CommissioningPJEZ.Commissioning
     /// </summary>
     public class VarListCommissioningControl : VarListControl
     {
+        /// <summary>
+        /// The steps of a fill that FillTableReal hands to the control's thread.
+        /// </summary>
+        private enum Actions
+        {
+            Start,
+            Row,
+            Finish
+        }
+
+        private delegate void PerformActionDelegate(Actions action, int index, int total, Row row);
+
+        /// <summary>
+        /// On the control's thread: a fill starts on an empty grid, and each row it builds is added.
+        /// </summary>
+        private void PerformAction(Actions action, int index, int total, Row row)
+        {
+            switch (action)
+            {
+                case Actions.Start:
+                    tableModel.Rows.Clear();
+                    break;
+                case Actions.Row:
+                    tableModel.Rows.Add(row);
+                    break;
+            }
+        }
+
         /// <summary>
         /// Event for a selected variable updated
         /// </summary>
@@ -2246,7 +2274,7 @@ namespace CommissioningPJEZ.Commissioning
                 }
                 if (varWithRif)
                 {
-                    List<Easy.EasySetup> setups = easyObj.GetSetupList();
+                    List<Easy.EasySetup> setups = new List<Easy.EasySetup>(easyObj.GetSetupList());
                     foreach (Easy.EasySetup easySetup in setups)
                     {
                         int setNr = easySetup.SetupNr;

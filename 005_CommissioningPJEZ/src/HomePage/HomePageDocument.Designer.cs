@@ -204,7 +204,7 @@ namespace CommissioningPJEZ.HomePage
 			this.usrSearch.Name = "usrSearch";
 			this.usrSearch.Size = new System.Drawing.Size(398, 171);
 			this.usrSearch.TabIndex = 0;
-			this.usrSearch.OnSelected += new OnSelectedDelegate(this.usrSearch_OnSelected);
+			this.usrSearch.OnSelected += new CommissioningPJEZ.OnSelectedDelegate(this.usrSearch_OnSelected);
 			// 
 			// lblFW
 			// 

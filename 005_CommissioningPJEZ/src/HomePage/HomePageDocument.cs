@@ -9,11 +9,8 @@ using System.Windows.Forms;
 using CommissioningCommon;
 
 using GUIEngine;
-using GUIEngine.Configuration;
 using GUIEngine.WorkBench.DocumentContainer;
 using GUIEngine.WorkBench.ControlEventArgs;
-using GUIEngine.SourceObject;
-using GUIEngine.FileCategory;
 using GUIEngine.WorkBench;
 
 using ObjectStore.state;
@@ -21,8 +18,7 @@ using ObjectStore.state;
 using NewsReader;
 using File2CFHelper.HighLevel;
 
-using ConfigStore = CommissioningPJEZ.Config.ConfigStore;
-using Store = CommissioningPJEZ.Config.Store;
+using static CommissioningPJEZ.Config;
 
 namespace CommissioningPJEZ.HomePage
 {
@@ -193,7 +189,7 @@ namespace CommissioningPJEZ.HomePage
 
 		}
 
-		public void EnableHelp(Help help)
+		public void EnableHelp(CommissioningCommon.Help help)
 		{
 			help.EnablePanelHelp(this);
 		}
@@ -1033,7 +1029,7 @@ namespace CommissioningPJEZ.HomePage
 
 						}
 
-                        if (plugin.Driver.ReadAndVerifyChecksum() != SProtocolCodeErrors.OK)
+                        if (plugin.Driver.ReadAndVerifyChecksum() != 0)
                         {
                             loaded = false;
                         }					

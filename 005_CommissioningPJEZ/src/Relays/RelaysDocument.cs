@@ -4,10 +4,6 @@ using System.IO;
 using System.Windows.Forms;
 using CommissioningCommon;
 using CommissioningCommon.Controls;
-using CommissioningCommon.CWUpload;
-using GUIEngine.IconsBar;
-using GUIEngine.MessageBox;
-using GUIEngine.PropertyGrid;
 using GUIEngine.WorkBench;
 using GUIEngine.WorkBench.ControlEventArgs;
 using Plugin;
@@ -199,7 +195,7 @@ namespace CommissioningPJEZ.Relays
             // do nothing, because it's not needed for this document
         }
 
-        public void EnableHelp(Help help)
+        public void EnableHelp(CommissioningCommon.Help help)
         {
             help.EnablePanelHelp(this);
         }
@@ -346,7 +342,7 @@ namespace CommissioningPJEZ.Relays
             List<string> varsToFind = new List<string>();
 
             foreach (VariableData vData in plugin.VarManager.GetVariables().Values)
-                if (vData.Type == TKVariableType.RELAY && vData.AccessLevel >= plugin.VarManager.AccessLevel)
+                if (vData.Type == VariableData.VarType.Relay && vData.AccessLevel >= plugin.VarManager.AccessLevel)
                     varsToFind.Add(vData.Name);
 
             ReleInOutManager manager = new ReleInOutManager(Config.ConfigStore.Settings, plugin.VarManager);

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Data;
 using CommissioningCommon;
 using GUIEngine;
-using CommissioningPJEZ.Config;
+using static CommissioningPJEZ.Config;
 using System.Drawing;
 
 
@@ -168,7 +168,7 @@ namespace CommissioningPJEZ.Setups
             usrVarList.FillTable();
         }
 
-        public void EnableHelp(Help help)
+        public void EnableHelp(CommissioningCommon.Help help)
         {
             Util.LogIt(Util.LogLevel.DEBUG, "CategoryDocument.EnableHelp");
             help.EnablePanelHelp(this);

@@ -4,8 +4,8 @@ using System.Windows.Forms;
 using GUIEngine.WorkBench.ControlContainer.ListTable.Models;
 using GUIEngine.WorkBench.ControlContainer.ListTable.Renderers;
 using CommissioningCommon;
-using Config;
-using VarArray;
+using static CommissioningPJEZ.Config;
+using static CommissioningPJEZ.VarArray;
 using GUIEngine.WorkBench.ControlContainer.ListTable.Editors;
 using GUIEngine.WorkBench.ControlContainer.ListTable.Events;
 using System.Collections;
@@ -32,6 +32,32 @@ namespace CommissioningPJEZ.Setups
         #region Variables
         private System.ComponentModel.IContainer components;
         #endregion
+
+        /// <summary>
+        /// The steps of a fill that FillTableReal hands to the control's thread.
+        /// </summary>
+        private enum Actions
+        {
+            SetMax,
+            AddRow,
+            EndFill
+        }
+
+        /// <summary>
+        /// On the control's thread: a fill starts on an empty grid, and each row it builds is added.
+        /// </summary>
+        private void PerformAction(Actions action, int index, int total, Row row)
+        {
+            switch (action)
+            {
+                case Actions.SetMax:
+                    tableModel.Rows.Clear();
+                    break;
+                case Actions.AddRow:
+                    tableModel.Rows.Add(row);
+                    break;
+            }
+        }
 
         #region Costanti
         private const int TABLE_NAME_INDEX = 0;
@@ -438,7 +464,7 @@ namespace CommissioningPJEZ.Setups
                 moveTo.DropDownItems.Add(newMove);
             }
 
-            Dictionary<string, Config.Setup> dizSetup = ConfigStore.Setups;
+            Dictionary<string, Setup> dizSetup = ConfigStore.Setups;
             foreach (Setup s in dizSetup.Values) 
             {
                 // Targets exclude the current set and the defaults set. Each target gets both a
@@ -645,7 +671,7 @@ namespace CommissioningPJEZ.Setups
                     // only when the user's corrections converge.
                     do
                     {
-                        lista = plugin.VarManager.CheckMinMax();
+                        lista = plugin.VarManager.CheckMinMax(null);
                         foreach (string name in lista)
                             FixOutOfRange(name);
                     } while (lista.Count > 0);

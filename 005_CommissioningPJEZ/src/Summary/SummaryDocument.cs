@@ -4,14 +4,12 @@ using System.Windows.Forms;
 
 using Plugin;
 using ObjectStore.state;
-using Config;
-using Crownwood.Magic.Docking;
+using static CommissioningPJEZ.Config;
 using CommissioningCommon;
 using GUIEngine;
 using GUIEngine.WorkBench;
 using GUIEngine.WorkBench.DocumentContainer;
 using GUIEngine.WorkBench.ControlEventArgs;
-using ComponentProperty;
 
 namespace CommissioningPJEZ.Summary
 {

@@ -4,21 +4,15 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
 
-using Crownwood.Magic.Docking;
 
 using Plugin;
 using GUIEngine.WorkBench;
 using GUIEngine.WorkBench.DocumentContainer;
-using CfUtil;
-using CommunicationManager;
+using CommissioningCommon;
 using File2CFHelper.HighLevel;
 
-using WizardFC;
-using EasyObj;
-using ContainerTable;
 
 
-using CommissioningPJEZ.Archivio2Zack;
 
 namespace CommissioningPJEZ.Upload
 {
@@ -780,6 +774,52 @@ namespace CommissioningPJEZ.Upload
             // connection in place.
             DisconnectFromFile();
             return true; 
+        }
+
+        /// <summary>
+        /// Writes what Upload_ReadSource read to the key on the port: the main set (set 0) at the
+        /// key's addresses, then the EZ list and the EZ sets, then flushes them. On any failure it
+        /// sets the advice text and returns false; the key is disconnected in every case.
+        /// </summary>
+        bool Upload_WriteDestination(string comPort, File2CF f2cf)
+        {
+            Util.LogIt(Util.LogLevel.DEBUG, "UploadDocument.Upload_WriteDestination comPort:{0}", comPort);
+
+            string comment = "", fw = "";
+            if (!ConnectToDevice(comPort, false, ref fw, ref fw, ref comment))
+            {
+                lblAdvice.Text = comment;
+                return false;
+            }
+            plugin.SetPacketSize(f2cf, Config.Store.DataDestinationOption.Key);
+            plugin.SetCheckSum(f2cf, Config.Store.DataDestinationOption.Key);
+
+            lblAdvice.Text = T.Get("%UPLOAD.WRITINGMAINSET%", "Writing to key (Main Set) ...");
+            bool ok = plugin.Driver.Set_Current_ConfigSet((byte)0) == 0;
+            // As the read switched the source, the write switches the destination to the key and
+            // puts the user's back after the main set.
+            Config.Store.DataDestinationOption ddBack = Config.ConfigStore.DataDestination;
+            Config.ConfigStore.DataDestination = Config.Store.DataDestinationOption.Key;
+            List<string> names = varManager.GetSortedVariablesForWrite(null);
+            for (int step = 0; ok && step < names.Count; step++)
+            {
+                ok = varManager.WriteVariableValue(names[step]);
+                pbJobProgress.Value = step * 100 / names.Count;
+                Application.DoEvents();
+            }
+            Config.ConfigStore.DataDestination = ddBack;
+
+            Easy easyObj = Config.ConfigStore.EasyObj;
+            lblAdvice.Text = T.Get("%UPLOAD.WRITINGSETS%", "Writing to key (EZ sets) ...");
+            ok = ok && easyObj.EasyConf.SaveConfiguration(plugin.Driver) && easyObj.WriteAll(plugin.Driver, varManager)
+                && plugin.Driver.Flush_Variables() == 0;
+
+            DisconnectFromDevice();
+            if (!ok)
+            {
+                lblAdvice.Text = T.Get("%UPLOAD.FAILWRITE%", "Fail Writing To Key");
+            }
+            return ok;
         }
         #endregion
 

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Crownwood.Magic.Docking;
 using Plugin;
 using GUIEngine;
 using GUIEngine.WorkBench;
@@ -10,7 +9,7 @@ using GUIEngine.WorkBench.DocumentContainer;
 using GUIEngine.WorkBench.ControlEventArgs;
 using CommissioningCommon;
 using ObjectStore.state;
-using Config;
+using static CommissioningPJEZ.Config;
 
 using File2CFHelper;
 using PJEZUploadFW.Steps;
