@@ -44,7 +44,7 @@ namespace Tests.Starter
             StarterHost host = StartedProgram.Host;
 
             Assert.True(host.MainForm.Visible);
-            Assert.Equal("Commissioning", host.MainForm.Text);
+            Assert.StartsWith("Commissioning", host.MainForm.Text);
             Assert.Same(host.MainForm, OTEnvironment.MainForm);
             Assert.Equal(42, Invoker.Instance.MainInvoke(new Func<int>(() => 42)));
             Assert.Contains(IGUIEngineConstants.GLOBAL_CONTEXT, WorkBench.Contexts);
@@ -57,8 +57,8 @@ namespace Tests.Starter
                 host.MainForm.MainMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Name).Where(n => !n.Contains(".")).ToArray());
             Assert.Equal(new[] { "Extensions' options...", "Export layout...", "Import layout..." },
                 StartedProgram.MenuItem(StarterHost.MENU_OPTIONS).DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray());
-            Assert.Equal(StartedProgram.Plugins,
-                StartedProgram.MenuItem(StarterHost.MENU_EXTENSIONS).DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray());
+            Assert.Equal(StartedProgram.Plugins.Concat(StartedProgram.CommissioningPlugins).OrderBy(n => n),
+                StartedProgram.MenuItem(StarterHost.MENU_EXTENSIONS).DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).OrderBy(n => n));
         }
 
         [Fact]
@@ -225,8 +225,17 @@ namespace Tests.Starter
             Assert.True(host.MainForm.Visible);
 
             document.Modified = false;
+            // The commissioning plug-ins ask whether to save their project: the user says No.
+            EventHandler dontSave = delegate
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f != host.MainForm && f.Visible).ToList())
+                    foreach (Button no in form.Controls.OfType<Button>().Where(b => b.Text == "No").ToList())
+                        no.PerformClick();
+            };
+            Application.Idle += dontSave;
             host.MainForm.Close();
             Application.DoEvents();
+            Application.Idle -= dontSave;
             Assert.True(host.MainForm.IsDisposed);
             Assert.Empty(host.PluginManager.AvailablePlugins);
             Assert.False(Directory.Exists(host.TmpBasePath));

@@ -23,6 +23,12 @@ namespace Tests.Starter
     {
         public static readonly string[] Plugins = { "TestPluginA", "TestPluginB" };
 
+        /// <summary>
+        /// The commissioning plug-ins the build puts beside the program (their folders, with
+        /// their manifests), which start with the test plug-ins.
+        /// </summary>
+        public static readonly string[] CommissioningPlugins = { "CommissioningPJEZ" };
+
         private static StarterHost host;
 
         public static StarterHost Host
@@ -54,6 +60,17 @@ namespace Tests.Starter
                     "<item name=\"" + name + ".ID_HELLO\" text=\"%TEST.HELLO%\"/><event name=\"Click\" method=\"Menu_Click\"/></ToolBar></IDEComponents>" +
                     "<dictionary type=\"EXTERNAL\" file=\"" + name + ".xml\"><section name=\"TEST\"><item name=\"HELLO\" value=\"Hello\"/></section></dictionary></Manifest>");
 
+            string built = AppDomain.CurrentDomain.BaseDirectory;
+            global::Tests.Devices.NativeStandIns.Load();
+            File.Copy(Path.Combine(built, "Framework.dll"), Path.Combine(programFolder, "Framework.dll"));
+            foreach (string name in CommissioningPlugins)
+                foreach (string file in Directory.GetFiles(Path.Combine(built, name), "*", SearchOption.AllDirectories))
+                {
+                    string copy = Path.Combine(programFolder, file.Substring(built.Length).TrimStart(Path.DirectorySeparatorChar));
+                    Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                    File.Copy(file, copy);
+                }
+
             BaseSupport support = new Support();
             OTEnvironment.APP_NAME = support.ApplicationName;
             NameValueCollection settings = new NameValueCollection();
@@ -63,9 +80,23 @@ namespace Tests.Starter
             StarterEnvironment.Configure(programFolder, settings);
             LocalizedDictionary dictionary = StarterEnvironment.LoadDictionary(AppDomain.CurrentDomain.BaseDirectory);
 
+            // The commissioning plug-ins' selector holds them (if no plug-in filled it before) and
+            // the user chooses the first; then starts a new project on its welcome screen.
+            CommissioningCommon.PlugInSelector selector = CommissioningCommon.PlugInSelector.pluginSelectorInstance;
+            if (!selector.Initialized)
+                selector.Init(CommissioningPlugins, CommissioningPlugins.Select(n => (System.Drawing.Image)null).ToList(), CommissioningPlugins, "");
+            EventHandler newProject = delegate
+            {
+                if (selector.Visible)
+                    selector.Controls.Find("pnlPlugins", true)[0].Controls.OfType<Button>().First(b => (string)b.Tag == CommissioningPlugins[0]).PerformClick();
+                foreach (CommissioningCommon.WelcomeScreen welcome in Application.OpenForms.OfType<CommissioningCommon.WelcomeScreen>().ToList())
+                    welcome.Close();
+            };
+            Application.Idle += newProject;
             StarterHost started = Program.Start(support, dictionary);
             started.MainForm.Show();
             Application.DoEvents();
+            Application.Idle -= newProject;
             return started;
         }
 

@@ -797,7 +797,7 @@ namespace CommissioningPJEZ.HomePage
 					{
 						ConfigStore.NeedReadAll = false;
 						ConfigStore.File2CFPath = path2cf;
-                        ConfigStore.File2CDPath = path2cf.ToLower().Replace(".2cf", ".2cd");
+                        ConfigStore.File2CDPath = Path.Combine(Path.GetDirectoryName(path2cf), Path.GetFileName(path2cf).ToLower().Replace(".2cf", ".2cd"));
                         if (!this.updating) //they are already set to correct access level...
                         {
                             Util.LogIt(Util.LogLevel.DEBUG, "HomePageDocument.LoadFWInfo - Restore access level AccessLevel:{0}", plugin.VarManager.AccessLevel);

@@ -5,6 +5,8 @@ using System.Windows.Forms;
 
 using GUIEngine;
 using CONSTANTS = GUIEngine.WorkBench.ControlContainer.CONSTANTS;
+using IControlItem_GroupBar = GUIEngine.WorkBench.ControlContainer.IControlItem_GroupBar;
+using IControlItem_ImageList = GUIEngine.WorkBench.ControlContainer.IControlItem_ImageList;
 using GUIEngine.WorkBench.MenuContainer;
 using ObjectStore.xml;
 using Plugin;
@@ -22,6 +24,7 @@ namespace Starter
     ///     &lt;event name="Click" method="Menu_Click"/&gt;
     ///   &lt;/MenuBar&gt;
     ///   &lt;Control name="..." text="..." type="ListView|TreeView|GroupBar|ImageList|PropertyGrid|..." [context="..."]&gt;
+    ///     [ImageList: &lt;image key="..." file="..."/&gt;] [GroupBar: &lt;tab text="..." tag="..."&gt; &lt;item text="..." image="n" tag="..."/&gt; &lt;/tab&gt;]
     ///     &lt;event name="..." method="..."/&gt;
     ///   &lt;/Control&gt;
     /// &lt;/IDEComponents&gt;
@@ -38,6 +41,8 @@ namespace Starter
         private const string ITEM = "item";
         private const string SEPARATOR = "separator";
         private const string EVENT = "event";
+        private const string IMAGE = "image";
+        private const string TAB = "tab";
         private static readonly string[] BARS = { "MenuBar", "ToolBar", "PopupMenu" };
         private static readonly short[] BAR_TYPES = { GlobalDefinitions.GUIE_MENUITEM_MENUBAR, GlobalDefinitions.GUIE_MENUITEM_TOOLBAR, GlobalDefinitions.GUIE_MENUITEM_POPUPMENU };
 
@@ -62,7 +67,27 @@ namespace Starter
                 {
                     CONSTANTS.CONTROLS type = (CONSTANTS.CONTROLS)Enum.Parse(typeof(CONSTANTS.CONTROLS), node.getAttribute("type", string.Empty), true);
                     engine.WorkBench.ControlContainer.Add(name, text, nodeContext, (short)type);
+                    AddContents(engine.WorkBench.ControlContainer.Search(name), node, localPath);
                 }
+            }
+        }
+
+        /// <summary>
+        /// An image list's images (image key file) and a group bar's tabs (tab text tag) with their
+        /// items (item text image tag), as the control's child elements give them.
+        /// </summary>
+        private static void AddContents(object control, IXMLNode node, string localPath)
+        {
+            IControlItem_ImageList images = control as IControlItem_ImageList;
+            foreach (IXMLNode image in node.GetNodesEnumerator(IMAGE))
+                images.AddBitmap(Path.Combine(localPath, image.getAttribute("file", string.Empty)), image.getAttribute("key", string.Empty));
+            IControlItem_GroupBar bar = control as IControlItem_GroupBar;
+            foreach (IXMLNode tab in node.GetNodesEnumerator(TAB))
+            {
+                string tabText = tab.getAttribute("text", string.Empty);
+                bar.AddGroupBarTab(tabText, tab.getAttribute("tag", string.Empty));
+                foreach (IXMLNode item in tab.GetNodesEnumerator(ITEM))
+                    bar.AddGroupBarTabItem(tabText, item.getAttribute("text", string.Empty), int.Parse(item.getAttribute("image", "-1")), item.getAttribute("tag", string.Empty));
             }
         }
 
