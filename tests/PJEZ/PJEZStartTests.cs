@@ -1,4 +1,6 @@
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 
 using CommissioningCommon;
@@ -6,6 +8,7 @@ using CommissioningPJEZ;
 using CommissioningPJEZ.HomePage;
 using Crownwood.DotNetMagic.Controls;
 using GUIEngine.WorkBench;
+using GUIEngine.WorkBench.ControlContainer.ListTable.Models;
 
 using Xunit;
 
@@ -49,32 +52,102 @@ namespace Tests.Starter.PJEZ
             return (T)parent.Controls.Find(name, true)[0];
         }
 
+        private static ToolStripItem Tool(string name)
+        {
+            return ((ToolStrip)WorkBench.MenuContainer.Search("CommissioningPJEZ.ToolBar1").Component).Items["CommissioningPJEZ." + name];
+        }
+
+        /// <summary>
+        /// The Home page (the user leaving the page in front without saving), the key on COM1 as
+        /// the source.
+        /// </summary>
+        private static void HomeWithTheKey()
+        {
+            StartedProgram.MenuItem(global::Starter.StarterHost.ITEM_EXTENSION_PREFIX + "CommissioningPJEZ").PerformClick();
+            Answer(() => Tool("ID_MOD_HOME").PerformClick(), "No");
+            Config.ConfigStore.CommunicationPortKey = "COM1";
+            Find<RadioButton>(Home, "radDirectKey").PerformClick();
+            Application.DoEvents();
+        }
+
         [Fact]
         public void HomeWithTheKeyAsSourceReadsTheDevicesFirmwareAndHardware()
         {
-            StartedProgram.MenuItem(global::Starter.StarterHost.ITEM_EXTENSION_PREFIX + "CommissioningPJEZ").PerformClick();
-            Config.ConfigStore.CommunicationPortKey = "COM1";
-
-            Find<RadioButton>(Home, "radDirectKey").PerformClick();
-            Application.DoEvents();
+            HomeWithTheKey();
 
             Assert.Equal(Config.Store.DataSourceOption.Key, Config.ConfigStore.DataSource);
             Assert.Equal("Current Firmware template: 1.2 (key) (latest)", Find<Label>(Home, "lblFW").Text);
         }
     
+        /// <summary>
+        /// Commissioning on the key: the user reads the key (on a blank key taking each value the
+        /// program proposes for what is out of range).
+        /// </summary>
+        private static void OpenCommissioningOnTheKey()
+        {
+            HomeWithTheKey();
+            Answer(() => Tool("ID_MOD_COMMISSIONING").PerformClick(), "Yes", "Ok");
+        }
+
         [Fact]
         public void CommissioningReadsAllSetsFromTheKey()
         {
-            HomeWithTheKeyAsSourceReadsTheDevicesFirmwareAndHardware();
-            ToolStrip toolbar = (ToolStrip)WorkBench.MenuContainer.Search("CommissioningPJEZ.ToolBar1").Component;
-
-            // The key is blank: the user reads it, and takes each value the program proposes for
-            // what is out of range.
-            Answer(() => toolbar.Items["CommissioningPJEZ.ID_MOD_COMMISSIONING"].PerformClick(), "Yes", "Ok");
+            OpenCommissioningOnTheKey();
 
             VariableData setPoint = StartedProgram.Plugin<PJEZPlugin>("CommissioningPJEZ").VarManager.GetVarData("ST");
             Assert.False(Config.ConfigStore.NeedReadAll);
             Assert.Equal(VariableData.ReadStatusOption.Read, setPoint.ReadStatus);
+        }
+
+        [Fact]
+        public void CommissioningWritesAllSetsToTheKeyAndReadsThemBack()
+        {
+            OpenCommissioningOnTheKey();
+            VarManager varManager = (VarManager)StartedProgram.Plugin<PJEZPlugin>("CommissioningPJEZ").VarManager;
+            Form main = StartedProgram.Host.MainForm;
+
+            varManager.SetVarWriteValue("ST", 123);
+            Answer(() => Find<Button>(main, "btnWriteVar").PerformClick(), "Yes", "Ok");
+            varManager.SetVarWriteValue("ST", 0);
+            Answer(() => Find<Button>(main, "btnReadVar").PerformClick(), "Yes", "Ok");
+
+            Assert.Equal(123, varManager.GetVarData("ST").ReadValue);
+        }
+
+        [Fact]
+        public void CommissioningRefusesAnInPlaceEditOutOfRange()
+        {
+            OpenCommissioningOnTheKey();
+            VariableData setPoint = StartedProgram.Plugin<PJEZPlugin>("CommissioningPJEZ").VarManager.GetVarData("ST");
+            int written = setPoint.WriteValue;
+            Table table = Descendants(StartedProgram.Host.MainForm).OfType<Table>().First(t => t.Visible);
+            int row = table.TableModel.Rows.Cast<Row>().ToList().FindIndex(r => r.Cells[table.GetInternalIndex(0)].Text == "ST");
+            int column = table.GetInternalIndex(7);
+
+            Rectangle cell = (Rectangle)Call(table, "CellRect", row, column);
+            MouseEventArgs at = new MouseEventArgs(MouseButtons.Left, 2, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
+            Call(table, "OnMouseDoubleClick", at);
+            TextBox editor = table.Controls.OfType<TextBox>().Single();
+            editor.Text = "99.0";
+            Message enter = Message.Create(table.Handle, 0x100, (System.IntPtr)(int)Keys.Enter, System.IntPtr.Zero);
+            Answer(() => Call(table, "ProcessCmdKey", enter, Keys.Enter), "OK", "Ok");
+
+            Assert.True(editor.Visible);
+            Assert.Equal(written, setPoint.WriteValue);
+            Message escape = Message.Create(table.Handle, 0x100, (System.IntPtr)(int)Keys.Escape, System.IntPtr.Zero);
+            Call(table, "ProcessCmdKey", escape, Keys.Escape);
+            Assert.False(editor.Visible);
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+        }
+
+        private static object Call(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+                .First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(target, args);
         }
 
         /// <summary>
