@@ -80,13 +80,14 @@ namespace Tests.Starter.PJEZ
         }
     
         /// <summary>
-        /// Commissioning on the key: the user reads the key (on a blank key taking each value the
-        /// program proposes for what is out of range).
+        /// Commissioning on the key: the user reads the key, when asked and with Read (on a blank
+        /// key taking each value the program proposes for what is out of range).
         /// </summary>
         private static void OpenCommissioningOnTheKey()
         {
             HomeWithTheKey();
             Answer(() => Tool("ID_MOD_COMMISSIONING").PerformClick(), "Yes", "Ok");
+            Answer(() => Find<Button>(StartedProgram.Host.MainForm, "btnReadVar").PerformClick(), "Yes", "Ok");
         }
 
         [Fact]
@@ -148,6 +149,39 @@ namespace Tests.Starter.PJEZ
         {
             return target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
                 .First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(target, args);
+        }
+
+        [Fact]
+        public void UploadWritesAParameterFileToTheKey()
+        {
+            PJEZPlugin plugin = StartedProgram.Plugin<PJEZPlugin>("CommissioningPJEZ");
+            Form main = StartedProgram.Host.MainForm;
+            OpenCommissioningOnTheKey();
+            ((VarManager)plugin.VarManager).SetVarWriteValue("ST", 123);
+            Answer(() => Find<Button>(main, "btnWriteVar").PerformClick(), "Yes", "Ok");
+            HomeWithTheKey();
+            GroupBarItem(6);
+
+            Find<ComboBox>(main, "cbxTxtPath").Text = System.IO.Path.Combine(plugin.LocalPath, "TXT", "TXT_32", "PJEZS_R12.hex");
+            Application.DoEvents();
+            Answer(() => Find<Button>(main, "btnUpload").PerformClick(), "Yes", "Ok", "OK");
+
+            Assert.Equal("Uploading process completed successfully.", Find<Label>(main, "lblAdvice").Text);
+            OpenCommissioningOnTheKey();
+            Assert.Equal(40, plugin.VarManager.GetVarData("ST").ReadValue);
+        }
+
+        /// <summary>
+        /// A click on the item of the functions bar with that tag.
+        /// </summary>
+        private static void GroupBarItem(int tag)
+        {
+            object groupBar = WorkBench.ControlContainer.Search("CommissioningPJEZ.GroupBar1");
+            GUIEngine.Toolbox.ToolBox bar = (GUIEngine.Toolbox.ToolBox)groupBar.GetType().GetProperty("Control").GetValue(groupBar, null);
+            GUIEngine.Toolbox.ToolBoxItem item = Enumerable.Range(0, bar[0].Items.Count).Select(i => bar[0][i]).First(i => (string)i.Object == tag.ToString());
+            System.Delegate click = (System.Delegate)typeof(GUIEngine.Toolbox.ToolBox).GetField("ItemClick", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(bar);
+            click.DynamicInvoke(item, System.EventArgs.Empty);
+            Application.DoEvents();
         }
 
         /// <summary>
