@@ -36,7 +36,6 @@ namespace Tests.Starter.PJEZ
             TabbedGroups tabs = (TabbedGroups)WorkBench.DocumentContainer.MDIManagerControl;
             Assert.Contains(tabs.TabPages.Cast<TabPage>(), t => t.Controls.OfType<HomePageDocument>().Any());
         }
-    
 
         private static HomePageDocument Home
         {
@@ -78,7 +77,7 @@ namespace Tests.Starter.PJEZ
             Assert.Equal(Config.Store.DataSourceOption.Key, Config.ConfigStore.DataSource);
             Assert.Equal("Current Firmware template: 1.2 (key) (latest)", Find<Label>(Home, "lblFW").Text);
         }
-    
+
         /// <summary>
         /// Commissioning on the key: the user reads the key, when asked and with Read (on a blank
         /// key taking each value the program proposes for what is out of range).
