@@ -170,6 +170,25 @@ namespace Tests.Starter.PJEZ
             Assert.Equal(40, plugin.VarManager.GetVarData("ST").ReadValue);
         }
 
+        [Fact]
+        public void UploadFirmwareScansTheBusOnTheKeysPort()
+        {
+            HomeWithTheKey();
+            GroupBarItem(7);
+            PJEZUploadFW.UploadFWControl wizard = Descendants(StartedProgram.Host.MainForm).OfType<PJEZUploadFW.UploadFWControl>().Single();
+            PJEZUploadFW.Steps.SelectFWControl selectFW = wizard.Controls.OfType<PJEZUploadFW.Steps.SelectFWControl>().Single();
+
+            selectFW.SelectFile(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "FW", "mpxpro_206.fwp"));
+            Answer(() => selectFW.Controls.OfType<Button>().Single(b => b.Text == "Next").PerformClick(), "OK");
+
+            Assert.Equal(PJEZUploadFW.Steps.StepsEnum.Scan, wizard.CurrentStep);
+            Assert.Equal("COM1", wizard.COMPort);
+            PJEZUploadFW.Steps.StepControl scan = wizard.Controls.OfType<PJEZUploadFW.Steps.StepControl>().Single();
+            scan.Controls.OfType<Button>().Single(b => b.Text == "Stop Scan").PerformClick();
+            scan.Controls.OfType<Button>().Single(b => b.Text == "Previous").PerformClick();
+            Assert.Equal(PJEZUploadFW.Steps.StepsEnum.SelectFW, wizard.CurrentStep);
+        }
+
         /// <summary>
         /// A click on the item of the functions bar with that tag.
         /// </summary>

@@ -366,6 +366,7 @@ namespace CommissioningPJEZ.UploadFW
 
             // The upload gets its own VarManager built only around the plugin driver, separate
             // from plugin.VarManager.
+            uploadFWControl.COMPort = Config.ConfigStore.CommunicationPortKey;
             uploadFWControl.Start(new VarManager(null, null, null, "", plugin.Driver), plugin.Driver, plugin.DBManager.BasePath);
 
             uploadFWControl.OnBeforeStep += new PJEZUploadFW.UploadFWControl.OnStepDelegate(uploadFWControl_OnBeforeStep);
