@@ -38,7 +38,7 @@ namespace CommissioningIR33 {
             this.lblProgramVersion.Text = T.Get("%PLUGIN.PROGRAMVERSION%",
                 "PRIBERO IR33 Manager Version {0}", "1.1.1");
             this.lblDllVersion.Text = T.Get("%PLUGIN.DLLVERSION%",
-                "PRIBERO IR33 dll Version {0}", ConfigIR33.Config.ConfigStore.DLLVer);
+                "PRIBERO IR33 dll Version {0}", CommissioningIR33.Config.ConfigStore.DLLVer);
             // The notice text has no format argument, unlike the three version lines.
             this.lblRigthsReserved.Text = T.Get("%PLUGIN.RIGHTSRESERVED%", "Copyright (c) 2007 PRIBERO SpA. All rights reserved.");
 

@@ -23,6 +23,10 @@ using IDriver;
 using DriverIR33;
 using GUIEngine.WorkBench;
 using GUIEngine.WorkBench.ControlContainer;
+using DialogResult = System.Windows.Forms.DialogResult;
+using DockStyle = System.Windows.Forms.DockStyle;
+using FormStartPosition = System.Windows.Forms.FormStartPosition;
+using IReadWriteVariable = CommissioningEvdEvo.IReadWriteVariable;
 using GUIEngine.WorkBench.DocumentContainer;
 using GUIEngine.WorkBench.MenuContainer;
 using GUIEngine.WorkBench.ControlEventArgs;
@@ -397,7 +401,7 @@ namespace CommissioningIR33
         private delegate bool delegateSaveTxt(string filename);
         private bool File2CFIsValid()
         {
-            if (Config.ConfigStore.File2CFStatus != Config.Store.Status_File2CF.Loaded)
+            if (Config.ConfigStore.File2CFStatus != Config.Store.file2xxStatus.Valid)
             {
                 MessageBox.Show(T.Get("%PLUGIN.FILE2CFINVALIDMSG%", "File 2CF is not valid or not found. Please select a valid 2CF file before using Commissioning Tools."),
                     T.Get("%PLUGIN.FILE2CFINVALID%", "File 2CF not valid or not found"),
@@ -1304,11 +1308,11 @@ namespace CommissioningIR33
                                     if ((i - 1) % 2 == 0)
                                     {
                                         //Values
-                                        if ((int)v.Type == (int)VarTypes.RELAY)
+                                        if ((int)v.Type == (int)VariableData.VarType.Relay)
                                         {
                                             // Relays are shown as short text decoded from the raw
                                             // value, and never with a visibility column.
-                                            Common.Relay rly = new Common.Relay(Config.ConfigStore.Banks[((i - 1) / 2)].GetVardata(v.Name).WValue, 5);
+                                            CommissioningEvdEvo.Common.Relay rly = new CommissioningEvdEvo.Common.Relay(Config.ConfigStore.Banks[((i - 1) / 2)].GetVardata(v.Name).WValue, 5);
                                             strValue = rly.GetShortText();
                                         }
                                         else if (v.RW != VariableData.ReadWriteMode.ReadOnly)
@@ -1321,7 +1325,7 @@ namespace CommissioningIR33
                                     else
                                     {
                                         //Visibility
-                                        if (((v.Father != "") || (visAddressTXT >= 0)) && ((int)v.Type != (int)VarTypes.RELAY))
+                                        if (((v.Father != "") || (visAddressTXT >= 0)) && ((int)v.Type != (int)VariableData.VarType.Relay))
                                         {
                                             // Visibility is written as H for hidden, F for
                                             // read-only and P for read-write. It is only written

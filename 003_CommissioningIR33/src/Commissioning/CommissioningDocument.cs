@@ -11,6 +11,7 @@ using CommissioningCommon;
 using GUIEngine;
 using ObjectStore.state;
 using CommissioningIR33.Common;
+using IReadWriteVariable = CommissioningEvdEvo.IReadWriteVariable;
 
 namespace CommissioningIR33.Commissioning
 {
@@ -229,7 +230,7 @@ namespace CommissioningIR33.Commissioning
             UpdateView();
         }
 
-        public void EnableHelp(Help help)
+        public void EnableHelp(CommissioningCommon.Help help)
         {
             CommissioningCommon.Util.LogIt(CommissioningCommon.Util.LogLevel.TRACE, "CommissioningDocument.EnableHelp");
             help.EnablePanelHelp(this);
@@ -1155,6 +1156,54 @@ namespace CommissioningIR33.Commissioning
                         plugin.Driver.Flush_Variables();
                     }
                     plugin.Driver.Disconnect_Device(0, false);
+                    plugin.Driver.Disconnect_Device(0, false);
+                    break;
+
+                case RetInitKey.InvalidCom:
+                case RetInitKey.NothingDone:
+                    result = true;
+                    plugin.Driver.Disconnect_Device(0, false);
+                    break;
+
+                case RetInitKey.Error:
+                    result = false;
+                    break;
+            }
+            this.working = false;
+            return result;
+        }
+
+        /// <summary>
+        /// Writes every bank to the destination (DataDest), each into its configuration set, then the
+        /// number of banks into set 0's bank-count variable (as the highest bank index, as Bank keeps
+        /// it), and flushes; the connection is closed after. Stops at the first bank that fails.
+        /// </summary>
+        private bool WriteAll()
+        {
+            this.working = true;
+
+            bool result = false;
+            switch (InitDevice(Config.ConfigStore.DataDest, false))
+            {
+                case RetInitKey.Ok:
+                    result = true;
+                    foreach (int key in Config.ConfigStore.Banks.Keys)
+                    {
+                        if (!WriteSingleBank(key))
+                        {
+                            result = false;
+                            break;
+                        }
+                    }
+                    VariableData nrBanks = plugin.VarManager.GetVarData(Config.ConfigStore.NrBankVarName);
+                    if (result && nrBanks != null)
+                    {
+                        plugin.Driver.Set_Current_ConfigSet(0);
+                        nrBanks.WriteValue = Config.ConfigStore.Banks.Count - 1;
+                        result = plugin.VarManager.WriteVariableValue(nrBanks.Name);
+                    }
+                    if (result)
+                        result = plugin.Driver.Flush_Variables() == 0;
                     plugin.Driver.Disconnect_Device(0, false);
                     break;
 

@@ -6,7 +6,8 @@ namespace CommissioningIR33.Commissioning {
 	using System.Windows.Forms;
 	
 	using Commissioning;
-    using VpmCommon;
+    using OnSelectedDelegate = CommissioningEvdEvo.OnSelectedDelegate;
+    using OnUnSelectedDelegate = CommissioningEvdEvo.OnUnSelectedDelegate;
 
 	public class ModelSelectionForm : System.Windows.Forms.Form
 	{

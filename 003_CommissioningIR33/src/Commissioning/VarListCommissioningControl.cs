@@ -3,19 +3,18 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Threading;
 using System.Windows.Forms;
-using GUIEngine.WorkBench.ControlContainer.ListTable.Controls;
 using GUIEngine.WorkBench.ControlContainer.ListTable.Models;
 using GUIEngine.WorkBench.ControlContainer.ListTable.Renderers;
 using GUIEngine.WorkBench.ControlContainer.ListTable.Editors;
 using GUIEngine.WorkBench.ControlContainer.ListTable.Events;
 
 using ObjectStore.ui;
-using ObjectStore.Storage;
 
 using CommissioningCommon;
-using CommissioningCommon.ImageStore;
+using static CommissioningCommon.ImageStore;
 using CommissioningIR33.Common;
-using CommissioningIR33.Config;
+using static CommissioningIR33.Config;
+using Relay = CommissioningEvdEvo.Common.Relay;
 
 using System.Drawing;
 
@@ -47,6 +46,36 @@ namespace CommissioningIR33.Commissioning
         /// OnSelectedVariable event
         /// </summary>
         public event OnSelectedVariableDelegate OnSelectedVariable;
+
+        /// <summary>
+        /// The steps of a fill that FillTableReal hands to the control's thread.
+        /// </summary>
+        private enum Actions
+        {
+            SetTableStart,
+            SetTableLine,
+            SetTableEnd
+        }
+
+        private delegate void PerformActionDelegate(Actions action, int index, int total, Row row);
+
+        /// <summary>
+        /// On the control's thread: a fill starts on an empty grid, and each row it builds is added.
+        /// </summary>
+        private void PerformAction(Actions action, int index, int total, Row row)
+        {
+            switch (action)
+            {
+                case Actions.SetTableStart:
+                    tableModel.Rows.Clear();
+                    break;
+                case Actions.SetTableLine:
+                    tableModel.Rows.Add(row);
+                    break;
+                case Actions.SetTableEnd:
+                    break;
+            }
+        }
         private int bank;
         /// <summary>
         /// Get/Set the bank number

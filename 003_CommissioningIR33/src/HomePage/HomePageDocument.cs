@@ -19,6 +19,8 @@ using File2CFHelper;
 using File2CFHelper.HighLevel;
 using System.Drawing;
 using CSharpCustomPanelControl;
+using DocumentContainer = GUIEngine.WorkBench.DocumentContainer;
+using OnSelectedDelegate = CommissioningEvdEvo.OnSelectedDelegate;
 
 namespace CommissioningIR33.HomePage
 {

@@ -4,18 +4,12 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
 
-using GUIEngine.dllData;
-using GUIEngine.DLL;
-using GUIEngine.DLL.Management;
 using GUIEngine.WorkBench;
-using GUIEngine.dllData.CFEditor;
 using GUIEngine.WorkBench.DocumentContainer;
 using GUIEngine.WorkBench.ControlEventArgs;
-using DotNetMagic2005.Controls;
 using ObjectStore.state;
 using File2CFHelper;
 using CommissioningCommon;
-using ListTable;
 
 namespace CommissioningIR33.Relays
 {
@@ -137,7 +131,7 @@ namespace CommissioningIR33.Relays
 		}
 
 		#region new Help
-		public void EnableHelp(Help help) {
+		public void EnableHelp(CommissioningCommon.Help help) {
 			help.EnablePanelHelp(this);
 		}
 		#endregion

@@ -5,11 +5,10 @@ using System.Windows.Forms;
 
 using CommissioningCommon;
 using GUIEngine.WorkBench.ControlContainer.ListTable;
-using GUIEngine.WorkBench.ControlContainer.ListTable.Exceptions;
 using GUIEngine.WorkBench.ControlContainer.ListTable.Models;
 using GUIEngine.WorkBench.ControlContainer.ListTable.Renderers;
-using GUIEngine.WorkBench.EventArgs;
 using CommissioningIR33.Common;
+using Relay = CommissioningEvdEvo.Common.Relay;
 using ObjectStore.ui;
 
 namespace CommissioningIR33.Summary
@@ -29,6 +28,36 @@ namespace CommissioningIR33.Summary
 
         public delegate void OnSelectedVariableDelegate(VariableData var);
         public event OnSelectedVariableDelegate OnSelectedVariable;
+
+        /// <summary>
+        /// The steps of a fill that FillTableReal hands to the control's thread.
+        /// </summary>
+        private enum Actions
+        {
+            BEGIN_FILL,
+            CELL_UPDATE,
+            END_FILL
+        }
+
+        private delegate void PerformActionDelegate(Actions action, int index, int total, Row row);
+
+        /// <summary>
+        /// On the control's thread: a fill starts on an empty grid, and each row it builds is added.
+        /// </summary>
+        private void PerformAction(Actions action, int index, int total, Row row)
+        {
+            switch (action)
+            {
+                case Actions.BEGIN_FILL:
+                    tableModel.Rows.Clear();
+                    break;
+                case Actions.CELL_UPDATE:
+                    tableModel.Rows.Add(row);
+                    break;
+                case Actions.END_FILL:
+                    break;
+            }
+        }
 
         /// <summary>
         /// Constructor
@@ -170,7 +199,7 @@ namespace CommissioningIR33.Summary
                             // that bank's visibility column.
                             if (((guCol - 1) % 2) == 0)
                             {
-                                if (var.Type == DataType.DATA_TYPE_RELAY)
+                                if (var.Type == VariableData.VarType.Relay)
                                 {
                                     // Columns pair up per bank after the name column: guCol 1,2
                                     // map to bank index 0, guCol 3,4 to bank 1, so (guCol-1)/2 is
@@ -193,7 +222,7 @@ namespace CommissioningIR33.Summary
                             }
                             else if ((var.Father != "") || (visibles >= 0))
                             {
-                                if (var.Type != DataType.DATA_TYPE_RELAY)
+                                if (var.Type != VariableData.VarType.Relay)
                                 {
                                     switch (Config.ConfigStore.Banks[(guCol-1)/2].GetVardata(var.Name).WVisibility)
                                     {

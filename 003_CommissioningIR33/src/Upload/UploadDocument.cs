@@ -6,15 +6,14 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using GUIEngine.WorkBench;
-using GUIEngine.WorkBench.Elements;
 using GUIEngine.WorkBench.DocumentContainer;
 
 using CommissioningCommon;
+using IDriver;
 using File2CFHelper.HighLevel;
 using File2CFHelper.HighLevel.CF;
-using File2CFHelper.Common;
 
-using CommissioningIR33.Config;
+using static CommissioningIR33.Config;
 
 
 namespace CommissioningIR33.Upload
@@ -627,6 +626,92 @@ namespace CommissioningIR33.Upload
 
             plugin.Driver.Disconnect_Device(0u, true);
             return sucess;
+        }
+
+        /// <summary>
+        /// Uploads the checked file to the destination (DataDest). The key or device must hold the
+        /// firmware and hardware of the file's 2CF. The file's banks (values and visibility at the
+        /// model addresses) are read, then written into the destination's configuration sets at its
+        /// own addresses, without the RTC variable on a device, and flushed; the bar follows the banks.
+        /// </summary>
+        private void Upload()
+        {
+            string hw = "";
+            string fw = "";
+            pbJobProgress.Value = 0;
+            if (!Upload_GetDeviceInfo(ref hw, ref fw))
+            {
+                lblAdvice.Text = T.Get("%UPLOAD.FAILREADDEST%", "Fail reading firmware version of the destination");
+                return;
+            }
+            if (plugin.FWManager.Get2CF(fw, hw) != path2cf)
+            {
+                lblAdvice.Text = T.Get("%UPLOAD.DESTNOTCOMPATIBLE%", "The destination's firmware is not the source file's");
+                return;
+            }
+            File2CF file2CF = Get2CFQuick(path2cf);
+
+            // The source's banks, read from the file.
+            List<string> names = varManager.GetSortedVariablesForRead(null);
+            List<VarArray> banks = new List<VarArray>();
+            if (plugin.Driver.SetSourceType((ushort)DriverEnums.SourceType.TXT) != 0 || plugin.Driver.OpenFile(cbxTxtPath.Text) != 0)
+            {
+                lblAdvice.Text = T.Get("%UPLOAD.FAILOPENSOURCE%", "Fail Opening File");
+                return;
+            }
+            for (int i = 0; i < sourceBankNr; i++)
+            {
+                VarArray bank = new VarArray();
+                if (plugin.Driver.Set_Current_ConfigSet((byte)i) != 0)
+                {
+                    lblAdvice.Text = T.Get("%UPLOAD.FAILOPENSOURCE%", "Fail Opening File");
+                    return;
+                }
+                foreach (string name in names)
+                {
+                    VariableData var = varManager.GetVarData(name);
+                    uint value = 0;
+                    ushort visibility = 0;
+                    if (var.AddressTXT >= 0 && plugin.Driver.Get_VariableEx(var.AddressTXT, (byte)var.Length, (byte)var.BitPosition, (byte)var.Dimension, var.Signed, out value) != 0)
+                        continue;
+                    if (var.VisibilityAddressTXT >= 0)
+                        plugin.Driver.Get_Attribute(var.VisibilityAddressTXT, (byte)var.VisibilityLength, (byte)var.VisibilityBitPosition, out visibility);
+                    bank.AddVariable(new VarArray.Variable(name, GenericValue.ToInt(value, var), (VariableData.VisibilityOption)visibility));
+                }
+                banks.Add(bank);
+                pbJobProgress.Value = (i + 1) * 50 / sourceBankNr;
+            }
+
+            // Into the destination, bank by bank.
+            ushort protocol = (ushort)(Config.ConfigStore.DataDest == Store.DataOption.Device ? DriverEnums.Protocol.SERIAL_DEVICE : DriverEnums.Protocol.SERIAL_KEY);
+            ushort source = (ushort)(Config.ConfigStore.DataDest == Store.DataOption.Device ? DriverEnums.SourceType.DEVICE : DriverEnums.SourceType.KEY);
+            string port = Config.ConfigStore.DataDest == Store.DataOption.Device ? Config.ConfigStore.CommunicationPortDevice : Config.ConfigStore.CommunicationPortKey;
+            plugin.SetCheckSum(file2CF, Config.ConfigStore.DataDest);
+            plugin.SetPacketSize(file2CF, Config.ConfigStore.DataDest);
+            if (plugin.Driver.Set_Communication_Protocol(protocol) != 0 || plugin.Driver.SetSourceType(source) != 0
+                || plugin.Driver.Connect_Device(port, "", 0, 0, (uint)Config.ConfigStore.CommunicationAddress, 0, 0) != 0)
+            {
+                lblAdvice.Text = T.Get("%UPLOAD.FAILCONNECT%", "Fail connecting the destination");
+                return;
+            }
+            List<string> toWrite = varManager.GetSortedVariablesForWrite(null);
+            RemoveUnwantedVariablesIfDestIsDevice(toWrite);
+            bool ok = true;
+            for (int i = 0; i < banks.Count && ok; i++)
+            {
+                ok = plugin.Driver.Set_Current_ConfigSet((byte)i) == 0;
+                VarArray.SetToVarManager(banks[i], varManager, false, true);
+                foreach (string name in toWrite)
+                {
+                    if (ok && banks[i].Contain(name))
+                        ok = varManager.WriteVariableValue(name);
+                }
+                pbJobProgress.Value = 50 + (i + 1) * 50 / banks.Count;
+            }
+            if (ok)
+                ok = plugin.Driver.Flush_Variables() == 0;
+            plugin.Driver.Disconnect_Device((uint)Config.ConfigStore.CommunicationAddress, false);
+            lblAdvice.Text = ok ? T.Get("%UPLOAD.UPLOADOK%", "Upload done.") : T.Get("%UPLOAD.UPLOADFAIL%", "Upload failed.");
         }
 
         private File2CF Get2CFQuick(string path2cf)

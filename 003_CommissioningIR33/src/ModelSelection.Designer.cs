@@ -1,0 +1,171 @@
+namespace CommissioningIR33
+{
+    partial class ModelSelection
+    {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.lblModel = new System.Windows.Forms.Label();
+            this.cbxModel = new System.Windows.Forms.ComboBox();
+            this.lblClass = new System.Windows.Forms.Label();
+            this.cbxClass = new System.Windows.Forms.ComboBox();
+            this.lblFamily = new System.Windows.Forms.Label();
+            this.cbxFamily = new System.Windows.Forms.ComboBox();
+            this.lblCode = new System.Windows.Forms.Label();
+            this.cbxCode = new System.Windows.Forms.ComboBox();
+            this.lblSearchByCode = new System.Windows.Forms.Label();
+            this.lblSearchByFamily = new System.Windows.Forms.Label();
+            this.SuspendLayout();
+            // 
+            // lblModel
+            // 
+            this.lblModel.Location = new System.Drawing.Point(5, 70);
+            this.lblModel.Name = "lblModel";
+            this.lblModel.Size = new System.Drawing.Size(73, 21);
+            this.lblModel.TabIndex = 11;
+            this.lblModel.Text = "*Model";
+            this.lblModel.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            // 
+            // cbxModel
+            // 
+            this.cbxModel.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+                        | System.Windows.Forms.AnchorStyles.Right)));
+            this.cbxModel.AutoCompleteMode = System.Windows.Forms.AutoCompleteMode.Suggest;
+            this.cbxModel.AutoCompleteSource = System.Windows.Forms.AutoCompleteSource.ListItems;
+            this.cbxModel.FormattingEnabled = true;
+            this.cbxModel.Location = new System.Drawing.Point(87, 70);
+            this.cbxModel.Name = "cbxModel";
+            this.cbxModel.Size = new System.Drawing.Size(162, 21);
+            this.cbxModel.TabIndex = 10;
+            this.cbxModel.SelectedIndexChanged += new System.EventHandler(this.cbxModel_SelectedIndexChanged);
+            this.cbxModel.TextChanged += new System.EventHandler(this.cbxModel_TextChanged);
+            // 
+            // lblClass
+            // 
+            this.lblClass.Location = new System.Drawing.Point(5, 43);
+            this.lblClass.Name = "lblClass";
+            this.lblClass.Size = new System.Drawing.Size(76, 21);
+            this.lblClass.TabIndex = 9;
+            this.lblClass.Text = "*Class";
+            this.lblClass.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            // 
+            // cbxClass
+            // 
+            this.cbxClass.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+                        | System.Windows.Forms.AnchorStyles.Right)));
+            this.cbxClass.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cbxClass.FormattingEnabled = true;
+            this.cbxClass.Location = new System.Drawing.Point(87, 43);
+            this.cbxClass.Name = "cbxClass";
+            this.cbxClass.Size = new System.Drawing.Size(162, 21);
+            this.cbxClass.TabIndex = 8;
+            this.cbxClass.SelectedIndexChanged += new System.EventHandler(this.cbxClass_SelectedIndexChanged);
+            // 
+            // lblFamily
+            // 
+            this.lblFamily.Location = new System.Drawing.Point(5, 16);
+            this.lblFamily.Name = "lblFamily";
+            this.lblFamily.Size = new System.Drawing.Size(76, 21);
+            this.lblFamily.TabIndex = 7;
+            this.lblFamily.Text = "*Family";
+            this.lblFamily.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            // 
+            // cbxFamily
+            // 
+            this.cbxFamily.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+                        | System.Windows.Forms.AnchorStyles.Right)));
+            this.cbxFamily.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cbxFamily.FormattingEnabled = true;
+            this.cbxFamily.Location = new System.Drawing.Point(87, 16);
+            this.cbxFamily.Name = "cbxFamily";
+            this.cbxFamily.Size = new System.Drawing.Size(162, 21);
+            this.cbxFamily.TabIndex = 6;
+            this.cbxFamily.SelectedIndexChanged += new System.EventHandler(this.cbxFamily_SelectedIndexChanged);
+            // 
+            // lblCode
+            // 
+            this.lblCode.Location = new System.Drawing.Point(3, 110);
+            this.lblCode.Name = "lblCode";
+            this.lblCode.Size = new System.Drawing.Size(78, 21);
+            this.lblCode.TabIndex = 30;
+            this.lblCode.Text = "*Code";
+            this.lblCode.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            // 
+            // cbxCode
+            // 
+            this.cbxCode.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+                        | System.Windows.Forms.AnchorStyles.Right)));
+            this.cbxCode.AutoCompleteMode = System.Windows.Forms.AutoCompleteMode.Suggest;
+            this.cbxCode.AutoCompleteSource = System.Windows.Forms.AutoCompleteSource.ListItems;
+            this.cbxCode.Location = new System.Drawing.Point(87, 110);
+            this.cbxCode.Name = "cbxCode";
+            this.cbxCode.Size = new System.Drawing.Size(162, 21);
+            this.cbxCode.TabIndex = 29;
+            this.cbxCode.SelectedIndexChanged += new System.EventHandler(this.cbxCode_SelectedIndexChanged);
+            this.cbxCode.TextChanged += new System.EventHandler(this.cbxCode_TextChanged);
+            // 
+            // lblSearchByCode
+            // 
+            this.lblSearchByCode.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblSearchByCode.ForeColor = System.Drawing.Color.DarkBlue;
+            this.lblSearchByCode.Location = new System.Drawing.Point(0, 94);
+            this.lblSearchByCode.Name = "lblSearchByCode";
+            this.lblSearchByCode.Size = new System.Drawing.Size(249, 13);
+            this.lblSearchByCode.TabIndex = 28;
+            this.lblSearchByCode.Text = "*Search by Code";
+            this.lblSearchByCode.TextAlign = System.Drawing.ContentAlignment.TopCenter;
+            // 
+            // lblSearchByFamily
+            // 
+            this.lblSearchByFamily.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblSearchByFamily.ForeColor = System.Drawing.Color.DarkBlue;
+            this.lblSearchByFamily.Location = new System.Drawing.Point(0, 0);
+            this.lblSearchByFamily.Name = "lblSearchByFamily";
+            this.lblSearchByFamily.Size = new System.Drawing.Size(249, 13);
+            this.lblSearchByFamily.TabIndex = 27;
+            this.lblSearchByFamily.Text = "*Search by Family";
+            this.lblSearchByFamily.TextAlign = System.Drawing.ContentAlignment.TopCenter;
+            // 
+            // ModelSelection
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Controls.Add(this.lblCode);
+            this.Controls.Add(this.cbxCode);
+            this.Controls.Add(this.lblSearchByCode);
+            this.Controls.Add(this.lblSearchByFamily);
+            this.Controls.Add(this.lblModel);
+            this.Controls.Add(this.cbxModel);
+            this.Controls.Add(this.lblClass);
+            this.Controls.Add(this.cbxClass);
+            this.Controls.Add(this.lblFamily);
+            this.Controls.Add(this.cbxFamily);
+            this.Name = "ModelSelection";
+            this.Size = new System.Drawing.Size(309, 136);
+            this.Load += new System.EventHandler(this.ModelSelection_Load);
+            this.ResumeLayout(false);
+
+        }
+
+        private System.Windows.Forms.Label lblModel;
+        private System.Windows.Forms.ComboBox cbxModel;
+        private System.Windows.Forms.Label lblClass;
+        private System.Windows.Forms.ComboBox cbxClass;
+        private System.Windows.Forms.Label lblFamily;
+        private System.Windows.Forms.ComboBox cbxFamily;
+        private System.Windows.Forms.Label lblCode;
+        private System.Windows.Forms.ComboBox cbxCode;
+        private System.Windows.Forms.Label lblSearchByCode;
+        private System.Windows.Forms.Label lblSearchByFamily;
+    }
+}
