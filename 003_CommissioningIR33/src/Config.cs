@@ -174,7 +174,7 @@ namespace CommissioningIR33
 
                     // The matching .2ct file is loaded by swapping the extension on the lowercased
                     // path; if it is missing, the File2CT already held is kept.
-                    LoadFile2CT(filename.ToLower().Replace(".2cf", ".2ct"));
+                    LoadFile2CT(Path.Combine(Path.GetDirectoryName(filename), Path.GetFileName(filename).ToLower().Replace(".2cf", ".2ct")));
                     // Only paths that loaded successfully go into the recent list.
                     Recent2CF.Add(filename);
                 }

@@ -1092,7 +1092,7 @@ namespace CommissioningIR33
                     Config.ConfigStore.File2CFPath = file2cf;
                     // The 2CD path is derived from the lowercased 2CF path by replacing its
                     // extension, e.g. "C:\X\Fw1.2CF" becomes "c:\x\fw1.2cd".
-                    Config.ConfigStore.File2CDPath = file2cf.ToLower().Replace(".2cf", ".2cd");
+                    Config.ConfigStore.File2CDPath = Path.Combine(Path.GetDirectoryName(file2cf), Path.GetFileName(file2cf).ToLower().Replace(".2cf", ".2cd"));
                 
                     int accLev = varManager.AccessLevel;
                     InitVarManager(true, false);
@@ -2256,7 +2256,7 @@ namespace CommissioningIR33
                     string fw3 = val3.Substring(0, val3.IndexOf('.') + 2);
                     string hw3 = val3.Substring(val3.IndexOf('(') + 1).TrimEnd(')');
                     Config.ConfigStore.File2CFPath = fwManager.Get2CF(fw3,hw3);
-                    Config.ConfigStore.File2CDPath = Config.ConfigStore.File2CFPath.ToLower().Replace(".2cf", ".2cd");
+                    Config.ConfigStore.File2CDPath = Path.Combine(Path.GetDirectoryName(Config.ConfigStore.File2CFPath), Path.GetFileName(Config.ConfigStore.File2CFPath).ToLower().Replace(".2cf", ".2cd"));
 
                     // InitVarManager(true, false) reloads the variable manager from the newly
                     // selected 2CF/2CD, so the current access level is saved before the reload and

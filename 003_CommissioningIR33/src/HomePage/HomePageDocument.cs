@@ -1143,7 +1143,7 @@ namespace CommissioningIR33.HomePage
                         Config.ConfigStore.MaxBanks = Config.ConfigStore.DefaultMaxBanks;
                         Config.ConfigStore.NeedReadAll = false;
                         Config.ConfigStore.File2CFPath = path2cf;
-                        Config.ConfigStore.File2CDPath = path2cf.ToLower().Replace(".2cf", ".2cd");
+                        Config.ConfigStore.File2CDPath = Path.Combine(Path.GetDirectoryName(path2cf), Path.GetFileName(path2cf).ToLower().Replace(".2cf", ".2cd"));
 
                         if (!updating)
                         {

@@ -500,10 +500,10 @@ namespace CommissioningIR33.Upload
             File2CD file2CD = new File2CD();
             // The .2cd and .2ct files must sit beside the .2cf with the same base name. The whole
             // path is lower-cased, which only matches on a case-insensitive file system.
-            file2CD.Load(path2cf.ToLower().Replace(".2cf", ".2cd"));
+            file2CD.Load(Path.Combine(Path.GetDirectoryName(path2cf), Path.GetFileName(path2cf).ToLower().Replace(".2cf", ".2cd")));
 
             File2CT file2CT = new File2CT();
-            file2CT.Load(path2cf.ToLower().Replace(".2cf", ".2ct"));
+            file2CT.Load(Path.Combine(Path.GetDirectoryName(path2cf), Path.GetFileName(path2cf).ToLower().Replace(".2cf", ".2ct")));
  
             varManager = new VarManager(file2CF, file2CD, file2CT, plugin.PluginManager.Language, plugin.Driver);
 

@@ -5,7 +5,9 @@ using System.Windows.Forms;
 
 using GUIEngine;
 using CONSTANTS = GUIEngine.WorkBench.ControlContainer.CONSTANTS;
+using GUIEngine.WorkBench.ControlContainer;
 using GUIEngine.WorkBench.MenuContainer;
+using IMenuItem = GUIEngine.WorkBench.MenuContainer.IMenuItem;
 using ObjectStore.xml;
 using Plugin;
 
@@ -22,6 +24,8 @@ namespace Starter
     ///     &lt;event name="Click" method="Menu_Click"/&gt;
     ///   &lt;/MenuBar&gt;
     ///   &lt;Control name="..." text="..." type="ListView|TreeView|GroupBar|ImageList|PropertyGrid|..." [context="..."]&gt;
+    ///     &lt;group text="..." tag="..."&gt; &lt;item text="..." tag="..."/&gt; &lt;/group&gt;   (GroupBar: its tabs and items)
+    ///     &lt;image key="..." file="..."/&gt;   (ImageList: a file of the plug-in's folder under its key)
     ///     &lt;event name="..." method="..."/&gt;
     ///   &lt;/Control&gt;
     /// &lt;/IDEComponents&gt;
@@ -38,6 +42,8 @@ namespace Starter
         private const string ITEM = "item";
         private const string SEPARATOR = "separator";
         private const string EVENT = "event";
+        private const string GROUP = "group";
+        private const string IMAGE = "image";
         private static readonly string[] BARS = { "MenuBar", "ToolBar", "PopupMenu" };
         private static readonly short[] BAR_TYPES = { GlobalDefinitions.GUIE_MENUITEM_MENUBAR, GlobalDefinitions.GUIE_MENUITEM_TOOLBAR, GlobalDefinitions.GUIE_MENUITEM_POPUPMENU };
 
@@ -62,6 +68,17 @@ namespace Starter
                 {
                     CONSTANTS.CONTROLS type = (CONSTANTS.CONTROLS)Enum.Parse(typeof(CONSTANTS.CONTROLS), node.getAttribute("type", string.Empty), true);
                     engine.WorkBench.ControlContainer.Add(name, text, nodeContext, (short)type);
+                    object control = engine.WorkBench.ControlContainer.Search(name);
+                    IControlItem_GroupBar groupBar = control as IControlItem_GroupBar;
+                    IControlItem_ImageList imageList = control as IControlItem_ImageList;
+                    foreach (IXMLNode group in node.GetNodesEnumerator(GROUP))
+                    {
+                        groupBar.AddGroupBarTab(group.getAttribute("text", string.Empty), group.getAttribute("tag", string.Empty));
+                        foreach (IXMLNode item in group.GetNodesEnumerator(ITEM))
+                            groupBar.AddGroupBarTabItem(group.getAttribute("text", string.Empty), item.getAttribute("text", string.Empty), -1, item.getAttribute("tag", string.Empty));
+                    }
+                    foreach (IXMLNode image in node.GetNodesEnumerator(IMAGE))
+                        imageList.AddBitmap(Path.Combine(localPath, image.getAttribute("file", string.Empty)), image.getAttribute("key", string.Empty));
                 }
             }
         }
@@ -115,6 +132,8 @@ namespace Starter
                     SetTexts(((ToolStrip)bar.Component).Items, node);
                 else if (node.NodeName == CONTROL && node.hasAttribute("text") && engine.WorkBench.ControlContainer.Search(name) != null)
                     engine.WorkBench.ControlContainer.Search(name).Text = node.getAttribute("text");
+                if (node.NodeName == CONTROL)
+                    SetGroupTexts(engine.WorkBench.ControlContainer.Search(name) as IControlItem_GroupBar, node);
 
                 foreach (IXMLNode ev in node.GetNodesEnumerator(EVENT))
                 {
@@ -123,6 +142,19 @@ namespace Starter
                 }
             }
             return unbound.ToArray();
+        }
+
+        private static void SetGroupTexts(IControlItem_GroupBar groupBar, IXMLNode node)
+        {
+            int g = 0;
+            foreach (IXMLNode group in node.GetNodesEnumerator(GROUP))
+            {
+                groupBar.SetTabCaption(g, group.getAttribute("text", string.Empty));
+                int i = 0;
+                foreach (IXMLNode item in group.GetNodesEnumerator(ITEM))
+                    groupBar.SetTabItemCaption(g, i++, item.getAttribute("text", string.Empty));
+                g++;
+            }
         }
 
         private static void SetTexts(ToolStripItemCollection items, IXMLNode node)
