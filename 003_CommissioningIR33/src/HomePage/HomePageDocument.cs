@@ -1139,7 +1139,7 @@ namespace CommissioningIR33.HomePage
                         plugin.SetCheckSum(cf, Config.ConfigStore.DataSource);
                         plugin.SetDeviceInfos(cf);
 
-                        Config.ConfigStore.BanksNR = 1;
+                        if (Config.ConfigStore.DataSource == Config.Store.DataOption.Model) Config.ConfigStore.BanksNR = 1;
                         Config.ConfigStore.MaxBanks = Config.ConfigStore.DefaultMaxBanks;
                         Config.ConfigStore.NeedReadAll = false;
                         Config.ConfigStore.File2CFPath = path2cf;
