@@ -15,7 +15,8 @@ namespace CommissioningIR33
     /// Holds the parameter model for one controller. It keeps variable definitions, categories,
     /// access levels and rules built from the configuration files. It moves values between the
     /// model and the device through the driver, and runs sampled watching with optional logging.
-    /// PJEZ's VarManager over IR33's Config.ConfigStore (the addresses of the source and of DataDest).
+    /// PJEZ's VarManager over IR33's Config.ConfigStore (the addresses of the source and of DataDest),
+    /// reading and writing through the calls the IR33 driver serves (Get/Set_Variable, Get/Set_Visibility).
     /// </summary>
     public class VarManager : IVarManager
     {
@@ -784,7 +785,7 @@ namespace CommissioningIR33
                     {
                         // A driver result of 0 is success. Both read and write values take the
                         // device value, so HasBeenModified is false for this variable afterwards.
-                        if ( this.Driver.Get_VariableEx( address, (byte)var.Length, (byte)var.BitPosition, (byte)var.Dimension, var.Signed, out uint value ) == 0 )
+                        if ( this.Driver.Get_Variable( address, (byte)var.Length, (byte)var.BitPosition, var.Signed, out uint value ) == 0 )
                         {
                             int iValue = GenericValue.ToInt( value, var );
 
@@ -807,7 +808,7 @@ namespace CommissioningIR33
                 if ( aV >= 0 )
                 {
                     //Read visibility only
-                    if ( this.Driver.Get_Attribute( aV, (byte)var.VisibilityLength, (byte)var.VisibilityBitPosition, out ushort value ) == 0 )
+                    if ( this.Driver.Get_Visibility( aV, (byte)var.VisibilityLength, (byte)var.VisibilityBitPosition, out ushort value ) == 0 )
                     {
                         var.ReadVisibility = (VariableData.VisibilityOption)( value );
                         var.WriteVisibility = (VariableData.VisibilityOption)( value );
@@ -851,7 +852,7 @@ namespace CommissioningIR33
                     // stays Written; it becomes Autostored only after both writes succeed.
                     var.WriteStatus = VariableData.WriteStatusOption.Written;
 
-                    if(this.Driver.Set_VariableEx(address, (byte)var.Length, (byte)var.BitPosition, (byte)var.Dimension, var.Signed, value) != 0)
+                    if(this.Driver.Set_Variable(address, (byte)var.Length, (byte)var.BitPosition, var.Signed, value) != 0)
                     {
                         return false;
                     }
@@ -861,7 +862,7 @@ namespace CommissioningIR33
                 if ( aV >= 0 )
                 {
                     //Write visibility only
-                    if ( this.Driver.Set_Attribute( aV, (byte)var.VisibilityLength, (byte)var.VisibilityBitPosition, (ushort)var.WriteVisibility ) != 0 )
+                    if ( this.Driver.Set_Visibility( aV, (byte)var.VisibilityLength, (byte)var.VisibilityBitPosition, (ushort)var.WriteVisibility ) != 0 )
                     {
                         return false;
                     }

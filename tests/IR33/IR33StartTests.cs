@@ -1,11 +1,20 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+
+using CommissioningIR33.Commissioning;
+using GUIEngine.WorkBench.ControlContainer.ListTable.Models;
 
 using CommissioningIR33;
 using CommissioningIR33.HomePage;
 using GUIEngine.WorkBench;
 using Starter;
 using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
 
 // In the started program's namespace: its collection runs after the others and before StartTests,
 // whose last test closes the program.
@@ -14,6 +23,7 @@ namespace Tests.Starter.IR33
     /// <summary>
     /// The IR33 plug-in (003) as the program's start loads it from its manifest beside the program.
     /// </summary>
+    [TestCaseOrderer("Tests.Starter.IR33.DeclarationOrderer", "Tests")]
     public class IR33StartTests
     {
         private static IWorkBench WorkBench
@@ -23,7 +33,12 @@ namespace Tests.Starter.IR33
 
         private static HomePageDocument Home
         {
-            get { return (HomePageDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Home").Document; }
+            get
+            {
+                if (WorkBench.DocumentContainer.Search("CommissioningIR33.Home") == null)
+                    StartedProgram.MenuItem("CommissioningIR33.ID_MOD_HOME").PerformClick();
+                return (HomePageDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Home").Document;
+            }
         }
 
         private static T Find<T>(Control parent, string name) where T : Control
@@ -35,16 +50,82 @@ namespace Tests.Starter.IR33
         /// The programming key plugged in: 003's 2CF names its sets' addresses (NR_BANKS at 4108 of
         /// each key set, the highest set in use).
         /// </summary>
-        private static void KeyWithBanks(int banks)
+        private static void KeyWithBanks(int banks, params uint[] rd)
+        {
+            IDriver.IDriver key = ConnectKey();
+            for (int i = 0; i < Math.Max(banks, rd.Length); i++)
+            {
+                Assert.Equal(0, key.Set_Current_ConfigSet((byte)i));
+                Assert.Equal(0, key.Set_Variable(4108, 16, 0, false, (uint)(banks - 1)));
+                if (i < rd.Length)
+                    Assert.Equal(0, key.Set_Variable(4097, 16, 0, false, rd[i]));
+            }
+            Assert.Equal(0, key.Reset_Checksum_Position());
+            Assert.Equal(0, key.Set_Checksum_Position(4096, 16, 4112, 2));
+            Assert.Equal(0, key.Flush_Variables());
+            key.Disconnect_Device(0, false);
+        }
+
+        private static IDriver.IDriver ConnectKey()
         {
             IDriver.IDriver key = new DriverIR33.Driver();
             Assert.Equal(0, key.Set_Communication_Protocol(4));
             Assert.Equal(0, key.Connect_Device("COM5", "", 0, 0, 0, 0, 0));
             Assert.Equal(0, key.SetSourceType(1));
             Assert.Equal(0, key.Set_Current_ConfigSet(0));
-            Assert.Equal(0, key.Set_Variable(4108, 16, 0, false, (uint)(banks - 1)));
-            Assert.Equal(0, key.Flush_Variables());
+            return key;
+        }
+
+        private static uint OnKey(int set, int address)
+        {
+            IDriver.IDriver key = ConnectKey();
+            uint value;
+            Assert.Equal(0, key.Set_Current_ConfigSet((byte)set));
+            Assert.Equal(0, key.Get_Variable(address, 16, 0, false, out value));
             key.Disconnect_Device(0, false);
+            return value;
+        }
+
+        /// <summary>
+        /// Runs the action as the user would, answering the windows it opens with the handler
+        /// (true: answered); any other window is closed and its text listed.
+        /// </summary>
+        private static List<string> WithDialogs(Action action, Func<Form, bool> handler)
+        {
+            List<string> unexpected = new List<string>();
+            HashSet<Form> seen = new HashSet<Form>();
+            EventHandler idle = delegate
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+                {
+                    if (!seen.Add(form) || handler(form))
+                        continue;
+                    unexpected.Add(form.GetType().Name + ": " + form.Text + " " + string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text)));
+                    form.Close();
+                }
+            };
+            Application.Idle += idle;
+            try
+            {
+                action();
+                Application.DoEvents();
+            }
+            finally
+            {
+                Application.Idle -= idle;
+            }
+            return unexpected;
+        }
+
+        /// <summary>Double-clicks the grid's cell, types the text and presses Enter.</summary>
+        private static void EditCell(Table table, int row, int column, string text)
+        {
+            Rectangle r = (Rectangle)typeof(Table).GetMethod("CellRect", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(table, new object[] { row, column });
+            MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 2, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
+            typeof(Control).GetMethod("OnMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(table, new object[] { click });
+            table.Controls.OfType<TextBox>().Single(b => b.Visible).Text = text;
+            Message enter = Message.Create(table.Handle, 0x100, (IntPtr)(int)Keys.Enter, IntPtr.Zero);
+            typeof(Table).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(table, new object[] { enter, Keys.Enter });
         }
 
         [Fact]
@@ -78,6 +159,66 @@ namespace Tests.Starter.IR33
             Assert.Equal("Current Firmware template: 2.3 (key) (latest)", Find<Label>(Home, "lblFW").Text);
             Assert.Equal(3, Config.ConfigStore.BanksNR);
             Assert.Equal(new[] { 0, 1, 2 }, Config.ConfigStore.Banks.Keys.ToArray());
+        }
+    
+        [Fact]
+        public void CommissioningReadsTheKeysBanksAndWritesAnEditedValueBack()
+        {
+            StarterHost host = StartedProgram.Host;
+            KeyWithBanks(2, 30, 50);
+            Config.ConfigStore.CommunicationPortKey = "COM5";
+            Find<RadioButton>(Home, "radKey").PerformClick();
+
+            StartedProgram.MenuItem("CommissioningIR33.ID_MOD_COMMISSIONING").PerformClick();
+            CommissioningDocument doc = (CommissioningDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Commissioning").Document;
+            Assert.Empty(WithDialogs(() => Find<Button>(doc, "btnReadVar").PerformClick(), f => false));
+            Assert.Equal(new[] { "Bank 0", "Bank 1" }, Find<TabControl>(doc, "tabPages").TabPages.Cast<TabPage>().Select(t => t.Text));
+            Assert.Equal(30, Config.ConfigStore.Banks[0].GetVardata("RD").RValue);
+            Assert.Equal(50, Config.ConfigStore.Banks[1].GetVardata("RD").RValue);
+
+            // RD (differential, one decimal) of bank 0 edited in the grid's Written column.
+            Table grid = Descendants(Find<TabControl>(doc, "tabPages").SelectedTab).OfType<Table>().Single();
+            int rd = grid.TableModel.Rows.Cast<Row>().ToList().FindIndex(r => r.Cells[0].Text == "RD");
+            EditCell(grid, rd, 6, "4.5");
+            Assert.Equal("4.5", grid.TableModel.Rows[rd].Cells[6].Text);
+
+            string destination = null;
+            Assert.Empty(WithDialogs(() => Find<Button>(doc, "btnWriteVar").PerformClick(), f =>
+            {
+                DeviceDestinationSelection selection = f as DeviceDestinationSelection;
+                if (selection == null)
+                    return false;
+                destination = Find<Label>(selection, "lblAdvice").Text;
+                Find<RadioButton>(selection, "radKey").Checked = true;
+                Find<Button>(selection, "btnContinue").PerformClick();
+                return true;
+            }));
+            Assert.StartsWith("Current destination device is", destination);
+            Assert.Equal(Config.Store.DataOption.Key, Config.ConfigStore.DataDest);
+            Assert.Equal(45u, OnKey(0, 4097));
+            Assert.Equal(50u, OnKey(1, 4097));
+            Assert.Equal(1u, OnKey(0, 4108));
+        }
+
+        private static IEnumerable<Control> Descendants(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control c in Descendants(child))
+                    yield return c;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The jobs one after the other, as the user would do them: in the order they are declared.
+    /// </summary>
+    public class DeclarationOrderer : ITestCaseOrderer
+    {
+        public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase
+        {
+            return testCases.OrderBy(t => t.TestMethod.Method.ToRuntimeMethod().MetadataToken).ToList();
         }
     }
 }

@@ -672,10 +672,10 @@ namespace CommissioningIR33.Upload
                     VariableData var = varManager.GetVarData(name);
                     uint value = 0;
                     ushort visibility = 0;
-                    if (var.AddressTXT >= 0 && plugin.Driver.Get_VariableEx(var.AddressTXT, (byte)var.Length, (byte)var.BitPosition, (byte)var.Dimension, var.Signed, out value) != 0)
+                    if (var.AddressTXT >= 0 && plugin.Driver.Get_Variable(var.AddressTXT, (byte)var.Length, (byte)var.BitPosition, var.Signed, out value) != 0)
                         continue;
                     if (var.VisibilityAddressTXT >= 0)
-                        plugin.Driver.Get_Attribute(var.VisibilityAddressTXT, (byte)var.VisibilityLength, (byte)var.VisibilityBitPosition, out visibility);
+                        plugin.Driver.Get_Visibility(var.VisibilityAddressTXT, (byte)var.VisibilityLength, (byte)var.VisibilityBitPosition, out visibility);
                     bank.AddVariable(new VarArray.Variable(name, GenericValue.ToInt(value, var), (VariableData.VisibilityOption)visibility));
                 }
                 banks.Add(bank);
