@@ -5,9 +5,10 @@ using System.Windows.Forms;
 
 using GUIEngine;
 using CONSTANTS = GUIEngine.WorkBench.ControlContainer.CONSTANTS;
-using GUIEngine.WorkBench.ControlContainer;
+using IControlItem = GUIEngine.WorkBench.ControlContainer.IControlItem;
+using IControlItem_GroupBar = GUIEngine.WorkBench.ControlContainer.IControlItem_GroupBar;
+using IControlItem_ImageList = GUIEngine.WorkBench.ControlContainer.IControlItem_ImageList;
 using GUIEngine.WorkBench.MenuContainer;
-using IMenuItem = GUIEngine.WorkBench.MenuContainer.IMenuItem;
 using ObjectStore.xml;
 using Plugin;
 
@@ -24,8 +25,8 @@ namespace Starter
     ///     &lt;event name="Click" method="Menu_Click"/&gt;
     ///   &lt;/MenuBar&gt;
     ///   &lt;Control name="..." text="..." type="ListView|TreeView|GroupBar|ImageList|PropertyGrid|..." [context="..."]&gt;
-    ///     &lt;group text="..." tag="..."&gt; &lt;item text="..." tag="..."/&gt; &lt;/group&gt;   (GroupBar: its tabs and items)
-    ///     &lt;image key="..." file="..."/&gt;   (ImageList: a file of the plug-in's folder under its key)
+    ///     [&lt;image key="..." file="..."/&gt;]  (ImageList)
+    ///     [&lt;group text="..." tag="..."&gt; &lt;item text="..." tag="..."/&gt; &lt;/group&gt;]  (GroupBar)
     ///     &lt;event name="..." method="..."/&gt;
     ///   &lt;/Control&gt;
     /// &lt;/IDEComponents&gt;
@@ -42,8 +43,8 @@ namespace Starter
         private const string ITEM = "item";
         private const string SEPARATOR = "separator";
         private const string EVENT = "event";
-        private const string GROUP = "group";
         private const string IMAGE = "image";
+        private const string GROUP = "group";
         private static readonly string[] BARS = { "MenuBar", "ToolBar", "PopupMenu" };
         private static readonly short[] BAR_TYPES = { GlobalDefinitions.GUIE_MENUITEM_MENUBAR, GlobalDefinitions.GUIE_MENUITEM_TOOLBAR, GlobalDefinitions.GUIE_MENUITEM_POPUPMENU };
 
@@ -68,17 +69,32 @@ namespace Starter
                 {
                     CONSTANTS.CONTROLS type = (CONSTANTS.CONTROLS)Enum.Parse(typeof(CONSTANTS.CONTROLS), node.getAttribute("type", string.Empty), true);
                     engine.WorkBench.ControlContainer.Add(name, text, nodeContext, (short)type);
-                    object control = engine.WorkBench.ControlContainer.Search(name);
-                    IControlItem_GroupBar groupBar = control as IControlItem_GroupBar;
-                    IControlItem_ImageList imageList = control as IControlItem_ImageList;
-                    foreach (IXMLNode group in node.GetNodesEnumerator(GROUP))
-                    {
-                        groupBar.AddGroupBarTab(group.getAttribute("text", string.Empty), group.getAttribute("tag", string.Empty));
-                        foreach (IXMLNode item in group.GetNodesEnumerator(ITEM))
-                            groupBar.AddGroupBarTabItem(group.getAttribute("text", string.Empty), item.getAttribute("text", string.Empty), -1, item.getAttribute("tag", string.Empty));
-                    }
-                    foreach (IXMLNode image in node.GetNodesEnumerator(IMAGE))
-                        imageList.AddBitmap(Path.Combine(localPath, image.getAttribute("file", string.Empty)), image.getAttribute("key", string.Empty));
+                    AddContents(engine.WorkBench.ControlContainer.Search(name), node, localPath);
+                }
+            }
+        }
+
+        /// <summary>
+        /// An image list's images (each a file of the plug-in's folder under its key) and a group
+        /// bar's groups with their items (each with its tag, what the plug-in's handlers receive).
+        /// </summary>
+        private static void AddContents(IControlItem control, IXMLNode node, string localPath)
+        {
+            IControlItem_ImageList list = control as IControlItem_ImageList;
+            if (list != null)
+            {
+                foreach (IXMLNode image in node.GetNodesEnumerator(IMAGE))
+                    list.AddBitmap(Path.Combine(localPath, image.getAttribute("file", string.Empty)), image.getAttribute("key", string.Empty));
+            }
+            IControlItem_GroupBar bar = control as IControlItem_GroupBar;
+            if (bar != null)
+            {
+                foreach (IXMLNode group in node.GetNodesEnumerator(GROUP))
+                {
+                    string groupText = group.getAttribute("text", string.Empty);
+                    bar.AddGroupBarTab(groupText, group.getAttribute("tag", string.Empty));
+                    foreach (IXMLNode item in group.GetNodesEnumerator(ITEM))
+                        bar.AddGroupBarTabItem(groupText, item.getAttribute("text", string.Empty), -1, item.getAttribute("tag", string.Empty));
                 }
             }
         }
@@ -144,6 +160,7 @@ namespace Starter
             return unbound.ToArray();
         }
 
+        /// <summary>The group bar's groups and items with the texts of the translated section.</summary>
         private static void SetGroupTexts(IControlItem_GroupBar groupBar, IXMLNode node)
         {
             int g = 0;
