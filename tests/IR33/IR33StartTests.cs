@@ -6,6 +6,8 @@ using System.Reflection;
 using System.Windows.Forms;
 
 using CommissioningIR33.Commissioning;
+using CommissioningIR33.Relays;
+using GUIEngine.Toolbox;
 using GUIEngine.WorkBench.ControlContainer.ListTable.Models;
 
 using CommissioningIR33;
@@ -198,6 +200,57 @@ namespace Tests.Starter.IR33
             Assert.Equal(45u, OnKey(0, 4097));
             Assert.Equal(50u, OnKey(1, 4097));
             Assert.Equal(1u, OnKey(0, 4108));
+        }
+
+        [Fact]
+        public void RelaysShowTheRelaysOfTheLevelAndGoToEveryBankOnClose()
+        {
+            StarterHost host = StartedProgram.Host;
+            KeyWithBanks(2, 30, 50);
+            Config.ConfigStore.CommunicationPortKey = "COM5";
+            Find<RadioButton>(Home, "radKey").PerformClick();
+            // The service technician logs in (Service, password 2222): the relays are of its level.
+            ComboBox level = Find<ComboBox>(Home, "cbxAccessLevel");
+            Assert.Empty(WithDialogs(() =>
+            {
+                level.SelectedItem = "Service";
+                typeof(ComboBox).GetMethod("OnDropDownClosed", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(level, new object[] { EventArgs.Empty });
+            }, f =>
+            {
+                CommissioningCommon.SimpleTextEditor password = f as CommissioningCommon.SimpleTextEditor;
+                if (password == null)
+                    return false;
+                password.Value = "2222";
+                Find<Button>(password, "btnOk").PerformClick();
+                return true;
+            }));
+            Assert.Equal("Service", level.Text);
+
+            ClickGroupBarItem(8);
+            RelaysDocument relays = (RelaysDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Relays").Document;
+            List<RelayControl> shown = Descendants(relays).OfType<RelayControl>().ToList();
+            Assert.Equal(new[] { "RL_COMP", "RL_FAN", "RL_ALARM" }, shown.Select(r => r.Text));
+
+            RelayControl fan = shown[1];
+            int value = fan.RelayValue ^ 4;
+            typeof(CheckBox).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Find<CheckBox>(fan, "chkRelay3"), new object[] { EventArgs.Empty });
+            Assert.Equal(value, fan.RelayValue);
+            StartedProgram.MenuItem("CommissioningIR33.ID_MOD_HOME").PerformClick();
+            Assert.Null(WorkBench.DocumentContainer.Search("CommissioningIR33.Relays"));
+            Assert.All(Config.ConfigStore.Banks.Values, b => Assert.Equal(value, b.GetVardata("RL_FAN").WValue));
+        }
+
+        /// <summary>Clicks the group bar's item of that tag (in its only group).</summary>
+        private static void ClickGroupBarItem(int tag)
+        {
+            ToolBox bar = (ToolBox)((GUIEngine.WorkBench.ControlContainer.ClControlItem)WorkBench.ControlContainer.Search("CommissioningIR33.GroupBar1")).Control;
+            ToolBoxTab group = bar[0];
+            int index = 0;
+            while (Convert.ToString(group.Items[index].Object) != tag.ToString())
+                index++;
+            Rectangle r = (Rectangle)typeof(ToolBox).GetMethod("ItemBounds", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bar, new object[] { index });
+            typeof(ToolBox).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(bar, new object[] { new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0) });
         }
 
         private static IEnumerable<Control> Descendants(Control parent)
