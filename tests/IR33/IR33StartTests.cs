@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 
 using CommissioningIR33.Commissioning;
 using CommissioningIR33.Relays;
+using CommissioningIR33.Upload;
 using GUIEngine.Toolbox;
 using GUIEngine.WorkBench.ControlContainer.ListTable.Models;
 
@@ -238,6 +240,38 @@ namespace Tests.Starter.IR33
             StartedProgram.MenuItem("CommissioningIR33.ID_MOD_HOME").PerformClick();
             Assert.Null(WorkBench.DocumentContainer.Search("CommissioningIR33.Relays"));
             Assert.All(Config.ConfigStore.Banks.Values, b => Assert.Equal(value, b.GetVardata("RL_FAN").WValue));
+        }
+
+        [Fact]
+        public void UploadWritesTheModelFilesBanksToTheKey()
+        {
+            StarterHost host = StartedProgram.Host;
+            KeyWithBanks(1, 99);
+            Config.ConfigStore.CommunicationPortKey = "COM5";
+            IR33Plugin plugin = (IR33Plugin)host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
+            string model = Path.Combine(Path.GetTempPath(), "ir33-upload-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.Copy(Path.Combine(plugin.LocalPath, "TXT", "TXT_32", "IR330_R23.txt"), model);
+
+            ClickGroupBarItem(7);
+            UploadDocument upload = (UploadDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Upload").Document;
+            Find<ComboBox>(upload, "cbxTxtPath").Text = model;
+            Assert.Equal("Source file ok. Connect key or device and proceed with uploading.", Find<Label>(upload, "lblAdvice").Text);
+            Assert.Empty(WithDialogs(() => Find<Button>(upload, "btnUpload").PerformClick(), f =>
+            {
+                DeviceDestinationSelection selection = f as DeviceDestinationSelection;
+                if (selection == null)
+                    return false;
+                Find<RadioButton>(selection, "radKey").Checked = true;
+                Find<Button>(selection, "btnContinue").PerformClick();
+                return true;
+            }));
+
+            Assert.Equal("Upload done.", Find<Label>(upload, "lblAdvice").Text);
+            // The template's two sets (its bank count 1 is the highest set): set 0's values, set 1 blank.
+            Assert.Equal(20u, OnKey(0, 4097));
+            Assert.Equal(1u, OnKey(0, 4108));
+            Assert.Equal(0u, OnKey(1, 4097));
+            File.Delete(model);
         }
 
         /// <summary>Clicks the group bar's item of that tag (in its only group).</summary>
