@@ -166,6 +166,26 @@ namespace Tests.Starter.IR33
         }
     
         [Fact]
+        public void HomePicksAModelByItsCodeAndLoadsTheBanksOfItsFile()
+        {
+            StarterHost host = StartedProgram.Host;
+            List<string> shown = WithDialogs(() =>
+            {
+                Find<RadioButton>(Home, "radTxt").PerformClick();
+                Find<ComboBox>(Home, "cbxCode").Text = "IR330_R23";
+            }, f => false);
+
+            Assert.Empty(shown);
+            Assert.Equal(Config.Store.DataOption.Model, Config.ConfigStore.DataSource);
+            Assert.Equal("IR330_R23", Config.ConfigStore.ModelName);
+            Assert.EndsWith("IR330_R23.txt", Config.ConfigStore.ModelTxtFile);
+            // The template's bank count 1 (the highest set): its set 0, and its blank set 1.
+            Assert.Equal(new[] { 0, 1 }, Config.ConfigStore.Banks.Keys.ToArray());
+            Assert.Equal(20, Config.ConfigStore.Banks[0].GetVardata("RD").WValue);
+            Assert.Equal(0, Config.ConfigStore.Banks[1].GetVardata("RD").WValue);
+        }
+
+        [Fact]
         public void CommissioningReadsTheKeysBanksAndWritesAnEditedValueBack()
         {
             StarterHost host = StartedProgram.Host;
