@@ -8,7 +8,10 @@ using System.Windows.Forms;
 
 using CommissioningIR33.Commissioning;
 using CommissioningIR33.Relays;
+using CommissioningIR33.Setups;
+using CommissioningIR33.Summary;
 using CommissioningIR33.Upload;
+using CommissioningConfAccessLevel;
 using GUIEngine.Toolbox;
 using GUIEngine.WorkBench.ControlContainer.ListTable.Models;
 
@@ -260,6 +263,48 @@ namespace Tests.Starter.IR33
             StartedProgram.MenuItem("CommissioningIR33.ID_MOD_HOME").PerformClick();
             Assert.Null(WorkBench.DocumentContainer.Search("CommissioningIR33.Relays"));
             Assert.All(Config.ConfigStore.Banks.Values, b => Assert.Equal(value, b.GetVardata("RL_FAN").WValue));
+        }
+
+        [Fact]
+        public void SummaryShowsEveryBanksValuesSideBySide()
+        {
+            IR33Plugin plugin = (IR33Plugin)StartedProgram.Host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
+            ClickGroupBarItem(5);
+            SummaryDocument summary = (SummaryDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Summary").Document;
+            Table grid = Descendants(summary).OfType<Table>().Single();
+            Assert.True(StartedProgram.PumpUntil(() => grid.TableModel.Rows.Count > 0));
+
+            Assert.Equal(new[] { "Name", "Bank 0", "Vis.", "Bank 1", "Vis." }, grid.ColumnModel.Columns.Cast<Column>().Select(c => c.Text));
+            Row rd = grid.TableModel.Rows.Cast<Row>().Single(r => r.Cells[0].Text == "RD");
+            for (int bank = 0; bank < 2; bank++)
+                Assert.Equal(plugin.VarManager.VarToShow("RD", false, Config.ConfigStore.Banks[bank].GetVardata("RD").WValue), rd.Cells[1 + 2 * bank].Text);
+        }
+
+        [Fact]
+        public void SetupsShowTheDefaultSetupOfTheLevelsVariablesAndThe2CDsSetups()
+        {
+            IR33Plugin plugin = (IR33Plugin)StartedProgram.Host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
+            ClickGroupBarItem(6);
+            SetupDocument setups = (SetupDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Setup").Document;
+            // The setups' buttons come on the page's first timer tick, then the first one's variables.
+            Func<ToolStrip> bar = () => Descendants(setups).OfType<ToolStrip>().SingleOrDefault(t => t.Items.OfType<ToolStripLabel>().Any(l => l.Text == "Setups :"));
+            Table grid = Descendants(setups).OfType<Table>().Single();
+            Assert.True(StartedProgram.PumpUntil(() => bar() != null && grid.TableModel.Rows.Count > 0));
+
+            Assert.Equal(new[] { "Default", "Freezer", "Cooler" }, bar().Items.OfType<ToolStripButton>().Select(b => b.Text));
+            // Those of the user's level (Service): not the manufacturer's NR_BANKS.
+            Assert.Equal(plugin.VarManager.GetVariables().Values.Where(v => v.AccessLevel >= plugin.VarManager.AccessLevel).Select(v => v.Name).OrderBy(n => n),
+                grid.TableModel.Rows.Cast<Row>().Select(r => r.Cells[0].Text).OrderBy(n => n));
+        }
+
+        [Fact]
+        public void AccessLevelsListTheLevelsOfThe2CD()
+        {
+            ClickGroupBarItem(3);
+            AccessLevelDocument levels = (AccessLevelDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.AccessLevel").Document;
+            ListView list = Descendants(levels).OfType<ListView>().Single(l => l.Columns.Count > 0 && l.Columns[0].Text == "Name");
+
+            Assert.Equal(new[] { "Manufacturer", "Service", "User" }, list.Items.Cast<ListViewItem>().Select(i => i.Text));
         }
 
         [Fact]
