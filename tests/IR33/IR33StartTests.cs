@@ -339,6 +339,59 @@ namespace Tests.Starter.IR33
             File.Delete(model);
         }
 
+        [Fact]
+        public void WritingAllToTheDeviceLeavesItsClockAlone()
+        {
+            StarterHost host = StartedProgram.Host;
+            OnDevice(device =>
+            {
+                Assert.Equal(0, device.Set_Variable(1, 16, 0, false, 33));
+                Assert.Equal(0, device.Set_Variable(10, 16, 0, false, 1));
+                Assert.Equal(0, device.Set_Variable(12, 16, 0, false, 0));
+            });
+            Config.ConfigStore.CommunicationPortDevice = "COM5";
+            Find<RadioButton>(Home, "radDevice").PerformClick();
+            StartedProgram.MenuItem("CommissioningIR33.ID_MOD_COMMISSIONING").PerformClick();
+            CommissioningDocument doc = (CommissioningDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Commissioning").Document;
+            Assert.Empty(WithDialogs(() => Find<Button>(doc, "btnReadVar").PerformClick(), f => false));
+            Assert.Equal(1, Config.ConfigStore.Banks[0].GetVardata("RTC_EN").RValue);
+
+            Table grid = Descendants(Find<TabControl>(doc, "tabPages").SelectedTab).OfType<Table>().Single();
+            int rd = grid.TableModel.Rows.Cast<Row>().ToList().FindIndex(r => r.Cells[0].Text == "RD");
+            int rtc = grid.TableModel.Rows.Cast<Row>().ToList().FindIndex(r => r.Cells[0].Text == "RTC_EN");
+            EditCell(grid, rd, 6, "5.5");
+            EditCell(grid, rtc, 6, "0");
+            Assert.Empty(WithDialogs(() => Find<Button>(doc, "btnWriteVar").PerformClick(), f =>
+            {
+                DeviceDestinationSelection selection = f as DeviceDestinationSelection;
+                if (selection == null)
+                    return false;
+                Find<RadioButton>(selection, "radDevice").Checked = true;
+                Find<Button>(selection, "btnContinue").PerformClick();
+                return true;
+            }));
+
+            uint written = 0, clock = 0;
+            OnDevice(device =>
+            {
+                Assert.Equal(0, device.Get_Variable(1, 16, 0, false, out written));
+                Assert.Equal(0, device.Get_Variable(10, 16, 0, false, out clock));
+            });
+            Assert.Equal(55u, written);
+            Assert.Equal(1u, clock);
+        }
+
+        /// <summary>The controller on the serial line (protocol 1, source 2, its only set).</summary>
+        private static void OnDevice(Action<IDriver.IDriver> action)
+        {
+            IDriver.IDriver device = new DriverIR33.Driver();
+            Assert.Equal(0, device.Set_Communication_Protocol(1));
+            Assert.Equal(0, device.Connect_Device("COM5", "", 0, 0, 0, 0, 0));
+            Assert.Equal(0, device.SetSourceType(2));
+            action(device);
+            device.Disconnect_Device(0, false);
+        }
+
         /// <summary>Clicks the group bar's item of that tag (in its only group).</summary>
         private static void ClickGroupBarItem(int tag)
         {
