@@ -124,6 +124,12 @@ namespace Tests.Starter.IR33
             return unexpected;
         }
 
+        /// <summary>The grid's row of the variable (the grid fills on a thread of its own); -1 before.</summary>
+        private static int Row(Table grid, string variable)
+        {
+            return grid.TableModel.Rows.Cast<Row>().ToList().FindIndex(r => r.Cells.Count > 0 && r.Cells[0].Text == variable);
+        }
+
         /// <summary>Double-clicks the grid's cell, types the text and presses Enter.</summary>
         private static void EditCell(Table table, int row, int column, string text)
         {
@@ -205,7 +211,8 @@ namespace Tests.Starter.IR33
 
             // RD (differential, one decimal) of bank 0 edited in the grid's Written column.
             Table grid = Descendants(Find<TabControl>(doc, "tabPages").SelectedTab).OfType<Table>().Single();
-            int rd = grid.TableModel.Rows.Cast<Row>().ToList().FindIndex(r => r.Cells[0].Text == "RD");
+            Assert.True(StartedProgram.PumpUntil(() => Row(grid, "RD") >= 0));
+            int rd = Row(grid, "RD");
             EditCell(grid, rd, 6, "4.5");
             Assert.Equal("4.5", grid.TableModel.Rows[rd].Cells[6].Text);
 
@@ -357,8 +364,9 @@ namespace Tests.Starter.IR33
             Assert.Equal(1, Config.ConfigStore.Banks[0].GetVardata("RTC_EN").RValue);
 
             Table grid = Descendants(Find<TabControl>(doc, "tabPages").SelectedTab).OfType<Table>().Single();
-            int rd = grid.TableModel.Rows.Cast<Row>().ToList().FindIndex(r => r.Cells[0].Text == "RD");
-            int rtc = grid.TableModel.Rows.Cast<Row>().ToList().FindIndex(r => r.Cells[0].Text == "RTC_EN");
+            Assert.True(StartedProgram.PumpUntil(() => Row(grid, "RD") >= 0));
+            int rd = Row(grid, "RD");
+            int rtc = Row(grid, "RTC_EN");
             EditCell(grid, rd, 6, "5.5");
             EditCell(grid, rtc, 6, "0");
             Assert.Empty(WithDialogs(() => Find<Button>(doc, "btnWriteVar").PerformClick(), f =>
@@ -379,6 +387,35 @@ namespace Tests.Starter.IR33
             });
             Assert.Equal(55u, written);
             Assert.Equal(1u, clock);
+        }
+
+        [Fact]
+        public void ExportCsvWritesEveryBanksValuesAndVisibility()
+        {
+            StarterHost host = StartedProgram.Host;
+            IR33Plugin plugin = (IR33Plugin)host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
+            string csv = Path.Combine(Path.GetTempPath(), "ir33-" + Guid.NewGuid().ToString("N") + ".csv");
+
+            Assert.Equal(new[] { "MessageBoxForm: Completed OK" },
+                WithDialogs(() => StartedProgram.MenuItem("CommissioningIR33.ID_MAIN_EXPORTCSV").PerformClick(), f => AnswerFileDialog(f, csv)));
+
+            string sep = System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator;
+            string[] lines = File.ReadAllLines(csv);
+            Assert.Equal(string.Join(sep, new[] { "Name" }.Concat(Config.ConfigStore.Banks.Keys.SelectMany(b => new[] { "Set " + (b + 1), "Visibility" }))), lines[0]);
+            string rd = lines.Single(l => l.StartsWith("RD" + sep));
+            Assert.StartsWith("RD" + sep + plugin.VarManager.VarToShow("RD", false, Config.ConfigStore.Banks[0].GetVardata("RD").WValue) + sep, rd);
+            File.Delete(csv);
+        }
+
+        /// <summary>Types the path into the file dialog and confirms it.</summary>
+        private static bool AnswerFileDialog(Form f, string path)
+        {
+            ComboBox name = Descendants(f).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+            if (name == null)
+                return false;
+            name.Text = path;
+            Descendants(f).OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+            return true;
         }
 
         /// <summary>The controller on the serial line (protocol 1, source 2, its only set).</summary>
