@@ -407,6 +407,28 @@ namespace Tests.Starter.IR33
             File.Delete(csv);
         }
 
+        [Fact]
+        public void AWorkspaceSavedAsIsOpenedWithItsModelAndLevel()
+        {
+            StarterHost host = StartedProgram.Host;
+            string workspace = Path.Combine(Path.GetTempPath(), "ir33-" + Guid.NewGuid().ToString("N") + ".2cw");
+            string model = Config.ConfigStore.ModelName;
+            int level = Config.ConfigStore.UserAccessLevel;
+
+            Assert.Empty(WithDialogs(() => StartedProgram.MenuItem("CommissioningIR33.ID_MAIN_SAVEAS").PerformClick(), f => AnswerFileDialog(f, workspace)));
+            File2CFHelper.HighLevel.File2CD saved = new File2CFHelper.HighLevel.File2CD();
+            Assert.True(saved.Load(workspace));
+            Assert.Equal(model, saved.Customs["IR33.ModelName"].Value);
+
+            Config.ConfigStore.ModelName = "";
+            Config.ConfigStore.UserAccessLevel = 3;
+            Assert.Empty(WithDialogs(() => StartedProgram.MenuItem("CommissioningIR33.ID_MAIN_OPEN_WS").PerformClick(), f => AnswerFileDialog(f, workspace)));
+            Assert.Equal(workspace, Config.ConfigStore.File2CWPath);
+            Assert.Equal(model, Config.ConfigStore.ModelName);
+            Assert.Equal(level, Config.ConfigStore.UserAccessLevel);
+            File.Delete(workspace);
+        }
+
         /// <summary>Types the path into the file dialog and confirms it.</summary>
         private static bool AnswerFileDialog(Form f, string path)
         {
