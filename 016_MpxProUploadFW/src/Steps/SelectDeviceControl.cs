@@ -174,6 +174,12 @@ namespace MpxProUploadFW.Steps
 
         private void lstMain_ItemChecked(object sender, ItemCheckedEventArgs e)
         {
+            // Mono's ListView checks the item even when ItemCheck turned NewValue back: undone here.
+            if (!updating && e.Item.Checked && logic.IsNewer(e.Item.SubItems[1].Text))
+            {
+                e.Item.Checked = false;
+                return;
+            }
 			if (!updating)
 			{
 				// The address column is parsed back to the dictionary key; "007" parses to 7, so
