@@ -8,10 +8,9 @@ using System.Windows.Forms;
 using FWULibWrapper;
 using MpxProUploadFW;
 using MpxProUploadFW.Steps;
-using Tests.Devices;
 using Xunit;
 
-namespace Tests.UploadFW
+namespace Tests.Devices
 {
     /// <summary>
     /// 016's firmware-upload wizard hosted the way 004's UploadFWDocument hosts it (the port routine set
