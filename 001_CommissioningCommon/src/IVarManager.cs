@@ -59,6 +59,8 @@ namespace CommissioningCommon
         int VarFromEdit(VariableData var, string valEdit);
         bool UpdateMinMax();
         List<string> CheckMinMax(List<string> inList);
+        /// <summary>While watching, starts (Mode Virtualized: with its write value) or ends (Mode Real) the variable's virtualization on the device.</summary>
+        void Virtualize(string varName);
         #endregion
 
         #region Watching

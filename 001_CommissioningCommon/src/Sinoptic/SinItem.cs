@@ -10,6 +10,8 @@ namespace CommissioningCommon.Sinoptic
 	public class SinItem
 	{
 		[Category("Item")]
+		public SinItemType ItemType { get; set; } = SinItemType.Label;
+		[Category("Item")]
 		public string ItemName { get; set; } = "";
 		[Category("Item")]
 		public Point ItemPos { get; set; }
@@ -42,5 +44,18 @@ namespace CommissioningCommon.Sinoptic
 		/// <summary>Taken from the variable: it can be virtualized.</summary>
 		[Browsable(false)]
 		public bool Virtualizable { get; set; }
+	}
+
+	/// <summary>How an item is drawn.</summary>
+	public enum SinItemType
+	{
+		/// <summary>Its text (LabelObj).</summary>
+		Label,
+		/// <summary>The variable's shown value; while watching, a value typed in is written or virtualized (ValueObj).</summary>
+		Value,
+		/// <summary>The variable's raw value in tenths (NumericValue10Obj).</summary>
+		Value10,
+		/// <summary>The date and time (DateObj).</summary>
+		Date,
 	}
 }
