@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Drawing;
 
-namespace CommissioningCommon.Controls
+namespace CommissioningCommon
 {
     /// <summary>
     /// The history of one curve of a MultipleFullVarGraph, kept while the graph is closed: its
