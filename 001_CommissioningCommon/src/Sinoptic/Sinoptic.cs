@@ -181,7 +181,7 @@ namespace CommissioningCommon.Sinoptic
 					continue;
 				}
 				VariableData var = varManager.GetVarData(obj.Item.ItemVarName);
-				if (var == null)
+				if (var == null || !(obj is ValueObj || obj is NumericValue10Obj))
 					continue;
 				if (obj is NumericValue10Obj)
 					obj.UpdateValue(var.ReadValue.ToString());
@@ -197,7 +197,7 @@ namespace CommissioningCommon.Sinoptic
 					VariableData var = varManager.GetVarData(alarm.AlarmVarName);
 					double value;
 					if (var != null && TryParse(varManager.VarToShow(var, true, var.ReadValue), out value) && alarm.IsOn(value))
-						on.Add(T.Get("%" + alarm.AlarmText + "%", alarm.AlarmText));
+						on.Add(alarm.AlarmText);
 				}
 			}
 			lblAlarms.Text = string.Join("   ", on.ToArray());
