@@ -168,10 +168,13 @@ namespace CommissioningCommon.Sinoptic
 			}
 		}
 
-		/// <summary>Puts the variables' read values into the items and shows the alarms that are on. UI thread.</summary>
+		/// <summary>
+		/// While enabled (watching), puts the variables' read values into the items and shows the
+		/// alarms that are on. UI thread.
+		/// </summary>
 		public void UpdateValues()
 		{
-			if (varManager == null)
+			if (varManager == null || !enabled)
 				return;
 			foreach (BaseObject obj in objects)
 			{

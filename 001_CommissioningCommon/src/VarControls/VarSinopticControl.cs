@@ -240,10 +240,16 @@ namespace CommissioningCommon.VarControls
             set
             {
                 plugin = value;
-                int size = 16;
-                chkRun.Image = plugin.Images[ImageStore.ImageListEnum.WatchedRun].GetThumbnailImage(size, size, null, IntPtr.Zero);
-                chkStop.Image = plugin.Images[ImageStore.ImageListEnum.WatchedStop].GetThumbnailImage(size, size, null, IntPtr.Zero);
+                chkRun.Image = Icon(ImageStore.ImageListEnum.WatchedRun);
+                chkStop.Image = Icon(ImageStore.ImageListEnum.WatchedStop);
             }
+        }
+
+        /// <summary>The plug-in's image as a 16x16 button icon; none when its list has no such image.</summary>
+        private Image Icon(ImageStore.ImageListEnum key)
+        {
+            Image image = plugin.Images[key];
+            return image == null ? null : image.GetThumbnailImage(16, 16, null, IntPtr.Zero);
         }
 
         /// <summary>The groups offered; the one selected stays when it is among them, else the first is.</summary>
