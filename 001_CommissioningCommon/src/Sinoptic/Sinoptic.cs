@@ -218,10 +218,10 @@ namespace CommissioningCommon.Sinoptic
 			UpdateValues();
 		}
 
-		/// <summary>Ends the virtualization of every item.</summary>
+		/// <summary>Ends the virtualization of every item that took a value typed in.</summary>
 		public void CancelVirtualization()
 		{
-			foreach (BaseObject obj in objects)
+			foreach (ValueObj obj in objects.OfType<ValueObj>())
 				obj.CancelVirtualization();
 		}
 
