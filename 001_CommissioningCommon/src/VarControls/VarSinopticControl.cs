@@ -39,7 +39,6 @@ namespace CommissioningCommon.VarControls
 
         private System.Windows.Forms.CheckBox chkRun;
         private System.Windows.Forms.CheckBox chkStop;
-        private System.Windows.Forms.Label lblGroup;
         private System.Windows.Forms.ComboBox cbxGroup;
         private System.Windows.Forms.Label lblSamplePeriod;
         private System.Windows.Forms.ComboBox cbxSamplePeriod;
@@ -156,7 +155,6 @@ namespace CommissioningCommon.VarControls
 
             chkRun.Text = T.Get("%COMMON.RUN_RUN%", "Run");
             chkStop.Text = T.Get("%COMMON.RUN_STOP%", "Stop");
-            lblGroup.Text = T.Get("%SYNOPTIC.GROUP%", "Group");
             lblSamplePeriod.Text = T.Get("%COMMON.RUN_SAMPLEPERIOD%", "Sample Period");
             FillSampleOptions();
         }
@@ -304,7 +302,6 @@ namespace CommissioningCommon.VarControls
         {
             this.chkRun = new System.Windows.Forms.CheckBox();
             this.chkStop = new System.Windows.Forms.CheckBox();
-            this.lblGroup = new System.Windows.Forms.Label();
             this.cbxGroup = new System.Windows.Forms.ComboBox();
             this.lblSamplePeriod = new System.Windows.Forms.Label();
             this.cbxSamplePeriod = new System.Windows.Forms.ComboBox();
@@ -336,22 +333,13 @@ namespace CommissioningCommon.VarControls
             this.chkStop.UseVisualStyleBackColor = true;
             this.chkStop.Click += new System.EventHandler(this.chkStop_Click);
             // 
-            // lblGroup
-            // 
-            this.lblGroup.Location = new System.Drawing.Point(300, 12);
-            this.lblGroup.Name = "lblGroup";
-            this.lblGroup.Size = new System.Drawing.Size(50, 20);
-            this.lblGroup.TabIndex = 2;
-            this.lblGroup.Text = "*Group";
-            this.lblGroup.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            // 
             // cbxGroup
             // 
             this.cbxGroup.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.cbxGroup.Location = new System.Drawing.Point(354, 11);
+            this.cbxGroup.Location = new System.Drawing.Point(300, 11);
             this.cbxGroup.Name = "cbxGroup";
-            this.cbxGroup.Size = new System.Drawing.Size(140, 21);
-            this.cbxGroup.TabIndex = 3;
+            this.cbxGroup.Size = new System.Drawing.Size(120, 21);
+            this.cbxGroup.TabIndex = 2;
             this.cbxGroup.SelectedIndexChanged += new System.EventHandler(this.cbxGroup_SelectedIndexChanged);
             // 
             // lblSamplePeriod
@@ -360,7 +348,7 @@ namespace CommissioningCommon.VarControls
             this.lblSamplePeriod.Location = new System.Drawing.Point(650, 12);
             this.lblSamplePeriod.Name = "lblSamplePeriod";
             this.lblSamplePeriod.Size = new System.Drawing.Size(95, 20);
-            this.lblSamplePeriod.TabIndex = 4;
+            this.lblSamplePeriod.TabIndex = 3;
             this.lblSamplePeriod.Text = "*Sample Period";
             this.lblSamplePeriod.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
@@ -371,7 +359,7 @@ namespace CommissioningCommon.VarControls
             this.cbxSamplePeriod.Location = new System.Drawing.Point(750, 11);
             this.cbxSamplePeriod.Name = "cbxSamplePeriod";
             this.cbxSamplePeriod.Size = new System.Drawing.Size(82, 21);
-            this.cbxSamplePeriod.TabIndex = 5;
+            this.cbxSamplePeriod.TabIndex = 4;
             this.cbxSamplePeriod.SelectedIndexChanged += new System.EventHandler(this.cbxSamplePeriod_SelectedIndexChanged);
             // 
             // VarSinopticControl
@@ -379,7 +367,6 @@ namespace CommissioningCommon.VarControls
             this.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
             this.Controls.Add(this.chkRun);
             this.Controls.Add(this.chkStop);
-            this.Controls.Add(this.lblGroup);
             this.Controls.Add(this.cbxGroup);
             this.Controls.Add(this.lblSamplePeriod);
             this.Controls.Add(this.cbxSamplePeriod);
