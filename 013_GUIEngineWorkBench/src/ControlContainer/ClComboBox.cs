@@ -1097,7 +1097,6 @@ namespace GUIEngine.WorkBench.ControlContainer
         /// </summary>
         public override void InitForPopulation(IPoint location, ISize size)
         {
-            throw new Exception("The method or operation is not implemented.");
         }
 
         public string GetItemText(object item)

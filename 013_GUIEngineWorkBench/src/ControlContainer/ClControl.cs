@@ -19,6 +19,16 @@ namespace GUIEngine.WorkBench.ControlContainer
 			}
 		}
 
+		internal Control NativeObject
+		{
+			get { return Control; }
+		}
+
+		public IControlCollection Controls
+		{
+			get { return new ClControlCollection(Control.Controls); }
+		}
+
 		public override void InitForPopulation(IPoint location, ISize size)
 		{
 			Location = location;

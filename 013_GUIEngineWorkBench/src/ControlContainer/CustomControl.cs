@@ -19,6 +19,29 @@ namespace GUIEngine.WorkBench.ControlContainer
             // Do nothing.
         }
 
+        private int extendedStyles;
+
+        /// <summary>
+        /// Extended window styles added to those the control is created with; an existing window
+        /// is created again with them.
+        /// </summary>
+        internal void AddExtendedStyles(int styles)
+        {
+            extendedStyles |= styles;
+            if (IsHandleCreated)
+                RecreateHandle();
+        }
+
+        protected override CreateParams CreateParams
+        {
+            get
+            {
+                CreateParams cp = base.CreateParams;
+                cp.ExStyle |= extendedStyles;
+                return cp;
+            }
+        }
+
         public delegate void PreProcessKey(object sender, int KeyCode);
 
         PreProcessKey m_EPreProcessKey;

@@ -15,26 +15,14 @@ namespace GUIEngine.WorkBench.ControlContainer
 	/// </summary>
 	public class DocumentControl: ClControlItem, IDocumentControl
 	{
-		/// <summary>
-		/// The handle and style are passed as 32-bit ints, so callers give the window handle as an
-		/// int and the style as a raw bit pattern.
-		/// </summary>
-		[DllImport("user32.dll", EntryPoint = "SetWindowLongA")]
-		private static extern int SetWindowLong(int hwnd, int nIndex, int dwNewLong);
-		
 		public event EventPaint OnPaint;
 		/// <summary>
-		/// Writes the given style bits straight onto the native window through user32. The native
-		/// Handle property is read first, so the window handle exists once this runs.
+		/// Adds the given extended style bits (the transparent style) to those the native window
+		/// is created with, and creates it again with them.
 		/// </summary>
 		public void SetControlStyle(DocumentControlStyles style)
 		{
-			// Reading Handle makes WinForms create the window if it does not exist yet.
-			int iHwnd = internalObject.Handle.ToInt32();
-			int iGWLStyle = (-20);
-			// The enum value is cast straight to int, so its members must hold the exact bits the
-			// window expects.
-			SetWindowLong(iHwnd, iGWLStyle, (int) style);
+			internalObject.AddExtendedStyles((int) style);
 		}
 		/// <summary>
 		/// Raised with the sender and key code that CustomControl reports, passed on unchanged.

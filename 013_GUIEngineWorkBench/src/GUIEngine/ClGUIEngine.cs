@@ -10,9 +10,8 @@ namespace GUIEngine
 	/// <summary>
 	/// The GUI engine GUIEngineLoader finds: builds the main window and the workbench over it,
 	/// with the GLOBAL items (main menu bar, application toolbar, status strip, plugin image list),
-	/// binds plugin handlers by name, and makes the engine-neutral value objects. The factories of
-	/// the wrapper layer (controls, documents and GDI+ objects behind interfaces) are not here:
-	/// they throw NotImplementedException.
+	/// binds plugin handlers by name, makes the engine-neutral value objects and the wrappers of
+	/// the wrapper layer (controls, documents and GDI+ objects behind interfaces).
 	/// </summary>
 	public class ClGUIEngine : IGUIEngine
 	{
@@ -105,57 +104,111 @@ namespace GUIEngine
 		public IControlItem_ListViewItem NewListViewItem() { return new ClControlItem_ListViewItem(); }
 		public IControlItem_ListViewSubItem NewListViewSubItem() { return new ClControlItem_ListViewSubItem(); }
 
-		#region Wrapper layer (not in this engine)
+		#region Wrapper layer: controls, documents and GDI+ objects behind interfaces
 
-		private static NotImplementedException WrapperLayer()
+		public IDocument NewDocument() { return new Document(); }
+		public IOTDocument NewOTDocument() { return new Document(); }
+		public IDocument NewDocumentGraph() { return new Document(); }
+		public IPanel NewPanelGraph() { return new ClPanel(); }
+
+		public IPanel NewPanelGraph(object controlToAdd)
 		{
-			return new NotImplementedException("The wrapper layer (controls, documents and GDI+ objects behind interfaces) is not part of this engine.");
+			ClPanel panel = new ClPanel();
+			panel.Control.Controls.Add(NativeControl(controlToAdd));
+			return panel;
 		}
 
-		public IDocument NewDocument() { throw WrapperLayer(); }
-		public IOTDocument NewOTDocument() { throw WrapperLayer(); }
-		public IDocument NewDocumentGraph() { throw WrapperLayer(); }
-		public IPanel NewPanelGraph() { throw WrapperLayer(); }
-		public IPanel NewPanelGraph(object controlToAdd) { throw WrapperLayer(); }
-		public IPictureBox NewPictureBox(string Name, string Text, string Context) { throw WrapperLayer(); }
-		public IPictureBox NewPictureBox() { throw WrapperLayer(); }
-		public IPanel NewPanel(string Name, string Text, string Context) { throw WrapperLayer(); }
-		public IControlCollection NewControlCollection(object parentControl) { throw WrapperLayer(); }
-		public ISurface NewSurface(IDocument doc) { throw WrapperLayer(); }
-		public ISurface NewSurface(IBitmap bitmap) { throw WrapperLayer(); }
-		public ISurface NewSurface(object objControl) { throw WrapperLayer(); }
-		public ISurface NewSurface(IImage img) { throw WrapperLayer(); }
-		public IBitmap NewBitmap(int width, int height) { throw WrapperLayer(); }
-		public IBitmap NewBitmap(string imagePath) { throw WrapperLayer(); }
-		public IBitmap NewBitmap(object bitmapObj) { throw WrapperLayer(); }
-		public IBitmap NewBitmap(IImage source, ISize size) { throw WrapperLayer(); }
-		public IBitmap NewBitmap(IImage source, int width, int height) { throw WrapperLayer(); }
-		public IControl NewControl() { throw WrapperLayer(); }
-		public IPen NewPen(Color col, float penWidth) { throw WrapperLayer(); }
-		public IRegion NewRegion() { throw WrapperLayer(); }
-		public IGraphicsPath NewGraphicsPath() { throw WrapperLayer(); }
-		public IIcon NewIcon(string fileName) { throw WrapperLayer(); }
-		public IMainMenu NewMainMenu() { throw WrapperLayer(); }
-		public GUIEngine.WorkBench.ControlContainer.IMenuItem NewMenuItem(string menuItemText) { throw WrapperLayer(); }
-		public IControlPaint NewControlPaint() { throw WrapperLayer(); }
-		public IImageAttributes NewImageAttributes() { throw WrapperLayer(); }
-		public IColorMatrix NewColorMatrix(float[][] ptsArray) { throw WrapperLayer(); }
-		public ICursor NewCursor(IntPtr handle) { throw WrapperLayer(); }
-		public ICursor NewCursor() { throw WrapperLayer(); }
-		public IStatusBarPanel NewStatusBarPanel() { throw WrapperLayer(); }
-		public IStatusBar NewStatusBar() { throw WrapperLayer(); }
-		public IScreen NewScreen() { throw WrapperLayer(); }
-		public IPluginApplication NewPluginApplication() { throw WrapperLayer(); }
-		public IDocumentControl NewDocumentControl() { throw WrapperLayer(); }
-		public ITextBox NewTextBox() { throw WrapperLayer(); }
-		public ISystemInformation NewSystemInformation() { throw WrapperLayer(); }
-		public IButton NewButton() { throw WrapperLayer(); }
-		public IComboBox NewComboBox() { throw WrapperLayer(); }
-		public IGroupBox NewGroupBox() { throw WrapperLayer(); }
-		public ILabel NewLabel() { throw WrapperLayer(); }
-		public IColorDialog NewColorDialog() { throw WrapperLayer(); }
-		public IOpenFileDialog NewFileDialog() { throw WrapperLayer(); }
-		public IListBox NewListBox() { throw WrapperLayer(); }
+		/// <summary>
+		/// Registered in the control container under its name and context, as the factory's
+		/// items are.
+		/// </summary>
+		public IPictureBox NewPictureBox(string Name, string Text, string Context)
+		{
+			ClPictureBox box = new ClPictureBox(Name, Text, Context);
+			workBench.ControlContainer.Add(Name, Context, box.ID, box);
+			return box;
+		}
+
+		public IPictureBox NewPictureBox() { return new ClPictureBox(); }
+
+		public IPanel NewPanel(string Name, string Text, string Context)
+		{
+			ClPanel panel = new ClPanel(Name, Text, Context);
+			workBench.ControlContainer.Add(Name, Context, panel.ID, panel);
+			return panel;
+		}
+
+		public IControlCollection NewControlCollection(object parentControl)
+		{
+			return new ClControlCollection(NativeControl(parentControl).Controls);
+		}
+
+		/// <summary>
+		/// The native control behind an engine item, or the control itself.
+		/// </summary>
+		private static System.Windows.Forms.Control NativeControl(object control)
+		{
+			ClControlItem item = control as ClControlItem;
+			return item != null ? item.Control : (System.Windows.Forms.Control)control;
+		}
+
+		public ISurface NewSurface(IDocument doc) { return new Surface(((Document)doc).NativeObject.CreateGraphics()); }
+		public ISurface NewSurface(IBitmap bitmap) { return new Surface(Graphics.FromImage(((ClBitmap)bitmap).NativeObject)); }
+
+		/// <summary>
+		/// Over a control (native or engine item) or an image.
+		/// </summary>
+		public ISurface NewSurface(object objControl)
+		{
+			Image image = objControl as Image;
+			if (image != null)
+				return new Surface(Graphics.FromImage(image));
+			return new Surface(NativeControl(objControl).CreateGraphics());
+		}
+
+		public ISurface NewSurface(IImage img) { return new Surface(Graphics.FromImage((Image)img.InternalObject)); }
+		public IBitmap NewBitmap(int width, int height) { return new ClBitmap(new Bitmap(width, height)); }
+		public IBitmap NewBitmap(string imagePath) { return new ClBitmap(new Bitmap(imagePath)); }
+
+		/// <summary>
+		/// Over a native image (a bitmap wraps that same bitmap) or a copy of an engine image.
+		/// </summary>
+		public IBitmap NewBitmap(object bitmapObj)
+		{
+			if (bitmapObj is IImage)
+				bitmapObj = ((IImage)bitmapObj).InternalObject;
+			Bitmap bitmap = bitmapObj as Bitmap;
+			return new ClBitmap(bitmap ?? new Bitmap((Image)bitmapObj));
+		}
+
+		public IBitmap NewBitmap(IImage source, ISize size) { return new ClBitmap(new Bitmap((Image)source.InternalObject, ((ClSize)size).NativeObject)); }
+		public IBitmap NewBitmap(IImage source, int width, int height) { return new ClBitmap(new Bitmap((Image)source.InternalObject, width, height)); }
+		public IControl NewControl() { return new ClControl(new System.Windows.Forms.Control()); }
+		public IPen NewPen(Color col, float penWidth) { return new ClPen(col, penWidth); }
+		public IRegion NewRegion() { return new ClRegion(); }
+		public IGraphicsPath NewGraphicsPath() { return new ClGraphicsPath(); }
+		public IIcon NewIcon(string fileName) { return new ClIcon(new Icon(fileName)); }
+		public IMainMenu NewMainMenu() { return new ClMainMenu(); }
+		public GUIEngine.WorkBench.ControlContainer.IMenuItem NewMenuItem(string menuItemText) { return new GUIEngine.WorkBench.ControlContainer.ClMenuItem(menuItemText); }
+		public IControlPaint NewControlPaint() { return new ClControlPaint(); }
+		public IImageAttributes NewImageAttributes() { return new ClImageAttributes(); }
+		public IColorMatrix NewColorMatrix(float[][] ptsArray) { return new ClColorMatrix(ptsArray); }
+		public ICursor NewCursor(IntPtr handle) { return new ClCursor(handle); }
+		public ICursor NewCursor() { return new ClCursor(); }
+		public IStatusBarPanel NewStatusBarPanel() { return new ClStatusBarPanel(); }
+		public IStatusBar NewStatusBar() { return new ClStatusBar(); }
+		public IScreen NewScreen() { return new ClScreen(); }
+		public IPluginApplication NewPluginApplication() { return new ClPluginApplication(); }
+		public IDocumentControl NewDocumentControl() { return new DocumentControl(); }
+		public ITextBox NewTextBox() { return new ClTextBox(); }
+		public ISystemInformation NewSystemInformation() { return new ClSystemInformation(); }
+		public IButton NewButton() { return new ClButton(); }
+		public IComboBox NewComboBox() { return new ClComboBox(); }
+		public IGroupBox NewGroupBox() { return new ClGroupBox(); }
+		public ILabel NewLabel() { return new ClLabel(); }
+		public IColorDialog NewColorDialog() { return new ClColorDialog(); }
+		public IOpenFileDialog NewFileDialog() { return new ClOpenFileDialog(); }
+		public IListBox NewListBox() { return new ClListBox(); }
 
 		#endregion
 	}

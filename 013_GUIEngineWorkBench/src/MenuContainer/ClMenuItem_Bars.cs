@@ -261,6 +261,53 @@ namespace GUIEngine.WorkBench.MenuContainer
       this.item = item;
     }
 
+    private EventClick click;
+
+    /// <summary>
+    /// The entry's clicks; the entry is listened to only while someone listens here.
+    /// </summary>
+    public event EventClick Click
+    {
+      add
+      {
+        if (click == null)
+          item.Click += Item_Click;
+        click += value;
+      }
+      remove
+      {
+        click -= value;
+        if (click == null)
+          item.Click -= Item_Click;
+      }
+    }
+
+    private void Item_Click(object sender, EventArgs e)
+    {
+      EventClick handler = click;
+      if (handler != null)
+        handler(sender, e);
+    }
+
+    public string Text
+    {
+      get { return item.Text; }
+      set { item.Text = value; }
+    }
+
+    public void PerformClick()
+    {
+      item.PerformClick();
+    }
+
+    /// <summary>
+    /// A bar entry is in no context menu.
+    /// </summary>
+    public IContextMenu GetContextMenu()
+    {
+      return null;
+    }
+
     public bool Enabled
     {
       get { return item.Enabled; }

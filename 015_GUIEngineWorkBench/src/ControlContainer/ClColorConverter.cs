@@ -124,10 +124,10 @@ namespace GUIEngine.WorkBench.ControlContainer
 		}
 		
 		/// <summary>
-		/// This member hides object.GetType and reports the converter's type instead of
-		/// ClColorConverter.
+		/// Through IColorConverter this reports the converter's type; object.GetType stays as
+		/// it is.
 		/// </summary>
-		public Type GetType ()
+		Type IColorConverter.GetType ()
 		{
 			return internalObject.GetType();
 		}
