@@ -22,7 +22,7 @@ namespace GUIEngine.WorkBench.ControlContainer
 		/// <summary>
 		/// The native control behind an engine item or a native control.
 		/// </summary>
-		private static Control Native(object value)
+		internal static Control Native(object value)
 		{
 			ClControlItem item = value as ClControlItem;
 			return item != null ? item.Control : value as Control;

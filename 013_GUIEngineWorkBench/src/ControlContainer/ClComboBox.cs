@@ -1092,8 +1092,8 @@ namespace GUIEngine.WorkBench.ControlContainer
         #endregion
 
         /// <summary>
-        /// Throws for every call, so population through this entry point is never available on the
-        /// drop-down wrapper.
+        /// Does nothing, as for the other control wrappers: the location and size passed in are
+        /// ignored.
         /// </summary>
         public override void InitForPopulation(IPoint location, ISize size)
         {

@@ -114,7 +114,7 @@ namespace GUIEngine
 		public IPanel NewPanelGraph(object controlToAdd)
 		{
 			ClPanel panel = new ClPanel();
-			panel.Control.Controls.Add(NativeControl(controlToAdd));
+			panel.Control.Controls.Add(ClControlCollection.Native(controlToAdd));
 			return panel;
 		}
 
@@ -140,17 +140,9 @@ namespace GUIEngine
 
 		public IControlCollection NewControlCollection(object parentControl)
 		{
-			return new ClControlCollection(NativeControl(parentControl).Controls);
+			return new ClControlCollection(ClControlCollection.Native(parentControl).Controls);
 		}
 
-		/// <summary>
-		/// The native control behind an engine item, or the control itself.
-		/// </summary>
-		private static System.Windows.Forms.Control NativeControl(object control)
-		{
-			ClControlItem item = control as ClControlItem;
-			return item != null ? item.Control : (System.Windows.Forms.Control)control;
-		}
 
 		public ISurface NewSurface(IDocument doc) { return new Surface(((Document)doc).NativeObject.CreateGraphics()); }
 		public ISurface NewSurface(IBitmap bitmap) { return new Surface(Graphics.FromImage(((ClBitmap)bitmap).NativeObject)); }
@@ -163,7 +155,7 @@ namespace GUIEngine
 			Image image = objControl as Image;
 			if (image != null)
 				return new Surface(Graphics.FromImage(image));
-			return new Surface(NativeControl(objControl).CreateGraphics());
+			return new Surface(ClControlCollection.Native(objControl).CreateGraphics());
 		}
 
 		public ISurface NewSurface(IImage img) { return new Surface(Graphics.FromImage((Image)img.InternalObject)); }
