@@ -235,6 +235,44 @@ namespace Tests.Starter.IR33
         }
 
         [Fact]
+        public void BanksAreAddedRenamedAndRemovedFromTheirTabsMenu()
+        {
+            StarterHost host = StartedProgram.Host;
+            CommissioningDocument doc = (CommissioningDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Commissioning").Document;
+            TabControl tabs = Find<TabControl>(doc, "tabPages");
+            int before = Config.ConfigStore.Banks.Count;
+
+            // The tab's menu items, as ShowBankMenu makes them (their tag: the bank).
+            BankMenu(doc, "addBank_Click", null);
+            Assert.Equal(before + 1, tabs.TabPages.Count);
+            Assert.All(Config.ConfigStore.Banks.Values, b => Assert.Equal(before, b.GetVardata("NR_BANKS").WValue));
+
+            Assert.Empty(WithDialogs(() => BankMenu(doc, "renameBank_Click", before), f =>
+            {
+                CommissioningCommon.SimpleTextEditor name = f as CommissioningCommon.SimpleTextEditor;
+                if (name == null)
+                    return false;
+                name.Value = "Night";
+                Find<Button>(name, "btnOk").PerformClick();
+                return true;
+            }));
+            Assert.Equal("Night", tabs.TabPages[before].Text);
+            Assert.Equal("Night", Config.ConfigStore.Banks[before].Name);
+
+            BankMenu(doc, "removeBankItem_Click", 0);
+            Assert.Equal(before, tabs.TabPages.Count);
+            Assert.Equal("Night", Config.ConfigStore.Banks[before - 1].Name);
+            Assert.Equal(before - 1, Config.ConfigStore.Banks[before - 1].BankNR);
+        }
+
+        private static void BankMenu(CommissioningDocument doc, string handler, int? bank)
+        {
+            ToolStripMenuItem item = new ToolStripMenuItem();
+            item.Tag = bank;
+            typeof(CommissioningDocument).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(doc, new object[] { item, EventArgs.Empty });
+        }
+
+        [Fact]
         public void RelaysShowTheRelaysOfTheLevelAndGoToEveryBankOnClose()
         {
             StarterHost host = StartedProgram.Host;
@@ -279,7 +317,7 @@ namespace Tests.Starter.IR33
             ClickGroupBarItem(5);
             SummaryDocument summary = (SummaryDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Summary").Document;
             Table grid = Descendants(summary).OfType<Table>().Single();
-            Assert.True(StartedProgram.PumpUntil(() => grid.TableModel.Rows.Count > 0));
+            Assert.True(StartedProgram.PumpUntil(() => Row(grid, "RD") >= 0));
 
             Assert.Equal(new[] { "Name", "Bank 0", "Vis.", "Bank 1", "Vis." }, grid.ColumnModel.Columns.Cast<Column>().Select(c => c.Text));
             Row rd = grid.TableModel.Rows.Cast<Row>().Single(r => r.Cells[0].Text == "RD");
@@ -296,12 +334,12 @@ namespace Tests.Starter.IR33
             // The setups' buttons come on the page's first timer tick, then the first one's variables.
             Func<ToolStrip> bar = () => Descendants(setups).OfType<ToolStrip>().SingleOrDefault(t => t.Items.OfType<ToolStripLabel>().Any(l => l.Text == "Setups :"));
             Table grid = Descendants(setups).OfType<Table>().Single();
-            Assert.True(StartedProgram.PumpUntil(() => bar() != null && grid.TableModel.Rows.Count > 0));
+            // Those of the user's level (Service): not the manufacturer's NR_BANKS.
+            List<string> level = plugin.VarManager.GetVariables().Values.Where(v => v.AccessLevel >= plugin.VarManager.AccessLevel).Select(v => v.Name).OrderBy(n => n).ToList();
+            Assert.True(StartedProgram.PumpUntil(() => bar() != null && grid.TableModel.Rows.Count == level.Count));
 
             Assert.Equal(new[] { "Default", "Freezer", "Cooler" }, bar().Items.OfType<ToolStripButton>().Select(b => b.Text));
-            // Those of the user's level (Service): not the manufacturer's NR_BANKS.
-            Assert.Equal(plugin.VarManager.GetVariables().Values.Where(v => v.AccessLevel >= plugin.VarManager.AccessLevel).Select(v => v.Name).OrderBy(n => n),
-                grid.TableModel.Rows.Cast<Row>().Select(r => r.Cells[0].Text).OrderBy(n => n));
+            Assert.Equal(level, grid.TableModel.Rows.Cast<Row>().Select(r => r.Cells[0].Text).OrderBy(n => n));
         }
 
         [Fact]
