@@ -235,6 +235,38 @@ namespace Tests.Starter.IR33
         }
 
         [Fact]
+        public void ReadingAKeyOfOtherBanksOffersToTakeItsBankCount()
+        {
+            StarterHost host = StartedProgram.Host;
+            KeyWithBanks(2, 30, 50);
+            Config.ConfigStore.CommunicationPortKey = "COM5";
+            Find<RadioButton>(Home, "radKey").PerformClick();
+            StartedProgram.MenuItem("CommissioningIR33.ID_MOD_COMMISSIONING").PerformClick();
+            CommissioningDocument doc = (CommissioningDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Commissioning").Document;
+            // Another key, of three banks, plugged in meanwhile.
+            KeyWithBanks(3, 31, 51, 71);
+
+            string asked = null;
+            Assert.Empty(WithDialogs(() => Find<Button>(doc, "btnReadVar").PerformClick(), f =>
+            {
+                if (f.Text != "Not enough space")
+                    return false;
+                asked = f.Text;
+                ShownDialogsButton(f, "OK").PerformClick();
+                return true;
+            }));
+
+            Assert.Equal("Not enough space", asked);
+            Assert.Equal(new[] { "Bank 0", "Bank 1", "Bank 2" }, Find<TabControl>(doc, "tabPages").TabPages.Cast<TabPage>().Select(t => t.Text));
+            Assert.Equal(71, Config.ConfigStore.Banks[2].GetVardata("RD").RValue);
+        }
+
+        private static Button ShownDialogsButton(Form f, string text)
+        {
+            return Descendants(f).OfType<Button>().First(b => b.Text.Replace("&", "") == text);
+        }
+
+        [Fact]
         public void BanksAreAddedRenamedAndRemovedFromTheirTabsMenu()
         {
             StarterHost host = StartedProgram.Host;
