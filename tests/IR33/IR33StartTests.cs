@@ -124,6 +124,17 @@ namespace Tests.Starter.IR33
             return unexpected;
         }
 
+        /// <summary>The grid's list has no fill running (each fill runs on a thread of its own).</summary>
+        private static bool Filled(Table grid)
+        {
+            Control list = grid;
+            while (!(list is CommissioningCommon.VarListControl))
+                list = list.Parent;
+            System.Threading.Thread fill = (System.Threading.Thread)typeof(CommissioningCommon.VarListControl)
+                .GetField("fillThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(list);
+            return fill == null || !fill.IsAlive;
+        }
+
         /// <summary>The grid's row of the variable (the grid fills on a thread of its own); -1 before.</summary>
         private static int Row(Table grid, string variable)
         {
@@ -211,7 +222,7 @@ namespace Tests.Starter.IR33
 
             // RD (differential, one decimal) of bank 0 edited in the grid's Written column.
             Table grid = Descendants(Find<TabControl>(doc, "tabPages").SelectedTab).OfType<Table>().Single();
-            Assert.True(StartedProgram.PumpUntil(() => Row(grid, "RD") >= 0));
+            Assert.True(StartedProgram.PumpUntil(() => Filled(grid) && Row(grid, "RD") >= 0));
             int rd = Row(grid, "RD");
             EditCell(grid, rd, 6, "4.5");
             Assert.Equal("4.5", grid.TableModel.Rows[rd].Cells[6].Text);
@@ -264,6 +275,29 @@ namespace Tests.Starter.IR33
         private static Button ShownDialogsButton(Form f, string text)
         {
             return Descendants(f).OfType<Button>().First(b => b.Text.Replace("&", "") == text);
+        }
+
+        [Fact]
+        public void TheBanksAreSavedToAModelFileAndLoadedBack()
+        {
+            StarterHost host = StartedProgram.Host;
+            string file = Path.Combine(Path.GetTempPath(), "ir33-" + Guid.NewGuid().ToString("N") + ".txt");
+            int banks = Config.ConfigStore.Banks.Count;
+            int[] rd = Config.ConfigStore.Banks.Values.Select(b => b.GetVardata("RD").WValue).ToArray();
+
+            Assert.Equal(new[] { "MessageBoxForm: Save txt Ok OK" },
+                WithDialogs(() => StartedProgram.MenuItem("CommissioningIR33.ID_MAIN_SAVETXT").PerformClick(), f => AnswerFileDialog(f, file)));
+            string[] saved = File.ReadAllLines(file);
+            Assert.Contains("[set " + (banks - 1) + "]", saved);
+            Assert.Contains("8193=" + rd[banks - 1], saved.SkipWhile(l => l != "[set " + (banks - 1) + "]"));
+
+            foreach (Bank bank in Config.ConfigStore.Banks.Values)
+                bank.GetVardata("RD").WValue = 1;
+            Assert.Equal(new[] { "MessageBoxForm: Load txt Ok OK" },
+                WithDialogs(() => StartedProgram.MenuItem("CommissioningIR33.ID_MAIN_LOADTXT").PerformClick(), f => AnswerFileDialog(f, file)));
+            Assert.Equal(rd, Config.ConfigStore.Banks.Values.Select(b => b.GetVardata("RD").WValue).ToArray());
+            Assert.Equal(Enumerable.Range(0, banks).Select(i => "Set" + i), Config.ConfigStore.Banks.Values.Select(b => b.Name));
+            File.Delete(file);
         }
 
         [Fact]
@@ -434,7 +468,7 @@ namespace Tests.Starter.IR33
             Assert.Equal(1, Config.ConfigStore.Banks[0].GetVardata("RTC_EN").RValue);
 
             Table grid = Descendants(Find<TabControl>(doc, "tabPages").SelectedTab).OfType<Table>().Single();
-            Assert.True(StartedProgram.PumpUntil(() => Row(grid, "RD") >= 0));
+            Assert.True(StartedProgram.PumpUntil(() => Filled(grid) && Row(grid, "RD") >= 0));
             int rd = Row(grid, "RD");
             int rtc = Row(grid, "RTC_EN");
             EditCell(grid, rd, 6, "5.5");

@@ -303,6 +303,9 @@ namespace GUIEngine.WorkBench.DocumentContainer
             Control view = (item.Document == null) ? null : item.Document.InnerForm as Control;
             page = Tabs.AddPage(item.Name, item.Text, view);
             pages[item] = page;
+            // The first page becomes the selected one while it is added, before it is known here.
+            if (Tabs.SelectedPage == page && pages.Count == 1 && PageChanged != null)
+                PageChanged(this, NameParams(item.Name));
             return page;
         }
 
