@@ -533,6 +533,25 @@ namespace Tests.Starter.IR33
             File.Delete(workspace);
         }
 
+        [Fact]
+        public void ACustomModelZipIsImportedAmongTheModels()
+        {
+            IR33Plugin plugin = (IR33Plugin)StartedProgram.Host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
+            string folder = Path.Combine(Path.GetTempPath(), "ir33-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.Copy(Path.Combine(plugin.LocalPath, "TXT", "TXT_32", "IR330_R23.txt"), Path.Combine(folder, "IR33SHOP_R23.txt"));
+            string zip = folder + ".zip";
+            Assert.True(new ObvaZo.CommonLibraries.ZipLibraryWrapper.ZipLibraryWrapper().Zip(zip, folder, new[] { "IR33SHOP_R23.txt" }));
+
+            Assert.Empty(WithDialogs(() => StartedProgram.MenuItem("CommissioningIR33.ID_MAIN_OPEN_CUSTOM_MODEL").PerformClick(), f => AnswerFileDialog(f, zip)));
+
+            Assert.True(File.Exists(Path.Combine(plugin.LocalPath, "TXT", "Custom", "IR33SHOP_R23.txt")));
+            Assert.True(plugin.ModelsManager.IsValidModel("IR33SHOP_R23"));
+            Assert.Contains("Custom", plugin.ModelsManager.GetFamiliesDescriptions());
+            File.Delete(zip);
+            Directory.Delete(folder, true);
+        }
+
         /// <summary>Types the path into the file dialog and confirms it.</summary>
         private static bool AnswerFileDialog(Form f, string path)
         {
