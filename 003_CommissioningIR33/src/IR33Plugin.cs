@@ -2348,8 +2348,8 @@ namespace CommissioningIR33
                         if (add < 0 || add > 200)
                         {
                             MessageBox.Show(
-                                T.Get("PLUGIN.NOVALIDADDRESS", "Address must be a number between 0 and 200."),
-                                T.Get("PLUGIN.INVALIDADDRESS", "Invalid Address"),
+                                T.Get("%PLUGIN.NOVALIDADDRESS%", "Address must be a number between 0 and 200."),
+                                T.Get("%PLUGIN.INVALIDADDRESS%", "Invalid Address"),
                                 MessageBoxButtons.OK,
                                 MessageBoxIcon.Error
                             );

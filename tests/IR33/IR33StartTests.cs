@@ -552,6 +552,49 @@ namespace Tests.Starter.IR33
             Directory.Delete(folder, true);
         }
 
+        [Fact]
+        public void ThePropertyGridSetsTheAddressAndTheKeysPort()
+        {
+            PropertyGrid grid = (PropertyGrid)((GUIEngine.WorkBench.ControlContainer.ClControlItem)WorkBench.ControlContainer.Search("CommissioningIR33.PropertyConnection")).Control;
+
+            Assert.Empty(WithDialogs(() =>
+            {
+                ChangeProperty(grid, "Address", "7");
+                ChangeProperty(grid, "Port Key", "COM9");
+            }, f => false));
+            Assert.Equal(7, Config.ConfigStore.CommunicationAddress);
+            Assert.Equal("COM9", Config.ConfigStore.CommunicationPortKey);
+
+            // An address out of 0..200 is refused with a message and the grid shows the address kept.
+            List<string> refused = WithDialogs(() => ChangeProperty(grid, "Address", "300"), f => false);
+            Assert.Equal(new[] { "MessageBoxForm: Invalid Address OK" }, refused);
+            Assert.Equal(7, Config.ConfigStore.CommunicationAddress);
+            Config.ConfigStore.CommunicationAddress = 0;
+            Config.ConfigStore.CommunicationPortKey = "COM5";
+        }
+
+        /// <summary>The grid's entry edited as the user would: its value set, then the grid's change raised.</summary>
+        private static void ChangeProperty(PropertyGrid grid, string label, string value)
+        {
+            GridItem root = grid.SelectedGridItem;
+            while (root.Parent != null)
+                root = root.Parent;
+            GridItem item = All(root).First(i => i.Label == label);
+            object old = item.Value;
+            object component = grid.SelectedObject;
+            item.PropertyDescriptor.SetValue(component, item.PropertyDescriptor.Converter.ConvertFromString(value));
+            typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(grid, new object[] { new PropertyValueChangedEventArgs(item, old) });
+        }
+
+        private static IEnumerable<GridItem> All(GridItem item)
+        {
+            yield return item;
+            foreach (GridItem child in item.GridItems)
+                foreach (GridItem i in All(child))
+                    yield return i;
+        }
+
         /// <summary>Types the path into the file dialog and confirms it.</summary>
         private static bool AnswerFileDialog(Form f, string path)
         {
