@@ -595,6 +595,18 @@ namespace Tests.Starter.IR33
                     yield return i;
         }
 
+        [Fact]
+        public void AboutShowsTheProgramsAndTheDriversVersions()
+        {
+            StartedProgram.MenuItem("CommissioningIR33.ID_MAIN_ABOUT").PerformClick();
+            AboutForm about = Application.OpenForms.OfType<AboutForm>().Single();
+            string[] shown = new[] { "lblPackage", "lblDllVersion" }.Select(n => Find<Label>(about, n).Text).ToArray();
+            about.Close();
+
+            Assert.Equal(new[] { "PRIBERO Virtual Parameter Manager (VPM) Version 1.0.0", "PRIBERO IR33 dll Version " + Config.ConfigStore.DLLVer }, shown);
+            Assert.NotEqual("-", Config.ConfigStore.DLLVer);
+        }
+
         /// <summary>Types the path into the file dialog and confirms it.</summary>
         private static bool AnswerFileDialog(Form f, string path)
         {
