@@ -23,19 +23,17 @@ using Xunit;
 using Xunit.Abstractions;
 using Xunit.Sdk;
 
-// In the started program's namespace: its collection runs after the others and before StartTests,
-// whose last test closes the program.
-namespace Tests.Starter.IR33
+namespace Tests.IR33
 {
     /// <summary>
-    /// The IR33 plug-in (003) as the program's start loads it from its manifest beside the program.
+    /// The jobs of the IR33 plug-in (003), run in the program started with it (IR33Program, in its
+    /// own application domain): each checks what it did.
     /// </summary>
-    [TestCaseOrderer("Tests.Starter.IR33.DeclarationOrderer", "Tests")]
-    public class IR33StartTests
+    public static class IR33Jobs
     {
         private static IWorkBench WorkBench
         {
-            get { return StartedProgram.Host.GUIEngine.WorkBench; }
+            get { return IR33Program.Host.GUIEngine.WorkBench; }
         }
 
         private static HomePageDocument Home
@@ -43,7 +41,7 @@ namespace Tests.Starter.IR33
             get
             {
                 if (WorkBench.DocumentContainer.Search("CommissioningIR33.Home") == null)
-                    StartedProgram.MenuItem("CommissioningIR33.ID_MOD_HOME").PerformClick();
+                    IR33Program.MenuItem("CommissioningIR33.ID_MOD_HOME").PerformClick();
                 return (HomePageDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Home").Document;
             }
         }
@@ -152,27 +150,25 @@ namespace Tests.Starter.IR33
             typeof(Table).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(table, new object[] { enter, Keys.Enter });
         }
 
-        [Fact]
-        public void TheStartLoadsThePluginFromItsManifestAndShowsItsHomePage()
+        public static void TheStartLoadsThePluginFromItsManifestAndShowsItsHomePage()
         {
-            StarterHost host = StartedProgram.Host;
+            StarterHost host = IR33Program.Host;
 
             Assert.False(host.PluginManager.AvailablePlugins["CommissioningIR33"].InternalManifestFile.LoadingHasError);
             Assert.IsType<IR33Plugin>(host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance);
             Assert.IsType<HomePageDocument>(WorkBench.DocumentContainer.Search("CommissioningIR33.Home").Document);
             Assert.Equal("CommissioningIR33", WorkBench.ForegroundContext);
-            Assert.Contains(StartedProgram.ShownAtStart, s => s.StartsWith("WelcomeScreen"));
-            Assert.Equal("Open 2CF...", StartedProgram.MenuItem("CommissioningIR33.ID_MAIN_OPEN_2CF").Text);
+            Assert.Contains(IR33Program.ShownAtStart, s => s.StartsWith("WelcomeScreen"));
+            Assert.Equal("Open 2CF...", IR33Program.MenuItem("CommissioningIR33.ID_MAIN_OPEN_2CF").Text);
             // The model template is the first source: the latest firmware's 2CF and 2CD of the plug-in's folder.
             Assert.Equal(Config.Store.file2xxStatus.Valid, Config.ConfigStore.File2CFStatus);
             Assert.Equal(Config.Store.file2xxStatus.Valid, Config.ConfigStore.File2CDStatus);
             Assert.EndsWith("ir33_23_147.2cf", Config.ConfigStore.File2CFPath);
         }
     
-        [Fact]
-        public void HomeReadsTheKeysFirmwareAndBankCount()
+        public static void HomeReadsTheKeysFirmwareAndBankCount()
         {
-            StarterHost host = StartedProgram.Host;
+            StarterHost host = IR33Program.Host;
             KeyWithBanks(3);
             Config.ConfigStore.CommunicationPortKey = "COM5";
 
@@ -185,10 +181,9 @@ namespace Tests.Starter.IR33
             Assert.Equal(new[] { 0, 1, 2 }, Config.ConfigStore.Banks.Keys.ToArray());
         }
     
-        [Fact]
-        public void HomePicksAModelByItsCodeAndLoadsTheBanksOfItsFile()
+        public static void HomePicksAModelByItsCodeAndLoadsTheBanksOfItsFile()
         {
-            StarterHost host = StartedProgram.Host;
+            StarterHost host = IR33Program.Host;
             List<string> shown = WithDialogs(() =>
             {
                 Find<RadioButton>(Home, "radTxt").PerformClick();
@@ -205,15 +200,14 @@ namespace Tests.Starter.IR33
             Assert.Equal(0, Config.ConfigStore.Banks[1].GetVardata("RD").WValue);
         }
 
-        [Fact]
-        public void CommissioningReadsTheKeysBanksAndWritesAnEditedValueBack()
+        public static void CommissioningReadsTheKeysBanksAndWritesAnEditedValueBack()
         {
-            StarterHost host = StartedProgram.Host;
+            StarterHost host = IR33Program.Host;
             KeyWithBanks(2, 30, 50);
             Config.ConfigStore.CommunicationPortKey = "COM5";
             Find<RadioButton>(Home, "radKey").PerformClick();
 
-            StartedProgram.MenuItem("CommissioningIR33.ID_MOD_COMMISSIONING").PerformClick();
+            IR33Program.MenuItem("CommissioningIR33.ID_MOD_COMMISSIONING").PerformClick();
             CommissioningDocument doc = (CommissioningDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Commissioning").Document;
             Assert.Empty(WithDialogs(() => Find<Button>(doc, "btnReadVar").PerformClick(), f => false));
             Assert.Equal(new[] { "Bank 0", "Bank 1" }, Find<TabControl>(doc, "tabPages").TabPages.Cast<TabPage>().Select(t => t.Text));
@@ -222,7 +216,7 @@ namespace Tests.Starter.IR33
 
             // RD (differential, one decimal) of bank 0 edited in the grid's Written column.
             Table grid = Descendants(Find<TabControl>(doc, "tabPages").SelectedTab).OfType<Table>().Single();
-            Assert.True(StartedProgram.PumpUntil(() => Filled(grid) && Row(grid, "RD") >= 0));
+            Assert.True(IR33Program.PumpUntil(() => Filled(grid) && Row(grid, "RD") >= 0));
             int rd = Row(grid, "RD");
             EditCell(grid, rd, 6, "4.5");
             Assert.Equal("4.5", grid.TableModel.Rows[rd].Cells[6].Text);
@@ -245,14 +239,13 @@ namespace Tests.Starter.IR33
             Assert.Equal(1u, OnKey(0, 4108));
         }
 
-        [Fact]
-        public void ReadingAKeyOfOtherBanksOffersToTakeItsBankCount()
+        public static void ReadingAKeyOfOtherBanksOffersToTakeItsBankCount()
         {
-            StarterHost host = StartedProgram.Host;
+            StarterHost host = IR33Program.Host;
             KeyWithBanks(2, 30, 50);
             Config.ConfigStore.CommunicationPortKey = "COM5";
             Find<RadioButton>(Home, "radKey").PerformClick();
-            StartedProgram.MenuItem("CommissioningIR33.ID_MOD_COMMISSIONING").PerformClick();
+            IR33Program.MenuItem("CommissioningIR33.ID_MOD_COMMISSIONING").PerformClick();
             CommissioningDocument doc = (CommissioningDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Commissioning").Document;
             // Another key, of three banks, plugged in meanwhile.
             KeyWithBanks(3, 31, 51, 71);
@@ -277,16 +270,15 @@ namespace Tests.Starter.IR33
             return Descendants(f).OfType<Button>().First(b => b.Text.Replace("&", "") == text);
         }
 
-        [Fact]
-        public void TheBanksAreSavedToAModelFileAndLoadedBack()
+        public static void TheBanksAreSavedToAModelFileAndLoadedBack()
         {
-            StarterHost host = StartedProgram.Host;
+            StarterHost host = IR33Program.Host;
             string file = Path.Combine(Path.GetTempPath(), "ir33-" + Guid.NewGuid().ToString("N") + ".txt");
             int banks = Config.ConfigStore.Banks.Count;
             int[] rd = Config.ConfigStore.Banks.Values.Select(b => b.GetVardata("RD").WValue).ToArray();
 
             Assert.Equal(new[] { "MessageBoxForm: Save txt Ok OK" },
-                WithDialogs(() => StartedProgram.MenuItem("CommissioningIR33.ID_MAIN_SAVETXT").PerformClick(), f => AnswerFileDialog(f, file)));
+                WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_SAVETXT").PerformClick(), f => AnswerFileDialog(f, file)));
             string[] saved = File.ReadAllLines(file);
             Assert.Contains("[set " + (banks - 1) + "]", saved);
             Assert.Contains("8193=" + rd[banks - 1], saved.SkipWhile(l => l != "[set " + (banks - 1) + "]"));
@@ -294,16 +286,15 @@ namespace Tests.Starter.IR33
             foreach (Bank bank in Config.ConfigStore.Banks.Values)
                 bank.GetVardata("RD").WValue = 1;
             Assert.Equal(new[] { "MessageBoxForm: Load txt Ok OK" },
-                WithDialogs(() => StartedProgram.MenuItem("CommissioningIR33.ID_MAIN_LOADTXT").PerformClick(), f => AnswerFileDialog(f, file)));
+                WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_LOADTXT").PerformClick(), f => AnswerFileDialog(f, file)));
             Assert.Equal(rd, Config.ConfigStore.Banks.Values.Select(b => b.GetVardata("RD").WValue).ToArray());
             Assert.Equal(Enumerable.Range(0, banks).Select(i => "Set" + i), Config.ConfigStore.Banks.Values.Select(b => b.Name));
             File.Delete(file);
         }
 
-        [Fact]
-        public void BanksAreAddedRenamedAndRemovedFromTheirTabsMenu()
+        public static void BanksAreAddedRenamedAndRemovedFromTheirTabsMenu()
         {
-            StarterHost host = StartedProgram.Host;
+            StarterHost host = IR33Program.Host;
             CommissioningDocument doc = (CommissioningDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Commissioning").Document;
             TabControl tabs = Find<TabControl>(doc, "tabPages");
             int before = Config.ConfigStore.Banks.Count;
@@ -338,10 +329,9 @@ namespace Tests.Starter.IR33
             typeof(CommissioningDocument).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(doc, new object[] { item, EventArgs.Empty });
         }
 
-        [Fact]
-        public void RelaysShowTheRelaysOfTheLevelAndGoToEveryBankOnClose()
+        public static void RelaysShowTheRelaysOfTheLevelAndGoToEveryBankOnClose()
         {
-            StarterHost host = StartedProgram.Host;
+            StarterHost host = IR33Program.Host;
             KeyWithBanks(2, 30, 50);
             Config.ConfigStore.CommunicationPortKey = "COM5";
             Find<RadioButton>(Home, "radKey").PerformClick();
@@ -371,19 +361,18 @@ namespace Tests.Starter.IR33
             int value = fan.RelayValue ^ 4;
             typeof(CheckBox).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Find<CheckBox>(fan, "chkRelay3"), new object[] { EventArgs.Empty });
             Assert.Equal(value, fan.RelayValue);
-            StartedProgram.MenuItem("CommissioningIR33.ID_MOD_HOME").PerformClick();
+            IR33Program.MenuItem("CommissioningIR33.ID_MOD_HOME").PerformClick();
             Assert.Null(WorkBench.DocumentContainer.Search("CommissioningIR33.Relays"));
             Assert.All(Config.ConfigStore.Banks.Values, b => Assert.Equal(value, b.GetVardata("RL_FAN").WValue));
         }
 
-        [Fact]
-        public void SummaryShowsEveryBanksValuesSideBySide()
+        public static void SummaryShowsEveryBanksValuesSideBySide()
         {
-            IR33Plugin plugin = (IR33Plugin)StartedProgram.Host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
+            IR33Plugin plugin = (IR33Plugin)IR33Program.Host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
             ClickGroupBarItem(5);
             SummaryDocument summary = (SummaryDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Summary").Document;
             Table grid = Descendants(summary).OfType<Table>().Single();
-            Assert.True(StartedProgram.PumpUntil(() => Row(grid, "RD") >= 0));
+            Assert.True(IR33Program.PumpUntil(() => Row(grid, "RD") >= 0));
 
             Assert.Equal(new[] { "Name", "Bank 0", "Vis.", "Bank 1", "Vis." }, grid.ColumnModel.Columns.Cast<Column>().Select(c => c.Text));
             Row rd = grid.TableModel.Rows.Cast<Row>().Single(r => r.Cells[0].Text == "RD");
@@ -391,10 +380,9 @@ namespace Tests.Starter.IR33
                 Assert.Equal(plugin.VarManager.VarToShow("RD", false, Config.ConfigStore.Banks[bank].GetVardata("RD").WValue), rd.Cells[1 + 2 * bank].Text);
         }
 
-        [Fact]
-        public void SetupsShowTheDefaultSetupOfTheLevelsVariablesAndThe2CDsSetups()
+        public static void SetupsShowTheDefaultSetupOfTheLevelsVariablesAndThe2CDsSetups()
         {
-            IR33Plugin plugin = (IR33Plugin)StartedProgram.Host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
+            IR33Plugin plugin = (IR33Plugin)IR33Program.Host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
             ClickGroupBarItem(6);
             SetupDocument setups = (SetupDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Setup").Document;
             // The setups' buttons come on the page's first timer tick, then the first one's variables.
@@ -402,14 +390,13 @@ namespace Tests.Starter.IR33
             Table grid = Descendants(setups).OfType<Table>().Single();
             // Those of the user's level (Service): not the manufacturer's NR_BANKS.
             List<string> level = plugin.VarManager.GetVariables().Values.Where(v => v.AccessLevel >= plugin.VarManager.AccessLevel).Select(v => v.Name).OrderBy(n => n).ToList();
-            Assert.True(StartedProgram.PumpUntil(() => bar() != null && grid.TableModel.Rows.Count == level.Count));
+            Assert.True(IR33Program.PumpUntil(() => bar() != null && grid.TableModel.Rows.Count == level.Count));
 
             Assert.Equal(new[] { "Default", "Freezer", "Cooler" }, bar().Items.OfType<ToolStripButton>().Select(b => b.Text));
             Assert.Equal(level, grid.TableModel.Rows.Cast<Row>().Select(r => r.Cells[0].Text).OrderBy(n => n));
         }
 
-        [Fact]
-        public void AccessLevelsListTheLevelsOfThe2CD()
+        public static void AccessLevelsListTheLevelsOfThe2CD()
         {
             ClickGroupBarItem(3);
             AccessLevelDocument levels = (AccessLevelDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.AccessLevel").Document;
@@ -418,10 +405,9 @@ namespace Tests.Starter.IR33
             Assert.Equal(new[] { "Manufacturer", "Service", "User" }, list.Items.Cast<ListViewItem>().Select(i => i.Text));
         }
 
-        [Fact]
-        public void UploadWritesTheModelFilesBanksToTheKey()
+        public static void UploadWritesTheModelFilesBanksToTheKey()
         {
-            StarterHost host = StartedProgram.Host;
+            StarterHost host = IR33Program.Host;
             KeyWithBanks(1, 99);
             Config.ConfigStore.CommunicationPortKey = "COM5";
             IR33Plugin plugin = (IR33Plugin)host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
@@ -450,10 +436,9 @@ namespace Tests.Starter.IR33
             File.Delete(model);
         }
 
-        [Fact]
-        public void WritingAllToTheDeviceLeavesItsClockAlone()
+        public static void WritingAllToTheDeviceLeavesItsClockAlone()
         {
-            StarterHost host = StartedProgram.Host;
+            StarterHost host = IR33Program.Host;
             OnDevice(device =>
             {
                 Assert.Equal(0, device.Set_Variable(1, 16, 0, false, 33));
@@ -462,13 +447,13 @@ namespace Tests.Starter.IR33
             });
             Config.ConfigStore.CommunicationPortDevice = "COM5";
             Find<RadioButton>(Home, "radDevice").PerformClick();
-            StartedProgram.MenuItem("CommissioningIR33.ID_MOD_COMMISSIONING").PerformClick();
+            IR33Program.MenuItem("CommissioningIR33.ID_MOD_COMMISSIONING").PerformClick();
             CommissioningDocument doc = (CommissioningDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Commissioning").Document;
             Assert.Empty(WithDialogs(() => Find<Button>(doc, "btnReadVar").PerformClick(), f => false));
             Assert.Equal(1, Config.ConfigStore.Banks[0].GetVardata("RTC_EN").RValue);
 
             Table grid = Descendants(Find<TabControl>(doc, "tabPages").SelectedTab).OfType<Table>().Single();
-            Assert.True(StartedProgram.PumpUntil(() => Filled(grid) && Row(grid, "RD") >= 0));
+            Assert.True(IR33Program.PumpUntil(() => Filled(grid) && Row(grid, "RD") >= 0));
             int rd = Row(grid, "RD");
             int rtc = Row(grid, "RTC_EN");
             EditCell(grid, rd, 6, "5.5");
@@ -493,15 +478,14 @@ namespace Tests.Starter.IR33
             Assert.Equal(1u, clock);
         }
 
-        [Fact]
-        public void ExportCsvWritesEveryBanksValuesAndVisibility()
+        public static void ExportCsvWritesEveryBanksValuesAndVisibility()
         {
-            StarterHost host = StartedProgram.Host;
+            StarterHost host = IR33Program.Host;
             IR33Plugin plugin = (IR33Plugin)host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
             string csv = Path.Combine(Path.GetTempPath(), "ir33-" + Guid.NewGuid().ToString("N") + ".csv");
 
             Assert.Equal(new[] { "MessageBoxForm: Completed OK" },
-                WithDialogs(() => StartedProgram.MenuItem("CommissioningIR33.ID_MAIN_EXPORTCSV").PerformClick(), f => AnswerFileDialog(f, csv)));
+                WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_EXPORTCSV").PerformClick(), f => AnswerFileDialog(f, csv)));
 
             string sep = System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator;
             string[] lines = File.ReadAllLines(csv);
@@ -511,39 +495,37 @@ namespace Tests.Starter.IR33
             File.Delete(csv);
         }
 
-        [Fact]
-        public void AWorkspaceSavedAsIsOpenedWithItsModelAndLevel()
+        public static void AWorkspaceSavedAsIsOpenedWithItsModelAndLevel()
         {
-            StarterHost host = StartedProgram.Host;
+            StarterHost host = IR33Program.Host;
             string workspace = Path.Combine(Path.GetTempPath(), "ir33-" + Guid.NewGuid().ToString("N") + ".2cw");
             string model = Config.ConfigStore.ModelName;
             int level = Config.ConfigStore.UserAccessLevel;
 
-            Assert.Empty(WithDialogs(() => StartedProgram.MenuItem("CommissioningIR33.ID_MAIN_SAVEAS").PerformClick(), f => AnswerFileDialog(f, workspace)));
+            Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_SAVEAS").PerformClick(), f => AnswerFileDialog(f, workspace)));
             File2CFHelper.HighLevel.File2CD saved = new File2CFHelper.HighLevel.File2CD();
             Assert.True(saved.Load(workspace));
             Assert.Equal(model, saved.Customs["IR33.ModelName"].Value);
 
             Config.ConfigStore.ModelName = "";
             Config.ConfigStore.UserAccessLevel = 3;
-            Assert.Empty(WithDialogs(() => StartedProgram.MenuItem("CommissioningIR33.ID_MAIN_OPEN_WS").PerformClick(), f => AnswerFileDialog(f, workspace)));
+            Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_OPEN_WS").PerformClick(), f => AnswerFileDialog(f, workspace)));
             Assert.Equal(workspace, Config.ConfigStore.File2CWPath);
             Assert.Equal(model, Config.ConfigStore.ModelName);
             Assert.Equal(level, Config.ConfigStore.UserAccessLevel);
             File.Delete(workspace);
         }
 
-        [Fact]
-        public void ACustomModelZipIsImportedAmongTheModels()
+        public static void ACustomModelZipIsImportedAmongTheModels()
         {
-            IR33Plugin plugin = (IR33Plugin)StartedProgram.Host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
+            IR33Plugin plugin = (IR33Plugin)IR33Program.Host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
             string folder = Path.Combine(Path.GetTempPath(), "ir33-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             File.Copy(Path.Combine(plugin.LocalPath, "TXT", "TXT_32", "IR330_R23.txt"), Path.Combine(folder, "IR33SHOP_R23.txt"));
             string zip = folder + ".zip";
             Assert.True(new ObvaZo.CommonLibraries.ZipLibraryWrapper.ZipLibraryWrapper().Zip(zip, folder, new[] { "IR33SHOP_R23.txt" }));
 
-            Assert.Empty(WithDialogs(() => StartedProgram.MenuItem("CommissioningIR33.ID_MAIN_OPEN_CUSTOM_MODEL").PerformClick(), f => AnswerFileDialog(f, zip)));
+            Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_OPEN_CUSTOM_MODEL").PerformClick(), f => AnswerFileDialog(f, zip)));
 
             Assert.True(File.Exists(Path.Combine(plugin.LocalPath, "TXT", "Custom", "IR33SHOP_R23.txt")));
             Assert.True(plugin.ModelsManager.IsValidModel("IR33SHOP_R23"));
@@ -552,8 +534,7 @@ namespace Tests.Starter.IR33
             Directory.Delete(folder, true);
         }
 
-        [Fact]
-        public void ThePropertyGridSetsTheAddressAndTheKeysPort()
+        public static void ThePropertyGridSetsTheAddressAndTheKeysPort()
         {
             PropertyGrid grid = (PropertyGrid)((GUIEngine.WorkBench.ControlContainer.ClControlItem)WorkBench.ControlContainer.Search("CommissioningIR33.PropertyConnection")).Control;
 
@@ -595,10 +576,9 @@ namespace Tests.Starter.IR33
                     yield return i;
         }
 
-        [Fact]
-        public void AboutShowsTheProgramsAndTheDriversVersions()
+        public static void AboutShowsTheProgramsAndTheDriversVersions()
         {
-            StartedProgram.MenuItem("CommissioningIR33.ID_MAIN_ABOUT").PerformClick();
+            IR33Program.MenuItem("CommissioningIR33.ID_MAIN_ABOUT").PerformClick();
             AboutForm about = Application.OpenForms.OfType<AboutForm>().Single();
             string[] shown = new[] { "lblPackage", "lblDllVersion" }.Select(n => Find<Label>(about, n).Text).ToArray();
             about.Close();
@@ -650,6 +630,122 @@ namespace Tests.Starter.IR33
                 foreach (Control c in Descendants(child))
                     yield return c;
             }
+        }
+    }
+
+    /// <summary>
+    /// The IR33 plug-in (003) as the program's start loads it from its manifest beside the program,
+    /// and its jobs, one after the other as the user would do them.
+    /// </summary>
+    [TestCaseOrderer("Tests.IR33.DeclarationOrderer", "Tests")]
+    public class IR33StartTests
+    {
+        [Fact]
+        public void TheStartLoadsThePluginFromItsManifestAndShowsItsHomePage()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.TheStartLoadsThePluginFromItsManifestAndShowsItsHomePage));
+        }
+
+        [Fact]
+        public void HomeReadsTheKeysFirmwareAndBankCount()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.HomeReadsTheKeysFirmwareAndBankCount));
+        }
+
+        [Fact]
+        public void HomePicksAModelByItsCodeAndLoadsTheBanksOfItsFile()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.HomePicksAModelByItsCodeAndLoadsTheBanksOfItsFile));
+        }
+
+        [Fact]
+        public void CommissioningReadsTheKeysBanksAndWritesAnEditedValueBack()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.CommissioningReadsTheKeysBanksAndWritesAnEditedValueBack));
+        }
+
+        [Fact]
+        public void ReadingAKeyOfOtherBanksOffersToTakeItsBankCount()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.ReadingAKeyOfOtherBanksOffersToTakeItsBankCount));
+        }
+
+        [Fact]
+        public void TheBanksAreSavedToAModelFileAndLoadedBack()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.TheBanksAreSavedToAModelFileAndLoadedBack));
+        }
+
+        [Fact]
+        public void BanksAreAddedRenamedAndRemovedFromTheirTabsMenu()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.BanksAreAddedRenamedAndRemovedFromTheirTabsMenu));
+        }
+
+        [Fact]
+        public void RelaysShowTheRelaysOfTheLevelAndGoToEveryBankOnClose()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.RelaysShowTheRelaysOfTheLevelAndGoToEveryBankOnClose));
+        }
+
+        [Fact]
+        public void SummaryShowsEveryBanksValuesSideBySide()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.SummaryShowsEveryBanksValuesSideBySide));
+        }
+
+        [Fact]
+        public void SetupsShowTheDefaultSetupOfTheLevelsVariablesAndThe2CDsSetups()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.SetupsShowTheDefaultSetupOfTheLevelsVariablesAndThe2CDsSetups));
+        }
+
+        [Fact]
+        public void AccessLevelsListTheLevelsOfThe2CD()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.AccessLevelsListTheLevelsOfThe2CD));
+        }
+
+        [Fact]
+        public void UploadWritesTheModelFilesBanksToTheKey()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.UploadWritesTheModelFilesBanksToTheKey));
+        }
+
+        [Fact]
+        public void WritingAllToTheDeviceLeavesItsClockAlone()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.WritingAllToTheDeviceLeavesItsClockAlone));
+        }
+
+        [Fact]
+        public void ExportCsvWritesEveryBanksValuesAndVisibility()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.ExportCsvWritesEveryBanksValuesAndVisibility));
+        }
+
+        [Fact]
+        public void AWorkspaceSavedAsIsOpenedWithItsModelAndLevel()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.AWorkspaceSavedAsIsOpenedWithItsModelAndLevel));
+        }
+
+        [Fact]
+        public void ACustomModelZipIsImportedAmongTheModels()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.ACustomModelZipIsImportedAmongTheModels));
+        }
+
+        [Fact]
+        public void ThePropertyGridSetsTheAddressAndTheKeysPort()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.ThePropertyGridSetsTheAddressAndTheKeysPort));
+        }
+
+        [Fact]
+        public void AboutShowsTheProgramsAndTheDriversVersions()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.AboutShowsTheProgramsAndTheDriversVersions));
         }
     }
 

@@ -44,8 +44,7 @@ namespace Tests.Starter
             StarterHost host = StartedProgram.Host;
 
             Assert.True(host.MainForm.Visible);
-            // The title of the configuration; the commissioning plug-in chosen adds its device.
-            Assert.Equal("Commissioning - IR33", host.MainForm.Text);
+            Assert.Equal("Commissioning", host.MainForm.Text);
             Assert.Same(host.MainForm, OTEnvironment.MainForm);
             Assert.Equal(42, Invoker.Instance.MainInvoke(new Func<int>(() => 42)));
             Assert.Contains(IGUIEngineConstants.GLOBAL_CONTEXT, WorkBench.Contexts);
@@ -58,7 +57,7 @@ namespace Tests.Starter
                 host.MainForm.MainMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Name).Where(n => !n.Contains(".")).ToArray());
             Assert.Equal(new[] { "Extensions' options...", "Export layout...", "Import layout..." },
                 StartedProgram.MenuItem(StarterHost.MENU_OPTIONS).DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray());
-            Assert.Equal(StartedProgram.Commissioning.Concat(StartedProgram.Plugins),
+            Assert.Equal(StartedProgram.Plugins,
                 StartedProgram.MenuItem(StarterHost.MENU_EXTENSIONS).DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray());
         }
 
@@ -218,24 +217,16 @@ namespace Tests.Starter
             StarterHost host = StartedProgram.Host;
             TestDocument document = StartedProgram.Plugin<TestPlugin>("TestPluginA").Document;
 
-            // The commissioning plug-ins ask whether to save their project: the user says no.
-            using (new Tests.Commissioning.ShownDialogs<Form>(f =>
-            {
-                if (f != host.MainForm && f.Modal)
-                    Tests.Commissioning.ShownDialogs<Form>.ButtonOf(f, "No").PerformClick();
-            }))
-            {
-                document.Modified = true;
-                host.MainForm.Close();
-                Application.DoEvents();
-                Assert.Equal(1, document.CloseRequests);
-                Assert.False(host.MainForm.IsDisposed);
-                Assert.True(host.MainForm.Visible);
+            document.Modified = true;
+            host.MainForm.Close();
+            Application.DoEvents();
+            Assert.Equal(1, document.CloseRequests);
+            Assert.False(host.MainForm.IsDisposed);
+            Assert.True(host.MainForm.Visible);
 
-                document.Modified = false;
-                host.MainForm.Close();
-                Application.DoEvents();
-            }
+            document.Modified = false;
+            host.MainForm.Close();
+            Application.DoEvents();
             Assert.True(host.MainForm.IsDisposed);
             Assert.Empty(host.PluginManager.AvailablePlugins);
             Assert.False(Directory.Exists(host.TmpBasePath));

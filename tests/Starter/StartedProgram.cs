@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 
 using ObjectStore.configuration;
@@ -17,19 +16,12 @@ namespace Tests.Starter
     /// <summary>
     /// The program started once behind the key check (Program.Start), as the tests of the start
     /// share it: the main window and its invoker can be set once per process. The program's folder
-    /// is a folder of the test's own with the manifests of two test plug-ins and the commissioning
-    /// plug-ins' folders as the build puts them beside the program (their manifests name
-    /// ../Framework.dll); the user's folder (XDG_CONFIG_HOME under Mono) is another.
+    /// is a folder of the test's own with the manifests of two test plug-ins; the user's folder
+    /// (XDG_CONFIG_HOME under Mono) is another.
     /// </summary>
     public static class StartedProgram
     {
         public static readonly string[] Plugins = { "TestPluginA", "TestPluginB" };
-
-        /// <summary>The commissioning plug-ins beside the program; the user picks the first.</summary>
-        public static readonly string[] Commissioning = { "CommissioningIR33" };
-
-        /// <summary>The windows the start opened besides the plug-in selector, with their texts.</summary>
-        public static readonly List<string> ShownAtStart = new List<string>();
 
         private static StarterHost host;
 
@@ -62,14 +54,6 @@ namespace Tests.Starter
                     "<item name=\"" + name + ".ID_HELLO\" text=\"%TEST.HELLO%\"/><event name=\"Click\" method=\"Menu_Click\"/></ToolBar></IDEComponents>" +
                     "<dictionary type=\"EXTERNAL\" file=\"" + name + ".xml\"><section name=\"TEST\"><item name=\"HELLO\" value=\"Hello\"/></section></dictionary></Manifest>");
 
-            string baseFolder = AppDomain.CurrentDomain.BaseDirectory;
-            File.Copy(Path.Combine(baseFolder, "Framework.dll"), Path.Combine(programFolder, "Framework.dll"));
-            foreach (string name in Commissioning)
-                CopyFolder(Path.Combine(baseFolder, name), Path.Combine(programFolder, name));
-            ChooseAtStart(Commissioning[0]);
-            Tests.Devices.NativeStandIns.Load();
-            File.Copy(Path.Combine(baseFolder, "starter.log.config"), Path.Combine(programFolder, "starter.log.config"));
-
             BaseSupport support = new Support();
             OTEnvironment.APP_NAME = support.ApplicationName;
             NameValueCollection settings = new NameValueCollection();
@@ -79,55 +63,10 @@ namespace Tests.Starter
             StarterEnvironment.Configure(programFolder, settings);
             LocalizedDictionary dictionary = StarterEnvironment.LoadDictionary(AppDomain.CurrentDomain.BaseDirectory);
 
-            EventHandler answer = delegate
-            {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
-                {
-                    if (form is CommissioningCommon.PlugInSelector)
-                        form.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => (string)b.Tag == Commissioning[0]).PerformClick();
-                    else
-                    {
-                        ShownAtStart.Add(form.GetType().Name + ": " + form.Text + " " + string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text)));
-                        form.Close();
-                    }
-                }
-            };
-            Application.Idle += answer;
-            StarterHost started;
-            try
-            {
-                started = Program.Start(support, dictionary);
-                started.MainForm.Show();
-                Application.DoEvents();
-            }
-            finally
-            {
-                Application.Idle -= answer;
-            }
+            StarterHost started = Program.Start(support, dictionary);
+            started.MainForm.Show();
+            Application.DoEvents();
             return started;
-        }
-
-        /// <summary>
-        /// The commissioning plug-ins ask the shared PlugInSelector which of the loaded plug-ins
-        /// runs; the first to ask fills it with the images of its SelectorImageList, which has none
-        /// for the test plug-ins. A selector of this start's own is filled here, as that first
-        /// plug-in would, with the commissioning plug-ins beside the program; the user answers it
-        /// when it shows (an earlier test's selector, with its choice, is not this start's).
-        /// </summary>
-        private static void ChooseAtStart(string plugin)
-        {
-            typeof(CommissioningCommon.PlugInSelector).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            CommissioningCommon.PlugInSelector.pluginSelectorInstance.Init(Commissioning, Commissioning.Select(n => (System.Drawing.Image)new System.Drawing.Bitmap(16, 16)).ToList(),
-                Commissioning, "Select device to work with");
-        }
-
-        private static void CopyFolder(string from, string to)
-        {
-            Directory.CreateDirectory(to);
-            foreach (string file in Directory.GetFiles(from))
-                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
-            foreach (string folder in Directory.GetDirectories(from))
-                CopyFolder(folder, Path.Combine(to, Path.GetFileName(folder)));
         }
 
         public static T Plugin<T>(string name) where T : class
