@@ -9,7 +9,6 @@ using File2CFHelper.HighLevel;
 using System.Xml.Serialization;
 using System.Runtime.Serialization.Formatters.Soap;
 using System.Windows.Forms;
-using CommissioningEvdEvo.Gui;
 
 using DriverEvdEvo;
 using ComPortUtility;

@@ -19,8 +19,10 @@ using Crownwood.DotNetMagic.Docking;
 using Crownwood.DotNetMagic.Controls;
 
 using CommissioningCommon;
-using Config;
-using Config.Store;
+using VarEditMinMax = CommissioningMPXPro.VarEditMinMax;
+using Help = CommissioningCommon.Help;
+using static CommissioningEvdEvo.Config;
+using static CommissioningEvdEvo.Config.Store;
 
 using File2CFHelper;
 using File2CFHelper.HighLevel;
@@ -30,6 +32,10 @@ using File2CFHelper.HighLevel.CF;
 using IDriver;
 
 using DriverEvdEvo;
+using DialogResult = System.Windows.Forms.DialogResult;
+using DockStyle = System.Windows.Forms.DockStyle;
+using FormStartPosition = System.Windows.Forms.FormStartPosition;
+using IMenuItem = GUIEngine.WorkBench.ControlContainer.IMenuItem;
 
 namespace CommissioningEvdEvo
 {
@@ -520,7 +526,7 @@ namespace CommissioningEvdEvo
             
             CommissioningCommon.T.Init(GenericDictionary); //Inizializzazione delle stringhe del Commissioning
             CommissioningConfAccessLevel.T.Init(GenericDictionary);
-            EvdEvoUploadFW.T.Init(GenericDictionary);
+            MpxProUploadFW.T.Init(GenericDictionary);
             
             HomePage.HomePageDocument home = new HomePage.HomePageDocument(this);
             help = new Help(this);
@@ -616,7 +622,7 @@ namespace CommissioningEvdEvo
                 s.FullList = true;
                 VarArray.GetFromVarManager(varManager, s, false, true);
                 s.Erasable = false;
-                Dictionary<string, Config.Setup> list = new Dictionary<string, Setup>();
+                Dictionary<string, Setup> list = new Dictionary<string, Setup>();
                 list.Add(SETUP_NAME_DEFAULTS, s);
                 foreach (string o in ConfigStore.Setups.Keys)
                 {
@@ -890,7 +896,7 @@ namespace CommissioningEvdEvo
         #region File and WorkSpace
         private bool File2CFIsValid()
         {
-            if (ConfigStore.File2CFStatus != File2CFStatusOption.Valid)
+            if (ConfigStore.File2CFStatus != file2xxStatus.Valid)
             {
                 MessageBox.Show(T.Get("%PLUGIN.FILE2CFINVALIDMSG%", "File 2CF is not valid or not found. Please select a valid 2CF file before using Commissioning Tools."),
                     T.Get("%PLUGIN.FILE2CFINVALID%", "File 2CF not valid or not found"),
@@ -1410,11 +1416,11 @@ namespace CommissioningEvdEvo
                         SetPacketSize(Config.ConfigStore.File2CF, DataSourceOption.Model);
                         SetCheckSum(Config.ConfigStore.File2CF, DataSourceOption.Model);
                         int level = varManager.AccessLevel;
-                        Dictionary<string, Config.VariableData> currentVars = varManager.GetVariables();
+                        Dictionary<string, VariableData> currentVars = varManager.GetVariables();
                         InitVarManager(true, false);
                         SetAccessLevel(level);
-                        Dictionary<string, Config.VariableData> newVars = varManager.GetVariables();
-                        foreach (Config.VariableData v in newVars.Values)
+                        Dictionary<string, VariableData> newVars = varManager.GetVariables();
+                        foreach (VariableData v in newVars.Values)
                         {
                             if (currentVars.ContainsKey(v.Name))
                             {
@@ -1434,7 +1440,7 @@ namespace CommissioningEvdEvo
                         if (ConfigStore.DataSource == DataSourceOption.TLAN)
                         {
                             #region Load TLAN
-                            foreach (Config.VariableData var in varManager.GetVariables().Values)
+                            foreach (VariableData var in varManager.GetVariables().Values)
                             {
                                 int def = (int)var.Default;
                                 int addr = ConfigStore.GetAddress(var, DataSourceOption.Model);
@@ -1449,8 +1455,8 @@ namespace CommissioningEvdEvo
                                 }
 
                                 var.WriteValue = def;
-                                var.WriteStatus = Config.VariableData.WriteStatusOption.WriteOk;
-                                var.ReadStatus = Config.VariableData.ReadStatusOption.ReadOk;
+                                var.WriteStatus = VariableData.WriteStatusOption.WriteOk;
+                                var.ReadStatus = VariableData.ReadStatusOption.ReadOk;
 
                                 pr.ProgressValue = i * 100 / num;
                                 pr.Refresh();
@@ -1461,7 +1467,7 @@ namespace CommissioningEvdEvo
                         else
                         {
                             #region Load Model Txt
-                            foreach (Config.VariableData var in varManager.GetVariables().Values)
+                            foreach (VariableData var in varManager.GetVariables().Values)
                             {
                                 int val = (int)var.Default;
                                 int addr = ConfigStore.GetAddress(var, DataSourceOption.Model);
@@ -1476,8 +1482,8 @@ namespace CommissioningEvdEvo
                                 }
 
                                 var.WriteValue = val;
-                                var.WriteStatus = Config.VariableData.WriteStatusOption.WriteOk;
-                                var.ReadStatus = Config.VariableData.ReadStatusOption.ReadOk;
+                                var.WriteStatus = VariableData.WriteStatusOption.WriteOk;
+                                var.ReadStatus = VariableData.ReadStatusOption.ReadOk;
 
                                 pr.ProgressValue = i * 100 / num;
                                 pr.Refresh();
@@ -1523,7 +1529,7 @@ namespace CommissioningEvdEvo
             statusbar.AddResizableSpace(context + ".EMPTYSPACE");
             statusbar.AddText(context + ".FW", "-");
             statusbar.AddText(context + ".MODEL", "-");
-            statusbar.AddImage(context + ".DEVICE", null);
+            statusbar.AddImage(context + ".DEVICE", (Image)null);
 
             onLineControl = new OnLineControl();
             onLineControl.Name = context + ".onLineControl";
@@ -1557,7 +1563,7 @@ namespace CommissioningEvdEvo
                 listNotify.FullRowSelect = true;
                 listNotify.View = GUIEngine.WorkBench.ControlContainer.View.Details;
                 listNotify.AutoArrange = true;
-                listNotify.HeaderStyle = GUIEngine.WorkBench.ControlContainer.ColumnHeaderStyle.NonClickable;
+                listNotify.HeaderStyle = GUIEngine.WorkBench.ControlContainer.ColumnHeaderStyle.Nonclickable;
                 listNotify.Columns.Add("Notify", 800, GUIEngine.WorkBench.ControlContainer.HorizontalAlignment.Left);
             }
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
-using CommissionihgTranslate;
 using System.Xml;
 namespace CommissioningEvdEvo
 {

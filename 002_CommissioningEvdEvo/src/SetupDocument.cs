@@ -6,18 +6,15 @@ using System.Windows.Forms;
 using System.Runtime.Remoting;
 
 
+using GUIEngine;
 using GUIEngine.WorkBench;
 using GUIEngine.WorkBench.DocumentContainer;
 using GUIEngine.WorkBench.ControlEventArgs;
-using GUIEngine.WorkBench.Events;
 using CommissioningCommon;
-using Services;
-using Config;
+using Help = CommissioningCommon.Help;
+using static CommissioningEvdEvo.Config;
 using File2CFHelper;
-using ListTable;
-using CustomGraphics;
 using ObjectStore.state;
-using StartingImage;
 
 namespace CommissioningEvdEvo
 {

@@ -4,17 +4,19 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using CommissioningCommon;
+using Help = CommissioningCommon.Help;
 using CommissioningCommon.Sinoptic;
 using CommissioningCommon.VarControls;
-using Config;
+using static CommissioningEvdEvo.Config;
 using Plugin;
 using GUIEngine;
 using GUIEngine.WorkBench;
+using DocumentContainer = GUIEngine.WorkBench.DocumentContainer;
 using GUIEngine.WorkBench.ControlEventArgs;
 using ObjectStore.state;
 using WatchStatus = CommissioningCommon.WatchStatus;
-using DataSourceOption = Config.Store.DataSourceOption;
-using DataDestinationOption = Config.Store.DataDestinationOption;
+using DataSourceOption = CommissioningEvdEvo.Config.Store.DataSourceOption;
+using DataDestinationOption = CommissioningEvdEvo.Config.Store.DataDestinationOption;
 
 namespace CommissioningEvdEvo
 {

@@ -151,6 +151,23 @@ namespace IDriver
         public const ushort Driver_Err_NoError = 0;
     }
 
+    /// <summary>
+    /// The codes a connection reports through its error callback, by the names the plug-ins give them
+    /// (the numbers MPXPro's plug-in compares the same codes with).
+    /// </summary>
+    public static class DLLResult
+    {
+        public const ushort DLLNOTINITIALIZED = (ushort)ErrorCodes.DLL_NOT_INITIALIZED;
+        public const ushort BADPCOPASSWORD = 4;
+        public const ushort OFFLINE = 5;
+        public const ushort INTERNALERROR = (ushort)ErrorCodes.INTERNAL_ERROR;
+        public const ushort PCOBADRESPONSE = 9;
+        public const ushort SERIALPORTNOTAVAILABLE = 12;
+        public const ushort DLLALREADYOPENED = 18;
+        public const ushort UNZIPDLLERROR = 31;
+        public const ushort PCONOTCONNECTED = (ushort)ErrorCodes.PCO_NOT_CONNECTED;
+    }
+
     /// <summary>Ids of Set_Communication_Protocol: 4 = local key or file.</summary>
     public enum CommunicationProtocol : ushort
     {

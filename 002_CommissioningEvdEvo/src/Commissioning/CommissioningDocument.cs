@@ -7,11 +7,12 @@ using System.Drawing;
 
 using CommissioningEvdEvo.Common;
 using CommissioningCommon;
+using VarEditMinMax = CommissioningMPXPro.VarEditMinMax;
+using Help = CommissioningCommon.Help;
 using GUIEngine;
 using ObjectStore.state;
-using IDriver = IDriver;
 using File2CFHelper.HighLevel;
-using Config;
+using static CommissioningEvdEvo.Config;
 using GUIEngine.WorkBench;
 using GUIEngine.WorkBench.DocumentContainer;
 using GUIEngine.WorkBench.ControlEventArgs;
@@ -1347,6 +1348,52 @@ namespace CommissioningEvdEvo.Commissioning
 
 			if(Config.ConfigStore.DataSource != Store.DataSourceOption.TLAN &&
 				Config.ConfigStore.DataSource != Store.DataSourceOption.Rs485)
+			{
+				plugin.Driver.Disconnect_Device((uint)Config.ConfigStore.CommunicationAddress, false);
+				plugin.SetOnLine(false);
+			}
+			bWorking = false;
+			plugin.PluginManager.GUIEngine.WorkBench.UnLockFromUpdate();
+			return retBool;
+		}
+
+		/// <summary>
+		/// Writes every variable to the chosen destination, as ReadAll reads them: a link source
+		/// is already connected (the status callback keeps it open), any other destination is
+		/// connected here and closed afterwards. The values are committed with Flush_Variables
+		/// (checksums, and the file for a model) only after a complete write.
+		/// </summary>
+		private bool WriteAll()
+		{
+			if(bWorking) return false;
+
+			plugin.PluginManager.GUIEngine.WorkBench.LockFromUpdate();
+			bWorking = true;
+			bool retBool = false;
+			Store.DataDestinationOption dest = Config.ConfigStore.DataDestination;
+			bool linkOpen = Config.ConfigStore.DataSource == Store.DataSourceOption.TLAN ||
+				Config.ConfigStore.DataSource == Store.DataSourceOption.Rs485;
+			RetInitDevice retVal = RetInitDevice.Ok;
+			if(!linkOpen)
+			{
+				retVal = InitDevice(false, dest);
+			}
+
+			switch (retVal)
+			{
+				case RetInitDevice.Ok:
+					retBool = WriteSingle(dest) && plugin.Driver.Flush_Variables() == IDriver.Driver_Err_List.Driver_Err_NoError;
+					break;
+				case RetInitDevice.InvalidCom:
+				case RetInitDevice.NothingDone:
+					retBool = true;
+					break;
+				default:
+					retBool = false;
+					break;
+			}
+
+			if(!linkOpen)
 			{
 				plugin.Driver.Disconnect_Device((uint)Config.ConfigStore.CommunicationAddress, false);
 				plugin.SetOnLine(false);

@@ -7,11 +7,11 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using CommissioningCommon;
-using CommissioningCommon.ImageStore;
+using VarEditMinMax = CommissioningMPXPro.VarEditMinMax;
+using static CommissioningCommon.ImageStore;
 using CommissioningEvdEvo.Common;
-using CommissioningEvdEvo.EEPUploadFW;
-using Config;
-using Config.Store;
+using static CommissioningEvdEvo.Config;
+using static CommissioningEvdEvo.Config.Store;
 using GUIEngine.WorkBench.ControlContainer.ListTable.Editors;
 using GUIEngine.WorkBench.ControlContainer.ListTable.Events;
 using GUIEngine.WorkBench.ControlContainer.ListTable.Models;
@@ -27,6 +27,27 @@ namespace CommissioningEvdEvo.Commissioning
 	/// </summary>
 	public class VarListCommissioningControl : VarListControl
 	{
+		/// <summary>
+		/// The steps of a fill that FillTableReal hands to the control's thread.
+		/// </summary>
+		private enum Actions
+		{
+			Start,
+			AddRow,
+			End
+		}
+
+		private delegate void PerformActionDelegate(Actions action, int index, int total, Row row);
+
+		/// <summary>
+		/// On the control's thread: the rows of a fill are added to the grid that InitTable rebuilt.
+		/// </summary>
+		private void PerformAction(Actions action, int index, int total, Row row)
+		{
+			if (action == Actions.AddRow)
+				tableModel.Rows.Add(row);
+		}
+
 		#region Private enums and consts
 
 		/// <summary>

@@ -29,6 +29,27 @@ namespace CommissioningEvdEvo.Commissioning
 	public class VarListSuperParsControl : VarListControl
 	{
 		/// <summary>
+		/// The steps of a fill that FillTableReal hands to the control's thread.
+		/// </summary>
+		private enum Actions
+		{
+			START_FILLING,
+			ADD_ROW,
+			DONE
+		}
+
+		private delegate void PerformActionDelegate(Actions action, int index, int total, Row row);
+
+		/// <summary>
+		/// On the control's thread: the rows of a fill are added to the grid that InitTable rebuilt.
+		/// </summary>
+		private void PerformAction(Actions action, int index, int total, Row row)
+		{
+			if (action == Actions.ADD_ROW)
+				tableModel.Rows.Add(row);
+		}
+
+		/// <summary>
 		/// These values are the positions at which InitTable adds the columns. If the order there
 		/// changes, these must change with it.
 		/// </summary>

@@ -12,10 +12,8 @@ namespace CommissioningEvdEvo.Common
 		private System.ComponentModel.IContainer components;
 
 		#region Delegate
-		public delegate void OnActionDelegate(Actions action);
 		public event OnActionDelegate OnAction;
 		
-		public delegate void OnChangedFilterDelegate();
 		public event OnChangedFilterDelegate OnChangedFilter;
 		#endregion Delegate
 

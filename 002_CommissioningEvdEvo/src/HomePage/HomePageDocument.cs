@@ -1,13 +1,14 @@
 using System;
 using System.Windows.Forms;
 using System.IO;
-using CommissioningEvdEvo.Config;
+using static CommissioningEvdEvo.Config;
 using System.Threading;
 using System.Collections.Generic;
 using System.Drawing;
 using NewsReader;
 
 using CommissioningCommon;
+using Help = CommissioningCommon.Help;
 using GUIEngine.WorkBench;
 using System.ComponentModel;
 using Plugin;

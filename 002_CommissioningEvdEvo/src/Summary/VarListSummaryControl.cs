@@ -4,8 +4,8 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Globalization;
 using System.ComponentModel;
-using Config;
-using Config.Store;
+using static CommissioningEvdEvo.Config;
+using static CommissioningEvdEvo.Config.Store;
 using CommissioningCommon;
 using CommissioningEvdEvo.Common;
 
@@ -26,6 +26,27 @@ namespace CommissioningEvdEvo.Summary
 {
     public class VarListSummaryControl : VarListControl
     {
+        /// <summary>
+        /// The steps of a fill that FillTableReal hands to the control's thread.
+        /// </summary>
+        private enum Actions
+        {
+            FirstValuePostCalculation,
+            RefreshFeedback,
+            ReleaseLock
+        }
+
+        private delegate void PerformActionDelegate(Actions action, int index, int total, Row row);
+
+        /// <summary>
+        /// On the control's thread: the rows of a fill are added to the grid that InitTable rebuilt.
+        /// </summary>
+        private void PerformAction(Actions action, int index, int total, Row row)
+        {
+            if (action == Actions.RefreshFeedback)
+                tableModel.Rows.Add(row);
+        }
+
         private const int TABLE_NAME_INDEX = 0;
 
         private System.ComponentModel.IContainer components;

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using GUIEngine.WorkBench.ControlEventArgs;
 using ObjectStore.state;
 using CommissioningCommon;
+using Help = CommissioningCommon.Help;
 
 namespace CommissioningEvdEvo.Upload
 {
@@ -739,6 +740,53 @@ namespace CommissioningEvdEvo.Upload
         }
 
         /// <summary>
+        /// Writes the values read from the source to the device: connects (the device's firmware
+        /// and hardware must be the file's), selects configuration set 0, sets the packet size and
+        /// checksums for the destination, writes in the manager's write order and commits with
+        /// Flush_Variables; the progress bar follows the variables written. The device is
+        /// disconnected in every case.
+        /// </summary>
+        private bool Upload_Write(DeviceType device, string comPort)
+        {
+            string fw = "";
+            string hw = "";
+            string comment = "";
+
+            if (!ConnectToDevice(device, comPort, true, ref fw, ref hw, ref comment))
+            {
+                if (comment != "")
+                    lblAdvice.Text = comment;
+                DisconnectFromDevice();
+                return false;
+            }
+            bool ok = plugin.Driver.Set_Current_ConfigSet((byte)0) == 0;
+            if (ok)
+            {
+                File2CFHelper.HighLevel.File2CF f2cf = new File2CFHelper.HighLevel.File2CF();
+                f2cf.Load(path2cf);
+                plugin.SetPacketSize(f2cf, Config.ConfigStore.DataDestination);
+                plugin.SetCheckSum(f2cf, Config.ConfigStore.DataDestination);
+
+                lblAdvice.Text = T.Get("%UPLOAD.UPLOADING%", "Uploading ...");
+                List<string> names = varManager.GetSortedVariablesForWrite(null);
+                int done = 0;
+                foreach (string name in names)
+                {
+                    if (!varManager.WriteVariableValue(name))
+                    {
+                        ok = false;
+                        break;
+                    }
+                    pbJobProgress.Value = (++done) * 100 / names.Count;
+                    Application.DoEvents();
+                }
+                ok = ok && plugin.Driver.Flush_Variables() == 0;
+            }
+            DisconnectFromDevice();
+            return ok;
+        }
+
+        /// <summary>
         /// Connetti e leggi i parametri da file 
         /// </summary>
         /// <returns></returns>
@@ -771,7 +819,7 @@ namespace CommissioningEvdEvo.Upload
                 // the same as the count used for the percentage.
                 foreach (string strInd in varManager.GetSortedVariablesForRead(null))
                 {
-                    VarData vdata = varManager.GetVarData(strInd);
+                    VariableData vdata = varManager.GetVarData(strInd);
                     if (!varManager.ReadVariableValue(strInd, false, false))
                     {
                         lblAdvice.Text = T.Get("%UPLOAD.FAILREAD%", "Fail Reading Source File");

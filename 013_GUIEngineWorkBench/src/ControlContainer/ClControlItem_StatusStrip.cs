@@ -818,7 +818,7 @@ namespace GUIEngine.WorkBench.ControlContainer
             itemsToRemove = null;
         }
 
-        public object StatusStripControl 
+        public System.Windows.Forms.Control StatusStripControl 
         {
             get
             {

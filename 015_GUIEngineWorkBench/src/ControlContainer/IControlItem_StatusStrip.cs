@@ -70,7 +70,7 @@ namespace GUIEngine.WorkBench.ControlContainer
 		void RemoveItem (int Id);
 		void RemoveItem (string key);
 		void ClearItems (string Context);
-		object StatusStripControl { get;}	
+		System.Windows.Forms.Control StatusStripControl { get;}	
 		int AddButton(string Name, string Text, int Width, Image im);
 		int AddButton(string Name, string Text, int Width, IImage im);
 		int AddControl(object control);
