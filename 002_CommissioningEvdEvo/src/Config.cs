@@ -188,10 +188,10 @@ namespace CommissioningEvdEvo
                     else
                     {
                         this.File2CFStatus = file2xxStatus.Valid;
-                        // The lowercase Replace also lowercases the whole path and changes every
-                        // ".2cf" in it: "C:\X.2cf\a.2CF" becomes "c:\x.2ct\a.2ct". An absent .2ct
-                        // is skipped silently, and an earlier file2CT is kept.
-                        string file2ct = filename.ToLower().Replace(".2cf", ".2ct");
+                        // The lowercased file name with the .2ct extension, beside the .2cf: "C:\X\A.2CF"
+                        // gives "C:\X\a.2ct". An absent .2ct is skipped silently, and an earlier
+                        // file2CT is kept.
+                        string file2ct = Path.Combine(Path.GetDirectoryName(filename), Path.GetFileName(filename).ToLower().Replace(".2cf", ".2ct"));
                         LoadFile2CT(file2ct);
                         Recent2CF.Add(filename);
                     }

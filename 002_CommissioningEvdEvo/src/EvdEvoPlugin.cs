@@ -1412,7 +1412,7 @@ namespace CommissioningEvdEvo
                             ConfigStore.UserChangedFW = true;
                         }
                         ConfigStore.File2CFPath = f2cfFile;
-                        ConfigStore.File2CDPath = f2cfFile.ToLower().Replace(".2cf", ".2cd");
+                        ConfigStore.File2CDPath = Path.Combine(Path.GetDirectoryName(f2cfFile), Path.GetFileName(f2cfFile).ToLower().Replace(".2cf", ".2cd"));
                         SetPacketSize(Config.ConfigStore.File2CF, DataSourceOption.Model);
                         SetCheckSum(Config.ConfigStore.File2CF, DataSourceOption.Model);
                         int level = varManager.AccessLevel;
@@ -2330,7 +2330,7 @@ namespace CommissioningEvdEvo
                     string fwdevice = fwhw.Substring(fwhw.IndexOf('(') + 1).TrimEnd(')');
                     
                     ConfigStore.File2CFPath = fwManager.Get2CF(fwver, fwdevice);
-                    ConfigStore.File2CDPath = ConfigStore.File2CFPath.ToLower().Replace(".2cf", ".2cd");
+                    ConfigStore.File2CDPath = Path.Combine(Path.GetDirectoryName(ConfigStore.File2CFPath), Path.GetFileName(ConfigStore.File2CFPath).ToLower().Replace(".2cf", ".2cd"));
                     int level = varManager.AccessLevel;
                     InitVarManager(true, false);
                     varManager.AccessLevel = level; 

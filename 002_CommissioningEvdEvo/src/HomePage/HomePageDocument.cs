@@ -814,7 +814,7 @@ namespace CommissioningEvdEvo.HomePage
                     {
                         ConfigStore.NeedReadAll = false;
                         ConfigStore.File2CFPath = path2cf;
-                        ConfigStore.File2CDPath = path2cf.ToLower().Replace(".2cf", ".2cd");
+                        ConfigStore.File2CDPath = Path.Combine(Path.GetDirectoryName(path2cf), Path.GetFileName(path2cf).ToLower().Replace(".2cf", ".2cd"));
                         // Set Firmware
                         if (!updating)
                         {

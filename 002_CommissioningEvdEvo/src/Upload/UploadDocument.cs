@@ -698,12 +698,11 @@ namespace CommissioningEvdEvo.Upload
 
                     File2CFHelper.HighLevel.File2CD f2cd = new File2CFHelper.HighLevel.File2CD();
                     // The companion .2cd and .2ct files are expected next to the .2cf under the
-                    // same name. The whole path is lowercased to find the extension, and the
-                    // lowercased path is what gets loaded.
-                    f2cd.Load(path2cf.ToLower().Replace(".2cf", ".2cd"));
+                    // same name, the file name lowercased.
+                    f2cd.Load(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(path2cf), System.IO.Path.GetFileName(path2cf).ToLower().Replace(".2cf", ".2cd")));
 
                     File2CFHelper.HighLevel.File2CT f2ct = new File2CFHelper.HighLevel.File2CT();
-                    f2ct.Load(path2cf.ToLower().Replace(".2cf", ".2ct"));
+                    f2ct.Load(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(path2cf), System.IO.Path.GetFileName(path2cf).ToLower().Replace(".2cf", ".2ct")));
                     
                     // varManager is rebuilt only when a supported descriptor is found. On failure
                     // the previous instance is kept, but the upload button is disabled.
