@@ -2353,7 +2353,7 @@ namespace CommissioningEvdEvo
                     break;
                 case PROPADDRESS :
                     int addr = -1;
-                    if (!int.TryParse(((CustomComboProperty)e.ChangedItem.Value).ToString(), out addr))
+                    if (!int.TryParse(e.ChangedItem.Value.ToString(), out addr))
                         addr = -1;
                     if (addr != ConfigStore.CommunicationAddress)
                     {

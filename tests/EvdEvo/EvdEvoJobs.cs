@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -21,11 +22,14 @@ namespace Tests.EvdEvo
             get { return (EvdEvoPlugin)host.PluginManager.AvailablePlugins[Plugin].Instance; }
         }
 
-        /// <summary>The foreground context, and the Home page's type and visibility.</summary>
-        public string[] Home()
+        /// <summary>The foreground context, and the Home page's type and visibility, once started.</summary>
+        public string[] Started()
         {
-            host.GUIEngine.WorkBench.Show(Plugin);
-            Application.DoEvents();
+            return started;
+        }
+
+        private string[] Home()
+        {
             IDocumentItem home = host.GUIEngine.WorkBench.DocumentContainer.Search(Plugin + ".Home");
             return new[] { host.GUIEngine.WorkBench.ForegroundContext, home == null ? "" : home.Document.GetType().FullName, home == null ? "" : ((Control)home.Document).Visible.ToString() };
         }
@@ -36,17 +40,119 @@ namespace Tests.EvdEvo
         }
 
         /// <summary>
-        /// The user gives the serial port of the RS485 line in the property grid (the machine's
-        /// ports: portNames), then chooses RS485 as the source on Home: the device's firmware and
-        /// hardware are read. The source, the firmware text Home shows, and the status bar's.
+        /// The user gives the serial port of the RS485 line (the machine's ports: portNames) and the
+        /// device's address in the property grid, then chooses RS485 as the source on Home: the
+        /// device's firmware and hardware are read. The source, the firmware text Home shows, and
+        /// the status bar's.
         /// </summary>
-        public string[] HomeFromRs485(string[] portNames, string port)
+        public string[] HomeFromRs485(string[] portNames, string port, int address)
         {
+            MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
+            Application.DoEvents();
             ComPortUtility.COM_Port_Utility.PortNames = () => portNames;
             ChangeProperty(EvdEvoPlugin.PROPPORTRS485, new CustomComboProperty(port, ConfigStore.GetCOMPorts()));
+            ChangeProperty(EvdEvoPlugin.PROPADDRESS, address);
             Find<RadioButton>(HomePage, "radDirectRs485").PerformClick();
             Application.DoEvents();
             return new[] { ConfigStore.DataSource.ToString(), Find<Label>(HomePage, "lblFW").Text, StatusText(Plugin + ".FW") };
+        }
+
+        /// <summary>
+        /// With RS485 as the source the user opens the Commissioning page (Modules, Setup device):
+        /// the link comes up (reported by the driver library's callback), everything is read. The
+        /// user types a new value of variable in its Written cell, writes all, and the page reads
+        /// the device back. Whether all was read, the on-line lamp's text, the value in the Read
+        /// column, the variable's status once edited, then its Read and Written cells.
+        /// </summary>
+        public string[] CommissioningReadEditWriteReadBack(string variable, string value)
+        {
+            MenuItem(Plugin + ".ID_MOD_COMMISSIONING").PerformClick();
+            IVarManager vars = EvdEvo.VarManager;
+            bool read = PumpUntil(() => vars.GetVariables().Values.All(v => v.ReadStatus == VariableData.ReadStatusOption.OK));
+            string lamp = Find<Control>(host.MainForm, Plugin + ".onLineControl").Controls.OfType<Label>().Single().Text;
+            Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Single();
+            Find<TabControl>(host.MainForm, "tabPages").SelectedIndex = 1;
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            string before = Cell(grid, variable, 4);
+
+            EditCell(grid, variable, 6, value);
+            string edited = vars.GetVarData(variable).WriteStatus.ToString();
+            Find<Button>(host.MainForm, "btnWriteVar").PerformClick();
+            // Read back: the value written is the device's again.
+            PumpUntil(() => vars.GetVarData(variable).WriteStatus == VariableData.WriteStatusOption.OK);
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            return new[] { read.ToString(), lamp, before, edited, Cell(grid, variable, 4), Cell(grid, variable, 6) };
+        }
+
+        private static IEnumerable<Control> Descendants(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in Descendants(child))
+                    yield return grandChild;
+            }
+        }
+
+        private ToolStripMenuItem MenuItem(string name)
+        {
+            return All(host.MainForm.MainMenuStrip.Items).Single(i => i.Name == name);
+        }
+
+        private static IEnumerable<ToolStripMenuItem> All(ToolStripItemCollection items)
+        {
+            foreach (ToolStripMenuItem item in items.OfType<ToolStripMenuItem>())
+            {
+                yield return item;
+                foreach (ToolStripMenuItem child in All(item.DropDownItems))
+                    yield return child;
+            }
+        }
+
+        private static GUIEngine.WorkBench.ControlContainer.ListTable.Models.Table Table(Control grid)
+        {
+            return grid.Controls.OfType<GUIEngine.WorkBench.ControlContainer.ListTable.Models.Table>().Single();
+        }
+
+        private static int RowOf(GUIEngine.WorkBench.ControlContainer.ListTable.Models.Table table, string variable)
+        {
+            int name = table.GetInternalIndex(0);
+            for (int i = 0; i < table.TableModel.Rows.Count; i++)
+                if (table.TableModel.Rows[i].Cells[name].Text == variable)
+                    return i;
+            return -1;
+        }
+
+        /// <summary>The text of a variable's cell in the column at that position as added.</summary>
+        private static string Cell(Control grid, string variable, int column)
+        {
+            GUIEngine.WorkBench.ControlContainer.ListTable.Models.Table table = Table(grid);
+            return table.TableModel.Rows[RowOf(table, variable)].Cells[table.GetInternalIndex(column)].Text;
+        }
+
+        /// <summary>The user double-clicks the cell, types the text and presses Enter.</summary>
+        private static void EditCell(Control grid, string variable, int column, string text)
+        {
+            GUIEngine.WorkBench.ControlContainer.ListTable.Models.Table table = Table(grid);
+            Type type = typeof(GUIEngine.WorkBench.ControlContainer.ListTable.Models.Table);
+            System.Drawing.Rectangle r = (System.Drawing.Rectangle)type.GetMethod("CellRect", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+                .Invoke(table, new object[] { RowOf(table, variable), table.GetInternalIndex(column) });
+            System.Drawing.Point p = new System.Drawing.Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+            foreach (string step in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+                Mouse(table, step, p, 1);
+            foreach (string step in new[] { "OnMouseDown", "OnMouseUp", "OnMouseDoubleClick" })
+                Mouse(table, step, p, 2);
+            table.Controls.OfType<TextBox>().Single(b => b.Visible).Text = text;
+            Message msg = Message.Create(table.Handle, 0x100, (System.IntPtr)(int)Keys.Enter, System.IntPtr.Zero);
+            Keys key = Keys.Enter;
+            type.GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(table, new object[] { msg, key });
+            Application.DoEvents();
+        }
+
+        private static void Mouse(Control control, string step, System.Drawing.Point p, int clicks)
+        {
+            typeof(Control).GetMethod(step, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, clicks, p.X, p.Y, 0) });
         }
 
         private string StatusText(string name)

@@ -25,6 +25,7 @@ namespace Tests.EvdEvo
         private static EvdEvoProgram instance;
 
         private StarterHost host;
+        private string[] started;
         private readonly List<string> unexpected = new List<string>();
         private readonly List<KeyValuePair<Type, Action<Form>>> answers = new List<KeyValuePair<Type, Action<Form>>>();
         private readonly HashSet<Form> seen = new HashSet<Form>();
@@ -60,6 +61,8 @@ namespace Tests.EvdEvo
             // The assembly the manifest names (../Framework.dll): the one already loaded.
             File.Copy(typeof(CommissioningEvdEvo.EvdEvoPlugin).Assembly.Location, Path.Combine(programFolder, "Framework.dll"));
 
+            FactorySettings(Path.Combine(programFolder, Plugin, "TXT", "TXT_32", "EVD0S_R12.hex"));
+
             BaseSupport support = new Support();
             OTEnvironment.APP_NAME = support.ApplicationName;
             NameValueCollection settings = new NameValueCollection();
@@ -75,6 +78,27 @@ namespace Tests.EvdEvo
             host = Program.Start(support, dictionary);
             host.MainForm.Show();
             Application.DoEvents();
+            started = Home();
+        }
+
+        /// <summary>
+        /// The device on the line (the driver library's stand-in, shared by the process) holds the
+        /// values of its model template (cells it does not list are 0), with its network address,
+        /// 1, as its address parameter.
+        /// </summary>
+        private static void FactorySettings(string template)
+        {
+            IDriver.IDriver driver = new DriverEvdEvo.Driver();
+            driver.InitDLL();
+            driver.Set_Communication_Protocol(1);
+            driver.Connect_Device("COM1", "", 0, 0, 1, 0, 0);
+            driver.Set_Current_ConfigSet(0);
+            Dictionary<int, uint> cells = File.ReadAllLines(template).Select(l => l.Split('=')).Where(c => c.Length == 2 && c[0].All(char.IsDigit))
+                .ToDictionary(c => int.Parse(c[0]) - 8192, c => uint.Parse(c[1]));
+            for (int address = 0; address < 16; address++)
+                driver.Set_VariableEx(address, 16, 0, 16, false, address == 0 ? 1u : (cells.ContainsKey(address) ? cells[address] : 0u));
+            driver.Flush_Variables();
+            driver.Disconnect_Device(1, false);
         }
 
         private static void CopyFolder(string from, string to)

@@ -1,3 +1,4 @@
+using CommissioningCommon;
 using Xunit;
 
 namespace Tests.EvdEvo
@@ -9,7 +10,7 @@ namespace Tests.EvdEvo
         {
             EvdEvoProgram program = EvdEvoProgram.Instance;
 
-            string[] home = program.Home();
+            string[] home = program.Started();
 
             Assert.Equal(new string[0], program.Unexpected());
             Assert.Equal(new[] { EvdEvoProgram.Plugin, "CommissioningEvdEvo.HomePage.HomePageDocument", "True" }, home);
@@ -20,10 +21,22 @@ namespace Tests.EvdEvo
         {
             EvdEvoProgram program = EvdEvoProgram.Instance;
 
-            string[] home = program.HomeFromRs485(new[] { "COM3", "COM1" }, "COM1");
+            string[] home = program.HomeFromRs485(new[] { "COM3", "COM1" }, "COM1", 1);
 
             Assert.Equal(new string[0], program.Unexpected());
             Assert.Equal(new[] { "Rs485", "Current Firmware template: 1.2 (latest)", "V.12 " }, home);
+        }
+
+        [Fact]
+        public void CommissioningReadsAllThenWritesAnEditedValueAndReadsItBack()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+
+            string[] job = program.CommissioningReadEditWriteReadBack("SH_SET", "12.5");
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "True", "On line", "11.0", VariableData.WriteStatusOption.Modified.ToString(), "12.5", "12.5" }, job);
         }
     }
 }
