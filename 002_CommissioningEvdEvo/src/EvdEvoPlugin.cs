@@ -1000,6 +1000,8 @@ namespace CommissioningEvdEvo
         public void GetCustoms(File2CD file2cw)
         {
             Dictionary<string, Custom> customs = file2cw.Customs;
+            if (customs.Count == 0)
+                return;
             ConfigStore.UserAccessLevel = int.Parse(customs["EvdEvo.AccessLevel"].Value);
             ConfigStore.Autologon = Convert.ToBoolean(customs["EvdEvo.Autologon"].Value);
             ConfigStore.ModelName = customs["EvdEvo.ModelName"].Value;

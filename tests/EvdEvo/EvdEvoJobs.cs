@@ -84,6 +84,25 @@ namespace Tests.EvdEvo
             return new[] { read.ToString(), lamp, before, edited, Cell(grid, variable, 4), Cell(grid, variable, 6) };
         }
 
+        /// <summary>
+        /// The user opens a workspace (EVD Evolution, Open workspace...) and picks the file in the
+        /// file dialog. The workspace's file name and the setups then known.
+        /// </summary>
+        public string[] OpenWorkspace(string file)
+        {
+            WhenShown<Form>(f => AnswerFileDialog(f, file));
+            MenuItem(Plugin + ".ID_MAIN_OPEN_WS").PerformClick();
+            Application.DoEvents();
+            return new[] { System.IO.Path.GetFileName(ConfigStore.File2CWPath), string.Join(", ", ConfigStore.Setups.Keys.OrderBy(k => k)) };
+        }
+
+        /// <summary>The user types the file's path in a file dialog and accepts it.</summary>
+        private static void AnswerFileDialog(Form dialog, string file)
+        {
+            Descendants(dialog).OfType<ComboBox>().Single(c => c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown && c.GetType() == typeof(ComboBox)).Text = file;
+            Descendants(dialog).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open" || b.Text.Replace("&", "") == "Save").PerformClick();
+        }
+
         private static IEnumerable<Control> Descendants(Control parent)
         {
             foreach (Control child in parent.Controls)

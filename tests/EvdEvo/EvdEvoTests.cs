@@ -38,5 +38,19 @@ namespace Tests.EvdEvo
             Assert.Equal(new string[0], program.Unexpected());
             Assert.Equal(new[] { "True", "On line", "11.0", VariableData.WriteStatusOption.Modified.ToString(), "12.5", "12.5" }, job);
         }
+
+        [Fact]
+        public void AWorkspaceWithoutTheToolsOwnEntriesOpens()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "evdevo-" + System.Guid.NewGuid().ToString("N") + ".2cw");
+            System.IO.File.Copy(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, EvdEvoProgram.Plugin, "2CF", "evdevo_12_172.2cd"), file);
+
+            string[] opened = program.OpenWorkspace(file);
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(System.IO.Path.GetFileName(file), opened[0]);
+            Assert.Contains("Low superheat, R404A", opened[1]);
+        }
     }
 }
