@@ -174,6 +174,22 @@ namespace Tests.EvdEvo
                 .Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, clicks, p.X, p.Y, 0) });
         }
 
+        /// <summary>
+        /// The user has given the RS485 line's device address in the property grid, gives the tLAN
+        /// port and chooses tLAN as the source on Home (its device answers at address 1). The
+        /// source, the firmware text Home shows, and the address the property grid then shows.
+        /// </summary>
+        public string[] HomeFromTlan(string port, int rs485Address)
+        {
+            MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
+            Application.DoEvents();
+            ChangeProperty(EvdEvoPlugin.PROPADDRESS, rs485Address);
+            ChangeProperty(EvdEvoPlugin.PROPPORTTLAN, new CustomComboProperty(port, ConfigStore.GetCOMPorts()));
+            Find<RadioButton>(HomePage, "radDirectTLan").PerformClick();
+            Application.DoEvents();
+            return new[] { ConfigStore.DataSource.ToString(), Find<Label>(HomePage, "lblFW").Text, EvdEvo.PropertyGrid.GetPropertyValue(EvdEvoPlugin.PROPADDRESS).ToString() };
+        }
+
         private string StatusText(string name)
         {
             StatusStrip strip = (StatusStrip)((IControlItem_StatusStrip)host.GUIEngine.WorkBench.ControlContainer.Search("GLOBAL.StatusStrip1")).StatusStripControl;

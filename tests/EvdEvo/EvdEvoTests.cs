@@ -40,6 +40,17 @@ namespace Tests.EvdEvo
         }
 
         [Fact]
+        public void ChoosingTlanKeepsTheAddressGivenForRs485()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] home = program.HomeFromTlan("COM2", 5);
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "TLAN", "Current Firmware template: 1.2 (device) (latest)", "5" }, home);
+        }
+
+        [Fact]
         public void AWorkspaceWithoutTheToolsOwnEntriesOpens()
         {
             EvdEvoProgram program = EvdEvoProgram.Instance;

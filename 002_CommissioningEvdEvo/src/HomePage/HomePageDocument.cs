@@ -705,6 +705,7 @@ namespace CommissioningEvdEvo.HomePage
                             // Define Protocol and comm port name
                             ushort Protocol = 0;
                             string PortName = "";
+                            uint address = (uint)ConfigStore.CommunicationAddress;
 
                             // Initialize Driver to current configuration
                             switch (ConfigStore.DataSource)
@@ -713,7 +714,7 @@ namespace CommissioningEvdEvo.HomePage
                                     Protocol = 7;
                                     PortName = ConfigStore.CommunicationPortTLAN;
                                     // Set Address to 1 to get configurationset value
-                                    ConfigStore.CommunicationAddress = 1;
+                                    address = 1;
                                     break;
                                 case Config.Store.DataSourceOption.Rs485:
                                     Protocol = 1;
@@ -725,7 +726,7 @@ namespace CommissioningEvdEvo.HomePage
                             if (plugin.Driver.Set_Communication_Protocol(Protocol) == 0)
                             {
                                 // Connect device
-                                if (plugin.Driver.Connect_Device(PortName, "", 0, 0, (uint)ConfigStore.CommunicationAddress, 0, 0x00) == 0)
+                                if (plugin.Driver.Connect_Device(PortName, "", 0, 0, address, 0, 0x00) == 0)
                                 {
                                     plugin.SetOnLine(true);
                                     // Get Firmware Version
@@ -756,7 +757,7 @@ namespace CommissioningEvdEvo.HomePage
                                     }
 
                                     // Disconnect device
-                                    plugin.Driver.Disconnect_Device((uint)ConfigStore.CommunicationAddress, false);
+                                    plugin.Driver.Disconnect_Device(address, false);
                                     plugin.SetOnLine(false);
                                 }
                                 else
