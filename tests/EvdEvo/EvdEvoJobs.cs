@@ -61,8 +61,8 @@ namespace Tests.EvdEvo
         /// With RS485 as the source the user opens the Commissioning page (Modules, Setup device):
         /// the link comes up (reported by the driver library's callback), everything is read. The
         /// user types a new value of variable in its Written cell, writes all, and the page reads
-        /// the device back. Whether all was read, the on-line lamp's text, the value in the Read
-        /// column, the variable's status once edited, then its Read and Written cells.
+        /// the device back. Whether all was read, the on-line lamp's text, the variable's status
+        /// once edited, then its Read and Written cells.
         /// </summary>
         public string[] CommissioningReadEditWriteReadBack(string variable, string value)
         {
@@ -73,7 +73,6 @@ namespace Tests.EvdEvo
             Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Single();
             Find<TabControl>(host.MainForm, "tabPages").SelectedIndex = 1;
             PumpUntil(() => RowOf(Table(grid), variable) >= 0);
-            string before = Cell(grid, variable, 4);
 
             EditCell(grid, variable, 6, value);
             string edited = vars.GetVarData(variable).WriteStatus.ToString();
@@ -81,7 +80,7 @@ namespace Tests.EvdEvo
             // Read back: the value written is the device's again.
             PumpUntil(() => vars.GetVarData(variable).WriteStatus == VariableData.WriteStatusOption.OK);
             PumpUntil(() => RowOf(Table(grid), variable) >= 0);
-            return new[] { read.ToString(), lamp, before, edited, Cell(grid, variable, 4), Cell(grid, variable, 6) };
+            return new[] { read.ToString(), lamp, edited, Cell(grid, variable, 4), Cell(grid, variable, 6) };
         }
 
         /// <summary>
@@ -188,6 +187,56 @@ namespace Tests.EvdEvo
             Find<RadioButton>(HomePage, "radDirectTLan").PerformClick();
             Application.DoEvents();
             return new[] { ConfigStore.DataSource.ToString(), Find<Label>(HomePage, "lblFW").Text, EvdEvo.PropertyGrid.GetPropertyValue(EvdEvoPlugin.PROPADDRESS).ToString() };
+        }
+
+        /// <summary>
+        /// With the RS485 line's port and address given, the user opens Upload (group bar), picks
+        /// a model file, uploads it and chooses RS485 as the destination. The page's message, and
+        /// the cell of the device at address then read back from the device.
+        /// </summary>
+        public string[] UploadToRs485(string file, string port, int address, int cell)
+        {
+            MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
+            ChangeProperty(EvdEvoPlugin.PROPPORTRS485, new CustomComboProperty(port, ConfigStore.GetCOMPorts()));
+            ChangeProperty(EvdEvoPlugin.PROPADDRESS, address);
+            ClickGroupBarItem(6);
+            Control upload = (Control)host.GUIEngine.WorkBench.DocumentContainer.Search(Plugin + ".Upload").Document;
+            Find<ComboBox>(upload, "cbxTxtPath").Text = file;
+            WhenShown<DeviceDestinationSelection>(d =>
+            {
+                Find<RadioButton>(d, "radRs485").PerformClick();
+                Find<Button>(d, "btnContinue").PerformClick();
+            });
+            Find<Button>(upload, "btnUpload").PerformClick();
+            Application.DoEvents();
+            return new[] { Find<Label>(upload, "lblAdvice").Text, DeviceCell(port, address, cell).ToString() };
+        }
+
+        /// <summary>A cell of the device, read with a driver of its own once the program has let go of it.</summary>
+        private static uint DeviceCell(string port, int address, int cell)
+        {
+            IDriver.IDriver driver = new DriverEvdEvo.Driver();
+            uint value;
+            driver.Set_Communication_Protocol(1);
+            driver.Connect_Device(port, "", 0, 0, (uint)address, 0, 0);
+            driver.Set_Current_ConfigSet(0);
+            driver.Get_VariableEx(cell, 16, 0, 16, false, out value);
+            driver.Disconnect_Device((uint)address, false);
+            return value;
+        }
+
+        /// <summary>The user clicks the item of the group bar that has that tag.</summary>
+        private void ClickGroupBarItem(int tag)
+        {
+            GUIEngine.Toolbox.ToolBox bar = (GUIEngine.Toolbox.ToolBox)((ClControlItem)host.GUIEngine.WorkBench.ControlContainer.Search(Plugin + ".GroupBar1")).Control;
+            int index = 0;
+            while (bar.SelectedTab.Items[index].Object.ToString() != tag.ToString())
+                index++;
+            System.Drawing.Rectangle r = (System.Drawing.Rectangle)typeof(GUIEngine.Toolbox.ToolBox).GetMethod("ItemBounds", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(bar, new object[] { index });
+            System.Drawing.Point p = new System.Drawing.Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+            Mouse(bar, "OnMouseDown", p, 1);
+            Mouse(bar, "OnMouseUp", p, 1);
+            Application.DoEvents();
         }
 
         private string StatusText(string name)

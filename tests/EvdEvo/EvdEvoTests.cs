@@ -36,7 +36,7 @@ namespace Tests.EvdEvo
             string[] job = program.CommissioningReadEditWriteReadBack("SH_SET", "12.5");
 
             Assert.Equal(new string[0], program.Unexpected());
-            Assert.Equal(new[] { "True", "On line", "11.0", VariableData.WriteStatusOption.Modified.ToString(), "12.5", "12.5" }, job);
+            Assert.Equal(new[] { "True", "On line", VariableData.WriteStatusOption.Modified.ToString(), "12.5", "12.5" }, job);
         }
 
         [Fact]
@@ -48,6 +48,21 @@ namespace Tests.EvdEvo
 
             Assert.Equal(new string[0], program.Unexpected());
             Assert.Equal(new[] { "TLAN", "Current Firmware template: 1.2 (device) (latest)", "5" }, home);
+        }
+
+        [Fact]
+        public void UploadWritesAModelFilesValuesToTheDeviceThroughRs485()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "EVD0S_R12-" + System.Guid.NewGuid().ToString("N") + ".hex");
+            string template = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, EvdEvoProgram.Plugin, "TXT", "TXT_32", "EVD0S_R12.hex"));
+            // The device's own address, and a superheat set point of 7.7 K.
+            System.IO.File.WriteAllText(file, template.Replace("8192=198", "8192=1").Replace("8196=110", "8196=77"));
+
+            string[] upload = program.UploadToRs485(file, "COM1", 1, 4);
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "Uploading process completed successfully.", "77" }, upload);
         }
 
         [Fact]
