@@ -212,6 +212,35 @@ namespace Tests.EvdEvo
             return new[] { Find<Label>(upload, "lblAdvice").Text, DeviceCell(port, address, cell).ToString() };
         }
 
+        /// <summary>
+        /// With the RS485 line's port and address given, the user picks a model file as the source
+        /// on Home (Device Model Template, then the file), opens the Commissioning page and writes
+        /// all, choosing RS485 as the destination. The written status of the variable, and the
+        /// device's cell then read back from the device.
+        /// </summary>
+        public string[] ModelWrittenToRs485(string file, string port, int address, string variable, int cell)
+        {
+            MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
+            Application.DoEvents();
+            ChangeProperty(EvdEvoPlugin.PROPPORTRS485, new CustomComboProperty(port, ConfigStore.GetCOMPorts()));
+            ChangeProperty(EvdEvoPlugin.PROPADDRESS, address);
+            Find<RadioButton>(HomePage, "radTxt").PerformClick();
+            WhenShown<Form>(f => AnswerFileDialog(f, file));
+            Find<Button>(HomePage, "btnFilename").PerformClick();
+            Application.DoEvents();
+
+            MenuItem(Plugin + ".ID_MOD_COMMISSIONING").PerformClick();
+            PumpUntil(() => Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Any());
+            WhenShown<DeviceDestinationSelection>(d =>
+            {
+                Find<RadioButton>(d, "radRs485").PerformClick();
+                Find<Button>(d, "btnContinue").PerformClick();
+            });
+            Find<Button>(host.MainForm, "btnWriteVar").PerformClick();
+            Application.DoEvents();
+            return new[] { EvdEvo.VarManager.GetVarData(variable).WriteStatus.ToString(), DeviceCell(port, address, cell).ToString() };
+        }
+
         /// <summary>A cell of the device, read with a driver of its own once the program has let go of it.</summary>
         private static uint DeviceCell(string port, int address, int cell)
         {

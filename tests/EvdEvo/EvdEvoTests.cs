@@ -1,3 +1,4 @@
+using System.Linq;
 using CommissioningCommon;
 using Xunit;
 
@@ -54,15 +55,37 @@ namespace Tests.EvdEvo
         public void UploadWritesAModelFilesValuesToTheDeviceThroughRs485()
         {
             EvdEvoProgram program = EvdEvoProgram.Instance;
-            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "EVD0S_R12-" + System.Guid.NewGuid().ToString("N") + ".hex");
-            string template = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, EvdEvoProgram.Plugin, "TXT", "TXT_32", "EVD0S_R12.hex"));
             // The device's own address, and a superheat set point of 7.7 K.
-            System.IO.File.WriteAllText(file, template.Replace("8192=198", "8192=1").Replace("8196=110", "8196=77"));
+            string file = ModelFile("8192=1", "8196=77");
 
             string[] upload = program.UploadToRs485(file, "COM1", 1, 4);
 
             Assert.Equal(new string[0], program.Unexpected());
             Assert.Equal(new[] { "Uploading process completed successfully.", "77" }, upload);
+        }
+
+        [Fact]
+        public void CommissioningWritesAModelsValuesToTheDeviceThroughRs485()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            // The device's own address, and a superheat set point of 8.8 K.
+            string file = ModelFile("8192=1", "8196=88");
+
+            string[] written = program.ModelWrittenToRs485(file, "COM1", 1, "SH_SET", 4);
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { VariableData.WriteStatusOption.NotWrittenForReadback.ToString(), "88" }, written);
+        }
+
+        /// <summary>A copy of the shipped model template with these cells changed (address=value).</summary>
+        private static string ModelFile(params string[] cells)
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "EVD0S_R12-" + System.Guid.NewGuid().ToString("N") + ".hex");
+            string[] lines = System.IO.File.ReadAllLines(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, EvdEvoProgram.Plugin, "TXT", "TXT_32", "EVD0S_R12.hex"));
+            foreach (string cell in cells)
+                lines = lines.Select(l => l.Split('=')[0] == cell.Split('=')[0] ? cell : l).ToArray();
+            System.IO.File.WriteAllLines(file, lines);
+            return file;
         }
 
         [Fact]
