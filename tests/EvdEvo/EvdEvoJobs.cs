@@ -167,6 +167,12 @@ namespace Tests.EvdEvo
             Application.DoEvents();
         }
 
+        /// <summary>The user clicks the check box (as its mouse click raises Click).</summary>
+        private static void Click(CheckBox box)
+        {
+            typeof(CheckBox).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { EventArgs.Empty });
+        }
+
         private static void Mouse(Control control, string step, System.Drawing.Point p, int clicks)
         {
             typeof(Control).GetMethod(step, BindingFlags.Instance | BindingFlags.NonPublic)
@@ -239,6 +245,75 @@ namespace Tests.EvdEvo
             Find<Button>(host.MainForm, "btnWriteVar").PerformClick();
             Application.DoEvents();
             return new[] { EvdEvo.VarManager.GetVarData(variable).WriteStatus.ToString(), DeviceCell(port, address, cell).ToString() };
+        }
+
+        /// <summary>The Summary page (group bar): each variable with the value to write.</summary>
+        public string[] Summary()
+        {
+            ClickGroupBarItem(4);
+            Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Summary.VarListSummaryControl>().Single();
+            PumpUntil(() => Table(grid).TableModel.Rows.Count == EvdEvo.VarManager.GetVarCount());
+            return Table(grid).TableModel.Rows.Cast<GUIEngine.WorkBench.ControlContainer.ListTable.Models.Row>()
+                .Select(r => r.Cells[0].Text + "=" + r.Cells[1].Text).ToArray();
+        }
+
+        /// <summary>
+        /// The Setups page (group bar): the setups on its bar; the user chooses one, and its
+        /// variables are listed with their values.
+        /// </summary>
+        public string[] Setups(string setup)
+        {
+            ClickGroupBarItem(5);
+            ToolStrip bar = Find<ToolStrip>(host.MainForm, "tsCategories");
+            // The page fills its bar once shown (its own timer).
+            PumpUntil(() => bar.Items.Count > 1);
+            string[] setups = bar.Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
+            ToolStripItem chosen = bar.Items.Cast<ToolStripItem>().FirstOrDefault(i => i.Text == setup);
+            if (chosen == null)
+                return setups;
+            chosen.PerformClick();
+            Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Setups.VarListSetupControl>().Single();
+            PumpUntil(() => Table(grid).TableModel.Rows.Count == ConfigStore.Setups[setup].GetVarList().Count);
+            return setups.Concat(Table(grid).TableModel.Rows.Cast<GUIEngine.WorkBench.ControlContainer.ListTable.Models.Row>()
+                .Select(r => r.Cells[0].Text + "=" + r.Cells[4].Text)).ToArray();
+        }
+
+        /// <summary>The Access levels page (group bar): its levels, each with its number.</summary>
+        public string[] AccessLevels()
+        {
+            ClickGroupBarItem(3);
+            ListView levels = Descendants(host.MainForm).OfType<ListView>().First(l => l.Visible && l.Columns.Count == 3);
+            return levels.Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[1].Text).ToArray();
+        }
+
+        /// <summary>
+        /// With RS485 as the source, the Synoptic page (group bar): a cell of the device has been
+        /// changed on the device itself; the user runs the page until it shows that value, then
+        /// stops it. Whether it did, and the texts of the page's items.
+        /// </summary>
+        public string[] Synoptic(string port, int address, int cell, uint value, string shown)
+        {
+            IDriver.IDriver driver = new DriverEvdEvo.Driver();
+            driver.Set_Communication_Protocol(1);
+            driver.Connect_Device(port, "", 0, 0, (uint)address, 0, 0);
+            driver.Set_Current_ConfigSet(0);
+            driver.Set_VariableEx(cell, 16, 0, 16, false, value);
+            driver.Disconnect_Device((uint)address, false);
+            ClickGroupBarItem(8);
+            Control sinoptic = Find<Control>(host.MainForm, "sinoptic");
+            Click(Find<CheckBox>(host.MainForm, "chkRun"));
+            bool run = PumpUntil(() => Descendants(sinoptic).Any(c => c.Text == shown));
+            Click(Find<CheckBox>(host.MainForm, "chkStop"));
+            Application.DoEvents();
+            return new[] { run.ToString() }.Concat(Descendants(sinoptic).Where(c => c.Text != "").Select(c => c.Text)).ToArray();
+        }
+
+        /// <summary>The Upload FW page (group bar): the firmware-upload wizard's first step.</summary>
+        public string[] UploadFirmware()
+        {
+            ClickGroupBarItem(7);
+            Control page = (Control)host.GUIEngine.WorkBench.DocumentContainer.Search(Plugin + ".UploadFW").Document;
+            return Descendants(page).Where(c => c.Visible && (c is Label || c is RadioButton) && c.Text != "").Select(c => c.Text).ToArray();
         }
 
         /// <summary>A cell of the device, read with a driver of its own once the program has let go of it.</summary>

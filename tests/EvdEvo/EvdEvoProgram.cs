@@ -123,7 +123,8 @@ namespace Tests.EvdEvo
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
             {
-                if (form == OTEnvironment.MainForm || !form.Visible || !seen.Add(form))
+                // The progress windows of the work in course are the program's own.
+                if (form == OTEnvironment.MainForm || form is CommissioningCommon.Progress || !form.Visible || !seen.Add(form))
                     continue;
                 int i = answers.FindIndex(a => a.Key.IsInstanceOfType(form));
                 if (i >= 0)

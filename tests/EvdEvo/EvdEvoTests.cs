@@ -89,6 +89,67 @@ namespace Tests.EvdEvo
         }
 
         [Fact]
+        public void SummaryListsEveryVariableWithItsValueToWrite()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] summary = program.Summary();
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(16, summary.Length);
+            Assert.Contains("ALARM_DELAY=300", summary);
+        }
+
+        [Fact]
+        public void SetupsShowsTheSetupsOfTheDefaultsAndEachOnesValues()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] setups = program.Setups("Low superheat");
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "Setups :", "Default", "Low superheat", "R404A", "SH_SET=6.0", "LOWSH_THR=3.0" }, setups);
+        }
+
+        [Fact]
+        public void AccessLevelsListsTheLevelsOfTheDefaults()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] levels = program.AccessLevels();
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "Manufacturer 1", "Service 2", "User 3" }, levels);
+        }
+
+        [Fact]
+        public void SynopticShowsTheDevicesValuesWhileRunning()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+
+            // The PID gain set to 23.4 on the device.
+            string[] synoptic = program.Synoptic("COM1", 1, 6, 234, "23.4");
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal("True", synoptic[0]);
+            Assert.Contains("PID proportional gain", synoptic);
+        }
+
+        [Fact]
+        public void UploadFirmwareStartsTheWizardWithTheRs485AndTlanPorts()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] wizard = program.UploadFirmware();
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Contains("Select Firmware to upload", wizard);
+            Assert.Contains("Rs485 (Front Connector)", wizard);
+            Assert.Contains("TLan (Rear Connector)", wizard);
+        }
+
+        [Fact]
         public void AWorkspaceWithoutTheToolsOwnEntriesOpens()
         {
             EvdEvoProgram program = EvdEvoProgram.Instance;
