@@ -168,10 +168,13 @@ namespace CommissioningCommon.Sinoptic
 			}
 		}
 
-		/// <summary>Puts the variables' read values into the items and shows the alarms that are on. UI thread.</summary>
+		/// <summary>
+		/// While enabled (watching), puts the variables' read values into the items and shows the
+		/// alarms that are on. UI thread.
+		/// </summary>
 		public void UpdateValues()
 		{
-			if (varManager == null)
+			if (varManager == null || !enabled)
 				return;
 			foreach (BaseObject obj in objects)
 			{
@@ -181,7 +184,7 @@ namespace CommissioningCommon.Sinoptic
 					continue;
 				}
 				VariableData var = varManager.GetVarData(obj.Item.ItemVarName);
-				if (var == null)
+				if (var == null || !(obj is ValueObj || obj is NumericValue10Obj))
 					continue;
 				if (obj is NumericValue10Obj)
 					obj.UpdateValue(var.ReadValue.ToString());
@@ -197,7 +200,7 @@ namespace CommissioningCommon.Sinoptic
 					VariableData var = varManager.GetVarData(alarm.AlarmVarName);
 					double value;
 					if (var != null && TryParse(varManager.VarToShow(var, true, var.ReadValue), out value) && alarm.IsOn(value))
-						on.Add(T.Get("%" + alarm.AlarmText + "%", alarm.AlarmText));
+						on.Add(alarm.AlarmText);
 				}
 			}
 			lblAlarms.Text = string.Join("   ", on.ToArray());
@@ -215,10 +218,10 @@ namespace CommissioningCommon.Sinoptic
 			UpdateValues();
 		}
 
-		/// <summary>Ends the virtualization of every item.</summary>
+		/// <summary>Ends the virtualization of every item that took a value typed in.</summary>
 		public void CancelVirtualization()
 		{
-			foreach (BaseObject obj in objects)
+			foreach (ValueObj obj in objects.OfType<ValueObj>())
 				obj.CancelVirtualization();
 		}
 
