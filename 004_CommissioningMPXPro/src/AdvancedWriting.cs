@@ -1,4 +1,4 @@
-using CommissioningMPXPro.Config;
+using static CommissioningMPXPro.Config;
 using System;
 using System.Windows.Forms;
 

@@ -1,5 +1,5 @@
-using CommissioningMPXPro.Config;
-using CommissioningMPXPro.Config.Store;
+using static CommissioningMPXPro.Config;
+using static CommissioningMPXPro.Config.Store;
 
 namespace CommissioningMPXPro
 {

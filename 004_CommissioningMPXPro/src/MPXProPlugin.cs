@@ -12,7 +12,9 @@ using GUIEngine.WorkBench.MenuContainer;
 using GUIEngine.WorkBench.ControlContainer;
 using GUIEngine.WorkBench.ControlEventArgs;
 using GUIEngine.WorkBench.DocumentContainer;
-using GUIEngine.WorkBench.APIInterface;
+using DialogResult = System.Windows.Forms.DialogResult;
+using DockStyle = System.Windows.Forms.DockStyle;
+using FormStartPosition = System.Windows.Forms.FormStartPosition;
 
 using Plugin;
 using PluginTypes;
@@ -21,7 +23,6 @@ using File2CFHelper;
 using File2CFHelper.HighLevel;
 using File2CFHelper.HighLevel.CD;
 
-using IO.READER;
 
 using CommissioningCommon;
 using CommissioningConfAccessLevel;
@@ -128,7 +129,7 @@ namespace CommissioningMPXPro
         private OnLineControl onLineControl;
         private FWManagement fwManager;
         private ModelsManagment modelsManager;
-        private Help help;
+        private CommissioningCommon.Help help;
         private IDriver.param_delegateMethod callbackMsg = null; 
 
         private static bool allowSinopticAnyway = false;
@@ -628,7 +629,7 @@ namespace CommissioningMPXPro
                 MpxProUploadFW.T.Init(this.GenericDictionary);
 
                 HomePage.HomePageDocument page = new HomePage.HomePageDocument(this);
-                help            = new Help(this);
+                help            = new CommissioningCommon.Help(this);
                 help.DefaultPage = "CommissioningMPXPro.htm";
                 help.LanguageID = PluginManager.Language;
                  
@@ -810,7 +811,7 @@ namespace CommissioningMPXPro
                 {
                     if (statusbar != null)
                     {
-                        statusbar.StatusStripControl.Invoke(new SetStatusBarTextDelegate(SetStatusBarText), new object[]{text, section});
+                        ((Control)statusbar.StatusStripControl).Invoke(new SetStatusBarTextDelegate(SetStatusBarText), new object[]{text, section});
                     }
                 }
                 catch(Exception ex)
@@ -824,7 +825,7 @@ namespace CommissioningMPXPro
                 {
                     if (statusbar != null)
                     {
-                        statusbar.StatusStripControl.Invoke(new SetStatusBarProgressDelegate(SetStatusBarProgress), new object[]{perc});
+                        ((Control)statusbar.StatusStripControl).Invoke(new SetStatusBarProgressDelegate(SetStatusBarProgress), new object[]{perc});
                     }
                 }
                 catch(Exception ex)
@@ -840,7 +841,7 @@ namespace CommissioningMPXPro
                 {
                     if (statusbar != null)
                     {
-                        statusbar.StatusStripControl.Invoke(new SetOnLineDelegate(SetOnLine), new object[]{onLine});
+                        ((Control)statusbar.StatusStripControl).Invoke(new SetOnLineDelegate(SetOnLine), new object[]{onLine});
                     }
                 }
                 catch(Exception ex)
@@ -914,12 +915,12 @@ namespace CommissioningMPXPro
                 }
                 if (statusbar != null)
                 {
-                    if (statusbar.StatusStripControl.IsHandleCreated)
+                    if (((Control)statusbar.StatusStripControl).IsHandleCreated)
                     {
                         // The status bar text is cleared through the control when its handle
                         // exists, and through the main invoker otherwise, because Invoke needs a
                         // created handle.
-                        statusbar.StatusStripControl.Invoke(new SetStatusBarTextDelegate(SetStatusBarText), new object[]{"", STATUSBAR_TEXT});
+                        ((Control)statusbar.StatusStripControl).Invoke(new SetStatusBarTextDelegate(SetStatusBarText), new object[]{"", STATUSBAR_TEXT});
                     }
                     else
                     {
@@ -1081,8 +1082,8 @@ namespace CommissioningMPXPro
 
         private bool File2CFIsValid()
         {
-            // Any status other than nothingLoaded shows the error and returns to Home.
-            if (Config.ConfigStore.File2CFStatus != Config.Store.FileStatus.nothingLoaded)
+            // Any status other than Valid shows the error and returns to Home.
+            if (Config.ConfigStore.File2CFStatus != Config.Store.file2xxStatus.Valid)
             {
                 MessageBox.Show(
                     T.Get("%PLUGIN.FILE2CFINVALIDMSG%", "File 2CF is not valid or not found. Please select a valid 2CF file before using Commissioning Tools."),
@@ -2104,7 +2105,7 @@ namespace CommissioningMPXPro
             statusbar.AddResizableSpace(context + ".EMPTYSPACE");
             statusbar.AddText(context + ".FW", "-");
             statusbar.AddText(context + ".MODEL", "-");
-            statusbar.AddImage(context + ".DEVICE", null);
+            statusbar.AddImage(context + ".DEVICE", (Image)null);
 
             onLineControl = new OnLineControl();
             onLineControl.Name = context + ".onLineControl";

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO;
 
-using NSPluginCommon;
 using ObjectStore;
 
 namespace CommissioningMPXPro

@@ -383,7 +383,7 @@ namespace CommissioningMPXPro
         {
             //Nothing
         }
-        public void EnableHelp(Help help)
+        public void EnableHelp(CommissioningCommon.Help help)
         {
             Util.LogIt(Util.LogLevel.Low, "SinopticDocument.EnableHelp");
             help.EnablePanelHelp(this);

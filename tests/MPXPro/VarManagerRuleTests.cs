@@ -30,6 +30,7 @@ namespace Tests.MPXPro
         public void Dispose()
         {
             Thread.CurrentThread.CurrentCulture = culture;
+            Config.ConfigStore = new Config.Store();
         }
 
         [Fact]

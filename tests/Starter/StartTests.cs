@@ -44,7 +44,8 @@ namespace Tests.Starter
             StarterHost host = StartedProgram.Host;
 
             Assert.True(host.MainForm.Visible);
-            Assert.Equal("Commissioning", host.MainForm.Text);
+            // The title, as the MPXPro plug-in completes it with its device's name.
+            Assert.Equal("Commissioning - MPX Pro 2.0", host.MainForm.Text);
             Assert.Same(host.MainForm, OTEnvironment.MainForm);
             Assert.Equal(42, Invoker.Instance.MainInvoke(new Func<int>(() => 42)));
             Assert.Contains(IGUIEngineConstants.GLOBAL_CONTEXT, WorkBench.Contexts);
@@ -57,8 +58,8 @@ namespace Tests.Starter
                 host.MainForm.MainMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Name).Where(n => !n.Contains(".")).ToArray());
             Assert.Equal(new[] { "Extensions' options...", "Export layout...", "Import layout..." },
                 StartedProgram.MenuItem(StarterHost.MENU_OPTIONS).DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray());
-            Assert.Equal(StartedProgram.Plugins,
-                StartedProgram.MenuItem(StarterHost.MENU_EXTENSIONS).DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray());
+            Assert.Equal(StartedProgram.Plugins.Concat(new[] { StartedProgram.MPXPro }).OrderBy(p => p),
+                StartedProgram.MenuItem(StarterHost.MENU_EXTENSIONS).DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).OrderBy(p => p));
         }
 
         [Fact]
@@ -217,6 +218,9 @@ namespace Tests.Starter
             StarterHost host = StartedProgram.Host;
             TestDocument document = StartedProgram.Plugin<TestPlugin>("TestPluginA").Document;
 
+            // The MPXPro plug-in's Home page asks whether to save the project first: no.
+            using (new Tests.Commissioning.ShownDialogs<Form>(f => { if (f != host.MainForm) Tests.Commissioning.ShownDialogs<Form>.ButtonOf(f, "No").PerformClick(); }))
+            {
             document.Modified = true;
             host.MainForm.Close();
             Application.DoEvents();
@@ -228,6 +232,7 @@ namespace Tests.Starter
             host.MainForm.Close();
             Application.DoEvents();
             Assert.True(host.MainForm.IsDisposed);
+            }
             Assert.Empty(host.PluginManager.AvailablePlugins);
             Assert.False(Directory.Exists(host.TmpBasePath));
             Assert.True(File.Exists(DirectoryManager.GetFullPath(DirectoryContext.UserDirectory, UserConfigurationManager.UserSettingsFileName)));

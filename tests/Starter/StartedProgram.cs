@@ -2,9 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 
+using CommissioningCommon;
 using ObjectStore.configuration;
 using ObjectStore.dictionary;
 using Starter;
@@ -22,6 +25,10 @@ namespace Tests.Starter
     public static class StartedProgram
     {
         public static readonly string[] Plugins = { "TestPluginA", "TestPluginB" };
+        /// <summary>
+        /// The MPXPro plug-in, its folder as the build puts it beside the program.
+        /// </summary>
+        public const string MPXPro = "CommissioningMPXPro";
 
         private static StarterHost host;
 
@@ -54,6 +61,12 @@ namespace Tests.Starter
                     "<item name=\"" + name + ".ID_HELLO\" text=\"%TEST.HELLO%\"/><event name=\"Click\" method=\"Menu_Click\"/></ToolBar></IDEComponents>" +
                     "<dictionary type=\"EXTERNAL\" file=\"" + name + ".xml\"><section name=\"TEST\"><item name=\"HELLO\" value=\"Hello\"/></section></dictionary></Manifest>");
 
+            CopyFolder(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, MPXPro), Path.Combine(programFolder, MPXPro));
+            // Its driver's native stand-in, as Tests.Devices loads it (the runner's shadow copy).
+            Tests.Devices.NativeStandIns.Load();
+            // The assembly the MPXPro manifest names (../Framework.dll): the one already loaded.
+            File.Copy(typeof(CommissioningMPXPro.MPXProPlugin).Assembly.Location, Path.Combine(programFolder, "Framework.dll"));
+
             BaseSupport support = new Support();
             OTEnvironment.APP_NAME = support.ApplicationName;
             NameValueCollection settings = new NameValueCollection();
@@ -63,10 +76,42 @@ namespace Tests.Starter
             StarterEnvironment.Configure(programFolder, settings);
             LocalizedDictionary dictionary = StarterEnvironment.LoadDictionary(AppDomain.CurrentDomain.BaseDirectory);
 
-            StarterHost started = Program.Start(support, dictionary);
-            started.MainForm.Show();
-            Application.DoEvents();
-            return started;
+            // A new process: no plug-in has asked the user which device to work with yet. The
+            // user answers MPXPro, and starts a new project on its welcome screen.
+            typeof(PlugInSelector).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            PlugInSelector.pluginSelectorInstance.Init(Plugins.Concat(new[] { MPXPro }).ToList(),
+                Plugins.Concat(new[] { MPXPro }).Select(p => (Image)new Bitmap(16, 16)).ToList(), Plugins.Concat(new[] { MPXPro }).ToList(), "Select device to work with");
+            EventHandler user = delegate
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
+                {
+                    if (form is PlugInSelector)
+                        form.Controls.Find("pnlPlugins", true)[0].Controls.OfType<Button>().Single(b => (string)b.Tag == MPXPro).PerformClick();
+                    else if (form is WelcomeScreen)
+                        ((Button)form.Controls.Find("btnNew", true)[0]).PerformClick();
+                }
+            };
+            Application.Idle += user;
+            try
+            {
+                StarterHost started = Program.Start(support, dictionary);
+                started.MainForm.Show();
+                Application.DoEvents();
+                return started;
+            }
+            finally
+            {
+                Application.Idle -= user;
+            }
+        }
+
+        private static void CopyFolder(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (string file in Directory.GetFiles(from))
+                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+            foreach (string folder in Directory.GetDirectories(from))
+                CopyFolder(folder, Path.Combine(to, Path.GetFileName(folder)));
         }
 
         public static T Plugin<T>(string name) where T : class

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 using CommissioningCommon;
 using CommissioningMPXPro.Common;
-using CommissioningMPXPro.Config;
+using static CommissioningMPXPro.Config;
 using File2CFHelper.HighLevel;
 using GUIEngine.WorkBench;
 using GUIEngine.WorkBench.DocumentContainer;
@@ -1279,6 +1279,47 @@ namespace CommissioningMPXPro.Commissioning
             {
                 plugin.Driver.Disconnect_Device((uint)ConfigStore.CommunicationAddress, false);
             }
+            plugin.SetOnLine(false);
+            bWorking = false;
+            return retValue;
+        }
+
+        /// <summary>
+        /// Writes every bank, in key order, to the destination and stops at the first that fails;
+        /// the variables are flushed only when all were written. The link is closed after every
+        /// outcome.
+        /// </summary>
+        private bool WriteAll(Store.DataOption dest)
+        {
+            if (bWorking)
+                return false;
+            bWorking = true;
+            bool retValue = false;
+            RetInitDevice InitValue = InitDevice(false, dest);
+            switch (InitValue)
+            {
+                case CommissioningDocument.RetInitDevice.Ok:
+                    retValue = true;
+                    foreach (int key in ConfigStore.Banks.Keys)
+                    {
+                        if (!WriteSingleBank(key, dest))
+                        {
+                            retValue = false;
+                            break;
+                        }
+                    }
+                    if (retValue)
+                        this.plugin.Driver.Flush_Variables();
+                    break;
+                case CommissioningDocument.RetInitDevice.InvalidCom:
+                case CommissioningDocument.RetInitDevice.NothingDone:
+                    retValue = true;
+                    break;
+                default:
+                    retValue = false;
+                    break;
+            }
+            plugin.Driver.Disconnect_Device((uint)ConfigStore.CommunicationAddress, false);
             plugin.SetOnLine(false);
             bWorking = false;
             return retValue;

@@ -114,8 +114,8 @@ namespace CommissioningMPXPro.Commissioning
             this.modelSelection.Name = "modelSelection";
             this.modelSelection.Size = new Size(300, 161);
             this.modelSelection.TabIndex = 0;
-            this.modelSelection.OnUnSelected += new OnUnSelectedDelegate(this.modelSelection_OnUnSelected);
-            this.modelSelection.OnSelected += new OnSelectedDelegate(this.modelSelection_OnSelected);
+            this.modelSelection.OnUnSelected += new ModelSelection.OnUnSelectedDelegate(this.modelSelection_OnUnSelected);
+            this.modelSelection.OnSelected += new ModelSelection.OnSelectedDelegate(this.modelSelection_OnSelected);
             // 
             // ModelSelectionForm
             // 

@@ -6,21 +6,49 @@ using GUIEngine.WorkBench.ControlContainer.ListTable.Events;
 using GUIEngine.WorkBench.ControlContainer.ListTable.Models;
 using GUIEngine.WorkBench.ControlContainer.ListTable.Renderers;
 using CommissioningCommon;
-using CommissioningMPXPro.Config;
-using CommissioningMPXPro.Bank;
-using CommissioningMPXPro.File2CF;
-using CommissioningMPXPro.VarArray;
+using static CommissioningMPXPro.Config;
 using System.Threading;
 using System.IO;
 using File2CFHelper.HighLevel;
-using CommissioningMPXPro.VarManager;
 using ObjectStore;
+using ObjectStore.ui;
 using System.Drawing;
 
 namespace CommissioningMPXPro.Commissioning
 {	
 	public class VarListCommissioningControl : VarListControl
 	{
+		/// <summary>
+		/// The steps of a fill that FillTableReal hands to the control's thread.
+		/// </summary>
+		private enum Actions
+		{
+		    CLEAR,
+		    ADD_ROW,
+		    RENDER_END
+		}
+
+		private delegate void PerformActionDelegate(Actions action, int index, int total, Row row);
+
+		/// <summary>
+		/// On the control's thread: a fill starts on an empty grid, each row it builds is added, and the grid is drawn at its end.
+		/// </summary>
+		private void PerformAction(Actions action, int index, int total, Row row)
+		{
+		    switch (action)
+		    {
+		        case Actions.CLEAR:
+		            tableModel.Rows.Clear();
+		            break;
+		        case Actions.ADD_ROW:
+		            tableModel.Rows.Add(row);
+		            break;
+		        case Actions.RENDER_END:
+		            table.Invalidate();
+		            break;
+		    }
+		}
+
 		//MPX PRO
 		private const int TABLE_NAME_INDEX = 0;
 		private const int TABLE_DESCRIPTION_INDEX = 1;
@@ -218,7 +246,7 @@ namespace CommissioningMPXPro.Commissioning
             Image imgCross = plugin.Images[ImageStore.ImageListEnum.SMALL_EMPTY];
             Image imgCheckmark = plugin.Images[ImageStore.ImageListEnum.SMALL_CHECKMARK];
 
-            List<string> childOfSelectedRead = (varManager as VarManager.VarManager).GetChilds(var.Father);
+            List<string> childOfSelectedRead = (varManager as VarManager).GetChilds(var.Father);
 			foreach( Row row in tableModel.Rows )
 			{
 				String variable = row.Cells[ table.GetInternalIndex(TABLE_NAME_INDEX) ].Text;
@@ -264,7 +292,7 @@ namespace CommissioningMPXPro.Commissioning
             Image imgCross = plugin.Images[ImageStore.ImageListEnum.SMALL_EMPTY];
             Image imgCheckmark = plugin.Images[ImageStore.ImageListEnum.SMALL_CHECKMARK];
 
-            List<string> childOfSelectedRead = (varManager as VarManager.VarManager).GetChilds(var.Father);
+            List<string> childOfSelectedRead = (varManager as VarManager).GetChilds(var.Father);
 			foreach( Row row in tableModel.Rows )
 			{
 				String variable = row.Cells[ table.GetInternalIndex(TABLE_NAME_INDEX) ].Text;
@@ -292,7 +320,7 @@ namespace CommissioningMPXPro.Commissioning
             Image imgCross = plugin.Images[ImageStore.ImageListEnum.SMALL_EMPTY];
             Image imgCheckmark = plugin.Images[ImageStore.ImageListEnum.SMALL_CHECKMARK];
 
-            List<string> childOfSelectedRead = (varManager as VarManager.VarManager).GetChilds(var.Father);
+            List<string> childOfSelectedRead = (varManager as VarManager).GetChilds(var.Father);
 			foreach( Row row in tableModel.Rows )
 			{
 				String variable = row.Cells[ table.GetInternalIndex(TABLE_NAME_INDEX) ].Text;
@@ -323,7 +351,7 @@ namespace CommissioningMPXPro.Commissioning
             Image img;
             string toolTip;
 
-            List<string> childOfSelectedRead = (varManager as VarManager.VarManager).GetChilds(var.Father);
+            List<string> childOfSelectedRead = (varManager as VarManager).GetChilds(var.Father);
 			foreach( Row row in tableModel.Rows )
 			{
 				String variable = row.Cells[ table.GetInternalIndex(TABLE_NAME_INDEX) ].Text;
@@ -1415,8 +1443,8 @@ namespace CommissioningMPXPro.Commissioning
 			
 			if (destination != bank)
 			{
-				Bank.Bank.CopyBank(ConfigStore.Banks[destination], ConfigStore.Banks[bank]);
-				VarArray.VarArray.SetToVarManager(ConfigStore.Banks[bank], varManager, false, true);
+				Bank.CopyBank(ConfigStore.Banks[destination], ConfigStore.Banks[bank]);
+				VarArray.SetToVarManager(ConfigStore.Banks[bank], varManager, false, true);
 				FillTable(); 
 			}
 		}
@@ -1424,7 +1452,7 @@ namespace CommissioningMPXPro.Commissioning
 		private void itemSetup_Click( Object sender , EventArgs e )
 		{
 			string setup = (string) ((ToolStripMenuItem) sender).Tag;			
-			VarArray.VarArray.SetToVarManager( ConfigStore.Setups[setup] , varManager , false , true );
+			VarArray.SetToVarManager( ConfigStore.Setups[setup] , varManager , false , true );
 			FillTable(); 
 		}
 
@@ -1708,7 +1736,7 @@ namespace CommissioningMPXPro.Commissioning
 														}
 
 														//si mette il .2cf 
-														IVarManager secondaryVM = new VarManager.VarManager(file, fileCD, fileCT, "", drv);
+														IVarManager secondaryVM = new VarManager(file, fileCD, fileCT, "", drv);
 
 														//si lanciano le impostazioni del .2cf sul plugin
 														plug.SetPacketSize(file, Config.Store.DataOption.Model);

@@ -1,5 +1,3 @@
-using NSPluginCommon;
-using NSGUIEngine;
 
 namespace DriverMPXPro
 {

@@ -808,7 +808,7 @@ namespace CommissioningMPXPro.HomePage
                         Config.ConfigStore.BanksNR = 1; // 1 banco di base sempre valido
                         Config.ConfigStore.NeedReadAll = false;
                         Config.ConfigStore.File2CFPath = cf;
-                        Config.ConfigStore.File2CDPath = cf.ToLower().Replace(".2cf", ".2cd");
+                        Config.ConfigStore.File2CDPath = System.IO.Path.ChangeExtension(cf, ".2cd");
 
                         if (!updating)
                         {
@@ -1037,7 +1037,7 @@ namespace CommissioningMPXPro.HomePage
                                         return false;
                                     }
 
-                                    VarManager tmpVarManager = plugin.VarManager;
+                                    VarManager tmpVarManager = (VarManager)plugin.VarManager;
                                     foreach (VariableData var in tmpVarManager.GetVariables().Values)
                                     {
                                         int address = Config.ConfigStore.GetAddress(var);
@@ -1619,7 +1619,7 @@ namespace CommissioningMPXPro.HomePage
             this.usrSearch.Name = "usrSearch";
             this.usrSearch.Size = new System.Drawing.Size(398, 283);
             this.usrSearch.TabIndex = 0;
-            this.usrSearch.OnSelected += new OnSelectedDelegate(this.usrSearch_OnSelected);
+            this.usrSearch.OnSelected += new ModelSelection.OnSelectedDelegate(this.usrSearch_OnSelected);
             // 
             // lblFW
             // 

@@ -5,7 +5,7 @@ namespace CommissioningMPXPro.HomePage
     using System.Drawing;
     using System.Windows.Forms;
     using CommissioningCommon;
-    using Config;
+    using static Config;
 
     /// <summary>
     /// Cascading picker: family, then class, then firmware, then model. Each choice clears and

@@ -22,6 +22,37 @@ namespace CommissioningMPXPro.Setups
     public class VarListSetupControl : VarListControl
     {
         /// <summary>
+        /// The steps of a fill that FillTableReal hands to the control's thread.
+        /// </summary>
+        private enum Actions
+        {
+            ShowTable,
+            AddRow,
+            ShowFinish
+        }
+
+        private delegate void PerformActionDelegate(Actions action, int index, int total, Row row);
+
+        /// <summary>
+        /// On the control's thread: a fill starts on an empty grid, each row it builds is added, and the grid is drawn at its end.
+        /// </summary>
+        private void PerformAction(Actions action, int index, int total, Row row)
+        {
+            switch (action)
+            {
+                case Actions.ShowTable:
+                    tableModel.Rows.Clear();
+                    break;
+                case Actions.AddRow:
+                    tableModel.Rows.Add(row);
+                    break;
+                case Actions.ShowFinish:
+                    table.Invalidate();
+                    break;
+            }
+        }
+
+        /// <summary>
         /// These values must match the order of columnModel.Columns.Add calls in InitTable. Cell
         /// lookups pass them through table.GetInternalIndex, which handles columns the user has
         /// reordered on screen.

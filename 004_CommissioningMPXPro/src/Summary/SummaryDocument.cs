@@ -11,7 +11,6 @@ using GUIEngine.WorkBench.ControlEventArgs;
 using ObjectStore.state;
 using ObjectStore;
 
-using DotNetMagic2005.UserInterface;
 using CommissioningCommon;
 
 namespace CommissioningMPXPro.Summary
@@ -232,7 +231,7 @@ namespace CommissioningMPXPro.Summary
             UpdateView();
         }
 
-        public void EnableHelp(Help help)
+        public void EnableHelp(CommissioningCommon.Help help)
         {
             Util.LogIt(Util.LogLevel.DEBUG, "CommissioningDocument.EnableHelp");
             help.EnablePanelHelp((Panel)this);

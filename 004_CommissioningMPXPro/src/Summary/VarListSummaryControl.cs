@@ -17,6 +17,37 @@ namespace CommissioningMPXPro.Summary
     /// </summary>
     public class VarListSummaryControl : VarListControl
     {
+        /// <summary>
+        /// The steps of a fill that FillTableReal hands to the control's thread.
+        /// </summary>
+        private enum Actions
+        {
+            FillStart,
+            FillItem,
+            FillStop
+        }
+
+        private delegate void PerformActionDelegate(Actions action, int index, int total, Row row);
+
+        /// <summary>
+        /// On the control's thread: a fill starts on an empty grid, each row it builds is added, and the grid is drawn at its end.
+        /// </summary>
+        private void PerformAction(Actions action, int index, int total, Row row)
+        {
+            switch (action)
+            {
+                case Actions.FillStart:
+                    tableModel.Rows.Clear();
+                    break;
+                case Actions.FillItem:
+                    tableModel.Rows.Add(row);
+                    break;
+                case Actions.FillStop:
+                    table.Invalidate();
+                    break;
+            }
+        }
+
         private const int TABLE_NAME_INDEX = 0;
 
         private System.ComponentModel.IContainer components;

@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using CommissioningCommon;
 using File2CFHelper.HighLevel;
-using File2CFHelper.HighLevel.DataType;
-using Config;
+using static CommissioningMPXPro.Config;
 using MpxProUploadFW;
 
 namespace CommissioningMPXPro.Upload
@@ -879,7 +878,7 @@ namespace CommissioningMPXPro.Upload
                             pbJobProgress.Value = 0;
                             return false;
                         }
-                        banks[i].AddVariable(new MpxProUploadFW.VarArray.Variable(name, data.ReadValue, data.ReadVisibility, data.ReadUploadability, data.ReadFirstStartup));
+                        banks[i].AddVariable(new VarArray.Variable(name, data.ReadValue, data.ReadVisibility, data.ReadUploadability, data.ReadFirstStartup));
                         // idx is taken before it is incremented, so the bar never reaches 100. For
                         // example, with 200 variables the last step shows 199*100/200 = 99.
                         pbJobProgress.Value = ((idx++) * 100) / max;
@@ -899,6 +898,53 @@ namespace CommissioningMPXPro.Upload
             }
             this.DisconnectFromFile();
             return true;
+        }
+
+        /// <summary>
+        /// Writes each bank read from the file to the same config set of the destination, every
+        /// variable in the manager's write order, then flushes. It fails on the first bank or
+        /// variable that cannot be written.
+        /// </summary>
+        private bool Upload_WriteBanks(DeviceType device, string comPort, Bank[] banks)
+        {
+            string fw = "", hw = "", comment = "";
+            // The model file is read again on connecting, so the destination's packet size and
+            // checksum are set before the write.
+            if (!this.ConnectToDevice(device, comPort, true, ref fw, ref hw, ref comment))
+            {
+                lblAdvice.Text = comment;
+                pbJobProgress.Style = ProgressBarStyle.Blocks;
+                pbJobProgress.Value = 0;
+                return false;
+            }
+            pbJobProgress.Style = ProgressBarStyle.Blocks;
+            for (int i = 0; i < banks.Length; i++)
+            {
+                lblAdvice.Text = string.Format(T.Get("%UPLOAD.WRITING%", "Writing to destination (Bank {0}/{1}) ..."), i + 1, banks.Length);
+                if (plugin.Driver.Set_Current_ConfigSet((byte)i) != 0)
+                    return FailWriting();
+                VarArray.SetToVarManager(banks[i], varManager, false, true);
+                List<string> names = varManager.GetSortedVariablesForWrite(null);
+                for (int idx = 0; idx < names.Count; idx++)
+                {
+                    if (!varManager.WriteVariableValue(names[idx]))
+                        return FailWriting();
+                    pbJobProgress.Value = (idx * 100) / names.Count;
+                    Application.DoEvents();
+                }
+            }
+            if (plugin.Driver.Flush_Variables() != 0)
+                return FailWriting();
+            this.DisconnectFromDevice();
+            return true;
+        }
+
+        private bool FailWriting()
+        {
+            lblAdvice.Text = T.Get("%UPLOAD.FAILWRITE%", "Fail Writing Destination");
+            pbJobProgress.Style = ProgressBarStyle.Blocks;
+            pbJobProgress.Value = 0;
+            return false;
         }
 
         private bool Upload_CheckEnoughRoomOnDevice(int sourceNr, int destNr)

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using CommissioningCommon;
 using GUIEngine.WorkBench.ControlEventArgs;
 using System.Drawing;
-using CommissioningMPXPro.Config;
+using static CommissioningMPXPro.Config;
 using MpxProUploadFW.Steps;
 
 namespace CommissioningMPXPro.UploadFW
@@ -185,7 +185,7 @@ namespace CommissioningMPXPro.UploadFW
         {
         }
 
-        public void EnableHelp(Help help)
+        public void EnableHelp(CommissioningCommon.Help help)
         {
             help.EnablePanelHelp(this);
         }
@@ -320,7 +320,7 @@ namespace CommissioningMPXPro.UploadFW
         }
 
         /// <summary>
-        /// Ports can be edited only while the wizard sits at Init. Before any step that talks to
+        /// Ports can be edited only while the wizard sits at SelectFW. Before any step that talks to
         /// the device, the latest configured ports are pushed into the wizard and the grid entries
         /// are locked, so a port cannot change under a running upload.
         /// </summary>
@@ -328,12 +328,12 @@ namespace CommissioningMPXPro.UploadFW
         {
             switch (stepTo)
             {
-                case StepsEnum.Init:
+                case StepsEnum.SelectFW:
                     EnablePortChange(true);
                     break;
-                case StepsEnum.FindCanaliser:
-                case StepsEnum.GetSwVersion:
-                case StepsEnum.ConnectToMPX:
+                case StepsEnum.Scan:
+                case StepsEnum.Upload:
+                case StepsEnum.Verify:
                     UpdatePort();
                     EnablePortChange(false);
                     break;

@@ -5,6 +5,9 @@ using System.Windows.Forms;
 
 using GUIEngine;
 using CONSTANTS = GUIEngine.WorkBench.ControlContainer.CONSTANTS;
+using IControlItem = GUIEngine.WorkBench.ControlContainer.IControlItem;
+using IControlItem_GroupBar = GUIEngine.WorkBench.ControlContainer.IControlItem_GroupBar;
+using IControlItem_ImageList = GUIEngine.WorkBench.ControlContainer.IControlItem_ImageList;
 using GUIEngine.WorkBench.MenuContainer;
 using ObjectStore.xml;
 using Plugin;
@@ -21,7 +24,9 @@ namespace Starter
     ///     &lt;separator/&gt;
     ///     &lt;event name="Click" method="Menu_Click"/&gt;
     ///   &lt;/MenuBar&gt;
-    ///   &lt;Control name="..." text="..." type="ListView|TreeView|GroupBar|ImageList|PropertyGrid|..." [context="..."]&gt;
+    ///   &lt;Control name="..." text="..." type="ListView|TreeView|GroupBar|ImageList|PropertyGrid|..." [context="..."] [visible="true"]&gt;
+    ///     [&lt;image key="..." file="..."/&gt;]  (ImageList)
+    ///     [&lt;group text="..." tag="..."&gt; &lt;item text="..." tag="..."/&gt; &lt;/group&gt;]  (GroupBar)
     ///     &lt;event name="..." method="..."/&gt;
     ///   &lt;/Control&gt;
     /// &lt;/IDEComponents&gt;
@@ -38,6 +43,8 @@ namespace Starter
         private const string ITEM = "item";
         private const string SEPARATOR = "separator";
         private const string EVENT = "event";
+        private const string IMAGE = "image";
+        private const string GROUP = "group";
         private static readonly string[] BARS = { "MenuBar", "ToolBar", "PopupMenu" };
         private static readonly short[] BAR_TYPES = { GlobalDefinitions.GUIE_MENUITEM_MENUBAR, GlobalDefinitions.GUIE_MENUITEM_TOOLBAR, GlobalDefinitions.GUIE_MENUITEM_POPUPMENU };
 
@@ -62,6 +69,35 @@ namespace Starter
                 {
                     CONSTANTS.CONTROLS type = (CONSTANTS.CONTROLS)Enum.Parse(typeof(CONSTANTS.CONTROLS), node.getAttribute("type", string.Empty), true);
                     engine.WorkBench.ControlContainer.Add(name, text, nodeContext, (short)type);
+                    AddContents(engine.WorkBench.ControlContainer.Search(name), node, localPath);
+                    // A docked control is hidden until shown (then its context's saved layout keeps it).
+                    if (node.getAttribute("visible", string.Empty) == "true")
+                        engine.WorkBench.ControlContainer.ShowControlWithoutRefresh(name);
+                }
+            }
+        }
+
+        /// <summary>
+        /// An image list's images (each a file of the plug-in's folder under its key) and a group
+        /// bar's groups with their items (each with its tag, what the plug-in's handlers receive).
+        /// </summary>
+        private static void AddContents(IControlItem control, IXMLNode node, string localPath)
+        {
+            IControlItem_ImageList list = control as IControlItem_ImageList;
+            if (list != null)
+            {
+                foreach (IXMLNode image in node.GetNodesEnumerator(IMAGE))
+                    list.AddBitmap(Path.Combine(localPath, image.getAttribute("file", string.Empty)), image.getAttribute("key", string.Empty));
+            }
+            IControlItem_GroupBar bar = control as IControlItem_GroupBar;
+            if (bar != null)
+            {
+                foreach (IXMLNode group in node.GetNodesEnumerator(GROUP))
+                {
+                    string groupText = group.getAttribute("text", string.Empty);
+                    bar.AddGroupBarTab(groupText, group.getAttribute("tag", string.Empty));
+                    foreach (IXMLNode item in group.GetNodesEnumerator(ITEM))
+                        bar.AddGroupBarTabItem(groupText, item.getAttribute("text", string.Empty), -1, item.getAttribute("tag", string.Empty));
                 }
             }
         }
