@@ -24,7 +24,7 @@ namespace Starter
     ///     &lt;separator/&gt;
     ///     &lt;event name="Click" method="Menu_Click"/&gt;
     ///   &lt;/MenuBar&gt;
-    ///   &lt;Control name="..." text="..." type="ListView|TreeView|GroupBar|ImageList|PropertyGrid|..." [context="..."]&gt;
+    ///   &lt;Control name="..." text="..." type="ListView|TreeView|GroupBar|ImageList|PropertyGrid|..." [context="..."] [visible="true"]&gt;
     ///     [&lt;image key="..." file="..."/&gt;]  (ImageList)
     ///     [&lt;group text="..." tag="..."&gt; &lt;item text="..." tag="..."/&gt; &lt;/group&gt;]  (GroupBar)
     ///     &lt;event name="..." method="..."/&gt;
@@ -70,6 +70,9 @@ namespace Starter
                     CONSTANTS.CONTROLS type = (CONSTANTS.CONTROLS)Enum.Parse(typeof(CONSTANTS.CONTROLS), node.getAttribute("type", string.Empty), true);
                     engine.WorkBench.ControlContainer.Add(name, text, nodeContext, (short)type);
                     AddContents(engine.WorkBench.ControlContainer.Search(name), node, localPath);
+                    // A docked control is hidden until shown (then its context's saved layout keeps it).
+                    if (node.getAttribute("visible", string.Empty) == "true")
+                        engine.WorkBench.ControlContainer.ShowControlWithoutRefresh(name);
                 }
             }
         }
