@@ -316,6 +316,35 @@ namespace Tests.EvdEvo
             return Descendants(page).Where(c => c.Visible && (c is Label || c is RadioButton) && c.Text != "").Select(c => c.Text).ToArray();
         }
 
+        /// <summary>
+        /// The user gives address 0 in the property grid and answers the warnings with OK. The
+        /// warnings' texts, and the address then kept.
+        /// </summary>
+        public string[] AddressZero()
+        {
+            List<string> warnings = new List<string>();
+            for (int i = 0; i < 2; i++)
+                WhenShown<Form>(f =>
+                {
+                    warnings.Add(f.Text);
+                    Descendants(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "OK").PerformClick();
+                });
+            ChangeProperty(EvdEvoPlugin.PROPADDRESS, 0);
+            answers.Clear();
+            return warnings.Concat(new[] { ConfigStore.CommunicationAddress.ToString() }).ToArray();
+        }
+
+        /// <summary>The user opens EVD Evolution help, About: the window's texts.</summary>
+        public string[] About()
+        {
+            MenuItem(Plugin + ".ID_MAIN_ABOUT").PerformClick();
+            Application.DoEvents();
+            AboutForm about = Application.OpenForms.OfType<AboutForm>().Single();
+            string[] texts = new[] { about.Text }.Concat(Descendants(about).OfType<Label>().Select(l => l.Text)).ToArray();
+            about.Close();
+            return texts;
+        }
+
         /// <summary>A cell of the device, read with a driver of its own once the program has let go of it.</summary>
         private static uint DeviceCell(string port, int address, int cell)
         {

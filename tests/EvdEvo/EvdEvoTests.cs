@@ -150,6 +150,30 @@ namespace Tests.EvdEvo
         }
 
         [Fact]
+        public void AddressZeroIsWarnedOnceAndKeptWhenTheUserAgrees()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+
+            string[] address = program.AddressZero();
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "Warning. Broadcast/Invalid adddress!", "0" }, address);
+        }
+
+        [Fact]
+        public void AboutShowsThePluginsAndItsDriversVersions()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] about = program.About();
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Contains("PRIBERO EvdEvo Manager Version 1.0", about);
+            Assert.Contains("PRIBERO Virtual Parameter Manager (VPM) Version 1.0.0", about);
+        }
+
+        [Fact]
         public void AWorkspaceWithoutTheToolsOwnEntriesOpens()
         {
             EvdEvoProgram program = EvdEvoProgram.Instance;
