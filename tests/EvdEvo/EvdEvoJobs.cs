@@ -334,6 +334,19 @@ namespace Tests.EvdEvo
             return warnings.Concat(new[] { ConfigStore.CommunicationAddress.ToString() }).ToArray();
         }
 
+        /// <summary>
+        /// The user saves the workspace under a new name (Save workspace as...), then opens it again:
+        /// the tool's own entries it holds, as the open file reads them.
+        /// </summary>
+        public string[] SaveWorkspaceAsAndOpen(string file)
+        {
+            WhenShown<Form>(f => AnswerFileDialog(f, file));
+            MenuItem(Plugin + ".ID_MAIN_SAVEAS").PerformClick();
+            Application.DoEvents();
+            OpenWorkspace(file);
+            return ConfigStore.File2CW.Customs.Values.Select(c => c.App + "." + c.Name + "=" + c.Value).OrderBy(c => c).ToArray();
+        }
+
         /// <summary>The user opens EVD Evolution help, About: the window's texts.</summary>
         public string[] About()
         {

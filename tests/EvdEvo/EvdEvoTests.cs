@@ -174,6 +174,20 @@ namespace Tests.EvdEvo
         }
 
         [Fact]
+        public void AWorkspaceSavedAsIsOpenedWithTheToolsEntries()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "evdevo-" + System.Guid.NewGuid().ToString("N") + ".2cw");
+
+            string[] customs = program.SaveWorkspaceAsAndOpen(file);
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "EvdEvo.AccessLevel", "EvdEvo.Autologon", "EvdEvo.ModelName" }, customs.Select(c => c.Split('=')[0]));
+            Assert.Equal("EvdEvo.AccessLevel=1", customs[0]);
+        }
+
+        [Fact]
         public void AWorkspaceWithoutTheToolsOwnEntriesOpens()
         {
             EvdEvoProgram program = EvdEvoProgram.Instance;
