@@ -4,6 +4,9 @@ using static CommissioningEvdEvo.Config;
 
 namespace CommissioningEvdEvo
 {
+    /// <summary>
+    /// EvdEvo's About box: CommissioningPJEZ.AboutForm over EvdEvo's Config (driver version).
+    /// </summary>
     public class AboutForm : System.Windows.Forms.Form
     {
         private System.ComponentModel.IContainer components;

@@ -3,6 +3,10 @@ using static CommissioningEvdEvo.Config.Store;
 
 namespace CommissioningEvdEvo
 {
+	/// <summary>
+	/// Where to write: CommissioningMPXPro's dialog over EvdEvo's destinations (model file, RS485,
+	/// tLAN) and their ports.
+	/// </summary>
 	public class DeviceDestinationSelection : System.Windows.Forms.Form
 	{
 		private DataDestinationOption destination;

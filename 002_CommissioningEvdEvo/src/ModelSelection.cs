@@ -6,6 +6,11 @@ using System.IO;
 
 namespace CommissioningEvdEvo
 {
+    /// <summary>
+    /// The model picker of EvdEvo's Home page: CommissioningMPXPro.ModelSelection (tied to its
+    /// plug-in's Config.ConfigStore) over EvdEvo's Config, with the namespace's selection
+    /// delegates and the .hex model files.
+    /// </summary>
     public partial class ModelSelection : UserControl
     {
         #region Members

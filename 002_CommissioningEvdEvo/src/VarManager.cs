@@ -12,6 +12,11 @@ using Category = CommissioningCommon.Category;
 
 namespace CommissioningEvdEvo
 {
+    /// <summary>
+    /// EvdEvo's variable manager: CommissioningMPXPro.VarManager's code (tied to its plug-in's
+    /// Config.ConfigStore) over EvdEvo's Config, without the visibility, uploadability and
+    /// first-startup attributes EvdEvo's variables and setups do not have.
+    /// </summary>
     public class VarManager : IVarManager
     {
         int accessLevel = -1;

@@ -7,8 +7,9 @@ namespace CommissioningEvdEvo.Commissioning
     using CommissioningCommon;
 
     /// <summary>
-    /// Dialog that hands back the chosen model name and path. Both stay empty unless OK was
-    /// pressed, so callers should check DialogResult or test for an empty Model.
+    /// Dialog that hands back the chosen model name and path (CommissioningMPXPro's, over EvdEvo's
+    /// ModelSelection). Both stay empty unless OK was pressed, so callers should check
+    /// DialogResult or test for an empty Model.
     /// </summary>
     public class ModelSelectionForm : Form
     {

@@ -16,8 +16,9 @@ using Help = CommissioningCommon.Help;
 namespace CommissioningEvdEvo.Summary
 {
     /// <summary>
-    /// Summary page of the plugin: shows the parameter list, sets the default menu when activated,
-    /// and asks whether to save the project when closing.
+    /// Summary page of the plugin (CommissioningMPXPro.Summary.SummaryDocument over EvdEvoPlugin):
+    /// shows the parameter list, sets the default menu when activated, and asks whether to save
+    /// the project when closing.
     /// </summary>
     public class SummaryDocument : System.Windows.Forms.Panel, IDocumentView, IManagedDocument, IModule, IReadWriteVariable
     {

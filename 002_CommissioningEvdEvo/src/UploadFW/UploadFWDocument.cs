@@ -13,6 +13,10 @@ using MpxProUploadFW.Steps;
 
 namespace CommissioningEvdEvo.UploadFW
 {
+    /// <summary>
+    /// EvdEvo's Upload FW page: CommissioningMPXPro.UploadFW.UploadFWDocument (tied to its plug-in)
+    /// hosting 016's firmware-upload wizard with EvdEvo's RS485 and tLAN ports.
+    /// </summary>
     public class UploadFWDocument : Panel, IDocumentView, IManagedDocument, IModule
     {
         EvdEvoPlugin plugin;
