@@ -358,6 +358,36 @@ namespace Tests.EvdEvo
             return texts;
         }
 
+        /// <summary>
+        /// The user picks a model file as the source on Home, opens the Commissioning page, types a
+        /// new value of variable in its Written cell and writes all to the model file. The file's
+        /// line for the cell at address.
+        /// </summary>
+        public string ModelEditedAndWrittenBack(string file, string variable, string value, int address)
+        {
+            MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
+            Application.DoEvents();
+            Find<RadioButton>(HomePage, "radTxt").PerformClick();
+            WhenShown<Form>(f => AnswerFileDialog(f, file));
+            Find<Button>(HomePage, "btnFilename").PerformClick();
+            Application.DoEvents();
+
+            MenuItem(Plugin + ".ID_MOD_COMMISSIONING").PerformClick();
+            PumpUntil(() => Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Any());
+            Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Single();
+            Find<TabControl>(host.MainForm, "tabPages").SelectedIndex = 1;
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            EditCell(grid, variable, 6, value);
+            WhenShown<DeviceDestinationSelection>(d =>
+            {
+                Find<RadioButton>(d, "radModel").PerformClick();
+                Find<Button>(d, "btnContinue").PerformClick();
+            });
+            Find<Button>(host.MainForm, "btnWriteVar").PerformClick();
+            Application.DoEvents();
+            return System.IO.File.ReadAllLines(file).FirstOrDefault(l => l.StartsWith(address + "="));
+        }
+
         /// <summary>A cell of the device, read with a driver of its own once the program has let go of it.</summary>
         private static uint DeviceCell(string port, int address, int cell)
         {

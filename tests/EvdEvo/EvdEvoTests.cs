@@ -77,6 +77,18 @@ namespace Tests.EvdEvo
             Assert.Equal(new[] { VariableData.WriteStatusOption.NotWrittenForReadback.ToString(), "88" }, written);
         }
 
+        [Fact]
+        public void CommissioningWritesAnEditedValueIntoTheModelFile()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            string file = ModelFile();
+
+            string line = program.ModelEditedAndWrittenBack(file, "SH_SET", "9.9", 8196);
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal("8196=99", line);
+        }
+
         /// <summary>A copy of the shipped model template with these cells changed (address=value).</summary>
         private static string ModelFile(params string[] cells)
         {
