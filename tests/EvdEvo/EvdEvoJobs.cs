@@ -230,13 +230,7 @@ namespace Tests.EvdEvo
             Application.DoEvents();
             ChangeProperty(EvdEvoPlugin.PROPPORTRS485, new CustomComboProperty(port, ConfigStore.GetCOMPorts()));
             ChangeProperty(EvdEvoPlugin.PROPADDRESS, address);
-            Find<RadioButton>(HomePage, "radTxt").PerformClick();
-            WhenShown<Form>(f => AnswerFileDialog(f, file));
-            Find<Button>(HomePage, "btnFilename").PerformClick();
-            Application.DoEvents();
-
-            MenuItem(Plugin + ".ID_MOD_COMMISSIONING").PerformClick();
-            PumpUntil(() => Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Any());
+            ModelOnCommissioning(file);
             WhenShown<DeviceDestinationSelection>(d =>
             {
                 Find<RadioButton>(d, "radRs485").PerformClick();
@@ -365,15 +359,7 @@ namespace Tests.EvdEvo
         /// </summary>
         public string ModelEditedAndWrittenBack(string file, string variable, string value, int address)
         {
-            MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
-            Application.DoEvents();
-            Find<RadioButton>(HomePage, "radTxt").PerformClick();
-            WhenShown<Form>(f => AnswerFileDialog(f, file));
-            Find<Button>(HomePage, "btnFilename").PerformClick();
-            Application.DoEvents();
-
-            MenuItem(Plugin + ".ID_MOD_COMMISSIONING").PerformClick();
-            PumpUntil(() => Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Any());
+            ModelOnCommissioning(file);
             Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Single();
             Find<TabControl>(host.MainForm, "tabPages").SelectedIndex = 1;
             PumpUntil(() => RowOf(Table(grid), variable) >= 0);
@@ -386,6 +372,22 @@ namespace Tests.EvdEvo
             Find<Button>(host.MainForm, "btnWriteVar").PerformClick();
             Application.DoEvents();
             return System.IO.File.ReadAllLines(file).FirstOrDefault(l => l.StartsWith(address + "="));
+        }
+
+        /// <summary>
+        /// On Home the user chooses the model source and picks the file, then opens the
+        /// Commissioning page (Modules, Setup device).
+        /// </summary>
+        private void ModelOnCommissioning(string file)
+        {
+            MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
+            Application.DoEvents();
+            Find<RadioButton>(HomePage, "radTxt").PerformClick();
+            WhenShown<Form>(f => AnswerFileDialog(f, file));
+            Find<Button>(HomePage, "btnFilename").PerformClick();
+            Application.DoEvents();
+            MenuItem(Plugin + ".ID_MOD_COMMISSIONING").PerformClick();
+            PumpUntil(() => Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Any());
         }
 
         /// <summary>A cell of the device, read with a driver of its own once the program has let go of it.</summary>
