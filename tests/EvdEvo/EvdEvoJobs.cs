@@ -1,0 +1,454 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+
+using CommissioningCommon;
+using CommissioningEvdEvo;
+using CommissioningEvdEvo.HomePage;
+using GUIEngine.WorkBench.ControlContainer;
+using GUIEngine.WorkBench.DocumentContainer;
+using static CommissioningEvdEvo.Config;
+
+namespace Tests.EvdEvo
+{
+    /// <summary>The jobs the tests run in the started program's domain.</summary>
+    public partial class EvdEvoProgram
+    {
+        private EvdEvoPlugin EvdEvo
+        {
+            get { return (EvdEvoPlugin)host.PluginManager.AvailablePlugins[Plugin].Instance; }
+        }
+
+        /// <summary>The foreground context, and the Home page's type and visibility, once started.</summary>
+        public string[] Started()
+        {
+            return started;
+        }
+
+        private string[] Home()
+        {
+            IDocumentItem home = host.GUIEngine.WorkBench.DocumentContainer.Search(Plugin + ".Home");
+            return new[] { host.GUIEngine.WorkBench.ForegroundContext, home == null ? "" : home.Document.GetType().FullName, home == null ? "" : ((Control)home.Document).Visible.ToString() };
+        }
+
+        private HomePageDocument HomePage
+        {
+            get { return (HomePageDocument)host.GUIEngine.WorkBench.DocumentContainer.Search(Plugin + ".Home").Document; }
+        }
+
+        /// <summary>
+        /// The user gives the serial port of the RS485 line (the machine's ports: portNames) and the
+        /// device's address in the property grid, then chooses RS485 as the source on Home: the
+        /// device's firmware and hardware are read. The source, the firmware text Home shows, and
+        /// the status bar's.
+        /// </summary>
+        public string[] HomeFromRs485(string[] portNames, string port, int address)
+        {
+            MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
+            Application.DoEvents();
+            ComPortUtility.COM_Port_Utility.PortNames = () => portNames;
+            ChangeProperty(EvdEvoPlugin.PROPPORTRS485, new CustomComboProperty(port, ConfigStore.GetCOMPorts()));
+            ChangeProperty(EvdEvoPlugin.PROPADDRESS, address);
+            Find<RadioButton>(HomePage, "radDirectRs485").PerformClick();
+            Application.DoEvents();
+            return new[] { ConfigStore.DataSource.ToString(), Find<Label>(HomePage, "lblFW").Text, StatusText(Plugin + ".FW") };
+        }
+
+        /// <summary>
+        /// With RS485 as the source the user opens the Commissioning page (Modules, Setup device):
+        /// the link comes up (reported by the driver library's callback), everything is read. The
+        /// user types a new value of variable in its Written cell, writes all, and the page reads
+        /// the device back. Whether all was read, the on-line lamp's text, the variable's status
+        /// once edited, then its Read and Written cells.
+        /// </summary>
+        public string[] CommissioningReadEditWriteReadBack(string variable, string value)
+        {
+            MenuItem(Plugin + ".ID_MOD_COMMISSIONING").PerformClick();
+            IVarManager vars = EvdEvo.VarManager;
+            bool read = PumpUntil(() => vars.GetVariables().Values.All(v => v.ReadStatus == VariableData.ReadStatusOption.OK));
+            string lamp = Find<Control>(host.MainForm, Plugin + ".onLineControl").Controls.OfType<Label>().Single().Text;
+            Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Single();
+            Find<TabControl>(host.MainForm, "tabPages").SelectedIndex = 1;
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+
+            EditCell(grid, variable, 6, value);
+            string edited = vars.GetVarData(variable).WriteStatus.ToString();
+            Find<Button>(host.MainForm, "btnWriteVar").PerformClick();
+            // Read back: the value written is the device's again.
+            PumpUntil(() => vars.GetVarData(variable).WriteStatus == VariableData.WriteStatusOption.OK);
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            return new[] { read.ToString(), lamp, edited, Cell(grid, variable, 4), Cell(grid, variable, 6) };
+        }
+
+        /// <summary>
+        /// The user opens a workspace (EVD Evolution, Open workspace...) and picks the file in the
+        /// file dialog. The workspace's file name and the setups then known.
+        /// </summary>
+        public string[] OpenWorkspace(string file)
+        {
+            WhenShown<Form>(f => AnswerFileDialog(f, file));
+            MenuItem(Plugin + ".ID_MAIN_OPEN_WS").PerformClick();
+            Application.DoEvents();
+            return new[] { System.IO.Path.GetFileName(ConfigStore.File2CWPath), string.Join(", ", ConfigStore.Setups.Keys.OrderBy(k => k)) };
+        }
+
+        /// <summary>The user types the file's path in a file dialog and accepts it.</summary>
+        private static void AnswerFileDialog(Form dialog, string file)
+        {
+            Descendants(dialog).OfType<ComboBox>().Single(c => c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown && c.GetType() == typeof(ComboBox)).Text = file;
+            Descendants(dialog).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open" || b.Text.Replace("&", "") == "Save").PerformClick();
+        }
+
+        private static IEnumerable<Control> Descendants(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in Descendants(child))
+                    yield return grandChild;
+            }
+        }
+
+        private ToolStripMenuItem MenuItem(string name)
+        {
+            return All(host.MainForm.MainMenuStrip.Items).Single(i => i.Name == name);
+        }
+
+        private static IEnumerable<ToolStripMenuItem> All(ToolStripItemCollection items)
+        {
+            foreach (ToolStripMenuItem item in items.OfType<ToolStripMenuItem>())
+            {
+                yield return item;
+                foreach (ToolStripMenuItem child in All(item.DropDownItems))
+                    yield return child;
+            }
+        }
+
+        private static GUIEngine.WorkBench.ControlContainer.ListTable.Models.Table Table(Control grid)
+        {
+            return grid.Controls.OfType<GUIEngine.WorkBench.ControlContainer.ListTable.Models.Table>().Single();
+        }
+
+        private static int RowOf(GUIEngine.WorkBench.ControlContainer.ListTable.Models.Table table, string variable)
+        {
+            int name = table.GetInternalIndex(0);
+            for (int i = 0; i < table.TableModel.Rows.Count; i++)
+                if (table.TableModel.Rows[i].Cells[name].Text == variable)
+                    return i;
+            return -1;
+        }
+
+        /// <summary>The text of a variable's cell in the column at that position as added.</summary>
+        private static string Cell(Control grid, string variable, int column)
+        {
+            GUIEngine.WorkBench.ControlContainer.ListTable.Models.Table table = Table(grid);
+            return table.TableModel.Rows[RowOf(table, variable)].Cells[table.GetInternalIndex(column)].Text;
+        }
+
+        /// <summary>The user double-clicks the cell, types the text and presses Enter.</summary>
+        private static void EditCell(Control grid, string variable, int column, string text)
+        {
+            GUIEngine.WorkBench.ControlContainer.ListTable.Models.Table table = Table(grid);
+            Type type = typeof(GUIEngine.WorkBench.ControlContainer.ListTable.Models.Table);
+            System.Drawing.Rectangle r = (System.Drawing.Rectangle)type.GetMethod("CellRect", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+                .Invoke(table, new object[] { RowOf(table, variable), table.GetInternalIndex(column) });
+            System.Drawing.Point p = new System.Drawing.Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+            foreach (string step in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+                Mouse(table, step, p, 1);
+            foreach (string step in new[] { "OnMouseDown", "OnMouseUp", "OnMouseDoubleClick" })
+                Mouse(table, step, p, 2);
+            table.Controls.OfType<TextBox>().Single(b => b.Visible).Text = text;
+            Message msg = Message.Create(table.Handle, 0x100, (System.IntPtr)(int)Keys.Enter, System.IntPtr.Zero);
+            Keys key = Keys.Enter;
+            type.GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(table, new object[] { msg, key });
+            Application.DoEvents();
+        }
+
+        /// <summary>The user clicks the check box (as its mouse click raises Click).</summary>
+        private static void Click(CheckBox box)
+        {
+            typeof(CheckBox).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { EventArgs.Empty });
+        }
+
+        private static void Mouse(Control control, string step, System.Drawing.Point p, int clicks)
+        {
+            typeof(Control).GetMethod(step, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, clicks, p.X, p.Y, 0) });
+        }
+
+        /// <summary>
+        /// The user has given the RS485 line's device address in the property grid, gives the tLAN
+        /// port and chooses tLAN as the source on Home (its device answers at address 1). The
+        /// source, the firmware text Home shows, and the address the property grid then shows.
+        /// </summary>
+        public string[] HomeFromTlan(string port, int rs485Address)
+        {
+            MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
+            Application.DoEvents();
+            ChangeProperty(EvdEvoPlugin.PROPADDRESS, rs485Address);
+            ChangeProperty(EvdEvoPlugin.PROPPORTTLAN, new CustomComboProperty(port, ConfigStore.GetCOMPorts()));
+            Find<RadioButton>(HomePage, "radDirectTLan").PerformClick();
+            Application.DoEvents();
+            return new[] { ConfigStore.DataSource.ToString(), Find<Label>(HomePage, "lblFW").Text, EvdEvo.PropertyGrid.GetPropertyValue(EvdEvoPlugin.PROPADDRESS).ToString() };
+        }
+
+        /// <summary>
+        /// With the RS485 line's port and address given, the user opens Upload (group bar), picks
+        /// a model file, uploads it and chooses RS485 as the destination. The page's message, and
+        /// the cell of the device at address then read back from the device.
+        /// </summary>
+        public string[] UploadToRs485(string file, string port, int address, int cell)
+        {
+            MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
+            ChangeProperty(EvdEvoPlugin.PROPPORTRS485, new CustomComboProperty(port, ConfigStore.GetCOMPorts()));
+            ChangeProperty(EvdEvoPlugin.PROPADDRESS, address);
+            ClickGroupBarItem(6);
+            Control upload = (Control)host.GUIEngine.WorkBench.DocumentContainer.Search(Plugin + ".Upload").Document;
+            Find<ComboBox>(upload, "cbxTxtPath").Text = file;
+            WhenShown<DeviceDestinationSelection>(d =>
+            {
+                Find<RadioButton>(d, "radRs485").PerformClick();
+                Find<Button>(d, "btnContinue").PerformClick();
+            });
+            Find<Button>(upload, "btnUpload").PerformClick();
+            Application.DoEvents();
+            return new[] { Find<Label>(upload, "lblAdvice").Text, DeviceCell(port, address, cell).ToString() };
+        }
+
+        /// <summary>
+        /// With the RS485 line's port and address given, the user picks a model file as the source
+        /// on Home (Device Model Template, then the file), opens the Commissioning page and writes
+        /// all, choosing RS485 as the destination. The written status of the variable, and the
+        /// device's cell then read back from the device.
+        /// </summary>
+        public string[] ModelWrittenToRs485(string file, string port, int address, string variable, int cell)
+        {
+            MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
+            Application.DoEvents();
+            ChangeProperty(EvdEvoPlugin.PROPPORTRS485, new CustomComboProperty(port, ConfigStore.GetCOMPorts()));
+            ChangeProperty(EvdEvoPlugin.PROPADDRESS, address);
+            ModelOnCommissioning(file);
+            WhenShown<DeviceDestinationSelection>(d =>
+            {
+                Find<RadioButton>(d, "radRs485").PerformClick();
+                Find<Button>(d, "btnContinue").PerformClick();
+            });
+            Find<Button>(host.MainForm, "btnWriteVar").PerformClick();
+            Application.DoEvents();
+            return new[] { EvdEvo.VarManager.GetVarData(variable).WriteStatus.ToString(), DeviceCell(port, address, cell).ToString() };
+        }
+
+        /// <summary>The Summary page (group bar): each variable with the value to write.</summary>
+        public string[] Summary()
+        {
+            ClickGroupBarItem(4);
+            Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Summary.VarListSummaryControl>().Single();
+            PumpUntil(() => Table(grid).TableModel.Rows.Count == EvdEvo.VarManager.GetVarCount());
+            return Table(grid).TableModel.Rows.Cast<GUIEngine.WorkBench.ControlContainer.ListTable.Models.Row>()
+                .Select(r => r.Cells[0].Text + "=" + r.Cells[1].Text).ToArray();
+        }
+
+        /// <summary>
+        /// The Setups page (group bar): the setups on its bar; the user chooses one, and its
+        /// variables are listed with their values.
+        /// </summary>
+        public string[] Setups(string setup)
+        {
+            ClickGroupBarItem(5);
+            ToolStrip bar = Find<ToolStrip>(host.MainForm, "tsCategories");
+            // The page fills its bar once shown (its own timer).
+            PumpUntil(() => bar.Items.Count > 1);
+            string[] setups = bar.Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
+            ToolStripItem chosen = bar.Items.Cast<ToolStripItem>().FirstOrDefault(i => i.Text == setup);
+            if (chosen == null)
+                return setups;
+            chosen.PerformClick();
+            Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Setups.VarListSetupControl>().Single();
+            PumpUntil(() => Table(grid).TableModel.Rows.Count == ConfigStore.Setups[setup].GetVarList().Count);
+            return setups.Concat(Table(grid).TableModel.Rows.Cast<GUIEngine.WorkBench.ControlContainer.ListTable.Models.Row>()
+                .Select(r => r.Cells[0].Text + "=" + r.Cells[4].Text)).ToArray();
+        }
+
+        /// <summary>The Access levels page (group bar): its levels, each with its number.</summary>
+        public string[] AccessLevels()
+        {
+            ClickGroupBarItem(3);
+            ListView levels = Descendants(host.MainForm).OfType<ListView>().First(l => l.Visible && l.Columns.Count == 3);
+            return levels.Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[1].Text).ToArray();
+        }
+
+        /// <summary>
+        /// With RS485 as the source, the Synoptic page (group bar): a cell of the device has been
+        /// changed on the device itself; the user runs the page until it shows that value, then
+        /// stops it. Whether it did, and the texts of the page's items.
+        /// </summary>
+        public string[] Synoptic(string port, int address, int cell, uint value, string shown)
+        {
+            IDriver.IDriver driver = new DriverEvdEvo.Driver();
+            driver.Set_Communication_Protocol(1);
+            driver.Connect_Device(port, "", 0, 0, (uint)address, 0, 0);
+            driver.Set_Current_ConfigSet(0);
+            driver.Set_VariableEx(cell, 16, 0, 16, false, value);
+            driver.Disconnect_Device((uint)address, false);
+            ClickGroupBarItem(8);
+            Control sinoptic = Find<Control>(host.MainForm, "sinoptic");
+            Click(Find<CheckBox>(host.MainForm, "chkRun"));
+            bool run = PumpUntil(() => Descendants(sinoptic).Any(c => c.Text == shown));
+            Click(Find<CheckBox>(host.MainForm, "chkStop"));
+            Application.DoEvents();
+            return new[] { run.ToString() }.Concat(Descendants(sinoptic).Where(c => c.Text != "").Select(c => c.Text)).ToArray();
+        }
+
+        /// <summary>The Upload FW page (group bar): the firmware-upload wizard's first step.</summary>
+        public string[] UploadFirmware()
+        {
+            ClickGroupBarItem(7);
+            Control page = (Control)host.GUIEngine.WorkBench.DocumentContainer.Search(Plugin + ".UploadFW").Document;
+            return Descendants(page).Where(c => c.Visible && (c is Label || c is RadioButton) && c.Text != "").Select(c => c.Text).ToArray();
+        }
+
+        /// <summary>
+        /// The user gives address 0 in the property grid and answers the warnings with OK. The
+        /// warnings' texts, and the address then kept.
+        /// </summary>
+        public string[] AddressZero()
+        {
+            List<string> warnings = new List<string>();
+            for (int i = 0; i < 2; i++)
+                WhenShown<Form>(f =>
+                {
+                    warnings.Add(f.Text);
+                    Descendants(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "OK").PerformClick();
+                });
+            ChangeProperty(EvdEvoPlugin.PROPADDRESS, 0);
+            answers.Clear();
+            return warnings.Concat(new[] { ConfigStore.CommunicationAddress.ToString() }).ToArray();
+        }
+
+        /// <summary>
+        /// The user saves the workspace under a new name (Save workspace as...), then opens it again:
+        /// the tool's own entries it holds, as the open file reads them.
+        /// </summary>
+        public string[] SaveWorkspaceAsAndOpen(string file)
+        {
+            WhenShown<Form>(f => AnswerFileDialog(f, file));
+            MenuItem(Plugin + ".ID_MAIN_SAVEAS").PerformClick();
+            Application.DoEvents();
+            OpenWorkspace(file);
+            return ConfigStore.File2CW.Customs.Values.Select(c => c.App + "." + c.Name + "=" + c.Value).OrderBy(c => c).ToArray();
+        }
+
+        /// <summary>The user opens EVD Evolution help, About: the window's texts.</summary>
+        public string[] About()
+        {
+            MenuItem(Plugin + ".ID_MAIN_ABOUT").PerformClick();
+            Application.DoEvents();
+            AboutForm about = Application.OpenForms.OfType<AboutForm>().Single();
+            string[] texts = new[] { about.Text }.Concat(Descendants(about).OfType<Label>().Select(l => l.Text)).ToArray();
+            about.Close();
+            return texts;
+        }
+
+        /// <summary>
+        /// The user picks a model file as the source on Home, opens the Commissioning page, types a
+        /// new value of variable in its Written cell and writes all to the model file. The file's
+        /// line for the cell at address.
+        /// </summary>
+        public string ModelEditedAndWrittenBack(string file, string variable, string value, int address)
+        {
+            ModelOnCommissioning(file);
+            Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Single();
+            Find<TabControl>(host.MainForm, "tabPages").SelectedIndex = 1;
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            EditCell(grid, variable, 6, value);
+            WhenShown<DeviceDestinationSelection>(d =>
+            {
+                Find<RadioButton>(d, "radModel").PerformClick();
+                Find<Button>(d, "btnContinue").PerformClick();
+            });
+            Find<Button>(host.MainForm, "btnWriteVar").PerformClick();
+            Application.DoEvents();
+            return System.IO.File.ReadAllLines(file).FirstOrDefault(l => l.StartsWith(address + "="));
+        }
+
+        /// <summary>
+        /// On Home the user chooses the model source and picks the file, then opens the
+        /// Commissioning page (Modules, Setup device).
+        /// </summary>
+        private void ModelOnCommissioning(string file)
+        {
+            MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
+            Application.DoEvents();
+            Find<RadioButton>(HomePage, "radTxt").PerformClick();
+            WhenShown<Form>(f => AnswerFileDialog(f, file));
+            Find<Button>(HomePage, "btnFilename").PerformClick();
+            Application.DoEvents();
+            MenuItem(Plugin + ".ID_MOD_COMMISSIONING").PerformClick();
+            PumpUntil(() => Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Any());
+        }
+
+        /// <summary>A cell of the device, read with a driver of its own once the program has let go of it.</summary>
+        private static uint DeviceCell(string port, int address, int cell)
+        {
+            IDriver.IDriver driver = new DriverEvdEvo.Driver();
+            uint value;
+            driver.Set_Communication_Protocol(1);
+            driver.Connect_Device(port, "", 0, 0, (uint)address, 0, 0);
+            driver.Set_Current_ConfigSet(0);
+            driver.Get_VariableEx(cell, 16, 0, 16, false, out value);
+            driver.Disconnect_Device((uint)address, false);
+            return value;
+        }
+
+        /// <summary>The user clicks the item of the group bar that has that tag.</summary>
+        private void ClickGroupBarItem(int tag)
+        {
+            GUIEngine.Toolbox.ToolBox bar = (GUIEngine.Toolbox.ToolBox)((ClControlItem)host.GUIEngine.WorkBench.ControlContainer.Search(Plugin + ".GroupBar1")).Control;
+            int index = 0;
+            while (bar.SelectedTab.Items[index].Object.ToString() != tag.ToString())
+                index++;
+            System.Drawing.Rectangle r = (System.Drawing.Rectangle)typeof(GUIEngine.Toolbox.ToolBox).GetMethod("ItemBounds", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(bar, new object[] { index });
+            System.Drawing.Point p = new System.Drawing.Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+            Mouse(bar, "OnMouseDown", p, 1);
+            Mouse(bar, "OnMouseUp", p, 1);
+            Application.DoEvents();
+        }
+
+        private string StatusText(string name)
+        {
+            StatusStrip strip = (StatusStrip)((IControlItem_StatusStrip)host.GUIEngine.WorkBench.ControlContainer.Search("GLOBAL.StatusStrip1")).StatusStripControl;
+            return strip.Items[name].Text;
+        }
+
+        /// <summary>
+        /// A property of the plug-in's property grid changed as the user does: the grid's value,
+        /// then its change event.
+        /// </summary>
+        private void ChangeProperty(string name, object value)
+        {
+            PropertyGrid grid = (PropertyGrid)((ClControlItem)host.GUIEngine.WorkBench.ControlContainer.Search(Plugin + ".PropertyConnection")).Control;
+            GridItem root = grid.SelectedGridItem;
+            while (root.Parent != null)
+                root = root.Parent;
+            GridItem item = Items(root).First(g => g.PropertyDescriptor != null && g.PropertyDescriptor.Name == name);
+            object old = item.Value;
+            item.PropertyDescriptor.SetValue(grid.SelectedObject, value);
+            typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(grid, new object[] { new PropertyValueChangedEventArgs(item, old) });
+            Application.DoEvents();
+        }
+
+        private static IEnumerable<GridItem> Items(GridItem parent)
+        {
+            foreach (GridItem item in parent.GridItems)
+            {
+                yield return item;
+                foreach (GridItem child in Items(item))
+                    yield return child;
+            }
+        }
+    }
+}
