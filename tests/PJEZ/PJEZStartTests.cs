@@ -12,29 +12,31 @@ using GUIEngine.WorkBench.ControlContainer.ListTable.Models;
 
 using Xunit;
 
-namespace Tests.Starter.PJEZ
+namespace Tests.PJEZ
 {
     /// <summary>
-    /// The PJEZ plug-in as the program's start loads it from its manifest beside the program.
+    /// The jobs of the PJEZ plug-in (005, 020), run in the program started with it (PJEZProgram, in
+    /// its own application domain): each checks what it did.
     /// </summary>
-    public class PJEZStartTests
+    public static class PJEZJobs
     {
-        private static IWorkBench WorkBench
+        private static PJEZPlugin Plugin
         {
-            get { return StartedProgram.Host.GUIEngine.WorkBench; }
+            get { return (PJEZPlugin)PJEZProgram.Host.PluginManager.AvailablePlugins[PJEZProgram.Plugin].Instance; }
         }
 
-        [Fact]
-        public void TheStartLoadsThePluginAndShowsItsHomePage()
+        private static IWorkBench WorkBench
         {
-            PJEZPlugin plugin = StartedProgram.Plugin<PJEZPlugin>("CommissioningPJEZ");
+            get { return PJEZProgram.Host.GUIEngine.WorkBench; }
+        }
 
-            Assert.NotNull(plugin);
-            StartedProgram.MenuItem(global::Starter.StarterHost.ITEM_EXTENSION_PREFIX + "CommissioningPJEZ").PerformClick();
-            Application.DoEvents();
+        public static void TheStartLoadsThePluginAndShowsItsHomePage()
+        {
+            Assert.NotNull(Plugin);
+            Assert.Equal("Commissioning - PJ Easy", PJEZProgram.Host.MainForm.Text);
+            // The Home page, shown at the start, offers to open a project or start a new one.
+            Assert.Contains(PJEZProgram.ShownAtStart, s => s.StartsWith("WelcomeScreen"));
             Assert.Equal("CommissioningPJEZ", WorkBench.ForegroundContext);
-            TabbedGroups tabs = (TabbedGroups)WorkBench.DocumentContainer.MDIManagerControl;
-            Assert.Contains(tabs.TabPages.Cast<TabPage>(), t => t.Controls.OfType<HomePageDocument>().Any());
         }
 
         private static HomePageDocument Home
@@ -62,15 +64,14 @@ namespace Tests.Starter.PJEZ
         /// </summary>
         private static void HomeWithTheKey()
         {
-            StartedProgram.MenuItem(global::Starter.StarterHost.ITEM_EXTENSION_PREFIX + "CommissioningPJEZ").PerformClick();
+            PJEZProgram.MenuItem(global::Starter.StarterHost.ITEM_EXTENSION_PREFIX + "CommissioningPJEZ").PerformClick();
             Answer(() => Tool("ID_MOD_HOME").PerformClick(), "No");
             Config.ConfigStore.CommunicationPortKey = "COM1";
             Find<RadioButton>(Home, "radDirectKey").PerformClick();
             Application.DoEvents();
         }
 
-        [Fact]
-        public void HomeWithTheKeyAsSourceReadsTheDevicesFirmwareAndHardware()
+        public static void HomeWithTheKeyAsSourceReadsTheDevicesFirmwareAndHardware()
         {
             HomeWithTheKey();
 
@@ -86,25 +87,23 @@ namespace Tests.Starter.PJEZ
         {
             HomeWithTheKey();
             Answer(() => Tool("ID_MOD_COMMISSIONING").PerformClick(), "Yes", "Ok");
-            Answer(() => Find<Button>(StartedProgram.Host.MainForm, "btnReadVar").PerformClick(), "Yes", "Ok");
+            Answer(() => Find<Button>(PJEZProgram.Host.MainForm, "btnReadVar").PerformClick(), "Yes", "Ok");
         }
 
-        [Fact]
-        public void CommissioningReadsAllSetsFromTheKey()
+        public static void CommissioningReadsAllSetsFromTheKey()
         {
             OpenCommissioningOnTheKey();
 
-            VariableData setPoint = StartedProgram.Plugin<PJEZPlugin>("CommissioningPJEZ").VarManager.GetVarData("ST");
+            VariableData setPoint = Plugin.VarManager.GetVarData("ST");
             Assert.False(Config.ConfigStore.NeedReadAll);
             Assert.Equal(VariableData.ReadStatusOption.Read, setPoint.ReadStatus);
         }
 
-        [Fact]
-        public void CommissioningWritesAllSetsToTheKeyAndReadsThemBack()
+        public static void CommissioningWritesAllSetsToTheKeyAndReadsThemBack()
         {
             OpenCommissioningOnTheKey();
-            VarManager varManager = (VarManager)StartedProgram.Plugin<PJEZPlugin>("CommissioningPJEZ").VarManager;
-            Form main = StartedProgram.Host.MainForm;
+            VarManager varManager = (VarManager)Plugin.VarManager;
+            Form main = PJEZProgram.Host.MainForm;
 
             varManager.SetVarWriteValue("ST", 123);
             Answer(() => Find<Button>(main, "btnWriteVar").PerformClick(), "Yes", "Ok");
@@ -114,13 +113,12 @@ namespace Tests.Starter.PJEZ
             Assert.Equal(123, varManager.GetVarData("ST").ReadValue);
         }
 
-        [Fact]
-        public void CommissioningRefusesAnInPlaceEditOutOfRange()
+        public static void CommissioningRefusesAnInPlaceEditOutOfRange()
         {
             OpenCommissioningOnTheKey();
-            VariableData setPoint = StartedProgram.Plugin<PJEZPlugin>("CommissioningPJEZ").VarManager.GetVarData("ST");
+            VariableData setPoint = Plugin.VarManager.GetVarData("ST");
             int written = setPoint.WriteValue;
-            Table table = Descendants(StartedProgram.Host.MainForm).OfType<Table>().First(t => t.Visible);
+            Table table = Descendants(PJEZProgram.Host.MainForm).OfType<Table>().First(t => t.Visible);
             int row = table.TableModel.Rows.Cast<Row>().ToList().FindIndex(r => r.Cells[table.GetInternalIndex(0)].Text == "ST");
             int column = table.GetInternalIndex(7);
 
@@ -150,11 +148,10 @@ namespace Tests.Starter.PJEZ
                 .First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(target, args);
         }
 
-        [Fact]
-        public void UploadWritesAParameterFileToTheKey()
+        public static void UploadWritesAParameterFileToTheKey()
         {
-            PJEZPlugin plugin = StartedProgram.Plugin<PJEZPlugin>("CommissioningPJEZ");
-            Form main = StartedProgram.Host.MainForm;
+            PJEZPlugin plugin = Plugin;
+            Form main = PJEZProgram.Host.MainForm;
             OpenCommissioningOnTheKey();
             ((VarManager)plugin.VarManager).SetVarWriteValue("ST", 123);
             Answer(() => Find<Button>(main, "btnWriteVar").PerformClick(), "Yes", "Ok");
@@ -170,12 +167,11 @@ namespace Tests.Starter.PJEZ
             Assert.Equal(40, plugin.VarManager.GetVarData("ST").ReadValue);
         }
 
-        [Fact]
-        public void UploadFirmwareScansTheBusOnTheKeysPort()
+        public static void UploadFirmwareScansTheBusOnTheKeysPort()
         {
             HomeWithTheKey();
             GroupBarItem(7);
-            PJEZUploadFW.UploadFWControl wizard = Descendants(StartedProgram.Host.MainForm).OfType<PJEZUploadFW.UploadFWControl>().Single();
+            PJEZUploadFW.UploadFWControl wizard = Descendants(PJEZProgram.Host.MainForm).OfType<PJEZUploadFW.UploadFWControl>().Single();
             PJEZUploadFW.Steps.SelectFWControl selectFW = wizard.Controls.OfType<PJEZUploadFW.Steps.SelectFWControl>().Single();
 
             selectFW.SelectFile(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "FW", "mpxpro_206.fwp"));
@@ -210,7 +206,7 @@ namespace Tests.Starter.PJEZ
         {
             System.EventHandler answer = delegate
             {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f != StartedProgram.Host.MainForm && f.Visible).ToList())
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f != PJEZProgram.Host.MainForm && f.Visible).ToList())
                     foreach (Button b in form.Controls.OfType<Button>().Where(b => buttons.Contains(b.Text)).ToList())
                         b.PerformClick();
             };
@@ -224,6 +220,51 @@ namespace Tests.Starter.PJEZ
             {
                 Application.Idle -= answer;
             }
+        }
+    }
+
+    public class PJEZStartTests
+    {
+        [Fact]
+        public void TheStartLoadsThePluginAndShowsItsHomePage()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.TheStartLoadsThePluginAndShowsItsHomePage));
+        }
+
+        [Fact]
+        public void HomeWithTheKeyAsSourceReadsTheDevicesFirmwareAndHardware()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.HomeWithTheKeyAsSourceReadsTheDevicesFirmwareAndHardware));
+        }
+
+        [Fact]
+        public void CommissioningReadsAllSetsFromTheKey()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.CommissioningReadsAllSetsFromTheKey));
+        }
+
+        [Fact]
+        public void CommissioningWritesAllSetsToTheKeyAndReadsThemBack()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.CommissioningWritesAllSetsToTheKeyAndReadsThemBack));
+        }
+
+        [Fact]
+        public void CommissioningRefusesAnInPlaceEditOutOfRange()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.CommissioningRefusesAnInPlaceEditOutOfRange));
+        }
+
+        [Fact]
+        public void UploadWritesAParameterFileToTheKey()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.UploadWritesAParameterFileToTheKey));
+        }
+
+        [Fact]
+        public void UploadFirmwareScansTheBusOnTheKeysPort()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.UploadFirmwareScansTheBusOnTheKeysPort));
         }
     }
 }

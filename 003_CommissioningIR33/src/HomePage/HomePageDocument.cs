@@ -19,6 +19,8 @@ using File2CFHelper;
 using File2CFHelper.HighLevel;
 using System.Drawing;
 using CSharpCustomPanelControl;
+using DocumentContainer = GUIEngine.WorkBench.DocumentContainer;
+using OnSelectedDelegate = CommissioningEvdEvo.OnSelectedDelegate;
 
 namespace CommissioningIR33.HomePage
 {
@@ -1137,11 +1139,11 @@ namespace CommissioningIR33.HomePage
                         plugin.SetCheckSum(cf, Config.ConfigStore.DataSource);
                         plugin.SetDeviceInfos(cf);
 
-                        Config.ConfigStore.BanksNR = 1;
+                        if (Config.ConfigStore.DataSource == Config.Store.DataOption.Model) Config.ConfigStore.BanksNR = 1;
                         Config.ConfigStore.MaxBanks = Config.ConfigStore.DefaultMaxBanks;
                         Config.ConfigStore.NeedReadAll = false;
                         Config.ConfigStore.File2CFPath = path2cf;
-                        Config.ConfigStore.File2CDPath = path2cf.ToLower().Replace(".2cf", ".2cd");
+                        Config.ConfigStore.File2CDPath = Path.Combine(Path.GetDirectoryName(path2cf), Path.GetFileName(path2cf).ToLower().Replace(".2cf", ".2cd"));
 
                         if (!updating)
                         {

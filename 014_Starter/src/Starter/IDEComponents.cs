@@ -5,6 +5,7 @@ using System.Windows.Forms;
 
 using GUIEngine;
 using CONSTANTS = GUIEngine.WorkBench.ControlContainer.CONSTANTS;
+using IControlItem = GUIEngine.WorkBench.ControlContainer.IControlItem;
 using IControlItem_GroupBar = GUIEngine.WorkBench.ControlContainer.IControlItem_GroupBar;
 using IControlItem_ImageList = GUIEngine.WorkBench.ControlContainer.IControlItem_ImageList;
 using GUIEngine.WorkBench.MenuContainer;
@@ -23,8 +24,9 @@ namespace Starter
     ///     &lt;separator/&gt;
     ///     &lt;event name="Click" method="Menu_Click"/&gt;
     ///   &lt;/MenuBar&gt;
-    ///   &lt;Control name="..." text="..." type="ListView|TreeView|GroupBar|ImageList|PropertyGrid|..." [context="..."]&gt;
-    ///     [ImageList: &lt;image key="..." file="..."/&gt;] [GroupBar: &lt;tab text="..." tag="..."&gt; &lt;item text="..." image="n" tag="..."/&gt; &lt;/tab&gt;]
+    ///   &lt;Control name="..." text="..." type="ListView|TreeView|GroupBar|ImageList|PropertyGrid|..." [context="..."] [visible="true"]&gt;
+    ///     [&lt;image key="..." file="..."/&gt;]  (ImageList)
+    ///     [&lt;group text="..." tag="..."&gt; &lt;item text="..." tag="..."/&gt; &lt;/group&gt;]  (GroupBar)
     ///     &lt;event name="..." method="..."/&gt;
     ///   &lt;/Control&gt;
     /// &lt;/IDEComponents&gt;
@@ -42,7 +44,7 @@ namespace Starter
         private const string SEPARATOR = "separator";
         private const string EVENT = "event";
         private const string IMAGE = "image";
-        private const string TAB = "tab";
+        private const string GROUP = "group";
         private static readonly string[] BARS = { "MenuBar", "ToolBar", "PopupMenu" };
         private static readonly short[] BAR_TYPES = { GlobalDefinitions.GUIE_MENUITEM_MENUBAR, GlobalDefinitions.GUIE_MENUITEM_TOOLBAR, GlobalDefinitions.GUIE_MENUITEM_POPUPMENU };
 
@@ -68,26 +70,35 @@ namespace Starter
                     CONSTANTS.CONTROLS type = (CONSTANTS.CONTROLS)Enum.Parse(typeof(CONSTANTS.CONTROLS), node.getAttribute("type", string.Empty), true);
                     engine.WorkBench.ControlContainer.Add(name, text, nodeContext, (short)type);
                     AddContents(engine.WorkBench.ControlContainer.Search(name), node, localPath);
+                    // A docked control is hidden until shown (then its context's saved layout keeps it).
+                    if (node.getAttribute("visible", string.Empty) == "true")
+                        engine.WorkBench.ControlContainer.ShowControlWithoutRefresh(name);
                 }
             }
         }
 
         /// <summary>
-        /// An image list's images (image key file) and a group bar's tabs (tab text tag) with their
-        /// items (item text image tag), as the control's child elements give them.
+        /// An image list's images (each a file of the plug-in's folder under its key) and a group
+        /// bar's groups with their items (each with its tag, what the plug-in's handlers receive).
         /// </summary>
-        private static void AddContents(object control, IXMLNode node, string localPath)
+        private static void AddContents(IControlItem control, IXMLNode node, string localPath)
         {
-            IControlItem_ImageList images = control as IControlItem_ImageList;
-            foreach (IXMLNode image in node.GetNodesEnumerator(IMAGE))
-                images.AddBitmap(Path.Combine(localPath, image.getAttribute("file", string.Empty)), image.getAttribute("key", string.Empty));
-            IControlItem_GroupBar bar = control as IControlItem_GroupBar;
-            foreach (IXMLNode tab in node.GetNodesEnumerator(TAB))
+            IControlItem_ImageList list = control as IControlItem_ImageList;
+            if (list != null)
             {
-                string tabText = tab.getAttribute("text", string.Empty);
-                bar.AddGroupBarTab(tabText, tab.getAttribute("tag", string.Empty));
-                foreach (IXMLNode item in tab.GetNodesEnumerator(ITEM))
-                    bar.AddGroupBarTabItem(tabText, item.getAttribute("text", string.Empty), int.Parse(item.getAttribute("image", "-1")), item.getAttribute("tag", string.Empty));
+                foreach (IXMLNode image in node.GetNodesEnumerator(IMAGE))
+                    list.AddBitmap(Path.Combine(localPath, image.getAttribute("file", string.Empty)), image.getAttribute("key", string.Empty));
+            }
+            IControlItem_GroupBar bar = control as IControlItem_GroupBar;
+            if (bar != null)
+            {
+                foreach (IXMLNode group in node.GetNodesEnumerator(GROUP))
+                {
+                    string groupText = group.getAttribute("text", string.Empty);
+                    bar.AddGroupBarTab(groupText, group.getAttribute("tag", string.Empty));
+                    foreach (IXMLNode item in group.GetNodesEnumerator(ITEM))
+                        bar.AddGroupBarTabItem(groupText, item.getAttribute("text", string.Empty), -1, item.getAttribute("tag", string.Empty));
+                }
             }
         }
 
@@ -140,6 +151,8 @@ namespace Starter
                     SetTexts(((ToolStrip)bar.Component).Items, node);
                 else if (node.NodeName == CONTROL && node.hasAttribute("text") && engine.WorkBench.ControlContainer.Search(name) != null)
                     engine.WorkBench.ControlContainer.Search(name).Text = node.getAttribute("text");
+                if (node.NodeName == CONTROL)
+                    SetGroupTexts(engine.WorkBench.ControlContainer.Search(name) as IControlItem_GroupBar, node);
 
                 foreach (IXMLNode ev in node.GetNodesEnumerator(EVENT))
                 {
@@ -148,6 +161,20 @@ namespace Starter
                 }
             }
             return unbound.ToArray();
+        }
+
+        /// <summary>The group bar's groups and items with the texts of the translated section.</summary>
+        private static void SetGroupTexts(IControlItem_GroupBar groupBar, IXMLNode node)
+        {
+            int g = 0;
+            foreach (IXMLNode group in node.GetNodesEnumerator(GROUP))
+            {
+                groupBar.SetTabCaption(g, group.getAttribute("text", string.Empty));
+                int i = 0;
+                foreach (IXMLNode item in group.GetNodesEnumerator(ITEM))
+                    groupBar.SetTabItemCaption(g, i++, item.getAttribute("text", string.Empty));
+                g++;
+            }
         }
 
         private static void SetTexts(ToolStripItemCollection items, IXMLNode node)

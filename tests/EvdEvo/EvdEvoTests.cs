@@ -1,0 +1,216 @@
+using System.Linq;
+using CommissioningCommon;
+using Xunit;
+
+namespace Tests.EvdEvo
+{
+    public class EvdEvoTests
+    {
+        [Fact]
+        public void TheStartLoadsThePluginFromItsManifestAndShowsItsHomePage()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] home = program.Started();
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { EvdEvoProgram.Plugin, "CommissioningEvdEvo.HomePage.HomePageDocument", "True" }, home);
+        }
+
+        [Fact]
+        public void HomeReadsTheDevicesFirmwareThroughRs485()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] home = program.HomeFromRs485(new[] { "COM3", "COM1" }, "COM1", 1);
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "Rs485", "Current Firmware template: 1.2 (latest)", "V.12 " }, home);
+        }
+
+        [Fact]
+        public void CommissioningReadsAllThenWritesAnEditedValueAndReadsItBack()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+
+            string[] job = program.CommissioningReadEditWriteReadBack("SH_SET", "12.5");
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "True", "On line", VariableData.WriteStatusOption.Modified.ToString(), "12.5", "12.5" }, job);
+        }
+
+        [Fact]
+        public void ChoosingTlanKeepsTheAddressGivenForRs485()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] home = program.HomeFromTlan("COM2", 5);
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "TLAN", "Current Firmware template: 1.2 (device) (latest)", "5" }, home);
+        }
+
+        [Fact]
+        public void UploadWritesAModelFilesValuesToTheDeviceThroughRs485()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            // The device's own address, and a superheat set point of 7.7 K.
+            string file = ModelFile("8192=1", "8196=77");
+
+            string[] upload = program.UploadToRs485(file, "COM1", 1, 4);
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "Uploading process completed successfully.", "77" }, upload);
+        }
+
+        [Fact]
+        public void CommissioningWritesAModelsValuesToTheDeviceThroughRs485()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            // The device's own address, and a superheat set point of 8.8 K.
+            string file = ModelFile("8192=1", "8196=88");
+
+            string[] written = program.ModelWrittenToRs485(file, "COM1", 1, "SH_SET", 4);
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { VariableData.WriteStatusOption.NotWrittenForReadback.ToString(), "88" }, written);
+        }
+
+        [Fact]
+        public void CommissioningWritesAnEditedValueIntoTheModelFile()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            string file = ModelFile();
+
+            string line = program.ModelEditedAndWrittenBack(file, "SH_SET", "9.9", 8196);
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal("8196=99", line);
+        }
+
+        /// <summary>A copy of the shipped model template with these cells changed (address=value).</summary>
+        private static string ModelFile(params string[] cells)
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "EVD0S_R12-" + System.Guid.NewGuid().ToString("N") + ".hex");
+            string[] lines = System.IO.File.ReadAllLines(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, EvdEvoProgram.Plugin, "TXT", "TXT_32", "EVD0S_R12.hex"));
+            foreach (string cell in cells)
+                lines = lines.Select(l => l.Split('=')[0] == cell.Split('=')[0] ? cell : l).ToArray();
+            System.IO.File.WriteAllLines(file, lines);
+            return file;
+        }
+
+        [Fact]
+        public void SummaryListsEveryVariableWithItsValueToWrite()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] summary = program.Summary();
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(16, summary.Length);
+            Assert.Contains("ALARM_DELAY=300", summary);
+        }
+
+        [Fact]
+        public void SetupsShowsTheSetupsOfTheDefaultsAndEachOnesValues()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] setups = program.Setups("Low superheat");
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "Setups :", "Default", "Low superheat", "R404A", "SH_SET=6.0", "LOWSH_THR=3.0" }, setups);
+        }
+
+        [Fact]
+        public void AccessLevelsListsTheLevelsOfTheDefaults()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] levels = program.AccessLevels();
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "Manufacturer 1", "Service 2", "User 3" }, levels);
+        }
+
+        [Fact]
+        public void SynopticShowsTheDevicesValuesWhileRunning()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+
+            // The PID gain set to 23.4 on the device.
+            string[] synoptic = program.Synoptic("COM1", 1, 6, 234, "23.4");
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal("True", synoptic[0]);
+            Assert.Contains("PID proportional gain", synoptic);
+        }
+
+        [Fact]
+        public void UploadFirmwareStartsTheWizardWithTheRs485AndTlanPorts()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] wizard = program.UploadFirmware();
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Contains("Select Firmware to upload", wizard);
+            Assert.Contains("Rs485 (Front Connector)", wizard);
+            Assert.Contains("TLan (Rear Connector)", wizard);
+        }
+
+        [Fact]
+        public void AddressZeroIsWarnedOnceAndKeptWhenTheUserAgrees()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+
+            string[] address = program.AddressZero();
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "Warning. Broadcast/Invalid adddress!", "0" }, address);
+        }
+
+        [Fact]
+        public void AboutShowsThePluginsAndItsDriversVersions()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] about = program.About();
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Contains("PRIBERO EvdEvo Manager Version 1.0", about);
+            Assert.Contains("PRIBERO Virtual Parameter Manager (VPM) Version 1.0.0", about);
+        }
+
+        [Fact]
+        public void AWorkspaceSavedAsIsOpenedWithTheToolsEntries()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "evdevo-" + System.Guid.NewGuid().ToString("N") + ".2cw");
+
+            string[] customs = program.SaveWorkspaceAsAndOpen(file);
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "EvdEvo.AccessLevel", "EvdEvo.Autologon", "EvdEvo.ModelName" }, customs.Select(c => c.Split('=')[0]));
+            Assert.Equal("EvdEvo.AccessLevel=1", customs[0]);
+        }
+
+        [Fact]
+        public void AWorkspaceWithoutTheToolsOwnEntriesOpens()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "evdevo-" + System.Guid.NewGuid().ToString("N") + ".2cw");
+            System.IO.File.Copy(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, EvdEvoProgram.Plugin, "2CF", "evdevo_12_172.2cd"), file);
+
+            string[] opened = program.OpenWorkspace(file);
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(System.IO.Path.GetFileName(file), opened[0]);
+            Assert.Contains("Low superheat, R404A", opened[1]);
+        }
+    }
+}
