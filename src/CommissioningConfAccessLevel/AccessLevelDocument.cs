@@ -105,6 +105,7 @@ namespace CommissioningConfAccessLevel
                     varFilter.Plugin = (ICommissioningPlugin)plugin;
                     varFilter.OnChangedFilter += new OnChangeFilterDelegate(varFilter_OnChangedFilter);
                     varFilter.Dock = DockStyle.Right;
+                    varFilter.Width = 250;
                     pnlBar.Controls.Add(varFilter);
                 }
             }
@@ -548,6 +549,7 @@ namespace CommissioningConfAccessLevel
             //
             this.tlbLevels.Dock = DockStyle.Fill;
             this.tlbLevels.GripStyle = ToolStripGripStyle.Hidden;
+            this.tlbLevels.Font = new Font("Tahoma", 8.25F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.tlbLevels.Items.AddRange(new ToolStripItem[] { btnAdd, btnRename, btnRemove, btnPassword, btnAssign, btnDetails });
             this.btnAdd.Click += new EventHandler(btnAdd_Click);
             this.btnRename.Click += new EventHandler(btnRename_Click);
