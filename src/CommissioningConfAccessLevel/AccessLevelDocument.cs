@@ -247,8 +247,10 @@ namespace CommissioningConfAccessLevel
             ExitDoc();
         }
 
+        /// <summary>The page's search leaves with it, so the next page's list is not filtered by it.</summary>
         private void ExitDoc()
         {
+            varManager.CurrentFilter.ResetFilters();
             plugin.PluginManager.GUIEngine.WorkBench.DocumentContainer.PageChanged
                 -= new EventPageChangedDelegate(DocumentContainer_PageChanged);
             plugin.PluginManager.GUIEngine.WorkBench.DocumentContainer.PageCloseRequest
