@@ -33,6 +33,7 @@ using GUIEngine.WorkBench.ControlEventArgs;
 using Plugin;
 using PluginTypes;
 using ObvaZo.CommonLibraries.ZipLibraryWrapper;
+using VarEditMinMax = CommissioningMPXPro.VarEditMinMax;
 
 namespace CommissioningIR33
 {

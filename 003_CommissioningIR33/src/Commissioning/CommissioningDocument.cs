@@ -12,6 +12,7 @@ using GUIEngine;
 using ObjectStore.state;
 using CommissioningIR33.Common;
 using IReadWriteVariable = CommissioningEvdEvo.IReadWriteVariable;
+using VarEditMinMax = CommissioningMPXPro.VarEditMinMax;
 
 namespace CommissioningIR33.Commissioning
 {

@@ -17,6 +17,7 @@ using static CommissioningIR33.Config;
 using Relay = CommissioningEvdEvo.Common.Relay;
 
 using System.Drawing;
+using VarEditMinMax = CommissioningMPXPro.VarEditMinMax;
 
 namespace CommissioningIR33.Commissioning
 {

@@ -12,6 +12,7 @@ using System.Collections;
 using System.Drawing;
 using ObjectStore.ui;
 using System.ComponentModel;
+using VarEditMinMax = CommissioningMPXPro.VarEditMinMax;
 
 namespace CommissioningIR33.Setups
 {
