@@ -185,6 +185,16 @@ namespace Tests.PJEZ
             Assert.Equal(PJEZUploadFW.Steps.StepsEnum.SelectFW, wizard.CurrentStep);
         }
 
+        public static void AccessLevelsListTheLevelsOfThe2CD()
+        {
+            HomeWithTheKey();
+            GroupBarItem(3);
+            CommissioningConfAccessLevel.AccessLevelDocument levels = (CommissioningConfAccessLevel.AccessLevelDocument)WorkBench.DocumentContainer.Search("CommissioningPJEZ.AccessLevel").Document;
+            ListView list = Descendants(levels).OfType<ListView>().Single(l => l.Columns.Count > 0 && l.Columns[0].Text == "Name");
+
+            Assert.Equal(new[] { "Manufacturer", "Service", "User" }, list.Items.Cast<ListViewItem>().Select(i => i.Text));
+        }
+
         /// <summary>
         /// A click on the item of the functions bar with that tag.
         /// </summary>
@@ -259,6 +269,12 @@ namespace Tests.PJEZ
         public void UploadWritesAParameterFileToTheKey()
         {
             PJEZProgram.Instance.Run(nameof(PJEZJobs.UploadWritesAParameterFileToTheKey));
+        }
+
+        [Fact]
+        public void AccessLevelsListTheLevelsOfThe2CD()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.AccessLevelsListTheLevelsOfThe2CD));
         }
 
         [Fact]
