@@ -379,6 +379,13 @@ namespace CommissioningConfAccessLevel
                 string name = editor.LevelName.Trim();
                 if (!NameIsValid(name))
                     return;
+                // Each level's number is its own: the Home pages list the levels by number.
+                if (varManager.GetAccessLevelFromValue(editor.Level) != null)
+                {
+                    MessageBox.Show(T.Get("%ACCESSLEVEL.LEVELEXISTS%", "An access level with this level already exists."),
+                        T.Get("%ACCESSLEVEL.TITLE%", "Access levels"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    return;
+                }
                 string password = editor.Password == "" ? "" : Util.DESEncrypt(editor.Password);
                 Util.LogIt(Util.LogLevel.INFO, "AccessLevelDocument: add level {0} ({1})", name, editor.Level);
                 varManager.AccessLevelAdd(name, password, editor.Level);

@@ -242,6 +242,18 @@ namespace Tests.Starter.AccessLevel
         }
 
         [Fact]
+        public void LevelNumberInUseIsRefused()
+        {
+            string refusal = null;
+
+            AddLevel("Installer", "4444", 2, f => { refusal = Said(f); Press("OK")(f); });
+
+            Assert.Empty(unexpected);
+            Assert.Equal("Access levels: An access level with this level already exists.", refusal);
+            Assert.Null(Row("lvwLevels", "Installer"));
+        }
+
+        [Fact]
         public void ClosingWithChangesAndSavingKeepsThemInTheProject()
         {
             AddLevel("Installer", "4444", 4);
