@@ -162,7 +162,7 @@ namespace Tests.Starter.AccessLevel
         }
 
         /// <summary>The page's tab closed as its close button does; true when it closed.</summary>
-        private bool CloseTab(params Action<Form> [] answers)
+        private bool CloseTab(params Action<Form>[] answers)
         {
             TabbedGroups tabs = (TabbedGroups)WorkBench.DocumentContainer.MDIManagerControl;
             bool closed = false;
@@ -193,9 +193,9 @@ namespace Tests.Starter.AccessLevel
             assign.HideDropDown();
             Assert.Equal("Service", Row("lvwVars", name).SubItems[3].Text);
 
-            // On Home the user takes the level User (it has no rights to hide), then opens the page again.
+            // On Home the user takes the level User (fewer rights: no password asked), then opens the page again.
             Answering(() => GroupBarItem(1), Press("No"));
-            HomePageDocumentAccessLevel("User");
+            TakeLevelOnHome("User");
             GroupBarItem(3);
 
             Assert.Empty(unexpected);
@@ -205,7 +205,8 @@ namespace Tests.Starter.AccessLevel
             Assert.DoesNotContain(name, plugin.VarManager.GetFiltered());
         }
 
-        private void HomePageDocumentAccessLevel(string level)
+        /// <summary>The level chosen in Home's Current Access Level list, as its drop-down closes.</summary>
+        private void TakeLevelOnHome(string level)
         {
             Control home = (Control)WorkBench.DocumentContainer.Search(StartedProgram.MPXPro + ".Home").Document;
             ComboBox levels = (ComboBox)home.Controls.Find("cbxAccessLevel", true)[0];
