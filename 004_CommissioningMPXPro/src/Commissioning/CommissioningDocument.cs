@@ -1295,11 +1295,16 @@ namespace CommissioningMPXPro.Commissioning
                 return false;
             bWorking = true;
             bool retValue = false;
+            // The manager writes at the addresses of the configured destination: the one chosen.
+            ConfigStore.DataDestination = dest;
             RetInitDevice InitValue = InitDevice(false, dest);
             switch (InitValue)
             {
                 case CommissioningDocument.RetInitDevice.Ok:
                     retValue = true;
+                    // As in WriteOne: the shown bank's grid edits go into its Bank first, since
+                    // WriteSingleBank loads each bank back into the VarManager.
+                    VarArray.GetFromVarManager(plugin.VarManager, ConfigStore.Banks[this.tabPages.SelectedIndex], true, true);
                     foreach (int key in ConfigStore.Banks.Keys)
                     {
                         if (!WriteSingleBank(key, dest))

@@ -1,0 +1,190 @@
+using System.Linq;
+using System.Windows.Forms;
+
+using CommissioningMPXPro;
+using System.Reflection;
+using CommissioningCommon;
+using CommissioningMPXPro.Commissioning;
+using CommissioningMPXPro.HomePage;
+using GUIEngine.WorkBench.ControlContainer.ListTable.Models;
+using GUIEngine.WorkBench;
+using GUIEngine.WorkBench.DocumentContainer;
+using Starter;
+using Xunit;
+
+namespace Tests.Starter.MPXPro
+{
+    /// <summary>
+    /// The MPXPro plug-in's jobs in the started program (tests/Starter/StartedProgram), its driver
+    /// reaching the device stand-in (stubs/DriverMPXProDevice: firmware 2.5, hardware 150, at
+    /// address 1). The class's name puts it after the other tests and before StartTests, which
+    /// closes the program.
+    /// </summary>
+    [TestCaseOrderer("Tests.Starter.MPXPro.ByNameOrderer", "Tests")]
+    public class MPXProJobTests
+    {
+        private static IWorkBench WorkBench
+        {
+            get { return StartedProgram.Host.GUIEngine.WorkBench; }
+        }
+
+        /// <summary>The plug-in, its context brought to the front as the Extensions menu does.</summary>
+        private static MPXProPlugin Plugin()
+        {
+            MPXProPlugin plugin = StartedProgram.Plugin<MPXProPlugin>(StartedProgram.MPXPro);
+            StartedProgram.MenuItem(StarterHost.ITEM_EXTENSION_PREFIX + StartedProgram.MPXPro).PerformClick();
+            Application.DoEvents();
+            return plugin;
+        }
+
+        private static T Document<T>(string name) where T : class
+        {
+            IDocumentItem item = WorkBench.DocumentContainer.Search(StartedProgram.MPXPro + "." + name);
+            return item == null ? null : item.Document as T;
+        }
+
+        private static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        [Fact]
+        public void A_TheStartLoadsThePluginFromItsManifestAndShowsItsHomePage()
+        {
+            MPXProPlugin plugin = Plugin();
+
+            Assert.NotNull(plugin);
+            Assert.Equal(StartedProgram.MPXPro, WorkBench.ForegroundContext);
+            HomePageDocument home = Document<HomePageDocument>("Home");
+            Assert.NotNull(home);
+            Assert.True(home.Visible);
+            // The model template's 2CF, the latest the plug-in's 2CF folder holds.
+            Assert.EndsWith("mpxpro_25_150.2cf", Config.ConfigStore.File2CFPath);
+            Assert.NotNull(Config.ConfigStore.File2CD);
+        }
+
+        [Fact]
+        public void B_HomeWithTheRs485SourceReadsTheDevicesFirmwareAndBanks()
+        {
+            Plugin();
+            HomePageDocument home = Document<HomePageDocument>("Home");
+            // The user's settings: the front connector's port, the device's address.
+            Config.ConfigStore.CommunicationPortRS485 = "COM1";
+            Config.ConfigStore.CommunicationAddress = 1;
+
+            Find<RadioButton>(home, "radDirectRs485").PerformClick();
+            Application.DoEvents();
+
+            Assert.Equal(Config.Store.DataOption.Rs485, Config.ConfigStore.DataSource);
+            Assert.False(Config.ConfigStore.UnknownFW);
+            Assert.Equal(7, Config.ConfigStore.MaxBanks);
+            Assert.Equal(1, Config.ConfigStore.BanksNR);
+            Assert.Contains("2.5", Find<Label>(home, "lblFW").Text);
+        }
+
+        [Fact]
+        public void C_CommissioningReadsAllRefusesAValueOutOfRangeWritesAllAndReadsItBack()
+        {
+            MPXProPlugin plugin = Plugin();
+            using (User user = new User())
+            {
+                // The page reads the device when it opens (after Home's source changed), then asks
+                // (untitled) whether to read it now: yes. (What earlier tests left in the stand-in
+                // may not pass its checksum: the read back below comes after a write.)
+                StartedProgram.MenuItem(StartedProgram.MPXPro + ".ID_MOD_COMMISSIONING").PerformClick();
+                CommissioningDocument page = Document<CommissioningDocument>("Commissioning");
+                Assert.True(StartedProgram.PumpUntil(() => user.Messages.Contains("")));
+                VariableData st = plugin.VarManager.GetVarData("ST");
+
+                // In place: 60.0 is above ST's maximum (50.0), refused; 12.5 taken.
+                Table table = All(page.Controls.Find("tabPages", true).Single().Controls[0]).OfType<Table>().Single();
+                StartedProgram.PumpUntil(() => table.TableModel.Rows.Cast<Row>().Any(r => r.Cells[0].Text == "ST"));
+                int row = table.TableModel.Rows.Cast<Row>().ToList().FindIndex(r => r.Cells[table.GetInternalIndex(0)].Text == "ST");
+                Assert.False(Edit(table, row, "60"));
+                Assert.Contains("Value not valid", user.Messages);
+                Assert.Equal(st.ReadValue, st.WriteValue);
+                Assert.True(Edit(table, row, "12.5"));
+                Assert.Equal(125, st.WriteValue);
+
+                // Write all to the device on RS485, then read all back.
+                Find<Button>(page, "btnWriteVar").PerformClick();
+                Assert.Equal(125, Config.ConfigStore.Banks[0].GetVardata("ST").WValue);
+                st.ReadValue = 0;
+                Find<Button>(page, "btnReadVar").PerformClick();
+                Assert.True(StartedProgram.PumpUntil(() => st.ReadValue == 125));
+            }
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> All(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in All(child))
+                    yield return grandChild;
+            }
+        }
+
+        /// <summary>The value typed into ST's Write cell; false when the grid refused it.</summary>
+        private static bool Edit(Table table, int row, string text)
+        {
+            const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            typeof(Table).GetMethod("EditCell", flags).Invoke(table, new object[] { row, table.GetInternalIndex(9) });
+            table.Controls.OfType<TextBox>().Single(t => t.Visible).Text = text;
+            bool stopped = (bool)typeof(Table).GetMethod("StopEditing", flags).Invoke(table, null);
+            if (!stopped)
+                typeof(Table).GetMethod("CancelEditing", flags).Invoke(table, null);
+            return stopped;
+        }
+    }
+
+    /// <summary>
+    /// Answers the windows the program opens while in use, as the user would: the destination
+    /// dialog is answered RS485, a value out of its range takes the value proposed, a question
+    /// is answered yes, a message is closed (its title kept).
+    /// </summary>
+    internal sealed class User : System.IDisposable
+    {
+        public readonly System.Collections.Generic.List<string> Messages = new System.Collections.Generic.List<string>();
+        private readonly System.Collections.Generic.HashSet<Form> seen = new System.Collections.Generic.HashSet<Form>();
+
+        public User()
+        {
+            Application.Idle += Idle;
+        }
+
+        private void Idle(object sender, System.EventArgs e)
+        {
+            foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f != StartedProgram.Host.MainForm).ToList())
+            {
+                if (form is DeviceDestinationSelection && seen.Add(form))
+                {
+                    ((RadioButton)form.Controls.Find("radRs485", true).Single()).PerformClick();
+                    ((Button)form.Controls.Find("btnContinue", true).Single()).PerformClick();
+                }
+                else if (form is VarEditMinMax && seen.Add(form))
+                    ((Button)form.Controls.Find("btnOk", true).Single()).PerformClick();
+                else if (form.GetType().FullName.Contains("MessageBox") && seen.Add(form))
+                {
+                    Messages.Add(form.Text);
+                    Button answer = form.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes")
+                        ?? form.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "OK");
+                    answer.PerformClick();
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            Application.Idle -= Idle;
+        }
+    }
+
+    public class ByNameOrderer : Xunit.Sdk.ITestCaseOrderer
+    {
+        public System.Collections.Generic.IEnumerable<TTestCase> OrderTestCases<TTestCase>(System.Collections.Generic.IEnumerable<TTestCase> testCases) where TTestCase : Xunit.Abstractions.ITestCase
+        {
+            return testCases.OrderBy(t => t.TestMethod.Method.Name).ToList();
+        }
+    }
+}
