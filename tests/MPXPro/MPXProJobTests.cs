@@ -115,6 +115,36 @@ namespace Tests.Starter.MPXPro
             }
         }
 
+        [Fact]
+        public void D_UploadWritesTheParameterFilesBanksToTheDevice()
+        {
+            MPXProPlugin plugin = Plugin();
+            using (User user = new User())
+            {
+                // Group bar item 6, as its click hands it to the plug-in.
+                typeof(MPXProPlugin).GetMethod("GroupBarManagerItem", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(plugin, new object[] { 6 });
+                CommissioningMPXPro.Upload.UploadDocument page = Document<CommissioningMPXPro.Upload.UploadDocument>("Upload");
+                // The model template shipped beside the plug-in: ST 4.0 in its bank 0.
+                Find<ComboBox>(page, "cbxTxtPath").Text = System.IO.Path.Combine(plugin.LocalPath, "TXT", "TXT_32", "MX30M_R25.txt");
+                Assert.True(Find<Button>(page, "btnUpload").Enabled, Find<Label>(page, "lblAdvice").Text);
+
+                Find<Button>(page, "btnUpload").PerformClick();
+
+                Assert.Equal("Uploading process completed successfully.", Find<Label>(page, "lblAdvice").Text);
+                IDriver.IDriver driver = plugin.Driver;
+                uint value;
+                // The device, at the address the plug-in now uses for it (the written one).
+                uint address = (uint)Config.ConfigStore.CommunicationAddress;
+                Assert.Equal(0, driver.Set_Communication_Protocol(1));
+                Assert.Equal(0, driver.SetSourceType(0));
+                Assert.Equal(0, driver.Connect_Device("COM1", "", 0, 0, address, 0, 0));
+                Assert.Equal(0, driver.Set_Current_ConfigSet(0));
+                Assert.Equal(0, driver.Get_VariableEx(0, 16, 0, 16, true, out value));
+                driver.Disconnect_Device(address, false);
+                Assert.Equal(40u, value);
+            }
+        }
+
         private static System.Collections.Generic.IEnumerable<Control> All(Control parent)
         {
             foreach (Control child in parent.Controls)
