@@ -105,6 +105,7 @@ namespace CommissioningConfAccessLevel
                     varFilter.Plugin = (ICommissioningPlugin)plugin;
                     varFilter.OnChangedFilter += new OnChangeFilterDelegate(varFilter_OnChangedFilter);
                     varFilter.Dock = DockStyle.Right;
+                    varFilter.Width = 250;
                     pnlBar.Controls.Add(varFilter);
                 }
             }
@@ -246,8 +247,10 @@ namespace CommissioningConfAccessLevel
             ExitDoc();
         }
 
+        /// <summary>The page's search leaves with it, so the next page's list is not filtered by it.</summary>
         private void ExitDoc()
         {
+            varManager.CurrentFilter.ResetFilters();
             plugin.PluginManager.GUIEngine.WorkBench.DocumentContainer.PageChanged
                 -= new EventPageChangedDelegate(DocumentContainer_PageChanged);
             plugin.PluginManager.GUIEngine.WorkBench.DocumentContainer.PageCloseRequest
@@ -548,6 +551,7 @@ namespace CommissioningConfAccessLevel
             //
             this.tlbLevels.Dock = DockStyle.Fill;
             this.tlbLevels.GripStyle = ToolStripGripStyle.Hidden;
+            this.tlbLevels.Font = new Font("Tahoma", 8.25F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.tlbLevels.Items.AddRange(new ToolStripItem[] { btnAdd, btnRename, btnRemove, btnPassword, btnAssign, btnDetails });
             this.btnAdd.Click += new EventHandler(btnAdd_Click);
             this.btnRename.Click += new EventHandler(btnRename_Click);

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Crownwood.Magic.Docking;
 using Plugin;
 using GUIEngine;
 using GUIEngine.WorkBench;
@@ -10,7 +9,7 @@ using GUIEngine.WorkBench.DocumentContainer;
 using GUIEngine.WorkBench.ControlEventArgs;
 using CommissioningCommon;
 using ObjectStore.state;
-using Config;
+using static CommissioningPJEZ.Config;
 
 using File2CFHelper;
 using PJEZUploadFW.Steps;
@@ -367,6 +366,7 @@ namespace CommissioningPJEZ.UploadFW
 
             // The upload gets its own VarManager built only around the plugin driver, separate
             // from plugin.VarManager.
+            uploadFWControl.COMPort = Config.ConfigStore.CommunicationPortKey;
             uploadFWControl.Start(new VarManager(null, null, null, "", plugin.Driver), plugin.Driver, plugin.DBManager.BasePath);
 
             uploadFWControl.OnBeforeStep += new PJEZUploadFW.UploadFWControl.OnStepDelegate(uploadFWControl_OnBeforeStep);

@@ -1092,12 +1092,11 @@ namespace GUIEngine.WorkBench.ControlContainer
         #endregion
 
         /// <summary>
-        /// Throws for every call, so population through this entry point is never available on the
-        /// drop-down wrapper.
+        /// Does nothing, as for the other control wrappers: the location and size passed in are
+        /// ignored.
         /// </summary>
         public override void InitForPopulation(IPoint location, ISize size)
         {
-            throw new Exception("The method or operation is not implemented.");
         }
 
         public string GetItemText(object item)

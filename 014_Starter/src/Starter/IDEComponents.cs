@@ -151,6 +151,8 @@ namespace Starter
                     SetTexts(((ToolStrip)bar.Component).Items, node);
                 else if (node.NodeName == CONTROL && node.hasAttribute("text") && engine.WorkBench.ControlContainer.Search(name) != null)
                     engine.WorkBench.ControlContainer.Search(name).Text = node.getAttribute("text");
+                if (node.NodeName == CONTROL)
+                    SetGroupTexts(engine.WorkBench.ControlContainer.Search(name) as IControlItem_GroupBar, node);
 
                 foreach (IXMLNode ev in node.GetNodesEnumerator(EVENT))
                 {
@@ -159,6 +161,20 @@ namespace Starter
                 }
             }
             return unbound.ToArray();
+        }
+
+        /// <summary>The group bar's groups and items with the texts of the translated section.</summary>
+        private static void SetGroupTexts(IControlItem_GroupBar groupBar, IXMLNode node)
+        {
+            int g = 0;
+            foreach (IXMLNode group in node.GetNodesEnumerator(GROUP))
+            {
+                groupBar.SetTabCaption(g, group.getAttribute("text", string.Empty));
+                int i = 0;
+                foreach (IXMLNode item in group.GetNodesEnumerator(ITEM))
+                    groupBar.SetTabItemCaption(g, i++, item.getAttribute("text", string.Empty));
+                g++;
+            }
         }
 
         private static void SetTexts(ToolStripItemCollection items, IXMLNode node)

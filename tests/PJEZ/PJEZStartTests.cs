@@ -1,0 +1,270 @@
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+
+using CommissioningCommon;
+using CommissioningPJEZ;
+using CommissioningPJEZ.HomePage;
+using Crownwood.DotNetMagic.Controls;
+using GUIEngine.WorkBench;
+using GUIEngine.WorkBench.ControlContainer.ListTable.Models;
+
+using Xunit;
+
+namespace Tests.PJEZ
+{
+    /// <summary>
+    /// The jobs of the PJEZ plug-in (005, 020), run in the program started with it (PJEZProgram, in
+    /// its own application domain): each checks what it did.
+    /// </summary>
+    public static class PJEZJobs
+    {
+        private static PJEZPlugin Plugin
+        {
+            get { return (PJEZPlugin)PJEZProgram.Host.PluginManager.AvailablePlugins[PJEZProgram.Plugin].Instance; }
+        }
+
+        private static IWorkBench WorkBench
+        {
+            get { return PJEZProgram.Host.GUIEngine.WorkBench; }
+        }
+
+        public static void TheStartLoadsThePluginAndShowsItsHomePage()
+        {
+            Assert.NotNull(Plugin);
+            Assert.Equal("Commissioning - PJ Easy", PJEZProgram.Host.MainForm.Text);
+            // The Home page, shown at the start, offers to open a project or start a new one.
+            Assert.Contains(PJEZProgram.ShownAtStart, s => s.StartsWith("WelcomeScreen"));
+            Assert.Equal("CommissioningPJEZ", WorkBench.ForegroundContext);
+        }
+
+        private static HomePageDocument Home
+        {
+            get
+            {
+                TabbedGroups tabs = (TabbedGroups)WorkBench.DocumentContainer.MDIManagerControl;
+                return tabs.TabPages.Cast<TabPage>().SelectMany(t => t.Controls.OfType<HomePageDocument>()).Single();
+            }
+        }
+
+        private static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true)[0];
+        }
+
+        private static ToolStripItem Tool(string name)
+        {
+            return ((ToolStrip)WorkBench.MenuContainer.Search("CommissioningPJEZ.ToolBar1").Component).Items["CommissioningPJEZ." + name];
+        }
+
+        /// <summary>
+        /// The Home page (the user leaving the page in front without saving), the key on COM1 as
+        /// the source.
+        /// </summary>
+        private static void HomeWithTheKey()
+        {
+            PJEZProgram.MenuItem(global::Starter.StarterHost.ITEM_EXTENSION_PREFIX + "CommissioningPJEZ").PerformClick();
+            Answer(() => Tool("ID_MOD_HOME").PerformClick(), "No");
+            Config.ConfigStore.CommunicationPortKey = "COM1";
+            Find<RadioButton>(Home, "radDirectKey").PerformClick();
+            Application.DoEvents();
+        }
+
+        public static void HomeWithTheKeyAsSourceReadsTheDevicesFirmwareAndHardware()
+        {
+            HomeWithTheKey();
+
+            Assert.Equal(Config.Store.DataSourceOption.Key, Config.ConfigStore.DataSource);
+            Assert.Equal("Current Firmware template: 1.2 (key) (latest)", Find<Label>(Home, "lblFW").Text);
+        }
+
+        /// <summary>
+        /// Commissioning on the key: the user reads the key, when asked and with Read (on a blank
+        /// key taking each value the program proposes for what is out of range).
+        /// </summary>
+        private static void OpenCommissioningOnTheKey()
+        {
+            HomeWithTheKey();
+            Answer(() => Tool("ID_MOD_COMMISSIONING").PerformClick(), "Yes", "Ok");
+            Answer(() => Find<Button>(PJEZProgram.Host.MainForm, "btnReadVar").PerformClick(), "Yes", "Ok");
+        }
+
+        public static void CommissioningReadsAllSetsFromTheKey()
+        {
+            OpenCommissioningOnTheKey();
+
+            VariableData setPoint = Plugin.VarManager.GetVarData("ST");
+            Assert.False(Config.ConfigStore.NeedReadAll);
+            Assert.Equal(VariableData.ReadStatusOption.Read, setPoint.ReadStatus);
+        }
+
+        public static void CommissioningWritesAllSetsToTheKeyAndReadsThemBack()
+        {
+            OpenCommissioningOnTheKey();
+            VarManager varManager = (VarManager)Plugin.VarManager;
+            Form main = PJEZProgram.Host.MainForm;
+
+            varManager.SetVarWriteValue("ST", 123);
+            Answer(() => Find<Button>(main, "btnWriteVar").PerformClick(), "Yes", "Ok");
+            varManager.SetVarWriteValue("ST", 0);
+            Answer(() => Find<Button>(main, "btnReadVar").PerformClick(), "Yes", "Ok");
+
+            Assert.Equal(123, varManager.GetVarData("ST").ReadValue);
+        }
+
+        public static void CommissioningRefusesAnInPlaceEditOutOfRange()
+        {
+            OpenCommissioningOnTheKey();
+            VariableData setPoint = Plugin.VarManager.GetVarData("ST");
+            int written = setPoint.WriteValue;
+            Table table = Descendants(PJEZProgram.Host.MainForm).OfType<Table>().First(t => t.Visible);
+            int row = table.TableModel.Rows.Cast<Row>().ToList().FindIndex(r => r.Cells[table.GetInternalIndex(0)].Text == "ST");
+            int column = table.GetInternalIndex(7);
+
+            Rectangle cell = (Rectangle)Call(table, "CellRect", row, column);
+            MouseEventArgs at = new MouseEventArgs(MouseButtons.Left, 2, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
+            Call(table, "OnMouseDoubleClick", at);
+            TextBox editor = table.Controls.OfType<TextBox>().Single();
+            editor.Text = "99.0";
+            Message enter = Message.Create(table.Handle, 0x100, (System.IntPtr)(int)Keys.Enter, System.IntPtr.Zero);
+            Answer(() => Call(table, "ProcessCmdKey", enter, Keys.Enter), "OK", "Ok");
+
+            Assert.True(editor.Visible);
+            Assert.Equal(written, setPoint.WriteValue);
+            Message escape = Message.Create(table.Handle, 0x100, (System.IntPtr)(int)Keys.Escape, System.IntPtr.Zero);
+            Call(table, "ProcessCmdKey", escape, Keys.Escape);
+            Assert.False(editor.Visible);
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+        }
+
+        private static object Call(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+                .First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(target, args);
+        }
+
+        public static void UploadWritesAParameterFileToTheKey()
+        {
+            PJEZPlugin plugin = Plugin;
+            Form main = PJEZProgram.Host.MainForm;
+            OpenCommissioningOnTheKey();
+            ((VarManager)plugin.VarManager).SetVarWriteValue("ST", 123);
+            Answer(() => Find<Button>(main, "btnWriteVar").PerformClick(), "Yes", "Ok");
+            HomeWithTheKey();
+            GroupBarItem(6);
+
+            Find<ComboBox>(main, "cbxTxtPath").Text = System.IO.Path.Combine(plugin.LocalPath, "TXT", "TXT_32", "PJEZS_R12.hex");
+            Application.DoEvents();
+            Answer(() => Find<Button>(main, "btnUpload").PerformClick(), "Yes", "Ok", "OK");
+
+            Assert.Equal("Uploading process completed successfully.", Find<Label>(main, "lblAdvice").Text);
+            OpenCommissioningOnTheKey();
+            Assert.Equal(40, plugin.VarManager.GetVarData("ST").ReadValue);
+        }
+
+        public static void UploadFirmwareScansTheBusOnTheKeysPort()
+        {
+            HomeWithTheKey();
+            GroupBarItem(7);
+            PJEZUploadFW.UploadFWControl wizard = Descendants(PJEZProgram.Host.MainForm).OfType<PJEZUploadFW.UploadFWControl>().Single();
+            PJEZUploadFW.Steps.SelectFWControl selectFW = wizard.Controls.OfType<PJEZUploadFW.Steps.SelectFWControl>().Single();
+
+            selectFW.SelectFile(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "FW", "mpxpro_206.fwp"));
+            Answer(() => selectFW.Controls.OfType<Button>().Single(b => b.Text == "Next").PerformClick(), "OK");
+
+            Assert.Equal(PJEZUploadFW.Steps.StepsEnum.Scan, wizard.CurrentStep);
+            Assert.Equal("COM1", wizard.COMPort);
+            PJEZUploadFW.Steps.StepControl scan = wizard.Controls.OfType<PJEZUploadFW.Steps.StepControl>().Single();
+            scan.Controls.OfType<Button>().Single(b => b.Text == "Stop Scan").PerformClick();
+            scan.Controls.OfType<Button>().Single(b => b.Text == "Previous").PerformClick();
+            Assert.Equal(PJEZUploadFW.Steps.StepsEnum.SelectFW, wizard.CurrentStep);
+        }
+
+        /// <summary>
+        /// A click on the item of the functions bar with that tag.
+        /// </summary>
+        private static void GroupBarItem(int tag)
+        {
+            object groupBar = WorkBench.ControlContainer.Search("CommissioningPJEZ.GroupBar1");
+            GUIEngine.Toolbox.ToolBox bar = (GUIEngine.Toolbox.ToolBox)groupBar.GetType().GetProperty("Control").GetValue(groupBar, null);
+            GUIEngine.Toolbox.ToolBoxItem item = Enumerable.Range(0, bar[0].Items.Count).Select(i => bar[0][i]).First(i => (string)i.Object == tag.ToString());
+            System.Delegate click = (System.Delegate)typeof(GUIEngine.Toolbox.ToolBox).GetField("ItemClick", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(bar);
+            click.DynamicInvoke(item, System.EventArgs.Empty);
+            Application.DoEvents();
+        }
+
+        /// <summary>
+        /// Runs the action; the user answers each question it asks (a window with one of those
+        /// buttons) with that button.
+        /// </summary>
+        private static void Answer(System.Action action, params string[] buttons)
+        {
+            System.EventHandler answer = delegate
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f != PJEZProgram.Host.MainForm && f.Visible).ToList())
+                    foreach (Button b in form.Controls.OfType<Button>().Where(b => buttons.Contains(b.Text)).ToList())
+                        b.PerformClick();
+            };
+            Application.Idle += answer;
+            try
+            {
+                action();
+                Application.DoEvents();
+            }
+            finally
+            {
+                Application.Idle -= answer;
+            }
+        }
+    }
+
+    public class PJEZStartTests
+    {
+        [Fact]
+        public void TheStartLoadsThePluginAndShowsItsHomePage()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.TheStartLoadsThePluginAndShowsItsHomePage));
+        }
+
+        [Fact]
+        public void HomeWithTheKeyAsSourceReadsTheDevicesFirmwareAndHardware()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.HomeWithTheKeyAsSourceReadsTheDevicesFirmwareAndHardware));
+        }
+
+        [Fact]
+        public void CommissioningReadsAllSetsFromTheKey()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.CommissioningReadsAllSetsFromTheKey));
+        }
+
+        [Fact]
+        public void CommissioningWritesAllSetsToTheKeyAndReadsThemBack()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.CommissioningWritesAllSetsToTheKeyAndReadsThemBack));
+        }
+
+        [Fact]
+        public void CommissioningRefusesAnInPlaceEditOutOfRange()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.CommissioningRefusesAnInPlaceEditOutOfRange));
+        }
+
+        [Fact]
+        public void UploadWritesAParameterFileToTheKey()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.UploadWritesAParameterFileToTheKey));
+        }
+
+        [Fact]
+        public void UploadFirmwareScansTheBusOnTheKeysPort()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.UploadFirmwareScansTheBusOnTheKeysPort));
+        }
+    }
+}
