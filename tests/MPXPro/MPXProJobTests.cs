@@ -43,6 +43,13 @@ namespace Tests.Starter.MPXPro
             return item == null ? null : item.Document as T;
         }
 
+        /// <summary>The page of the group bar's item, as the item's click hands its tag to the plug-in.</summary>
+        private static T FromGroupBar<T>(MPXProPlugin plugin, int item, string name) where T : class
+        {
+            typeof(MPXProPlugin).GetMethod("GroupBarManagerItem", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(plugin, new object[] { item });
+            return Document<T>(name);
+        }
+
         private static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true).Single();
@@ -121,9 +128,7 @@ namespace Tests.Starter.MPXPro
             MPXProPlugin plugin = Plugin();
             using (User user = new User())
             {
-                // Group bar item 6, as its click hands it to the plug-in.
-                typeof(MPXProPlugin).GetMethod("GroupBarManagerItem", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(plugin, new object[] { 6 });
-                CommissioningMPXPro.Upload.UploadDocument page = Document<CommissioningMPXPro.Upload.UploadDocument>("Upload");
+                CommissioningMPXPro.Upload.UploadDocument page = FromGroupBar<CommissioningMPXPro.Upload.UploadDocument>(plugin, 6, "Upload");
                 // The model template shipped beside the plug-in: ST 4.0 in its bank 0.
                 Find<ComboBox>(page, "cbxTxtPath").Text = System.IO.Path.Combine(plugin.LocalPath, "TXT", "TXT_32", "MX30M_R25.txt");
                 Assert.True(Find<Button>(page, "btnUpload").Enabled, Find<Label>(page, "lblAdvice").Text);
@@ -142,6 +147,22 @@ namespace Tests.Starter.MPXPro
                 Assert.Equal(0, driver.Get_VariableEx(0, 16, 0, 16, true, out value));
                 driver.Disconnect_Device(address, false);
                 Assert.Equal(40u, value);
+            }
+        }
+
+        [Fact]
+        public void E_SetupsShowsTheDefaultSetupWithItsVariables()
+        {
+            MPXProPlugin plugin = Plugin();
+            using (User user = new User())
+            {
+                CommissioningMPXPro.Setups.SetupDocument page = FromGroupBar<CommissioningMPXPro.Setups.SetupDocument>(plugin, 5, "Setup");
+                Assert.NotNull(page);
+                ToolStrip setups = Find<ToolStrip>(page, "tsCategories");
+                Assert.True(StartedProgram.PumpUntil(() => setups.Items.OfType<ToolStripButton>().Any(b => b.Checked)));
+                Assert.Equal(plugin.SETUP_NAME_DEFAULTS, setups.Items.OfType<ToolStripButton>().Single(b => b.Checked).Text);
+                Table table = All(page).OfType<Table>().Single();
+                Assert.True(StartedProgram.PumpUntil(() => table.TableModel.Rows.Count > 0));
             }
         }
 
