@@ -453,11 +453,17 @@ namespace Tests.IR33
             Assert.Equal(1, Config.ConfigStore.Banks[0].GetVardata("RTC_EN").RValue);
 
             Table grid = Descendants(Find<TabControl>(doc, "tabPages").SelectedTab).OfType<Table>().Single();
-            Assert.True(IR33Program.PumpUntil(() => Filled(grid) && Row(grid, "RD") >= 0));
-            int rd = Row(grid, "RD");
-            int rtc = Row(grid, "RTC_EN");
-            EditCell(grid, rd, 6, "5.5");
-            EditCell(grid, rtc, 6, "0");
+            // A refill that the read still has queued takes the values read again: the edits are
+            // made again until the plug-in's variables hold them.
+            CommissioningCommon.IVarManager vm = ((IR33Plugin)host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance).VarManager;
+            for (int tries = 0; vm.GetVarData("RD").WriteValue != 55 || vm.GetVarData("RTC_EN").WriteValue != 0; tries++)
+            {
+                Assert.True(tries < 3);
+                Assert.True(IR33Program.PumpUntil(() => Filled(grid) && Row(grid, "RD") >= 0));
+                EditCell(grid, Row(grid, "RD"), 6, "5.5");
+                EditCell(grid, Row(grid, "RTC_EN"), 6, "0");
+                Application.DoEvents();
+            }
             Assert.Empty(WithDialogs(() => Find<Button>(doc, "btnWriteVar").PerformClick(), f =>
             {
                 DeviceDestinationSelection selection = f as DeviceDestinationSelection;
