@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 
 using OTWizard;
@@ -14,6 +15,8 @@ namespace Tests.Plugin
         private class TwoStepWizard : BaseWizard
         {
             public List<string> Seen = new List<string>();
+            /// <summary>Whether the wizard is walked through on Shown (else the test's user acts).</summary>
+            public bool Walk = true;
 
             public TwoStepWizard()
             {
@@ -23,17 +26,28 @@ namespace Tests.Plugin
                 AddStep("b", new BaseStep { Name = "b", StepTitle = "Second", PreviousStep = "a", NextStep = "FINISHED" });
                 LoadSteps += delegate { FirstStepName = "a"; };
                 NextClicked += delegate { MoveNext(); };
+                BackClicked += delegate { MoveBack(); };
                 FinishClicked += delegate { DialogResult = DialogResult.OK; };
                 Shown += delegate
                 {
+                    if (!Walk)
+                        return;
                     Seen.Add(Title + " back " + BackEnabled);
                     next.PerformClick();
                     Seen.Add(Title + " back " + BackEnabled);
+                    back.PerformClick();
+                    Seen.Add(Title + " back " + BackEnabled);
+                    next.PerformClick();
                     finish.PerformClick();
                     // A wizard that did not finish is closed (cancelled), so the test ends either way.
                     if (DialogResult != DialogResult.OK)
                         Close();
                 };
+            }
+
+            public void Cancel()
+            {
+                cancel.PerformClick();
             }
         }
 
@@ -43,7 +57,45 @@ namespace Tests.Plugin
             using (TwoStepWizard wizard = new TwoStepWizard())
             {
                 Assert.Equal(DialogResult.OK, ((IBaseWizard)wizard).ShowDialog());
-                Assert.Equal(new[] { "First back False", "Second back True" }, wizard.Seen);
+                Assert.Equal(new[] { "First back False", "Second back True", "First back False" }, wizard.Seen);
+            }
+        }
+
+        /// <summary>
+        /// With AllowClose.Ask, Cancel asks first: the user's No keeps the wizard open, a second
+        /// Cancel answered Yes closes it cancelled.
+        /// </summary>
+        [Fact]
+        public void ClosingAWizardThatAsksIsDoneOnlyWhenTheUserSaysYes()
+        {
+            using (TwoStepWizard wizard = new TwoStepWizard { Walk = false, AllowClose = AllowClose.Ask })
+            {
+                int cancels = 0;
+                bool answeredNo = false;
+                System.EventHandler user = delegate
+                {
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Text == "Exit wizard?");
+                    if (box != null)
+                    {
+                        answeredNo |= cancels == 1;
+                        box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == (cancels == 1 ? "No" : "Yes")).PerformClick();
+                    }
+                    else if (wizard.Visible && (cancels == 0 || answeredNo && cancels == 1))
+                    {
+                        cancels++;
+                        wizard.Cancel();
+                    }
+                };
+                Application.Idle += user;
+                try
+                {
+                    Assert.Equal(DialogResult.Cancel, ((IBaseWizard)wizard).ShowDialog());
+                    Assert.Equal(2, cancels);
+                }
+                finally
+                {
+                    Application.Idle -= user;
+                }
             }
         }
     }
