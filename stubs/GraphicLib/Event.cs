@@ -35,15 +35,9 @@ namespace GraphicLib.Event
         public DragDropEffects Effect;
         public bool Handled;
 
-        public Keys KeyCode
-        {
-            get { return KeyData & Keys.KeyCode; }
-        }
+        public Keys KeyCode { get { return KeyData & Keys.KeyCode; } }
 
-        public Keys Modifiers
-        {
-            get { return KeyData & Keys.Modifiers; }
-        }
+        public Keys Modifiers { get { return KeyData & Keys.Modifiers; } }
     }
 
     /// <summary>The character cell (a PText of the editor) an event happened on.</summary>
@@ -56,14 +50,8 @@ namespace GraphicLib.Event
             this.cell = cell;
         }
 
-        public PText Cell
-        {
-            get { return cell; }
-        }
+        public PText Cell { get { return cell; } }
 
-        public int IndexChar
-        {
-            get { return cell.IndexChar; }
-        }
+        public int IndexChar { get { return cell.IndexChar; } }
     }
 }

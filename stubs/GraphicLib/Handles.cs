@@ -132,9 +132,7 @@ namespace GraphicLib.Handles
             target.SetBounds(left, top, right - left, bottom - top);
             IPPath path = target as IPPath;
             if (path != null)
-            {
                 path.SignalBoundHandleDrag(this);
-            }
         }
 
         protected override void EndHandleDrag()
@@ -160,9 +158,7 @@ namespace GraphicLib.Handles
         {
             IPPath path = target as IPPath;
             if (path != null)
-            {
                 path.SignalPreBoundHandleDragMover(this);
-            }
         }
 
         protected override void DragHandle(float dx, float dy)
@@ -170,9 +166,7 @@ namespace GraphicLib.Handles
             target.TranslateBy(dx, dy);
             IPPath path = target as IPPath;
             if (path != null)
-            {
                 path.SignalBoundHandleDragMover(this);
-            }
         }
     }
 
@@ -184,9 +178,7 @@ namespace GraphicLib.Handles
         public static void AddBoundsHandlesTo(PNode node, Color color)
         {
             for (int i = 0; i < SPOTS.Length; i += 2)
-            {
                 new PBoundsHandle(node, SPOTS[i], SPOTS[i + 1], color);
-            }
             new PBoundsHandleMover(node, color);
         }
 
@@ -195,9 +187,7 @@ namespace GraphicLib.Handles
             foreach (PNode child in node.ChildrenReference.ToArray())
             {
                 if (child is PBoundsHandle || child is PBoundsHandleMover)
-                {
                     ((PHandle)child).Remove();
-                }
             }
         }
 
@@ -242,13 +232,9 @@ namespace GraphicLib.Handles
             line.UpdateBoundsFromPath();
             Relocate();
             if (start)
-            {
                 line.SignalLineStartHandleDrag(this);
-            }
             else
-            {
                 line.SignalLineHandleDrag(this);
-            }
         }
     }
 }

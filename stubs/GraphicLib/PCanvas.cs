@@ -24,6 +24,7 @@ namespace GraphicLib
         private PointF lastGlobal;
         private Point lastCanvas;
         private bool panning;
+        private bool dragged;
 
         public PCanvas() : this(new PNode())
         {
@@ -45,9 +46,7 @@ namespace GraphicLib
             protected set
             {
                 if (layer != null)
-                {
                     layer.canvas = null;
-                }
                 layer = value;
                 layer.canvas = this;
                 Invalidate();
@@ -117,9 +116,7 @@ namespace GraphicLib
         {
             List<PNode> path = new List<PNode>();
             for (; node != null; node = node.Parent)
-            {
                 path.Add(node);
-            }
             return path;
         }
 
@@ -130,9 +127,7 @@ namespace GraphicLib
             {
                 raise(node, e);
                 if (e.Handled)
-                {
                     break;
-                }
             }
         }
 
@@ -146,6 +141,7 @@ namespace GraphicLib
             lastGlobal = CanvasToGlobal(e.Location);
             lastCanvas = e.Location;
             panning = keyFocus == null;
+            dragged = false;
             if (keyFocus != null)
             {
                 PInputEventArgs args = Args(keyFocus, e.Location);
@@ -164,6 +160,7 @@ namespace GraphicLib
                 args.Button = e.Button;
                 args.Delta = new SizeF(global.X - lastGlobal.X, global.Y - lastGlobal.Y);
                 lastGlobal = global;
+                dragged = true;
                 Dispatch(pressPath, args, (n, a) => n.OnMouseDrag(a));
                 return;
             }
@@ -178,18 +175,10 @@ namespace GraphicLib
             if (pick.PickedNode != hover)
             {
                 if (hover != null)
-                {
                     hover.OnMouseLeave(Args(hover, e.Location));
-                }
                 hover = pick.PickedNode;
                 if (hover != null)
-                {
                     hover.OnMouseEnter(Args(hover, e.Location));
-                }
-            }
-            if (hover != null)
-            {
-                Dispatch(pick.NodesUpward, Args(hover, e.Location), (n, a) => n.OnMouseMove(a));
             }
         }
 
@@ -212,13 +201,11 @@ namespace GraphicLib
             pressPath = null;
             panning = false;
             if (path == null || path.Count == 0)
-            {
                 return;
-            }
             PInputEventArgs args = Args(path[0], e.Location);
             args.Button = e.Button;
             Dispatch(path, args, (n, a) => n.OnMouseUp(a));
-            if (Pick(e.Location).PickedNode == path[0])
+            if (!dragged && Pick(e.Location).PickedNode == path[0])
             {
                 args = Args(path[0], e.Location);
                 args.Button = e.Button;
@@ -246,9 +233,7 @@ namespace GraphicLib
         private void DispatchKey(Keys keyData, char keyChar, Action<PNode, PInputEventArgs> raise, ref bool handled)
         {
             if (keyFocus == null || keyFocus.Parent == null && keyFocus != layer)
-            {
                 return;
-            }
             PInputEventArgs args = new PInputEventArgs();
             args.PickedNode = keyFocus;
             args.KeyData = keyData;
@@ -306,14 +291,10 @@ namespace GraphicLib
                 OnDragLeave(EventArgs.Empty);
                 dragTarget = pick.PickedNode;
                 if (dragTarget != null)
-                {
                     dragTarget.OnDragEnter(args);
-                }
             }
             if (dragTarget != null)
-            {
                 Dispatch(pick.NodesUpward, args, (n, a) => n.OnDragOver(a));
-            }
             e.Effect = args.Effect;
             base.OnDragOver(e);
         }
@@ -336,9 +317,7 @@ namespace GraphicLib
             PInputEventArgs args = DragArgs(e, out pick);
             dragTarget = null;
             if (pick.PickedNode != null)
-            {
                 Dispatch(pick.NodesUpward, args, (n, a) => n.OnDragDrop(a));
-            }
             e.Effect = args.Effect;
             base.OnDragDrop(e);
         }

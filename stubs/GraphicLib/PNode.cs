@@ -39,9 +39,7 @@ namespace GraphicLib
     public class PNode : ISerializable
     {
         public const int PROPERTY_CODE_BOUNDS = 1 << 1;
-        public const int PROPERTY_CODE_TRANSFORM = 1 << 2;
         protected static readonly object PROPERTY_KEY_BOUNDS = new object();
-        protected static readonly object PROPERTY_KEY_TRANSFORM = new object();
 
         private RectangleF bounds;
         private PMatrix matrix = new PMatrix();
@@ -64,7 +62,6 @@ namespace GraphicLib
 
         [field: NonSerialized] public event PInputEventHandler MouseDown;
         [field: NonSerialized] public event PInputEventHandler MouseUp;
-        [field: NonSerialized] public event PInputEventHandler MouseMove;
         [field: NonSerialized] public event PInputEventHandler MouseDrag;
         [field: NonSerialized] public event PInputEventHandler MouseEnter;
         [field: NonSerialized] public event PInputEventHandler MouseLeave;
@@ -89,9 +86,7 @@ namespace GraphicLib
             get
             {
                 if (handlerList == null)
-                {
                     handlerList = new EventHandlerList();
-                }
                 return handlerList;
             }
         }
@@ -102,24 +97,15 @@ namespace GraphicLib
             remove { HandlerList.RemoveHandler(PROPERTY_KEY_BOUNDS, value); }
         }
 
-        public event PPropertyEventHandler TransformChanged
-        {
-            add { HandlerList.AddHandler(PROPERTY_KEY_TRANSFORM, value); }
-            remove { HandlerList.RemoveHandler(PROPERTY_KEY_TRANSFORM, value); }
-        }
-
         protected virtual void FirePropertyChangedEvent(object key, int code, object oldValue, object newValue)
         {
             PPropertyEventHandler h = handlerList == null ? null : (PPropertyEventHandler)handlerList[key];
             if (h != null)
-            {
                 h(this, new PPropertyEventArgs(code, oldValue, newValue));
-            }
         }
 
         public virtual void OnMouseDown(PInputEventArgs e) { if (MouseDown != null) MouseDown(this, e); }
         public virtual void OnMouseUp(PInputEventArgs e) { if (MouseUp != null) MouseUp(this, e); }
-        public virtual void OnMouseMove(PInputEventArgs e) { if (MouseMove != null) MouseMove(this, e); }
         public virtual void OnMouseDrag(PInputEventArgs e) { if (MouseDrag != null) MouseDrag(this, e); }
         public virtual void OnMouseEnter(PInputEventArgs e) { if (MouseEnter != null) MouseEnter(this, e); }
         public virtual void OnMouseLeave(PInputEventArgs e) { if (MouseLeave != null) MouseLeave(this, e); }
@@ -157,9 +143,7 @@ namespace GraphicLib
         {
             RectangleF old = bounds;
             if (old.X == x && old.Y == y && old.Width == width && old.Height == height)
-            {
                 return false;
-            }
             InvalidateFullPaint();
             bounds = new RectangleF(x, y, width, height);
             InternalUpdateBounds(x, y, width, height);
@@ -186,10 +170,7 @@ namespace GraphicLib
         }
 
         /// <summary>The bounds of the node and its children, in the parent's coordinates.</summary>
-        public RectangleF FullBounds
-        {
-            get { return ComputeFullBounds(); }
-        }
+        public RectangleF FullBounds { get { return ComputeFullBounds(); } }
 
         public virtual RectangleF ComputeFullBounds()
         {
@@ -197,24 +178,17 @@ namespace GraphicLib
             foreach (PNode child in children)
             {
                 if (!child.Visible)
-                {
                     continue;
-                }
                 RectangleF b = child.FullBounds;
                 if (b.IsEmpty)
-                {
                     continue;
-                }
                 b = LocalToParent(b);
                 result = result.IsEmpty ? b : RectangleF.Union(result, b);
             }
             return result;
         }
 
-        public RectangleF GlobalBounds
-        {
-            get { return LocalToGlobal(bounds); }
-        }
+        public RectangleF GlobalBounds { get { return LocalToGlobal(bounds); } }
 
         public RectangleF GlobalFullBounds
         {
@@ -235,22 +209,8 @@ namespace GraphicLib
 
         #region Transforms
 
-        /// <summary>A copy of the matrix from this node's coordinates to its parent's.</summary>
-        public PMatrix Matrix
-        {
-            get { return matrix.Clone(); }
-            set
-            {
-                InvalidateFullPaint();
-                matrix = value.Clone();
-                FireTransformChanged(matrix);
-            }
-        }
-
-        public PMatrix MatrixReference
-        {
-            get { return matrix; }
-        }
+        /// <summary>The matrix from this node's coordinates to its parent's.</summary>
+        public PMatrix MatrixReference { get { return matrix; } }
 
         public void TranslateBy(float dx, float dy)
         {
@@ -259,17 +219,10 @@ namespace GraphicLib
             FireTransformChanged(matrix);
         }
 
-        public void ScaleBy(float scale)
-        {
-            InvalidateFullPaint();
-            matrix.ScaleBy(scale, scale);
-            FireTransformChanged(matrix);
-        }
-
+        /// <summary>The node's geometry was transformed: it is repainted.</summary>
         protected void FireTransformChanged(PMatrix change)
         {
             InvalidateFullPaint();
-            FirePropertyChangedEvent(PROPERTY_KEY_TRANSFORM, PROPERTY_CODE_TRANSFORM, null, change);
         }
 
         public PMatrix GetGlobalMatrix()
@@ -279,14 +232,11 @@ namespace GraphicLib
             return m;
         }
 
-        public PointF LocalToParent(PointF p) { return matrix.Transform(p); }
         public RectangleF LocalToParent(RectangleF r) { return matrix.Transform(r); }
-        public PointF ParentToLocal(PointF p) { return matrix.InverseTransform(p); }
         public RectangleF ParentToLocal(RectangleF r) { return matrix.InverseTransform(r); }
         public PointF LocalToGlobal(PointF p) { return GetGlobalMatrix().Transform(p); }
         public RectangleF LocalToGlobal(RectangleF r) { return GetGlobalMatrix().Transform(r); }
         public PointF GlobalToLocal(PointF p) { return GetGlobalMatrix().InverseTransform(p); }
-        public RectangleF GlobalToLocal(RectangleF r) { return GetGlobalMatrix().InverseTransform(r); }
 
         #endregion
 
@@ -297,58 +247,23 @@ namespace GraphicLib
             get { return parent; }
             set
             {
-                if (value == parent)
-                {
-                    return;
-                }
                 if (value == null)
-                {
                     RemoveFromParent();
-                }
-                else
-                {
+                else if (value != parent)
                     value.AddChild(this);
-                }
             }
         }
 
-        public PNodeList ChildrenReference
-        {
-            get { return children; }
-        }
-
-        public int ChildrenCount
-        {
-            get { return children.Count; }
-        }
-
-        public PNode this[int index]
-        {
-            get { return children[index]; }
-        }
-
-        public PNode GetChild(int index)
-        {
-            return children[index];
-        }
-
-        public int IndexOfChild(PNode child)
-        {
-            return children.IndexOf(child);
-        }
+        public PNodeList ChildrenReference { get { return children; } }
+        public int ChildrenCount { get { return children.Count; } }
+        public PNode this[int index] { get { return children[index]; } }
+        public PNode GetChild(int index) { return children[index]; }
+        public int IndexOfChild(PNode child) { return children.IndexOf(child); }
 
         public void AddChild(PNode child)
         {
-            AddChild(children.Count, child);
-        }
-
-        public void AddChild(int index, PNode child)
-        {
-            if (child.parent != null)
-            {
-                child.RemoveFromParent();
-            }
-            children.Insert(Math.Min(index, children.Count), child);
+            child.RemoveFromParent();
+            children.Add(child);
             child.parent = this;
             child.InvalidateFullPaint();
         }
@@ -366,9 +281,7 @@ namespace GraphicLib
         public void RemoveFromParent()
         {
             if (parent != null)
-            {
                 parent.RemoveChild(this);
-            }
         }
 
         public void RemoveAllChildren()
@@ -432,22 +345,16 @@ namespace GraphicLib
             {
                 childPaintInvalid = value;
                 if (value)
-                {
                     InvalidateFullPaint();
-                }
             }
         }
 
         public virtual void Dispose(bool invalidenode)
         {
             if (invalidenode)
-            {
                 InvalidateFullPaint();
-            }
             foreach (PNode child in children.ToArray())
-            {
                 child.Dispose(false);
-            }
             RemoveFromParent();
             isDisposed = true;
         }
@@ -466,44 +373,30 @@ namespace GraphicLib
         public void InvalidateFullPaint()
         {
             if (parent == null && canvas == null)
-            {
                 return;
-            }
             if (parent != null)
-            {
                 parent.RepaintFrom(FullBounds, this);
-            }
             else
-            {
                 RepaintFrom(ParentToLocal(FullBounds), this);
-            }
         }
 
         /// <summary>Asks for a repaint of bounds, given in this node's coordinates, up to the canvas.</summary>
         public virtual void RepaintFrom(RectangleF bounds, PNode childOrThis)
         {
             if (parent != null)
-            {
                 parent.RepaintFrom(LocalToParent(bounds), this);
-            }
             else if (canvas != null)
-            {
                 canvas.RepaintLayer(LocalToParent(bounds));
-            }
         }
 
         public virtual void FullPaint(PPaintContext paintContext)
         {
             if (!visible || isDisposed)
-            {
                 return;
-            }
             paintContext.PushMatrix(matrix);
             Paint(paintContext);
             foreach (PNode child in children.ToArray())
-            {
                 child.FullPaint(paintContext);
-            }
             PaintAfterChildren(paintContext);
             paintContext.PopMatrix();
         }
@@ -511,9 +404,7 @@ namespace GraphicLib
         protected virtual void Paint(PPaintContext paintContext)
         {
             if (brush != null && !bounds.IsEmpty)
-            {
                 paintContext.Graphics.FillRectangle(brush, bounds);
-            }
         }
 
         protected virtual void PaintAfterChildren(PPaintContext paintContext)
@@ -531,29 +422,21 @@ namespace GraphicLib
         public virtual bool FullPick(PPickPath pickPath)
         {
             if (!visible || !(pickable || childrenPickable) || !FullIntersects(pickPath.PickBounds))
-            {
                 return false;
-            }
             pickPath.PushNode(this);
             pickPath.PushMatrix(matrix);
             if (pickable && Pick(pickPath))
-            {
                 return true;
-            }
             if (childrenPickable)
             {
                 for (int i = children.Count - 1; i >= 0; i--)
                 {
                     if (children[i].FullPick(pickPath))
-                    {
                         return true;
-                    }
                 }
             }
             if (pickable && PickAfterChildren(pickPath))
-            {
                 return true;
-            }
             pickPath.PopMatrix(matrix);
             pickPath.PopNode(this);
             return false;
@@ -577,26 +460,20 @@ namespace GraphicLib
         private static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
             foreach (MemberInfo m in FormatterServices.GetSerializableMembers(type))
-            {
                 yield return (FieldInfo)m;
-            }
         }
 
         protected PNode(SerializationInfo info, StreamingContext context)
         {
             foreach (FieldInfo f in SerializedFields(GetType()))
-            {
                 f.SetValue(this, info.GetValue(f.DeclaringType.Name + "." + f.Name, f.FieldType));
-            }
             brush = PUtil.ReadBrush(info, "brush");
         }
 
         public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
         {
             foreach (FieldInfo f in SerializedFields(GetType()))
-            {
-                info.AddValue(f.DeclaringType.Name + "." + f.Name, f.GetValue(this), f.FieldType);
-            }
+                info.AddValue(f.DeclaringType.Name + "." + f.Name, f.GetValue(this));
             PUtil.WriteBrush(brush, "brush", info);
         }
 

@@ -76,18 +76,14 @@ namespace GraphicLib.Nodes
         {
             SizeF size = text.Length == 0 ? new SizeF(0, font.GetHeight()) : MEASURE.MeasureString(text, font);
             if (!SetBounds(X, Y, size.Width, size.Height))
-            {
                 InvalidatePaint();
-            }
         }
 
         protected override void Paint(PPaintContext paintContext)
         {
             base.Paint(paintContext);
             if (textBrush != null && text.Length > 0)
-            {
                 paintContext.Graphics.DrawString(text, font, textBrush, X, Y);
-            }
         }
 
         protected override string ParamString

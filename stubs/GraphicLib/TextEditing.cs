@@ -79,10 +79,7 @@ namespace GraphicLib.Util
             set { cursor = Math.Max(0, Math.Min(value, text.Length)); }
         }
 
-        public List<string> Lines
-        {
-            get { return new List<string>(text.Split('\n')); }
-        }
+        public List<string> Lines { get { return new List<string>(text.Split('\n')); } }
 
         public bool ReadOnly { get { return readOnly; } set { readOnly = value; } }
         public int MaxLenght { get { return maxLenght; } set { maxLenght = value; } }
@@ -94,9 +91,7 @@ namespace GraphicLib.Util
         {
             char c = e.KeyChar;
             if (readOnly || (c < ' ' && c != '\b'))
-            {
                 return;
-            }
             if (c == '\b')
             {
                 if (cursor > 0)
@@ -131,9 +126,7 @@ namespace GraphicLib.Util
                     break;
                 case Keys.Delete:
                     if (!readOnly && cursor < text.Length)
-                    {
                         Edit(text.Remove(cursor, 1));
-                    }
                     break;
                 case Keys.Enter:
                 case Keys.Escape:
@@ -164,25 +157,19 @@ namespace GraphicLib.Util
             text = newText;
             Raise(TextChanged);
             if (tracking)
-            {
                 ShowCursor();
-            }
         }
 
         private void ShowCursor()
         {
             if (RequestShowCursor != null)
-            {
                 RequestShowCursor(owner, cursor);
-            }
         }
 
         private void Raise(EventHandler handler)
         {
             if (handler != null)
-            {
                 handler(this, EventArgs.Empty);
-            }
         }
     }
 
@@ -216,29 +203,19 @@ namespace GraphicLib.Util
             set { size = value; }
         }
 
-        public static Point Position
-        {
-            get { return position; }
-        }
+        public static Point Position { get { return position; } }
 
         /// <summary>True when this caret is the one shown, on its control.</summary>
-        public bool Visible
-        {
-            get { return current == this && shown && !control.IsDisposed; }
-        }
+        public bool Visible { get { return current == this && shown && !control.IsDisposed; } }
 
         /// <summary>Gives the caret to the window's Caret (width and height 0: keep its Size). Nonzero on success.</summary>
         public static int CreateCaret(IntPtr hWnd, IntPtr hBitmap, int width, int height)
         {
             Caret caret = current;
             if (caret == null || caret.control.Handle != hWnd)
-            {
                 return 0;
-            }
             if (width > 0 && height > 0)
-            {
                 caret.size = new Size(width, height);
-            }
             caret.Show(true);
             return 1;
         }
@@ -247,9 +224,7 @@ namespace GraphicLib.Util
         {
             Caret caret = current;
             if (caret == null)
-            {
                 return false;
-            }
             caret.Invalidate();
             position = new Point(x, y);
             caret.Invalidate();
@@ -275,17 +250,13 @@ namespace GraphicLib.Util
         private void Invalidate()
         {
             if (!control.IsDisposed)
-            {
                 control.Invalidate(new Rectangle(position, size));
-            }
         }
 
         private void DrawCaret(object sender, PaintEventArgs e)
         {
             if (Visible)
-            {
                 e.Graphics.FillRectangle(Brushes.Black, new Rectangle(position, size));
-            }
         }
 
         public void Dispose()
@@ -295,9 +266,7 @@ namespace GraphicLib.Util
             control.GotFocus -= OnGotFocus;
             control.LostFocus -= OnLostFocus;
             if (current == this)
-            {
                 current = null;
-            }
         }
     }
 }

@@ -47,20 +47,11 @@ namespace GraphicLib.Util
         }
 
         /// <summary>A copy of the GDI+ matrix.</summary>
-        public Matrix Matrix
-        {
-            get { return matrix.Clone(); }
-        }
+        public Matrix Matrix { get { return matrix.Clone(); } }
 
-        public Matrix MatrixReference
-        {
-            get { return matrix; }
-        }
+        public Matrix MatrixReference { get { return matrix; } }
 
-        public bool IsIdentity
-        {
-            get { return matrix.IsIdentity; }
-        }
+        public bool IsIdentity { get { return matrix.IsIdentity; } }
 
         public float Scale
         {
@@ -70,9 +61,6 @@ namespace GraphicLib.Util
                 return (float)Math.Sqrt(Math.Abs(e[0] * e[3] - e[1] * e[2]));
             }
         }
-
-        public float OffsetX { get { return matrix.OffsetX; } }
-        public float OffsetY { get { return matrix.OffsetY; } }
 
         public PMatrix Clone()
         {
@@ -160,10 +148,7 @@ namespace GraphicLib.Util
             this.graphics = graphics;
         }
 
-        public Graphics Graphics
-        {
-            get { return graphics; }
-        }
+        public Graphics Graphics { get { return graphics; } }
 
         public void PushMatrix(PMatrix m)
         {
@@ -205,16 +190,10 @@ namespace GraphicLib.Util
             matrices.Add(viewMatrix.Clone());
         }
 
-        public RectangleF PickBounds
-        {
-            get { return matrices[matrices.Count - 1].InverseTransform(canvasBounds); }
-        }
+        public RectangleF PickBounds { get { return matrices[matrices.Count - 1].InverseTransform(canvasBounds); } }
 
         /// <summary>The node picked: the last node on the path, or null.</summary>
-        public PNode PickedNode
-        {
-            get { return nodes.Count == 0 ? null : nodes[nodes.Count - 1]; }
-        }
+        public PNode PickedNode { get { return nodes.Count == 0 ? null : nodes[nodes.Count - 1]; } }
 
         /// <summary>The picked node first, then its ancestors.</summary>
         public List<PNode> NodesUpward
@@ -267,9 +246,7 @@ namespace GraphicLib.Util
         public static bool PathIntersectsRect(GraphicsPath path, RectangleF rect)
         {
             if (path == null || path.PointCount == 0)
-            {
                 return false;
-            }
             using (Region r = new Region(path))
             {
                 return r.IsVisible(rect);
@@ -290,9 +267,7 @@ namespace GraphicLib.Util
         public static Pen ReadPen(SerializationInfo info)
         {
             if (!info.GetBoolean("pen"))
-            {
                 return null;
-            }
             return new Pen(Color.FromArgb(info.GetInt32("pencolor")), info.GetSingle("penwidth"));
         }
 
@@ -302,17 +277,13 @@ namespace GraphicLib.Util
             SolidBrush solid = brush as SolidBrush;
             info.AddValue(name, solid != null);
             if (solid != null)
-            {
                 info.AddValue(name + "color", solid.Color.ToArgb());
-            }
         }
 
         public static Brush ReadBrush(SerializationInfo info, string name)
         {
             if (!info.GetBoolean(name))
-            {
                 return null;
-            }
             return new SolidBrush(Color.FromArgb(info.GetInt32(name + "color")));
         }
     }
