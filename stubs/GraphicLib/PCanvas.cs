@@ -185,13 +185,7 @@ namespace GraphicLib
         protected override void OnMouseLeave(EventArgs e)
         {
             base.OnMouseLeave(e);
-            if (hover != null)
-            {
-                PInputEventArgs args = new PInputEventArgs();
-                args.PickedNode = hover;
-                hover = null;
-                args.PickedNode.OnMouseLeave(args);
-            }
+            Leave(ref hover, (n, a) => n.OnMouseLeave(a));
         }
 
         protected override void OnMouseUp(MouseEventArgs e)
@@ -278,17 +272,24 @@ namespace GraphicLib
 
         protected override void OnDragEnter(DragEventArgs e)
         {
+            DragTo(e);
             base.OnDragEnter(e);
-            OnDragOver(e);
         }
 
         protected override void OnDragOver(DragEventArgs e)
+        {
+            DragTo(e);
+            base.OnDragOver(e);
+        }
+
+        /// <summary>Leaves the node the drag was over for the one under it now, and drags over that.</summary>
+        private void DragTo(DragEventArgs e)
         {
             PPickPath pick;
             PInputEventArgs args = DragArgs(e, out pick);
             if (pick.PickedNode != dragTarget)
             {
-                OnDragLeave(EventArgs.Empty);
+                Leave(ref dragTarget, (n, a) => n.OnDragLeave(a));
                 dragTarget = pick.PickedNode;
                 if (dragTarget != null)
                     dragTarget.OnDragEnter(args);
@@ -296,18 +297,23 @@ namespace GraphicLib
             if (dragTarget != null)
                 Dispatch(pick.NodesUpward, args, (n, a) => n.OnDragOver(a));
             e.Effect = args.Effect;
-            base.OnDragOver(e);
+        }
+
+        /// <summary>Tells the node the mouse or drag has left it, and forgets it.</summary>
+        private static void Leave(ref PNode node, Action<PNode, PInputEventArgs> raise)
+        {
+            if (node != null)
+            {
+                PInputEventArgs args = new PInputEventArgs();
+                args.PickedNode = node;
+                node = null;
+                raise(args.PickedNode, args);
+            }
         }
 
         protected override void OnDragLeave(EventArgs e)
         {
-            if (dragTarget != null)
-            {
-                PInputEventArgs args = new PInputEventArgs();
-                args.PickedNode = dragTarget;
-                dragTarget = null;
-                args.PickedNode.OnDragLeave(args);
-            }
+            Leave(ref dragTarget, (n, a) => n.OnDragLeave(a));
             base.OnDragLeave(e);
         }
 
