@@ -36,7 +36,6 @@ namespace CommissioningCommon
             Relay = BitField,
             Group = BitField,
             Command = BitField,
-            SIGNATURE_BYTE = BitField,
 
             Ascii = 4,
             CustomVar = 5,
@@ -48,6 +47,8 @@ namespace CommissioningCommon
             TAREA = 7,
             TEXTFILE = 8,
             TPASSWORD = 9,
+            /// <summary>A device's signature byte: not a relay output (the grids tell them apart).</summary>
+            SIGNATURE_BYTE = 10,
         }
 
         /// <summary>How the variable may be accessed.</summary>

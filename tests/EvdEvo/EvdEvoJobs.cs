@@ -302,6 +302,33 @@ namespace Tests.EvdEvo
             return new[] { run.ToString() }.Concat(Descendants(sinoptic).Where(c => c.Text != "").Select(c => c.Text)).ToArray();
         }
 
+        /// <summary>
+        /// On the Synoptic page (group bar) stopped, the user double-clicks the picture with the
+        /// middle button, without and then with the file allow.edit beside the program. Edit mode
+        /// each time, and whether the file was still there after.
+        /// </summary>
+        public string[] SynopticEditMode()
+        {
+            ClickGroupBarItem(8);
+            CommissioningCommon.Sinoptic.Sinoptic sinoptic = Find<CommissioningCommon.Sinoptic.Sinoptic>(host.MainForm, "sinoptic");
+            MethodInfo doubleClick = typeof(Control).GetMethod("OnMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic);
+            MouseEventArgs middle = new MouseEventArgs(MouseButtons.Middle, 2, 5, 5, 0);
+            string allow = System.IO.Path.Combine(Application.StartupPath, "allow.edit");
+            doubleClick.Invoke(sinoptic, new object[] { middle });
+            bool without = sinoptic.EditMode;
+            System.IO.File.WriteAllText(allow, "");
+            try
+            {
+                doubleClick.Invoke(sinoptic, new object[] { middle });
+                return new[] { without.ToString(), sinoptic.EditMode.ToString(), System.IO.File.Exists(allow).ToString() };
+            }
+            finally
+            {
+                System.IO.File.Delete(allow);
+                sinoptic.EditMode = false;
+            }
+        }
+
         /// <summary>The Upload FW page (group bar): the firmware-upload wizard's first step.</summary>
         public string[] UploadFirmware()
         {

@@ -149,6 +149,19 @@ namespace Tests.EvdEvo
         }
 
         [Fact]
+        public void SynopticEditModeOpensOnlyWithTheAllowEditFile()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+
+            string[] edit = program.SynopticEditMode();
+
+            Assert.Equal(new string[0], program.Unexpected());
+            // Refused without the file; open with it, which serves once.
+            Assert.Equal(new[] { "False", "True", "False" }, edit);
+        }
+
+        [Fact]
         public void UploadFirmwareStartsTheWizardWithTheRs485AndTlanPorts()
         {
             EvdEvoProgram program = EvdEvoProgram.Instance;

@@ -127,27 +127,7 @@ namespace Tests.Starter.MPXPro
         {
             MPXProPlugin plugin = Plugin();
             using (User user = new User())
-            {
-                CommissioningMPXPro.Upload.UploadDocument page = FromGroupBar<CommissioningMPXPro.Upload.UploadDocument>(plugin, 6, "Upload");
-                // The model template shipped beside the plug-in: ST 4.0 in its bank 0.
-                Find<ComboBox>(page, "cbxTxtPath").Text = System.IO.Path.Combine(plugin.LocalPath, "TXT", "TXT_32", "MX30M_R25.txt");
-                Assert.True(Find<Button>(page, "btnUpload").Enabled, Find<Label>(page, "lblAdvice").Text);
-
-                Find<Button>(page, "btnUpload").PerformClick();
-
-                Assert.Equal("Uploading process completed successfully.", Find<Label>(page, "lblAdvice").Text);
-                IDriver.IDriver driver = plugin.Driver;
-                uint value;
-                // The device, at the address the plug-in now uses for it (the written one).
-                uint address = (uint)Config.ConfigStore.CommunicationAddress;
-                Assert.Equal(0, driver.Set_Communication_Protocol(1));
-                Assert.Equal(0, driver.SetSourceType(0));
-                Assert.Equal(0, driver.Connect_Device("COM1", "", 0, 0, address, 0, 0));
-                Assert.Equal(0, driver.Set_Current_ConfigSet(0));
-                Assert.Equal(0, driver.Get_VariableEx(0, 16, 0, 16, true, out value));
-                driver.Disconnect_Device(address, false);
-                Assert.Equal(40u, value);
-            }
+                Assert.Equal(40u, UploadAndReadST(plugin, 1, 0, "COM1", 0));
         }
 
         [Fact]
@@ -164,6 +144,169 @@ namespace Tests.Starter.MPXPro
                 Table table = All(page).OfType<Table>().Single();
                 Assert.True(StartedProgram.PumpUntil(() => table.TableModel.Rows.Count > 0));
             }
+        }
+
+        [Fact]
+        public void F_SummaryListsEveryVariableWithItsValueInEachBank()
+        {
+            MPXProPlugin plugin = Plugin();
+            using (User user = new User())
+            {
+                CommissioningMPXPro.Summary.SummaryDocument page = FromGroupBar<CommissioningMPXPro.Summary.SummaryDocument>(plugin, 4, "Summary");
+                Table table = All(page).OfType<Table>().Single();
+                int variables = plugin.VarManager.GetFiltered().Count;
+                Assert.True(StartedProgram.PumpUntil(() => table.TableModel.Rows.Count == variables));
+
+                // The name, then value, visibility, uploadability and first startup of each bank.
+                Assert.Equal(1 + 4 * Config.ConfigStore.Banks.Count, table.ColumnModel.Columns.Count);
+                Row st = table.TableModel.Rows.Cast<Row>().Single(r => r.Cells[table.GetInternalIndex(0)].Text == "ST");
+                int bank = 0;
+                foreach (Bank b in Config.ConfigStore.Banks.Values)
+                    Assert.Equal((b.GetVardata("ST").WValue / 10.0).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture),
+                        st.Cells[table.GetInternalIndex(1 + 4 * bank++)].Text);
+            }
+        }
+
+        [Fact]
+        public void G_UploadWritesTheParameterFilesBanksToTheKey()
+        {
+            MPXProPlugin plugin = Plugin();
+            using (User user = new User { Destination = "radKey" })
+            {
+                Config.ConfigStore.CommunicationPortKey = "COM2";
+                // ST in the key's set (the .2cf's E2PROM_Configurations).
+                Assert.Equal(40u, UploadAndReadST(plugin, 4, 1, "COM2", 4096));
+                Assert.Equal(Config.Store.DataOption.Key, Config.ConfigStore.DataDestination);
+            }
+        }
+
+        [Fact]
+        public void H_RelaysShowsTheRelayVariablesSetsARelayAndRefusesOneAlreadyUsed()
+        {
+            MPXProPlugin plugin = Plugin();
+            using (User user = new User())
+            {
+                CommissioningMPXPro.Relays.RelaysDocument page = FromGroupBar<CommissioningMPXPro.Relays.RelaysDocument>(plugin, 8, "Relays");
+                Assert.True(StartedProgram.PumpUntil(() => All(page).OfType<CommissioningCommon.Controls.RelayControl>().Any()));
+                var relays = All(page).OfType<CommissioningCommon.Controls.RelayControl>().ToDictionary(r => r.VarName);
+                Assert.Equal(new[] { "RL_ALARM", "RL_DEFROST", "RL_LIGHT" }, relays.Keys.OrderBy(n => n));
+                Click(Find<CheckBox>(page, "chkEnable"));
+                Assert.True(Find<FlowLayoutPanel>(page, "panLayout").Enabled);
+
+                // The stored values: light on relay 1, defrost on relay 2, alarm (high nibble, the
+                // sample's onShow rule) on relay 3; relay 4 is free.
+                relays["RL_LIGHT"].SetValue(1);
+                relays["RL_DEFROST"].SetValue(2);
+                relays["RL_ALARM"].SetValue(64);
+
+                Click(Find<CheckBox>(relays["RL_LIGHT"], "chkRelay4"));
+                Assert.Equal(1 | 8, relays["RL_LIGHT"].GetValue());
+                Assert.True(Find<CheckBox>(relays["RL_LIGHT"], "chkRelay4").Checked);
+
+                // Single selection (the sample's allowMultipleSelection="false"): relays in use refused.
+                Assert.False(Config.ConfigStore.Settings.InOut.AllowMultipleSelection);
+                Click(Find<CheckBox>(relays["RL_DEFROST"], "chkRelay1"));
+                Assert.Equal(2, relays["RL_DEFROST"].GetValue());
+                Click(Find<CheckBox>(relays["RL_ALARM"], "chkRelay1"));
+                Assert.Equal(64, relays["RL_ALARM"].GetValue());
+            }
+        }
+
+        [Fact]
+        public void I_UploadFwOpensTheWizardOnItsFirstStep()
+        {
+            MPXProPlugin plugin = Plugin();
+            using (User user = new User())
+            {
+                CommissioningMPXPro.UploadFW.UploadFWDocument page = FromGroupBar<CommissioningMPXPro.UploadFW.UploadFWDocument>(plugin, 7, "UploadFW");
+                MpxProUploadFW.UploadFWControl wizard = All(page).OfType<MpxProUploadFW.UploadFWControl>().Single();
+                Assert.Equal(MpxProUploadFW.Steps.StepsEnum.SelectFW, wizard.CurrentStep);
+                Assert.True(All(wizard).OfType<MpxProUploadFW.Steps.SelectFWControl>().Single().Visible);
+            }
+        }
+
+        [Fact]
+        public void J_CommissioningAddsABankAndRemovesIt()
+        {
+            MPXProPlugin plugin = Plugin();
+            using (User user = new User())
+            {
+                StartedProgram.MenuItem(StartedProgram.MPXPro + ".ID_MOD_COMMISSIONING").PerformClick();
+                CommissioningDocument page = Document<CommissioningDocument>("Commissioning");
+                TabControl banks = Find<TabControl>(page, "tabPages");
+                int before = Config.ConfigStore.Banks.Count;
+                Assert.Equal(before, banks.TabPages.Count);
+
+                Invoke(page, "addBank_Click", new ToolStripMenuItem());
+                Assert.Equal(before + 1, Config.ConfigStore.Banks.Count);
+                Assert.Equal(before + 1, Find<TabControl>(page, "tabPages").TabPages.Count);
+
+                Invoke(page, "removeBankItem_Click", new ToolStripMenuItem { Tag = before });
+                Assert.Equal(before, Config.ConfigStore.Banks.Count);
+                Assert.Equal(before, Find<TabControl>(page, "tabPages").TabPages.Count);
+            }
+        }
+
+        [Fact]
+        public void K_TheMenuShowsAboutAndRestoresTheDefaults()
+        {
+            MPXProPlugin plugin = Plugin();
+            using (User user = new User())
+            {
+                StartedProgram.MenuItem(StartedProgram.MPXPro + ".ID_MAIN_ABOUT").PerformClick();
+                AboutForm about = Application.OpenForms.OfType<AboutForm>().Single();
+                Assert.Contains("1.0.0", Find<Label>(about, "lblPackage").Text);
+                about.Close();
+
+                VariableData st = plugin.VarManager.GetVarData("ST");
+                st.WriteValue = st.ReadValue = (int)st.Default + 1;
+                StartedProgram.MenuItem(StartedProgram.MPXPro + ".ID_RESTORE_DEFAULTS").PerformClick();
+                Assert.Equal((int)st.Default, st.WriteValue);
+                Assert.Equal((int)st.Default, st.ReadValue);
+
+                // Home again, as the program's later tests find it (the Commissioning page would ask
+                // to read the device when shown again).
+                StartedProgram.MenuItem(StartedProgram.MPXPro + ".ID_MOD_HOME").PerformClick();
+                Assert.NotNull(Document<HomePageDocument>("Home"));
+            }
+        }
+
+        /// <summary>
+        /// Uploads the model template shipped beside the plug-in (ST 4.0 in its bank 0) to the
+        /// destination the user picks, then reads ST back from there (protocol, source, port) at the
+        /// address the plug-in now uses for it (the written one).
+        /// </summary>
+        private static uint UploadAndReadST(MPXProPlugin plugin, ushort protocol, ushort source, string port, int stAddress)
+        {
+            CommissioningMPXPro.Upload.UploadDocument page = FromGroupBar<CommissioningMPXPro.Upload.UploadDocument>(plugin, 6, "Upload");
+            Find<ComboBox>(page, "cbxTxtPath").Text = System.IO.Path.Combine(plugin.LocalPath, "TXT", "TXT_32", "MX30M_R25.txt");
+            Assert.True(Find<Button>(page, "btnUpload").Enabled, Find<Label>(page, "lblAdvice").Text);
+
+            Find<Button>(page, "btnUpload").PerformClick();
+
+            Assert.Equal("Uploading process completed successfully.", Find<Label>(page, "lblAdvice").Text);
+            IDriver.IDriver driver = plugin.Driver;
+            uint value;
+            uint address = (uint)Config.ConfigStore.CommunicationAddress;
+            Assert.Equal(0, driver.Set_Communication_Protocol(protocol));
+            Assert.Equal(0, driver.SetSourceType(source));
+            Assert.Equal(0, driver.Connect_Device(port, "", 0, 0, address, 0, 0));
+            Assert.Equal(0, driver.Set_Current_ConfigSet(0));
+            Assert.Equal(0, driver.Get_VariableEx(stAddress, 16, 0, 16, true, out value));
+            driver.Disconnect_Device(address, false);
+            return value;
+        }
+
+        private static void Click(Control control)
+        {
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { System.EventArgs.Empty });
+            Application.DoEvents();
+        }
+
+        private static void Invoke(Control control, string handler, object sender)
+        {
+            control.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new[] { sender, System.EventArgs.Empty });
+            Application.DoEvents();
         }
 
         private static System.Collections.Generic.IEnumerable<Control> All(Control parent)
@@ -191,12 +334,13 @@ namespace Tests.Starter.MPXPro
 
     /// <summary>
     /// Answers the windows the program opens while in use, as the user would: the destination
-    /// dialog is answered RS485, a value out of its range takes the value proposed, a question
+    /// dialog is answered RS485 (or the Destination's button), a value out of its range takes the value proposed, a question
     /// is answered yes, a message is closed (its title kept).
     /// </summary>
     internal sealed class User : System.IDisposable
     {
         public readonly System.Collections.Generic.List<string> Messages = new System.Collections.Generic.List<string>();
+        public string Destination = "radRs485";
         private readonly System.Collections.Generic.HashSet<Form> seen = new System.Collections.Generic.HashSet<Form>();
 
         public User()
@@ -210,7 +354,7 @@ namespace Tests.Starter.MPXPro
             {
                 if (form is DeviceDestinationSelection && seen.Add(form))
                 {
-                    ((RadioButton)form.Controls.Find("radRs485", true).Single()).PerformClick();
+                    ((RadioButton)form.Controls.Find(Destination, true).Single()).PerformClick();
                     ((Button)form.Controls.Find("btnContinue", true).Single()).PerformClick();
                 }
                 else if (form is VarEditMinMax && seen.Add(form))

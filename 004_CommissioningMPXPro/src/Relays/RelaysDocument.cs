@@ -361,12 +361,14 @@ namespace CommissioningMPXPro.Relays
                 RelayControl thisCtrl = sender as RelayControl;
                 if (thisCtrl != null)
                 {
-                    int thisValue = thisCtrl.GetValue();
+                    // The relays are the bits of the masks the onShow rules show, not of the stored values.
+                    ReleInOutManager releMan = new ReleInOutManager(Config.ConfigStore.Settings, plugin.VarManager);
+                    int thisValue = releMan.ApplyOnShowRule(thisCtrl.VarName, thisCtrl.GetValue());
                     foreach (Control ctrl2 in panLayout.Controls)
                     {
                         if (ctrl2 is RelayControl && ctrl2 != thisCtrl)
                         {
-                            if ((thisValue & ((RelayControl)ctrl2).GetValue()) > 0)
+                            if ((thisValue & releMan.ApplyOnShowRule(((RelayControl)ctrl2).VarName, ((RelayControl)ctrl2).GetValue())) > 0)
                             {
                                 e.Cancel = true;
                                 return;
