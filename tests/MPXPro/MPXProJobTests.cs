@@ -21,8 +21,14 @@ namespace Tests.Starter.MPXPro
     /// closes the program.
     /// </summary>
     [TestCaseOrderer("Tests.Starter.MPXPro.ByNameOrderer", "Tests")]
-    public class MPXProJobTests
+    public class MPXProJobTests : System.IDisposable
     {
+        /// <summary>Each job ends on Home, also when it fails, as a page shown again may ask the user.</summary>
+        public void Dispose()
+        {
+            User.Home();
+        }
+
         private static IWorkBench WorkBench
         {
             get { return StartedProgram.Host.GUIEngine.WorkBench; }
@@ -342,6 +348,18 @@ namespace Tests.Starter.MPXPro
         public readonly System.Collections.Generic.List<string> Messages = new System.Collections.Generic.List<string>();
         public string Destination = "radRs485";
         private readonly System.Collections.Generic.HashSet<Form> seen = new System.Collections.Generic.HashSet<Form>();
+
+        /// <summary>The Home page, the program's questions answered on the way.</summary>
+        public static void Home()
+        {
+            using (new User())
+            {
+                StartedProgram.MenuItem(StartedProgram.MPXPro + ".ID_MOD_HOME").PerformClick();
+                // And the group bar's Home item, so that its next item opens again.
+                typeof(MPXProPlugin).GetMethod("GroupBarManagerItem", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(StartedProgram.Plugin<MPXProPlugin>(StartedProgram.MPXPro), new object[] { 1 });
+                Application.DoEvents();
+            }
+        }
 
         public User()
         {

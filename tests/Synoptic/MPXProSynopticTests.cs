@@ -19,17 +19,18 @@ namespace Tests.Starter.Sinoptic
     /// The MPXPro plug-in's synoptic (group bar item 9) in the started program, its driver reaching
     /// the device stand-in (stubs/DriverMPXProDevice) on RS485, and the shipped synoptic.syn.
     /// </summary>
-    public class MPXProSynopticTests
+    public class MPXProSynopticTests : IDisposable
     {
+        public void Dispose()
+        {
+            User.Home();
+        }
+
         private static SinopticDocument Open()
         {
             MPXProPlugin plugin = StartedProgram.Plugin<MPXProPlugin>(StartedProgram.MPXPro);
             StartedProgram.MenuItem(StarterHost.ITEM_EXTENSION_PREFIX + StartedProgram.MPXPro).PerformClick();
             Application.DoEvents();
-            // Still open from the job before.
-            IDocumentItem shown = StartedProgram.Host.GUIEngine.WorkBench.DocumentContainer.Search(StartedProgram.MPXPro + ".Sinoptic");
-            if (shown != null)
-                return (SinopticDocument)shown.Document;
             // Home, the source RS485: the synoptic needs it.
             StartedProgram.MenuItem(StartedProgram.MPXPro + ".ID_MOD_HOME").PerformClick();
             IDocumentContainer documents = StartedProgram.Host.GUIEngine.WorkBench.DocumentContainer;
