@@ -348,6 +348,8 @@ namespace Tests.Starter.MPXPro
         public readonly System.Collections.Generic.List<string> Messages = new System.Collections.Generic.List<string>();
         public string Destination = "radRs485";
         private readonly System.Collections.Generic.HashSet<Form> seen = new System.Collections.Generic.HashSet<Form>();
+        // Looks again while a window waits with nothing to do (the idle event may come before it shows).
+        private readonly Timer look = new Timer { Interval = 100 };
 
         /// <summary>The Home page, the program's questions answered on the way.</summary>
         public static void Home()
@@ -364,6 +366,8 @@ namespace Tests.Starter.MPXPro
         public User()
         {
             Application.Idle += Idle;
+            look.Tick += Idle;
+            look.Start();
         }
 
         private void Idle(object sender, System.EventArgs e)
@@ -390,6 +394,7 @@ namespace Tests.Starter.MPXPro
         public void Dispose()
         {
             Application.Idle -= Idle;
+            look.Dispose();
         }
     }
 
