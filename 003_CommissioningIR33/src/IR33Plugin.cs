@@ -2781,6 +2781,8 @@ namespace CommissioningIR33
 
         private void CallBackMsg(ushort code)
         {
+            // The driver library's link state (0: off line), from its own thread.
+            SetOnLine(code != 0);
         }
 
     }

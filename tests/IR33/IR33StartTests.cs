@@ -593,6 +593,23 @@ namespace Tests.IR33
             Assert.NotEqual("-", Config.ConfigStore.DLLVer);
         }
 
+        private static string Lamp()
+        {
+            return Find<Control>(IR33Program.Host.MainForm, "CommissioningIR33.onLineControl").Controls.OfType<Label>().Single().Text;
+        }
+
+        public static void TheOnLineLampFollowsTheLinkTheDriverReports()
+        {
+            Assert.Equal("Off line", Lamp());
+
+            // The key plugged in and its link up: the driver library reports it from its own thread.
+            IDriver.IDriver key = ConnectKey();
+            Assert.True(IR33Program.PumpUntil(() => Lamp() == "On line"));
+
+            key.Disconnect_Device(0, false);
+            Assert.True(IR33Program.PumpUntil(() => Lamp() == "Off line"));
+        }
+
         /// <summary>Types the path into the file dialog and confirms it.</summary>
         private static bool AnswerFileDialog(Form f, string path)
         {
@@ -752,6 +769,11 @@ namespace Tests.IR33
         public void AboutShowsTheProgramsAndTheDriversVersions()
         {
             IR33Program.Instance.Run(nameof(IR33Jobs.AboutShowsTheProgramsAndTheDriversVersions));
+        }
+        [Fact]
+        public void TheOnLineLampFollowsTheLinkTheDriverReports()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.TheOnLineLampFollowsTheLinkTheDriverReports));
         }
     }
 
