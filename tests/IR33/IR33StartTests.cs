@@ -610,6 +610,56 @@ namespace Tests.IR33
             Assert.True(IR33Program.PumpUntil(() => Lamp() == "Off line"));
         }
 
+        public static void UploadWritesTheModelFilesFirstBankToTheDeviceWithoutItsClock()
+        {
+            StarterHost host = IR33Program.Host;
+            OnDevice(device =>
+            {
+                Assert.Equal(0, device.Set_Variable(1, 16, 0, false, 77));
+                Assert.Equal(0, device.Set_Variable(10, 16, 0, false, 1));
+            });
+            Config.ConfigStore.CommunicationPortDevice = "COM5";
+            IR33Plugin plugin = (IR33Plugin)host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
+            // The template: two banks (its bank count 1), the clock off (RTC_EN 0) in both.
+            string model = Path.Combine(Path.GetTempPath(), "ir33-upload-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.Copy(Path.Combine(plugin.LocalPath, "TXT", "TXT_32", "IR330_R23.txt"), model);
+
+            ClickGroupBarItem(7);
+            UploadDocument upload = (UploadDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Upload").Document;
+            Find<ComboBox>(upload, "cbxTxtPath").Text = model;
+            // The device holds one set: the user is asked, and keeps the first bank.
+            string asked = null;
+            Assert.Empty(WithDialogs(() => Find<Button>(upload, "btnUpload").PerformClick(), f =>
+            {
+                if (f.Text == "Not enough space")
+                {
+                    asked = f.Text;
+                    ShownDialogsButton(f, "OK").PerformClick();
+                    return true;
+                }
+                DeviceDestinationSelection selection = f as DeviceDestinationSelection;
+                if (selection == null)
+                    return false;
+                Find<RadioButton>(selection, "radDevice").Checked = true;
+                Find<Button>(selection, "btnContinue").PerformClick();
+                return true;
+            }));
+            Assert.Equal("Not enough space", asked);
+
+            Assert.Equal("Upload done.", Find<Label>(upload, "lblAdvice").Text);
+            uint rd = 0, clock = 0, banks = 0;
+            OnDevice(device =>
+            {
+                Assert.Equal(0, device.Get_Variable(1, 16, 0, false, out rd));
+                Assert.Equal(0, device.Get_Variable(10, 16, 0, false, out clock));
+                Assert.Equal(0, device.Get_Variable(12, 16, 0, false, out banks));
+            });
+            Assert.Equal(20u, rd);
+            Assert.Equal(1u, clock);
+            Assert.Equal(0u, banks);
+            File.Delete(model);
+        }
+
         /// <summary>Types the path into the file dialog and confirms it.</summary>
         private static bool AnswerFileDialog(Form f, string path)
         {
@@ -774,6 +824,11 @@ namespace Tests.IR33
         public void TheOnLineLampFollowsTheLinkTheDriverReports()
         {
             IR33Program.Instance.Run(nameof(IR33Jobs.TheOnLineLampFollowsTheLinkTheDriverReports));
+        }
+        [Fact]
+        public void UploadWritesTheModelFilesFirstBankToTheDeviceWithoutItsClock()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.UploadWritesTheModelFilesFirstBankToTheDeviceWithoutItsClock));
         }
     }
 

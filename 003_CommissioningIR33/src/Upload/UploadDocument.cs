@@ -694,6 +694,21 @@ namespace CommissioningIR33.Upload
                 lblAdvice.Text = T.Get("%UPLOAD.FAILCONNECT%", "Fail connecting the destination");
                 return;
             }
+            // A destination of fewer sets (the device holds one) takes the first banks, asked as WriteAll asks.
+            byte sets;
+            if (plugin.Driver.Get_Num_ConfigSet(out sets) == 0 && sets < banks.Count)
+            {
+                if (MessageBox.Show(T.Get("%SETUP.KEYNOSPACE%", "Key has not enough space to store current number of banks. If you continue last banks will be removed until reach a compatible number of banks."),
+                        T.Get("%SETUP.NOSPACE%", "Not enough space"), MessageBoxButtons.OKCancel, MessageBoxIcon.Question) != DialogResult.OK)
+                {
+                    plugin.Driver.Disconnect_Device((uint)Config.ConfigStore.CommunicationAddress, false);
+                    lblAdvice.Text = T.Get("%UPLOAD.UPLOADFAIL%", "Upload failed.");
+                    return;
+                }
+                banks.RemoveRange(sets, banks.Count - sets);
+                if (banks[0].GetVardata(Config.ConfigStore.NrBankVarName) != null)
+                    banks[0].GetVardata(Config.ConfigStore.NrBankVarName).WValue = banks.Count - 1;
+            }
             List<string> toWrite = varManager.GetSortedVariablesForWrite(null);
             RemoveUnwantedVariablesIfDestIsDevice(toWrite);
             bool ok = true;
