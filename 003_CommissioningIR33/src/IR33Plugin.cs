@@ -597,6 +597,8 @@ namespace CommissioningIR33
                 SaveCustoms(file2cw);
 
                 file2cw.Save(filename);
+                // A new file is taken as the workspace once it exists (the path takes valid files only).
+                Config.ConfigStore.File2CWPath = filename;
             }
         }
 

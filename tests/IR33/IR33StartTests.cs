@@ -207,8 +207,7 @@ namespace Tests.IR33
             Config.ConfigStore.CommunicationPortKey = "COM5";
             Find<RadioButton>(Home, "radKey").PerformClick();
 
-            IR33Program.MenuItem("CommissioningIR33.ID_MOD_COMMISSIONING").PerformClick();
-            CommissioningDocument doc = (CommissioningDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Commissioning").Document;
+            CommissioningDocument doc = OpenCommissioning();
             Assert.Empty(WithDialogs(() => Find<Button>(doc, "btnReadVar").PerformClick(), f => false));
             Assert.Equal(new[] { "Bank 0", "Bank 1" }, Find<TabControl>(doc, "tabPages").TabPages.Cast<TabPage>().Select(t => t.Text));
             Assert.Equal(30, Config.ConfigStore.Banks[0].GetVardata("RD").RValue);
@@ -245,8 +244,7 @@ namespace Tests.IR33
             KeyWithBanks(2, 30, 50);
             Config.ConfigStore.CommunicationPortKey = "COM5";
             Find<RadioButton>(Home, "radKey").PerformClick();
-            IR33Program.MenuItem("CommissioningIR33.ID_MOD_COMMISSIONING").PerformClick();
-            CommissioningDocument doc = (CommissioningDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Commissioning").Document;
+            CommissioningDocument doc = OpenCommissioning();
             // Another key, of three banks, plugged in meanwhile.
             KeyWithBanks(3, 31, 51, 71);
 
@@ -263,6 +261,39 @@ namespace Tests.IR33
             Assert.Equal("Not enough space", asked);
             Assert.Equal(new[] { "Bank 0", "Bank 1", "Bank 2" }, Find<TabControl>(doc, "tabPages").TabPages.Cast<TabPage>().Select(t => t.Text));
             Assert.Equal(71, Config.ConfigStore.Banks[2].GetVardata("RD").RValue);
+        }
+
+        /// <summary>The destination dialog answered: the key or the device (its radio button) chosen.</summary>
+        private static bool Destination(Form f, string radio)
+        {
+            DeviceDestinationSelection selection = f as DeviceDestinationSelection;
+            if (selection == null)
+                return false;
+            Find<RadioButton>(selection, radio).Checked = true;
+            Find<Button>(selection, "btnContinue").PerformClick();
+            return true;
+        }
+
+        /// <summary>
+        /// The Commissioning page opened from the Modules menu, once its delayed start (a timer
+        /// 500 ms after it loads, which puts the bank shown back into the plug-in's variables) has run.
+        /// </summary>
+        private static CommissioningDocument OpenCommissioning()
+        {
+            IR33Program.MenuItem("CommissioningIR33.ID_MOD_COMMISSIONING").PerformClick();
+            CommissioningDocument doc = (CommissioningDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Commissioning").Document;
+            BindingFlags field = BindingFlags.NonPublic | BindingFlags.Instance;
+            Timer delay = (Timer)typeof(CommissioningDocument).GetField("tmrDelay", field).GetValue(doc);
+            Func<bool> started = () => (bool)typeof(CommissioningDocument).GetField("alreadyLoaded", field).GetValue(doc) && !delay.Enabled;
+            // Not read yet, the page offers to read: the user reads with its Read button.
+            Assert.Empty(WithDialogs(() => Assert.True(IR33Program.PumpUntil(started)), f =>
+            {
+                Button no = Descendants(f).OfType<Button>().FirstOrDefault(b => b.Text == "No");
+                if (no != null)
+                    no.PerformClick();
+                return no != null;
+            }));
+            return doc;
         }
 
         private static Button ShownDialogsButton(Form f, string text)
@@ -418,15 +449,7 @@ namespace Tests.IR33
             UploadDocument upload = (UploadDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Upload").Document;
             Find<ComboBox>(upload, "cbxTxtPath").Text = model;
             Assert.Equal("Source file ok. Connect key or device and proceed with uploading.", Find<Label>(upload, "lblAdvice").Text);
-            Assert.Empty(WithDialogs(() => Find<Button>(upload, "btnUpload").PerformClick(), f =>
-            {
-                DeviceDestinationSelection selection = f as DeviceDestinationSelection;
-                if (selection == null)
-                    return false;
-                Find<RadioButton>(selection, "radKey").Checked = true;
-                Find<Button>(selection, "btnContinue").PerformClick();
-                return true;
-            }));
+            Assert.Empty(WithDialogs(() => Find<Button>(upload, "btnUpload").PerformClick(), f => Destination(f, "radKey")));
 
             Assert.Equal("Upload done.", Find<Label>(upload, "lblAdvice").Text);
             // The template's two sets (its bank count 1 is the highest set): set 0's values, set 1 blank.
@@ -447,8 +470,7 @@ namespace Tests.IR33
             });
             Config.ConfigStore.CommunicationPortDevice = "COM5";
             Find<RadioButton>(Home, "radDevice").PerformClick();
-            IR33Program.MenuItem("CommissioningIR33.ID_MOD_COMMISSIONING").PerformClick();
-            CommissioningDocument doc = (CommissioningDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Commissioning").Document;
+            CommissioningDocument doc = OpenCommissioning();
             Assert.Empty(WithDialogs(() => Find<Button>(doc, "btnReadVar").PerformClick(), f => false));
             Assert.Equal(1, Config.ConfigStore.Banks[0].GetVardata("RTC_EN").RValue);
 
@@ -464,15 +486,7 @@ namespace Tests.IR33
                 EditCell(grid, Row(grid, "RTC_EN"), 6, "0");
                 Application.DoEvents();
             }
-            Assert.Empty(WithDialogs(() => Find<Button>(doc, "btnWriteVar").PerformClick(), f =>
-            {
-                DeviceDestinationSelection selection = f as DeviceDestinationSelection;
-                if (selection == null)
-                    return false;
-                Find<RadioButton>(selection, "radDevice").Checked = true;
-                Find<Button>(selection, "btnContinue").PerformClick();
-                return true;
-            }));
+            Assert.Empty(WithDialogs(() => Find<Button>(doc, "btnWriteVar").PerformClick(), f => Destination(f, "radDevice")));
 
             uint written = 0, clock = 0;
             OnDevice(device =>
@@ -637,12 +651,7 @@ namespace Tests.IR33
                     ShownDialogsButton(f, "OK").PerformClick();
                     return true;
                 }
-                DeviceDestinationSelection selection = f as DeviceDestinationSelection;
-                if (selection == null)
-                    return false;
-                Find<RadioButton>(selection, "radDevice").Checked = true;
-                Find<Button>(selection, "btnContinue").PerformClick();
-                return true;
+                return Destination(f, "radDevice");
             }));
             Assert.Equal("Not enough space", asked);
 
@@ -658,6 +667,132 @@ namespace Tests.IR33
             Assert.Equal(1u, clock);
             Assert.Equal(0u, banks);
             File.Delete(model);
+        }
+
+        public static void RestoreDefaultsPutsEveryVariableBackToItsDefault()
+        {
+            IR33Plugin plugin = (IR33Plugin)IR33Program.Host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
+            CommissioningCommon.VariableData rd = plugin.VarManager.GetVarData("RD");
+            rd.WriteValue = rd.ReadValue = (int)rd.Default + 1;
+
+            IR33Program.MenuItem("CommissioningIR33.ID_RESTORE_DEFAULTS").PerformClick();
+
+            Assert.Equal((int)rd.Default, rd.WriteValue);
+            Assert.Equal((int)rd.Default, rd.ReadValue);
+        }
+
+        public static void SaveWritesTheWorkspaceLastSavedAsOrRefusesWithoutAModel()
+        {
+            string workspace = Path.Combine(Path.GetTempPath(), "ir33-" + Guid.NewGuid().ToString("N") + ".2cw");
+            string model = Config.ConfigStore.ModelName;
+            Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_SAVEAS").PerformClick(), f => AnswerFileDialog(f, workspace)));
+            File.Delete(workspace);
+
+            Config.ConfigStore.ModelName = "";
+            Assert.Equal(new[] { "MessageBoxForm: Select model before save OK" },
+                WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_SAVE").PerformClick(), f => false));
+            Assert.False(File.Exists(workspace));
+
+            // With a model, saved without asking where it was saved as (a new file then).
+            Config.ConfigStore.ModelName = model;
+            Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_SAVE").PerformClick(), f => false));
+            File2CFHelper.HighLevel.File2CD saved = new File2CFHelper.HighLevel.File2CD();
+            Assert.True(saved.Load(workspace));
+            Assert.Equal(model, saved.Customs["IR33.ModelName"].Value);
+            File.Delete(workspace);
+        }
+
+        public static void TheLogFileIsTheOnePicked()
+        {
+            string log = Path.Combine(Path.GetTempPath(), "ir33-" + Guid.NewGuid().ToString("N") + ".txt");
+
+            Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_CHANGE_LOG_FILENAME").PerformClick(), f => AnswerFileDialog(f, log)));
+
+            Assert.Equal(log, Config.ConfigStore.LogFilename);
+        }
+
+        public static void Open2CFLoadsTheDescriptionPickedWithItsSettings()
+        {
+            IR33Plugin plugin = (IR33Plugin)IR33Program.Host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
+            string shipped = Config.ConfigStore.File2CFPath;
+            // A copy of the shipped description whose RD defaults to 3.0.
+            string folder = Path.Combine(Path.GetTempPath(), "ir33-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            foreach (string ext in new[] { ".2cf", ".2cd", ".2ct" })
+                File.Copy(Path.ChangeExtension(shipped, ext), Path.Combine(folder, Path.GetFileName(Path.ChangeExtension(shipped, ext))));
+            string copy = Path.Combine(folder, Path.GetFileName(shipped));
+            File.WriteAllText(copy, File.ReadAllText(copy).Replace("Min=\"1\" Max=\"199\" Default=\"20\"", "Min=\"1\" Max=\"199\" Default=\"30\""));
+            OpenCommissioning();
+
+            Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_OPEN_2CF").PerformClick(), f => AnswerFileDialog(f, copy)));
+
+            Assert.Equal(copy, Config.ConfigStore.File2CFPath);
+            Assert.Equal(Path.ChangeExtension(copy, ".2cd"), Config.ConfigStore.File2CDPath);
+            Assert.Equal(30, plugin.VarManager.GetVarData("RD").Default);
+            // The pages but Home are closed.
+            Assert.Null(WorkBench.DocumentContainer.Search("CommissioningIR33.Commissioning"));
+
+            // The shipped one again, for the jobs after.
+            Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_OPEN_2CF").PerformClick(), f => AnswerFileDialog(f, shipped)));
+            Assert.Equal(20, plugin.VarManager.GetVarData("RD").Default);
+            Directory.Delete(folder, true);
+        }
+
+        public static void Set2CFFolderKeepsTheFolderPicked()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ir33-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+
+            Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_SET_2CF_DIR").PerformClick(), f =>
+            {
+                // The folder browser's tree: the folder selected in it, then OK.
+                TreeView tree = Descendants(f).OfType<TreeView>().SingleOrDefault();
+                if (tree == null)
+                    return false;
+                tree.SelectedNode = FolderNode(tree.Nodes, folder);
+                ShownDialogsButton(f, "OK").PerformClick();
+                return true;
+            }));
+
+            Assert.Equal(folder, Config.ConfigStore.File2CFDefaultDir);
+            Directory.Delete(folder);
+        }
+
+        /// <summary>The folder browser's node of the folder, its parents' nodes opened on the way.</summary>
+        private static TreeNode FolderNode(TreeNodeCollection nodes, string folder)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                string path = (string)node.GetType().GetProperty("RealPath").GetValue(node);
+                if (path == folder)
+                    return node;
+                if (string.IsNullOrEmpty(path) || folder.StartsWith(path.TrimEnd('/') + "/"))
+                {
+                    node.Expand();
+                    TreeNode found = FolderNode(node.Nodes, folder);
+                    if (found != null)
+                        return found;
+                }
+            }
+            return null;
+        }
+
+        public static void TheOnlineGuideAndF1ShowTheHelpPage()
+        {
+            IR33Program.MenuItem("CommissioningIR33.ID_MAIN_GUIDAINLINEA").PerformClick();
+            CommissioningCommon.HelpContainingForm guide = Application.OpenForms.OfType<CommissioningCommon.HelpContainingForm>().Single();
+            Assert.Equal("Help", guide.Text);
+            guide.Close();
+
+            // The toolbar's Help on a page, then F1 there: the same window.
+            ClickGroupBarItem(5);
+            SummaryDocument summary = (SummaryDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Summary").Document;
+            ToolStripItem help = Descendants(IR33Program.Host.MainForm).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(i => i.Name == "CommissioningIR33.ID_TB_HELP");
+            help.PerformClick();
+            typeof(Control).GetMethod("OnHelpRequested", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(summary, new object[] { new HelpEventArgs(Point.Empty) });
+            guide = Application.OpenForms.OfType<CommissioningCommon.HelpContainingForm>().Single();
+            Assert.Equal("Help", guide.Text);
+            guide.Close();
         }
 
         /// <summary>Types the path into the file dialog and confirms it.</summary>
@@ -829,6 +964,42 @@ namespace Tests.IR33
         public void UploadWritesTheModelFilesFirstBankToTheDeviceWithoutItsClock()
         {
             IR33Program.Instance.Run(nameof(IR33Jobs.UploadWritesTheModelFilesFirstBankToTheDeviceWithoutItsClock));
+        }
+
+        [Fact]
+        public void RestoreDefaultsPutsEveryVariableBackToItsDefault()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.RestoreDefaultsPutsEveryVariableBackToItsDefault));
+        }
+
+        [Fact]
+        public void SaveWritesTheWorkspaceLastSavedAsOrRefusesWithoutAModel()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.SaveWritesTheWorkspaceLastSavedAsOrRefusesWithoutAModel));
+        }
+
+        [Fact]
+        public void TheLogFileIsTheOnePicked()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.TheLogFileIsTheOnePicked));
+        }
+
+        [Fact]
+        public void Open2CFLoadsTheDescriptionPickedWithItsSettings()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.Open2CFLoadsTheDescriptionPickedWithItsSettings));
+        }
+
+        [Fact]
+        public void Set2CFFolderKeepsTheFolderPicked()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.Set2CFFolderKeepsTheFolderPicked));
+        }
+
+        [Fact]
+        public void TheOnlineGuideAndF1ShowTheHelpPage()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.TheOnlineGuideAndF1ShowTheHelpPage));
         }
     }
 
