@@ -556,7 +556,7 @@ namespace Tests.IR33
 
         public static void ThePropertyGridSetsTheAddressAndTheKeysPort()
         {
-            PropertyGrid grid = (PropertyGrid)((GUIEngine.WorkBench.ControlContainer.ClControlItem)WorkBench.ControlContainer.Search("CommissioningIR33.PropertyConnection")).Control;
+            PropertyGrid grid = ConnectionGrid();
 
             Assert.Empty(WithDialogs(() =>
             {
@@ -577,10 +577,7 @@ namespace Tests.IR33
         /// <summary>The grid's entry edited as the user would: its value set, then the grid's change raised.</summary>
         private static void ChangeProperty(PropertyGrid grid, string label, string value)
         {
-            GridItem root = grid.SelectedGridItem;
-            while (root.Parent != null)
-                root = root.Parent;
-            GridItem item = All(root).First(i => i.Label == label);
+            GridItem item = All(RootItem(grid)).First(i => i.Label == label);
             object old = item.Value;
             object component = grid.SelectedObject;
             item.PropertyDescriptor.SetValue(component, item.PropertyDescriptor.Converter.ConvertFromString(value));
@@ -795,6 +792,124 @@ namespace Tests.IR33
             guide.Close();
         }
 
+        private static PropertyGrid ConnectionGrid()
+        {
+            return (PropertyGrid)((GUIEngine.WorkBench.ControlContainer.ClControlItem)WorkBench.ControlContainer.Search("CommissioningIR33.PropertyConnection")).Control;
+        }
+
+        public static void TheFirmwarePickedIsWrittenIntoEveryBank()
+        {
+            foreach (Bank bank in Config.ConfigStore.Banks.Values)
+                foreach (string name in new[] { "FW_HI", "FW_LO" })
+                    bank.GetVardata(name).WValue = bank.GetVardata(name).RValue = 9;
+
+            // The release picked in the grid's list (versions from the loaded one on).
+            Assert.Empty(WithDialogs(() => ChangeProperty(ConnectionGrid(), "Firmware", "2.3 (147)"), f => false));
+
+            Assert.All(Config.ConfigStore.Banks.Values, b =>
+            {
+                Assert.Equal(new[] { 2, 3, 147 }, new[] { "FW_HI", "FW_LO", "HW_TYPE" }.Select(n => b.GetVardata(n).WValue));
+                Assert.Equal(new[] { 2, 3, 147 }, new[] { "FW_HI", "FW_LO", "HW_TYPE" }.Select(n => b.GetVardata(n).RValue));
+            });
+            Assert.EndsWith("ir33_23_147.2cf", Config.ConfigStore.File2CFPath);
+            // Changed by hand: saving the workspace waits for a model picked again.
+            Assert.True(Config.ConfigStore.UserChangedFW);
+            Config.ConfigStore.UserChangedFW = false;
+        }
+
+        public static void ThePortWizardGivesTheKeyThePortThatCame()
+        {
+            Func<string[]> machine = ComPortUtility.COM_Port_Utility.PortNames;
+            string[] ports = { "COM1" };
+            ComPortUtility.COM_Port_Utility.PortNames = () => ports;
+            try
+            {
+                Assert.Empty(WithDialogs(() => ChangeProperty(ConnectionGrid(), "Port Key", "Wizard"), f =>
+                {
+                    if (f.GetType().Namespace != "EggsWizard")
+                        return false;
+                    Button next = Find<Button>(f, "btnNext");
+                    next.PerformClick();
+                    // The key unplugged: the ports listed.
+                    next.PerformClick();
+                    // The key plugged in.
+                    ports = new[] { "COM1", "COM7" };
+                    next.PerformClick();
+                    Find<Button>(f, "btnFinish").PerformClick();
+                    return true;
+                }));
+            }
+            finally
+            {
+                ComPortUtility.COM_Port_Utility.PortNames = machine;
+            }
+
+            Assert.Equal("COM7", Config.ConfigStore.CommunicationPortKey);
+            Assert.Equal("COM7", All(RootItem(ConnectionGrid())).First(i => i.Label == "Port Key").Value.ToString());
+            Config.ConfigStore.CommunicationPortKey = "COM5";
+        }
+
+        private static GridItem RootItem(PropertyGrid grid)
+        {
+            GridItem root = grid.SelectedGridItem;
+            while (root.Parent != null)
+                root = root.Parent;
+            return root;
+        }
+
+        public static void TheCategoriesStripShowsOneCategorysVariables()
+        {
+            CommissioningDocument doc = OpenCommissioning();
+            Table grid = Descendants(Find<TabControl>(doc, "tabPages").SelectedTab).OfType<Table>().Single();
+            ToolStrip categories = Descendants(doc).OfType<ToolStrip>().Single(t => t.Items.OfType<ToolStripLabel>().Any(l => l.Text.Trim() == "Categories :"));
+
+            // The relays (the 2CF's category Relays) of the user's level.
+            CommissioningCommon.IVarManager vm = ((IR33Plugin)IR33Program.Host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance).VarManager;
+            List<string> relays = vm.GetVariables().Values.Where(v => v.Name.StartsWith("RL_") && v.AccessLevel >= vm.AccessLevel).Select(v => v.Name).ToList();
+            Assert.NotEmpty(relays);
+            categories.Items.OfType<ToolStripButton>().Single(b => b.Name == "Relays").PerformClick();
+            Assert.True(IR33Program.PumpUntil(() => Filled(grid) && Row(grid, "RD") < 0 && grid.TableModel.Rows.Count == relays.Count));
+            Assert.Equal(relays, grid.TableModel.Rows.Cast<Row>().Select(r => r.Cells[0].Text));
+
+            categories.Items.OfType<ToolStripButton>().Single(b => b.Text == "All").PerformClick();
+            Assert.True(IR33Program.PumpUntil(() => Filled(grid) && Row(grid, "RD") >= 0 && Row(grid, "RL_FAN") >= 0));
+        }
+
+        public static void AModelFileLoadedBringsItsBankCount()
+        {
+            // The model file as the source (up to the plug-in's bank count), on the Commissioning page.
+            Find<RadioButton>(Home, "radTxt").PerformClick();
+            CommissioningDocument doc = OpenCommissioning();
+            TabControl tabs = Find<TabControl>(doc, "tabPages");
+            string three = Path.Combine(Path.GetTempPath(), "ir33-" + Guid.NewGuid().ToString("N") + ".txt");
+            string one = Path.Combine(Path.GetTempPath(), "ir33-" + Guid.NewGuid().ToString("N") + ".txt");
+            // Saved by the program: three banks, bank 2's RD 6.6, then one bank.
+            while (tabs.TabCount < 3)
+                BankMenu(doc, "addBank_Click", null);
+            while (tabs.TabCount > 3)
+                BankMenu(doc, "removeBankItem_Click", tabs.TabCount - 1);
+            Config.ConfigStore.Banks[2].GetVardata("RD").WValue = 66;
+            Assert.Single(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_SAVETXT").PerformClick(), f => AnswerFileDialog(f, three)));
+            while (tabs.TabCount > 1)
+                BankMenu(doc, "removeBankItem_Click", tabs.TabCount - 1);
+            Assert.Single(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_SAVETXT").PerformClick(), f => AnswerFileDialog(f, one)));
+
+            // One bank now: the file's three come, each with its values.
+            Assert.Equal(new[] { "MessageBoxForm: Load txt Ok OK" },
+                WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_LOADTXT").PerformClick(), f => AnswerFileDialog(f, three)));
+            Assert.Equal(new[] { 0, 1, 2 }, Config.ConfigStore.Banks.Keys.ToArray());
+            Assert.Equal(66, Config.ConfigStore.Banks[2].GetVardata("RD").WValue);
+            Assert.Equal(new[] { "Set0", "Set1", "Set2" }, tabs.TabPages.Cast<TabPage>().Select(t => t.Text));
+
+            // Three banks now: the file's one is kept.
+            Assert.Equal(new[] { "MessageBoxForm: Load txt Ok OK" },
+                WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_LOADTXT").PerformClick(), f => AnswerFileDialog(f, one)));
+            Assert.Equal(new[] { 0 }, Config.ConfigStore.Banks.Keys.ToArray());
+            Assert.Equal(1, tabs.TabCount);
+            File.Delete(three);
+            File.Delete(one);
+        }
+
         /// <summary>Types the path into the file dialog and confirms it.</summary>
         private static bool AnswerFileDialog(Form f, string path)
         {
@@ -1000,6 +1115,30 @@ namespace Tests.IR33
         public void TheOnlineGuideAndF1ShowTheHelpPage()
         {
             IR33Program.Instance.Run(nameof(IR33Jobs.TheOnlineGuideAndF1ShowTheHelpPage));
+        }
+
+        [Fact]
+        public void TheFirmwarePickedIsWrittenIntoEveryBank()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.TheFirmwarePickedIsWrittenIntoEveryBank));
+        }
+
+        [Fact]
+        public void ThePortWizardGivesTheKeyThePortThatCame()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.ThePortWizardGivesTheKeyThePortThatCame));
+        }
+
+        [Fact]
+        public void TheCategoriesStripShowsOneCategorysVariables()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.TheCategoriesStripShowsOneCategorysVariables));
+        }
+
+        [Fact]
+        public void AModelFileLoadedBringsItsBankCount()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.AModelFileLoadedBringsItsBankCount));
         }
     }
 
