@@ -87,13 +87,30 @@ namespace Tests.IR33
             StarterEnvironment.Configure(programFolder, settings);
             LocalizedDictionary dictionary = StarterEnvironment.LoadDictionary(baseFolder);
 
-            // The windows of the start (the welcome screen) are closed as they show.
+            // The welcome screen's Open, with a workspace of the plug-in's 2CD (model IR330_R23,
+            // level User) picked in its file dialog; other windows of the start are closed.
+            Workspace = Path.Combine(root, "start.2cw");
+            File2CFHelper.HighLevel.File2CD workspace = new File2CFHelper.HighLevel.File2CD();
+            workspace.Load(Path.Combine(programFolder, Plugin, "2CF", "ir33_23_147.2cd"));
+            foreach (string[] custom in new[] { new[] { "AccessLevel", "3" }, new[] { "Autologon", "False" }, new[] { "ModelName", "IR330_R23" } })
+                workspace.Customs.Add("IR33." + custom[0], new File2CFHelper.HighLevel.CD.Custom { App = "IR33", Name = custom[0], Value = custom[1] });
+            workspace.Save(Workspace);
+            HashSet<Form> seen = new HashSet<Form>();
             EventHandler answer = delegate
             {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && seen.Add(f)).ToList())
                 {
                     ShownAtStart.Add(form.GetType().Name + ": " + form.Text + " " + string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text)));
-                    form.Close();
+                    ComboBox file = Descendants(form).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+                    if (form is CommissioningCommon.WelcomeScreen)
+                        form.Controls.Find("btnOpen", true).OfType<Button>().Single().PerformClick();
+                    else if (file != null)
+                    {
+                        file.Text = Workspace;
+                        Descendants(form).OfType<Button>().First(b => b.Text == "Open").PerformClick();
+                    }
+                    else
+                        form.Close();
                 }
             };
             Application.Idle += answer;
@@ -106,6 +123,19 @@ namespace Tests.IR33
             finally
             {
                 Application.Idle -= answer;
+            }
+        }
+
+        /// <summary>In the program's domain: the workspace opened from the welcome screen.</summary>
+        public static string Workspace { get; private set; }
+
+        private static IEnumerable<Control> Descendants(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control c in Descendants(child))
+                    yield return c;
             }
         }
 

@@ -159,6 +159,10 @@ namespace Tests.IR33
             Assert.IsType<HomePageDocument>(WorkBench.DocumentContainer.Search("CommissioningIR33.Home").Document);
             Assert.Equal("CommissioningIR33", WorkBench.ForegroundContext);
             Assert.Contains(IR33Program.ShownAtStart, s => s.StartsWith("WelcomeScreen"));
+            // Its Open: the workspace picked, with its model and level.
+            Assert.Equal(IR33Program.Workspace, Config.ConfigStore.File2CWPath);
+            Assert.Equal("IR330_R23", Config.ConfigStore.ModelName);
+            Assert.Equal("User", Find<ComboBox>(Home, "cbxAccessLevel").Text);
             Assert.Equal("Open 2CF...", IR33Program.MenuItem("CommissioningIR33.ID_MAIN_OPEN_2CF").Text);
             // The model template is the first source: the latest firmware's 2CF and 2CD of the plug-in's folder.
             Assert.Equal(Config.Store.file2xxStatus.Valid, Config.ConfigStore.File2CFStatus);
