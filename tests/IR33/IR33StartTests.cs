@@ -914,6 +914,37 @@ namespace Tests.IR33
             File.Delete(one);
         }
 
+        public static void ClosingTheCommissioningPageKeepsTheShownBanksEdits()
+        {
+            CommissioningDocument doc = OpenCommissioning();
+            TabControl tabs = Find<TabControl>(doc, "tabPages");
+            Table grid = Descendants(tabs.SelectedTab).OfType<Table>().Single();
+            Assert.True(IR33Program.PumpUntil(() => Filled(grid) && Row(grid, "RD") >= 0));
+            EditCell(grid, Row(grid, "RD"), 6, "7.7");
+
+            // The page's close button.
+            Crownwood.DotNetMagic.Controls.TabbedGroups pages = (Crownwood.DotNetMagic.Controls.TabbedGroups)WorkBench.DocumentContainer.MDIManagerControl;
+            Assert.True(pages.ClosePage(pages.SelectedPage));
+
+            Assert.Null(WorkBench.DocumentContainer.Search("CommissioningIR33.Commissioning"));
+            Assert.Equal(77, Config.ConfigStore.Banks[tabs.SelectedIndex].GetVardata("RD").WValue);
+        }
+
+        public static void UpdatesFindNothingToFetch()
+        {
+            // The maker's update site is not here: the command connects and disconnects, showing nothing.
+            Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_UPDATES").PerformClick(), f => false));
+        }
+
+        /// <summary>The last job: the program closes.</summary>
+        public static void ExitClosesTheProgram()
+        {
+            Form main = IR33Program.Host.MainForm;
+            Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_EXIT").PerformClick(), f => false));
+
+            Assert.True(main.IsDisposed || !main.Visible);
+        }
+
         /// <summary>Types the path into the file dialog and confirms it.</summary>
         private static bool AnswerFileDialog(Form f, string path)
         {
@@ -1143,6 +1174,21 @@ namespace Tests.IR33
         public void AModelFileLoadedBringsItsBankCount()
         {
             IR33Program.Instance.Run(nameof(IR33Jobs.AModelFileLoadedBringsItsBankCount));
+        }
+        [Fact]
+        public void ClosingTheCommissioningPageKeepsTheShownBanksEdits()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.ClosingTheCommissioningPageKeepsTheShownBanksEdits));
+        }
+        [Fact]
+        public void UpdatesFindNothingToFetch()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.UpdatesFindNothingToFetch));
+        }
+        [Fact]
+        public void ExitClosesTheProgram()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.ExitClosesTheProgram));
         }
     }
 
