@@ -561,6 +561,11 @@ namespace Tests.IR33
         public static void ThePropertyGridSetsTheAddressAndTheKeysPort()
         {
             PropertyGrid grid = ConnectionGrid();
+            // Device first (the model read-only), then Communication, with the values in use.
+            Assert.Equal(new[] { "Device", "Communication" }, All(RootItem(grid)).Where(i => i.GridItemType == GridItemType.Category).Select(i => i.Label.Trim()));
+            Assert.Equal(new[] { "Firmware=2.3 (147)", "Model=" + Config.ConfigStore.ModelName, "Address=0", "Port Key", "Port Rs485" },
+                All(RootItem(grid)).Where(i => i.GridItemType == GridItemType.Property).Select(i => i.Label.StartsWith("Port") ? i.Label : i.Label + "=" + i.Value));
+            Assert.True(All(RootItem(grid)).Single(i => i.Label == "Model").PropertyDescriptor.IsReadOnly);
 
             Assert.Empty(WithDialogs(() =>
             {
