@@ -941,13 +941,80 @@ namespace Tests.IR33
             Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_UPDATES").PerformClick(), f => false));
         }
 
-        /// <summary>The last job: the program closes.</summary>
-        public static void ExitClosesTheProgram()
+        /// <summary>The last job: the program closes, asking first whether to save the workspace.</summary>
+        public static void ExitAsksToSaveThenClosesTheProgram()
         {
             Form main = IR33Program.Host.MainForm;
-            Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_EXIT").PerformClick(), f => false));
+            Func<string, Func<Form, bool>> answer = button => f =>
+            {
+                if (f.Text != "Save project")
+                    return false;
+                ShownDialogsButton(f, button).PerformClick();
+                return true;
+            };
+            Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_EXIT").PerformClick(), answer("Cancel")));
+            Assert.True(main.Visible);
 
+            string workspace = Config.ConfigStore.File2CWPath;
+            File.Delete(workspace);
+            Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_EXIT").PerformClick(), answer("Yes")));
+
+            Assert.True(File.Exists(workspace));
             Assert.True(main.IsDisposed || !main.Visible);
+        }
+
+        /// <summary>The grid's row menu (as a right click on the rows of the variables builds it).</summary>
+        private static ToolStripMenuItem RowMenu(Table grid, string path, params string[] variables)
+        {
+            Control list = grid;
+            while (!(list is VarListCommissioningControl))
+                list = list.Parent;
+            typeof(VarListCommissioningControl).GetField("selectedVarNames", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(list, variables.ToList());
+            ContextMenuStrip menu = (ContextMenuStrip)typeof(VarListCommissioningControl).GetMethod("ShowMenu", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, null);
+            ToolStripItemCollection items = menu.Items;
+            ToolStripMenuItem item = null;
+            foreach (string text in path.Split('/'))
+            {
+                item = items.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
+                items = item.DropDownItems;
+            }
+            return item;
+        }
+
+        public static void TheRowMenuAppliesAModelsDefaultsASetupOrAnotherBank()
+        {
+            IR33Plugin plugin = (IR33Plugin)IR33Program.Host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
+            KeyWithBanks(2, 33, 55);
+            Config.ConfigStore.CommunicationPortKey = "COM5";
+            Find<RadioButton>(Home, "radKey").PerformClick();
+            CommissioningDocument doc = OpenCommissioning();
+            Assert.Empty(WithDialogs(() => Find<Button>(doc, "btnReadVar").PerformClick(), f => false));
+            Table grid = Descendants(Find<TabControl>(doc, "tabPages").SelectedTab).OfType<Table>().Single();
+            Assert.True(IR33Program.PumpUntil(() => Filled(grid) && Row(grid, "RD") >= 0));
+            CommissioningCommon.VariableData rd = plugin.VarManager.GetVarData("RD"), st = plugin.VarManager.GetVarData("ST");
+            Assert.Equal(33, rd.WriteValue);
+            int stRead = st.WriteValue;
+
+            // The model's values for RD alone: the model picked by its code.
+            Assert.Empty(WithDialogs(() => RowMenu(grid, "Apply default values/Only to selected parameters", "RD").PerformClick(), f =>
+            {
+                if (!(f is CommissioningIR33.Commissioning.ModelSelectionForm))
+                    return false;
+                Find<ComboBox>(f, "cbxCode").Text = "IR330_R23";
+                Find<Button>(f, "btnOk").PerformClick();
+                return true;
+            }));
+            Assert.Equal(20, rd.WriteValue);
+            Assert.Equal(stRead, st.WriteValue);
+
+            // The 2CD's setup Cooler: ST 2.0, RD 3.0.
+            RowMenu(grid, "Apply Setup/Cooler", "RD").PerformClick();
+            Assert.Equal(new[] { 20, 30 }, new[] { st.WriteValue, rd.WriteValue });
+
+            // Bank 1's values.
+            RowMenu(grid, "Copy from Bank/Bank 1", "RD").PerformClick();
+            Assert.Equal(55, rd.WriteValue);
+            Assert.True(IR33Program.PumpUntil(() => Filled(grid) && Row(grid, "RD") >= 0 && grid.TableModel.Rows[Row(grid, "RD")].Cells[6].Text == "5.5"));
         }
 
         /// <summary>Types the path into the file dialog and confirms it.</summary>
@@ -1186,14 +1253,20 @@ namespace Tests.IR33
             IR33Program.Instance.Run(nameof(IR33Jobs.ClosingTheCommissioningPageKeepsTheShownBanksEdits));
         }
         [Fact]
+        public void TheRowMenuAppliesAModelsDefaultsASetupOrAnotherBank()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.TheRowMenuAppliesAModelsDefaultsASetupOrAnotherBank));
+        }
+
+        [Fact]
         public void UpdatesFindNothingToFetch()
         {
             IR33Program.Instance.Run(nameof(IR33Jobs.UpdatesFindNothingToFetch));
         }
         [Fact]
-        public void ExitClosesTheProgram()
+        public void ExitAsksToSaveThenClosesTheProgram()
         {
-            IR33Program.Instance.Run(nameof(IR33Jobs.ExitClosesTheProgram));
+            IR33Program.Instance.Run(nameof(IR33Jobs.ExitAsksToSaveThenClosesTheProgram));
         }
     }
 
