@@ -620,7 +620,7 @@ namespace Tests.IR33
 
         public static void TheOnLineLampFollowsTheLinkTheDriverReports()
         {
-            Assert.Equal("Off line", Lamp());
+            Assert.True(IR33Program.PumpUntil(() => Lamp() == "Off line"));
 
             // The key plugged in and its link up: the driver library reports it from its own thread.
             IDriver.IDriver key = ConnectKey();
