@@ -1017,6 +1017,38 @@ namespace Tests.IR33
             Assert.True(IR33Program.PumpUntil(() => Filled(grid) && Row(grid, "RD") >= 0 && grid.TableModel.Rows[Row(grid, "RD")].Cells[6].Text == "5.5"));
         }
 
+        /// <summary>Clicks the grid's cell (button down, up, click).</summary>
+        private static void ClickCell(Table table, int row, int column)
+        {
+            Rectangle r = (Rectangle)typeof(Table).GetMethod("CellRect", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(table, new object[] { row, column });
+            MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
+            foreach (string handler in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+                typeof(Table).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(table, new object[] { click });
+        }
+
+        public static void AVisibilityPickedInTheGridIsWrittenToTheKey()
+        {
+            IR33Plugin plugin = (IR33Plugin)IR33Program.Host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
+            KeyWithBanks(1, 30);
+            Config.ConfigStore.CommunicationPortKey = "COM5";
+            Find<RadioButton>(Home, "radKey").PerformClick();
+            CommissioningDocument doc = OpenCommissioning();
+            Assert.Empty(WithDialogs(() => Find<Button>(doc, "btnReadVar").PerformClick(), f => false));
+            Table grid = Descendants(Find<TabControl>(doc, "tabPages").SelectedTab).OfType<Table>().Single();
+            Assert.True(IR33Program.PumpUntil(() => Filled(grid) && Row(grid, "RD") >= 0));
+
+            // RD's written visibility F (its column after Mask and C).
+            ClickCell(grid, Row(grid, "RD"), 9);
+            Assert.Equal(CommissioningCommon.VariableData.VisibilityOption.F, plugin.VarManager.GetVarData("RD").WriteVisibility);
+            Assert.Empty(WithDialogs(() => Find<Button>(doc, "btnWriteVar").PerformClick(), f => Destination(f, "radKey")));
+
+            IDriver.IDriver key = ConnectKey();
+            ushort visibility;
+            Assert.Equal(0, key.Get_Visibility(4609, 2, 0, out visibility));
+            key.Disconnect_Device(0, false);
+            Assert.Equal(2, visibility);
+        }
+
         /// <summary>Types the path into the file dialog and confirms it.</summary>
         private static bool AnswerFileDialog(Form f, string path)
         {
@@ -1256,6 +1288,12 @@ namespace Tests.IR33
         public void TheRowMenuAppliesAModelsDefaultsASetupOrAnotherBank()
         {
             IR33Program.Instance.Run(nameof(IR33Jobs.TheRowMenuAppliesAModelsDefaultsASetupOrAnotherBank));
+        }
+
+        [Fact]
+        public void AVisibilityPickedInTheGridIsWrittenToTheKey()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.AVisibilityPickedInTheGridIsWrittenToTheKey));
         }
 
         [Fact]
