@@ -597,6 +597,8 @@ namespace CommissioningIR33
                 SaveCustoms(file2cw);
 
                 file2cw.Save(filename);
+                // A new file is taken as the workspace once it exists (the path takes valid files only).
+                Config.ConfigStore.File2CWPath = filename;
             }
         }
 
@@ -2781,6 +2783,8 @@ namespace CommissioningIR33
 
         private void CallBackMsg(ushort code)
         {
+            // The driver library's link state (0: off line), from its own thread.
+            SetOnLine(code != 0);
         }
 
     }

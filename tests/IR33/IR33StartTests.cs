@@ -159,6 +159,10 @@ namespace Tests.IR33
             Assert.IsType<HomePageDocument>(WorkBench.DocumentContainer.Search("CommissioningIR33.Home").Document);
             Assert.Equal("CommissioningIR33", WorkBench.ForegroundContext);
             Assert.Contains(IR33Program.ShownAtStart, s => s.StartsWith("WelcomeScreen"));
+            // Its Open: the workspace picked, with its model and level.
+            Assert.Equal(IR33Program.Workspace, Config.ConfigStore.File2CWPath);
+            Assert.Equal("IR330_R23", Config.ConfigStore.ModelName);
+            Assert.Equal("User", Find<ComboBox>(Home, "cbxAccessLevel").Text);
             Assert.Equal("Open 2CF...", IR33Program.MenuItem("CommissioningIR33.ID_MAIN_OPEN_2CF").Text);
             // The model template is the first source: the latest firmware's 2CF and 2CD of the plug-in's folder.
             Assert.Equal(Config.Store.file2xxStatus.Valid, Config.ConfigStore.File2CFStatus);
@@ -207,8 +211,7 @@ namespace Tests.IR33
             Config.ConfigStore.CommunicationPortKey = "COM5";
             Find<RadioButton>(Home, "radKey").PerformClick();
 
-            IR33Program.MenuItem("CommissioningIR33.ID_MOD_COMMISSIONING").PerformClick();
-            CommissioningDocument doc = (CommissioningDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Commissioning").Document;
+            CommissioningDocument doc = OpenCommissioning();
             Assert.Empty(WithDialogs(() => Find<Button>(doc, "btnReadVar").PerformClick(), f => false));
             Assert.Equal(new[] { "Bank 0", "Bank 1" }, Find<TabControl>(doc, "tabPages").TabPages.Cast<TabPage>().Select(t => t.Text));
             Assert.Equal(30, Config.ConfigStore.Banks[0].GetVardata("RD").RValue);
@@ -245,8 +248,7 @@ namespace Tests.IR33
             KeyWithBanks(2, 30, 50);
             Config.ConfigStore.CommunicationPortKey = "COM5";
             Find<RadioButton>(Home, "radKey").PerformClick();
-            IR33Program.MenuItem("CommissioningIR33.ID_MOD_COMMISSIONING").PerformClick();
-            CommissioningDocument doc = (CommissioningDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Commissioning").Document;
+            CommissioningDocument doc = OpenCommissioning();
             // Another key, of three banks, plugged in meanwhile.
             KeyWithBanks(3, 31, 51, 71);
 
@@ -263,6 +265,39 @@ namespace Tests.IR33
             Assert.Equal("Not enough space", asked);
             Assert.Equal(new[] { "Bank 0", "Bank 1", "Bank 2" }, Find<TabControl>(doc, "tabPages").TabPages.Cast<TabPage>().Select(t => t.Text));
             Assert.Equal(71, Config.ConfigStore.Banks[2].GetVardata("RD").RValue);
+        }
+
+        /// <summary>The destination dialog answered: the key or the device (its radio button) chosen.</summary>
+        private static bool Destination(Form f, string radio)
+        {
+            DeviceDestinationSelection selection = f as DeviceDestinationSelection;
+            if (selection == null)
+                return false;
+            Find<RadioButton>(selection, radio).Checked = true;
+            Find<Button>(selection, "btnContinue").PerformClick();
+            return true;
+        }
+
+        /// <summary>
+        /// The Commissioning page opened from the Modules menu, once its delayed start (a timer
+        /// 500 ms after it loads, which puts the bank shown back into the plug-in's variables) has run.
+        /// </summary>
+        private static CommissioningDocument OpenCommissioning()
+        {
+            IR33Program.MenuItem("CommissioningIR33.ID_MOD_COMMISSIONING").PerformClick();
+            CommissioningDocument doc = (CommissioningDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Commissioning").Document;
+            BindingFlags field = BindingFlags.NonPublic | BindingFlags.Instance;
+            Timer delay = (Timer)typeof(CommissioningDocument).GetField("tmrDelay", field).GetValue(doc);
+            Func<bool> started = () => (bool)typeof(CommissioningDocument).GetField("alreadyLoaded", field).GetValue(doc) && !delay.Enabled;
+            // Not read yet, the page offers to read: the user reads with its Read button.
+            Assert.Empty(WithDialogs(() => Assert.True(IR33Program.PumpUntil(started)), f =>
+            {
+                Button no = Descendants(f).OfType<Button>().FirstOrDefault(b => b.Text == "No");
+                if (no != null)
+                    no.PerformClick();
+                return no != null;
+            }));
+            return doc;
         }
 
         private static Button ShownDialogsButton(Form f, string text)
@@ -418,15 +453,7 @@ namespace Tests.IR33
             UploadDocument upload = (UploadDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Upload").Document;
             Find<ComboBox>(upload, "cbxTxtPath").Text = model;
             Assert.Equal("Source file ok. Connect key or device and proceed with uploading.", Find<Label>(upload, "lblAdvice").Text);
-            Assert.Empty(WithDialogs(() => Find<Button>(upload, "btnUpload").PerformClick(), f =>
-            {
-                DeviceDestinationSelection selection = f as DeviceDestinationSelection;
-                if (selection == null)
-                    return false;
-                Find<RadioButton>(selection, "radKey").Checked = true;
-                Find<Button>(selection, "btnContinue").PerformClick();
-                return true;
-            }));
+            Assert.Empty(WithDialogs(() => Find<Button>(upload, "btnUpload").PerformClick(), f => Destination(f, "radKey")));
 
             Assert.Equal("Upload done.", Find<Label>(upload, "lblAdvice").Text);
             // The template's two sets (its bank count 1 is the highest set): set 0's values, set 1 blank.
@@ -447,8 +474,7 @@ namespace Tests.IR33
             });
             Config.ConfigStore.CommunicationPortDevice = "COM5";
             Find<RadioButton>(Home, "radDevice").PerformClick();
-            IR33Program.MenuItem("CommissioningIR33.ID_MOD_COMMISSIONING").PerformClick();
-            CommissioningDocument doc = (CommissioningDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Commissioning").Document;
+            CommissioningDocument doc = OpenCommissioning();
             Assert.Empty(WithDialogs(() => Find<Button>(doc, "btnReadVar").PerformClick(), f => false));
             Assert.Equal(1, Config.ConfigStore.Banks[0].GetVardata("RTC_EN").RValue);
 
@@ -464,15 +490,7 @@ namespace Tests.IR33
                 EditCell(grid, Row(grid, "RTC_EN"), 6, "0");
                 Application.DoEvents();
             }
-            Assert.Empty(WithDialogs(() => Find<Button>(doc, "btnWriteVar").PerformClick(), f =>
-            {
-                DeviceDestinationSelection selection = f as DeviceDestinationSelection;
-                if (selection == null)
-                    return false;
-                Find<RadioButton>(selection, "radDevice").Checked = true;
-                Find<Button>(selection, "btnContinue").PerformClick();
-                return true;
-            }));
+            Assert.Empty(WithDialogs(() => Find<Button>(doc, "btnWriteVar").PerformClick(), f => Destination(f, "radDevice")));
 
             uint written = 0, clock = 0;
             OnDevice(device =>
@@ -542,7 +560,12 @@ namespace Tests.IR33
 
         public static void ThePropertyGridSetsTheAddressAndTheKeysPort()
         {
-            PropertyGrid grid = (PropertyGrid)((GUIEngine.WorkBench.ControlContainer.ClControlItem)WorkBench.ControlContainer.Search("CommissioningIR33.PropertyConnection")).Control;
+            PropertyGrid grid = ConnectionGrid();
+            // Device first (the model read-only), then Communication, with the values in use.
+            Assert.Equal(new[] { "Device", "Communication" }, All(RootItem(grid)).Where(i => i.GridItemType == GridItemType.Category).Select(i => i.Label.Trim()));
+            Assert.Equal(new[] { "Firmware=2.3 (147)", "Model=" + Config.ConfigStore.ModelName, "Address=0", "Port Key", "Port Rs485" },
+                All(RootItem(grid)).Where(i => i.GridItemType == GridItemType.Property).Select(i => i.Label.StartsWith("Port") ? i.Label : i.Label + "=" + i.Value));
+            Assert.True(All(RootItem(grid)).Single(i => i.Label == "Model").PropertyDescriptor.IsReadOnly);
 
             Assert.Empty(WithDialogs(() =>
             {
@@ -563,10 +586,7 @@ namespace Tests.IR33
         /// <summary>The grid's entry edited as the user would: its value set, then the grid's change raised.</summary>
         private static void ChangeProperty(PropertyGrid grid, string label, string value)
         {
-            GridItem root = grid.SelectedGridItem;
-            while (root.Parent != null)
-                root = root.Parent;
-            GridItem item = All(root).First(i => i.Label == label);
+            GridItem item = All(RootItem(grid)).First(i => i.Label == label);
             object old = item.Value;
             object component = grid.SelectedObject;
             item.PropertyDescriptor.SetValue(component, item.PropertyDescriptor.Converter.ConvertFromString(value));
@@ -591,6 +611,442 @@ namespace Tests.IR33
 
             Assert.Equal(new[] { "PRIBERO Virtual Parameter Manager (VPM) Version 1.0.0", "PRIBERO IR33 dll Version " + Config.ConfigStore.DLLVer }, shown);
             Assert.NotEqual("-", Config.ConfigStore.DLLVer);
+        }
+
+        private static string Lamp()
+        {
+            return Find<Control>(IR33Program.Host.MainForm, "CommissioningIR33.onLineControl").Controls.OfType<Label>().Single().Text;
+        }
+
+        public static void TheOnLineLampFollowsTheLinkTheDriverReports()
+        {
+            Assert.True(IR33Program.PumpUntil(() => Lamp() == "Off line"));
+
+            // The key plugged in and its link up: the driver library reports it from its own thread.
+            IDriver.IDriver key = ConnectKey();
+            Assert.True(IR33Program.PumpUntil(() => Lamp() == "On line"));
+
+            key.Disconnect_Device(0, false);
+            Assert.True(IR33Program.PumpUntil(() => Lamp() == "Off line"));
+        }
+
+        public static void UploadWritesTheModelFilesFirstBankToTheDeviceWithoutItsClock()
+        {
+            StarterHost host = IR33Program.Host;
+            OnDevice(device =>
+            {
+                Assert.Equal(0, device.Set_Variable(1, 16, 0, false, 77));
+                Assert.Equal(0, device.Set_Variable(10, 16, 0, false, 1));
+            });
+            Config.ConfigStore.CommunicationPortDevice = "COM5";
+            IR33Plugin plugin = (IR33Plugin)host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
+            // The template: two banks (its bank count 1), the clock off (RTC_EN 0) in both.
+            string model = Path.Combine(Path.GetTempPath(), "ir33-upload-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.Copy(Path.Combine(plugin.LocalPath, "TXT", "TXT_32", "IR330_R23.txt"), model);
+
+            ClickGroupBarItem(7);
+            UploadDocument upload = (UploadDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Upload").Document;
+            Find<ComboBox>(upload, "cbxTxtPath").Text = model;
+            // The device holds one set: the user is asked, and keeps the first bank.
+            string asked = null;
+            Assert.Empty(WithDialogs(() => Find<Button>(upload, "btnUpload").PerformClick(), f =>
+            {
+                if (f.Text == "Not enough space")
+                {
+                    asked = f.Text;
+                    ShownDialogsButton(f, "OK").PerformClick();
+                    return true;
+                }
+                return Destination(f, "radDevice");
+            }));
+            Assert.Equal("Not enough space", asked);
+
+            Assert.Equal("Upload done.", Find<Label>(upload, "lblAdvice").Text);
+            uint rd = 0, clock = 0, banks = 0;
+            OnDevice(device =>
+            {
+                Assert.Equal(0, device.Get_Variable(1, 16, 0, false, out rd));
+                Assert.Equal(0, device.Get_Variable(10, 16, 0, false, out clock));
+                Assert.Equal(0, device.Get_Variable(12, 16, 0, false, out banks));
+            });
+            Assert.Equal(20u, rd);
+            Assert.Equal(1u, clock);
+            Assert.Equal(0u, banks);
+            File.Delete(model);
+        }
+
+        public static void RestoreDefaultsPutsEveryVariableBackToItsDefault()
+        {
+            IR33Plugin plugin = (IR33Plugin)IR33Program.Host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
+            CommissioningCommon.VariableData rd = plugin.VarManager.GetVarData("RD");
+            rd.WriteValue = rd.ReadValue = (int)rd.Default + 1;
+
+            IR33Program.MenuItem("CommissioningIR33.ID_RESTORE_DEFAULTS").PerformClick();
+
+            Assert.Equal((int)rd.Default, rd.WriteValue);
+            Assert.Equal((int)rd.Default, rd.ReadValue);
+        }
+
+        public static void SaveWritesTheWorkspaceLastSavedAsOrRefusesWithoutAModel()
+        {
+            string workspace = Path.Combine(Path.GetTempPath(), "ir33-" + Guid.NewGuid().ToString("N") + ".2cw");
+            string model = Config.ConfigStore.ModelName;
+            Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_SAVEAS").PerformClick(), f => AnswerFileDialog(f, workspace)));
+            File.Delete(workspace);
+
+            Config.ConfigStore.ModelName = "";
+            Assert.Equal(new[] { "MessageBoxForm: Select model before save OK" },
+                WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_SAVE").PerformClick(), f => false));
+            Assert.False(File.Exists(workspace));
+
+            // With a model, saved without asking where it was saved as (a new file then).
+            Config.ConfigStore.ModelName = model;
+            Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_SAVE").PerformClick(), f => false));
+            File2CFHelper.HighLevel.File2CD saved = new File2CFHelper.HighLevel.File2CD();
+            Assert.True(saved.Load(workspace));
+            Assert.Equal(model, saved.Customs["IR33.ModelName"].Value);
+            File.Delete(workspace);
+        }
+
+        public static void TheLogFileIsTheOnePicked()
+        {
+            string log = Path.Combine(Path.GetTempPath(), "ir33-" + Guid.NewGuid().ToString("N") + ".txt");
+
+            Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_CHANGE_LOG_FILENAME").PerformClick(), f => AnswerFileDialog(f, log)));
+
+            Assert.Equal(log, Config.ConfigStore.LogFilename);
+        }
+
+        public static void Open2CFLoadsTheDescriptionPickedWithItsSettings()
+        {
+            IR33Plugin plugin = (IR33Plugin)IR33Program.Host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
+            string shipped = Config.ConfigStore.File2CFPath;
+            // A copy of the shipped description whose RD defaults to 3.0.
+            string folder = Path.Combine(Path.GetTempPath(), "ir33-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            foreach (string ext in new[] { ".2cf", ".2cd", ".2ct" })
+                File.Copy(Path.ChangeExtension(shipped, ext), Path.Combine(folder, Path.GetFileName(Path.ChangeExtension(shipped, ext))));
+            string copy = Path.Combine(folder, Path.GetFileName(shipped));
+            File.WriteAllText(copy, File.ReadAllText(copy).Replace("Min=\"1\" Max=\"199\" Default=\"20\"", "Min=\"1\" Max=\"199\" Default=\"30\""));
+            OpenCommissioning();
+
+            Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_OPEN_2CF").PerformClick(), f => AnswerFileDialog(f, copy)));
+
+            Assert.Equal(copy, Config.ConfigStore.File2CFPath);
+            Assert.Equal(Path.ChangeExtension(copy, ".2cd"), Config.ConfigStore.File2CDPath);
+            Assert.Equal(30, plugin.VarManager.GetVarData("RD").Default);
+            // The pages but Home are closed.
+            Assert.Null(WorkBench.DocumentContainer.Search("CommissioningIR33.Commissioning"));
+
+            // The shipped one again, for the jobs after.
+            Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_OPEN_2CF").PerformClick(), f => AnswerFileDialog(f, shipped)));
+            Assert.Equal(20, plugin.VarManager.GetVarData("RD").Default);
+            Directory.Delete(folder, true);
+        }
+
+        public static void Set2CFFolderKeepsTheFolderPicked()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ir33-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+
+            Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_SET_2CF_DIR").PerformClick(), f =>
+            {
+                // The folder browser's tree: the folder selected in it, then OK.
+                TreeView tree = Descendants(f).OfType<TreeView>().SingleOrDefault();
+                if (tree == null)
+                    return false;
+                tree.SelectedNode = FolderNode(tree.Nodes, folder);
+                ShownDialogsButton(f, "OK").PerformClick();
+                return true;
+            }));
+
+            Assert.Equal(folder, Config.ConfigStore.File2CFDefaultDir);
+            Directory.Delete(folder);
+        }
+
+        /// <summary>The folder browser's node of the folder, its parents' nodes opened on the way.</summary>
+        private static TreeNode FolderNode(TreeNodeCollection nodes, string folder)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                string path = (string)node.GetType().GetProperty("RealPath").GetValue(node);
+                if (path == folder)
+                    return node;
+                if (string.IsNullOrEmpty(path) || folder.StartsWith(path.TrimEnd('/') + "/"))
+                {
+                    node.Expand();
+                    TreeNode found = FolderNode(node.Nodes, folder);
+                    if (found != null)
+                        return found;
+                }
+            }
+            return null;
+        }
+
+        public static void TheOnlineGuideAndF1ShowTheHelpPage()
+        {
+            IR33Program.MenuItem("CommissioningIR33.ID_MAIN_GUIDAINLINEA").PerformClick();
+            CommissioningCommon.HelpContainingForm guide = Application.OpenForms.OfType<CommissioningCommon.HelpContainingForm>().Single();
+            Assert.Equal("Help", guide.Text);
+            guide.Close();
+
+            // The toolbar's Help on a page, then F1 there: the same window.
+            ClickGroupBarItem(5);
+            SummaryDocument summary = (SummaryDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Summary").Document;
+            ToolStripItem help = Descendants(IR33Program.Host.MainForm).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(i => i.Name == "CommissioningIR33.ID_TB_HELP");
+            help.PerformClick();
+            typeof(Control).GetMethod("OnHelpRequested", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(summary, new object[] { new HelpEventArgs(Point.Empty) });
+            guide = Application.OpenForms.OfType<CommissioningCommon.HelpContainingForm>().Single();
+            Assert.Equal("Help", guide.Text);
+            guide.Close();
+        }
+
+        private static PropertyGrid ConnectionGrid()
+        {
+            return (PropertyGrid)((GUIEngine.WorkBench.ControlContainer.ClControlItem)WorkBench.ControlContainer.Search("CommissioningIR33.PropertyConnection")).Control;
+        }
+
+        public static void TheFirmwarePickedIsWrittenIntoEveryBank()
+        {
+            foreach (Bank bank in Config.ConfigStore.Banks.Values)
+                foreach (string name in new[] { "FW_HI", "FW_LO" })
+                    bank.GetVardata(name).WValue = bank.GetVardata(name).RValue = 9;
+
+            // The release picked in the grid's list (versions from the loaded one on).
+            Assert.Empty(WithDialogs(() => ChangeProperty(ConnectionGrid(), "Firmware", "2.3 (147)"), f => false));
+
+            Assert.All(Config.ConfigStore.Banks.Values, b =>
+            {
+                Assert.Equal(new[] { 2, 3, 147 }, new[] { "FW_HI", "FW_LO", "HW_TYPE" }.Select(n => b.GetVardata(n).WValue));
+                Assert.Equal(new[] { 2, 3, 147 }, new[] { "FW_HI", "FW_LO", "HW_TYPE" }.Select(n => b.GetVardata(n).RValue));
+            });
+            Assert.EndsWith("ir33_23_147.2cf", Config.ConfigStore.File2CFPath);
+            // Changed by hand: saving the workspace waits for a model picked again.
+            Assert.True(Config.ConfigStore.UserChangedFW);
+            Config.ConfigStore.UserChangedFW = false;
+        }
+
+        public static void ThePortWizardGivesTheKeyThePortThatCame()
+        {
+            Func<string[]> machine = ComPortUtility.COM_Port_Utility.PortNames;
+            string[] ports = { "COM1" };
+            ComPortUtility.COM_Port_Utility.PortNames = () => ports;
+            try
+            {
+                Assert.Empty(WithDialogs(() => ChangeProperty(ConnectionGrid(), "Port Key", "Wizard"), f =>
+                {
+                    if (f.GetType().Namespace != "EggsWizard")
+                        return false;
+                    Button next = Find<Button>(f, "btnNext");
+                    next.PerformClick();
+                    // The key unplugged: the ports listed.
+                    next.PerformClick();
+                    // The key plugged in.
+                    ports = new[] { "COM1", "COM7" };
+                    next.PerformClick();
+                    Find<Button>(f, "btnFinish").PerformClick();
+                    return true;
+                }));
+            }
+            finally
+            {
+                ComPortUtility.COM_Port_Utility.PortNames = machine;
+            }
+
+            Assert.Equal("COM7", Config.ConfigStore.CommunicationPortKey);
+            Assert.Equal("COM7", All(RootItem(ConnectionGrid())).First(i => i.Label == "Port Key").Value.ToString());
+            Config.ConfigStore.CommunicationPortKey = "COM5";
+        }
+
+        private static GridItem RootItem(PropertyGrid grid)
+        {
+            GridItem root = grid.SelectedGridItem;
+            while (root.Parent != null)
+                root = root.Parent;
+            return root;
+        }
+
+        public static void TheCategoriesStripShowsOneCategorysVariables()
+        {
+            CommissioningDocument doc = OpenCommissioning();
+            Table grid = Descendants(Find<TabControl>(doc, "tabPages").SelectedTab).OfType<Table>().Single();
+            ToolStrip categories = Descendants(doc).OfType<ToolStrip>().Single(t => t.Items.OfType<ToolStripLabel>().Any(l => l.Text.Trim() == "Categories :"));
+
+            // The relays (the 2CF's category Relays) of the user's level.
+            CommissioningCommon.IVarManager vm = ((IR33Plugin)IR33Program.Host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance).VarManager;
+            List<string> relays = vm.GetVariables().Values.Where(v => v.Name.StartsWith("RL_") && v.AccessLevel >= vm.AccessLevel).Select(v => v.Name).ToList();
+            Assert.NotEmpty(relays);
+            categories.Items.OfType<ToolStripButton>().Single(b => b.Name == "Relays").PerformClick();
+            Assert.True(IR33Program.PumpUntil(() => Filled(grid) && Row(grid, "RD") < 0 && grid.TableModel.Rows.Count == relays.Count));
+            Assert.Equal(relays, grid.TableModel.Rows.Cast<Row>().Select(r => r.Cells[0].Text));
+
+            categories.Items.OfType<ToolStripButton>().Single(b => b.Text == "All").PerformClick();
+            Assert.True(IR33Program.PumpUntil(() => Filled(grid) && Row(grid, "RD") >= 0 && Row(grid, "RL_FAN") >= 0));
+        }
+
+        public static void AModelFileLoadedBringsItsBankCount()
+        {
+            // The model file as the source (up to the plug-in's bank count), on the Commissioning page.
+            Find<RadioButton>(Home, "radTxt").PerformClick();
+            CommissioningDocument doc = OpenCommissioning();
+            TabControl tabs = Find<TabControl>(doc, "tabPages");
+            string three = Path.Combine(Path.GetTempPath(), "ir33-" + Guid.NewGuid().ToString("N") + ".txt");
+            string one = Path.Combine(Path.GetTempPath(), "ir33-" + Guid.NewGuid().ToString("N") + ".txt");
+            // Saved by the program: three banks, bank 2's RD 6.6, then one bank.
+            while (tabs.TabCount < 3)
+                BankMenu(doc, "addBank_Click", null);
+            while (tabs.TabCount > 3)
+                BankMenu(doc, "removeBankItem_Click", tabs.TabCount - 1);
+            Config.ConfigStore.Banks[2].GetVardata("RD").WValue = 66;
+            Assert.Single(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_SAVETXT").PerformClick(), f => AnswerFileDialog(f, three)));
+            while (tabs.TabCount > 1)
+                BankMenu(doc, "removeBankItem_Click", tabs.TabCount - 1);
+            Assert.Single(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_SAVETXT").PerformClick(), f => AnswerFileDialog(f, one)));
+
+            // One bank now: the file's three come, each with its values.
+            Assert.Equal(new[] { "MessageBoxForm: Load txt Ok OK" },
+                WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_LOADTXT").PerformClick(), f => AnswerFileDialog(f, three)));
+            Assert.Equal(new[] { 0, 1, 2 }, Config.ConfigStore.Banks.Keys.ToArray());
+            Assert.Equal(66, Config.ConfigStore.Banks[2].GetVardata("RD").WValue);
+            Assert.Equal(new[] { "Set0", "Set1", "Set2" }, tabs.TabPages.Cast<TabPage>().Select(t => t.Text));
+
+            // Three banks now: the file's one is kept.
+            Assert.Equal(new[] { "MessageBoxForm: Load txt Ok OK" },
+                WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_LOADTXT").PerformClick(), f => AnswerFileDialog(f, one)));
+            Assert.Equal(new[] { 0 }, Config.ConfigStore.Banks.Keys.ToArray());
+            Assert.Equal(1, tabs.TabCount);
+            File.Delete(three);
+            File.Delete(one);
+        }
+
+        public static void ClosingTheCommissioningPageKeepsTheShownBanksEdits()
+        {
+            CommissioningDocument doc = OpenCommissioning();
+            TabControl tabs = Find<TabControl>(doc, "tabPages");
+            Table grid = Descendants(tabs.SelectedTab).OfType<Table>().Single();
+            Assert.True(IR33Program.PumpUntil(() => Filled(grid) && Row(grid, "RD") >= 0));
+            EditCell(grid, Row(grid, "RD"), 6, "7.7");
+
+            // The page's close button.
+            Crownwood.DotNetMagic.Controls.TabbedGroups pages = (Crownwood.DotNetMagic.Controls.TabbedGroups)WorkBench.DocumentContainer.MDIManagerControl;
+            Assert.True(pages.ClosePage(pages.SelectedPage));
+
+            Assert.Null(WorkBench.DocumentContainer.Search("CommissioningIR33.Commissioning"));
+            Assert.Equal(77, Config.ConfigStore.Banks[tabs.SelectedIndex].GetVardata("RD").WValue);
+        }
+
+        public static void UpdatesFindNothingToFetch()
+        {
+            // The maker's update site is not here: the command connects and disconnects, showing nothing.
+            Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_UPDATES").PerformClick(), f => false));
+        }
+
+        /// <summary>The last job: the program closes, asking first whether to save the workspace.</summary>
+        public static void ExitAsksToSaveThenClosesTheProgram()
+        {
+            Form main = IR33Program.Host.MainForm;
+            Func<string, Func<Form, bool>> answer = button => f =>
+            {
+                if (f.Text != "Save project")
+                    return false;
+                ShownDialogsButton(f, button).PerformClick();
+                return true;
+            };
+            Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_EXIT").PerformClick(), answer("Cancel")));
+            Assert.True(main.Visible);
+
+            string workspace = Config.ConfigStore.File2CWPath;
+            File.Delete(workspace);
+            Assert.Empty(WithDialogs(() => IR33Program.MenuItem("CommissioningIR33.ID_MAIN_EXIT").PerformClick(), answer("Yes")));
+
+            Assert.True(File.Exists(workspace));
+            Assert.True(main.IsDisposed || !main.Visible);
+        }
+
+        /// <summary>The grid's row menu (as a right click on the rows of the variables builds it).</summary>
+        private static ToolStripMenuItem RowMenu(Table grid, string path, params string[] variables)
+        {
+            Control list = grid;
+            while (!(list is VarListCommissioningControl))
+                list = list.Parent;
+            typeof(VarListCommissioningControl).GetField("selectedVarNames", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(list, variables.ToList());
+            ContextMenuStrip menu = (ContextMenuStrip)typeof(VarListCommissioningControl).GetMethod("ShowMenu", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, null);
+            ToolStripItemCollection items = menu.Items;
+            ToolStripMenuItem item = null;
+            foreach (string text in path.Split('/'))
+            {
+                item = items.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
+                items = item.DropDownItems;
+            }
+            return item;
+        }
+
+        public static void TheRowMenuAppliesAModelsDefaultsASetupOrAnotherBank()
+        {
+            IR33Plugin plugin = (IR33Plugin)IR33Program.Host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
+            KeyWithBanks(2, 33, 55);
+            Config.ConfigStore.CommunicationPortKey = "COM5";
+            Find<RadioButton>(Home, "radKey").PerformClick();
+            CommissioningDocument doc = OpenCommissioning();
+            Assert.Empty(WithDialogs(() => Find<Button>(doc, "btnReadVar").PerformClick(), f => false));
+            Table grid = Descendants(Find<TabControl>(doc, "tabPages").SelectedTab).OfType<Table>().Single();
+            Assert.True(IR33Program.PumpUntil(() => Filled(grid) && Row(grid, "RD") >= 0));
+            CommissioningCommon.VariableData rd = plugin.VarManager.GetVarData("RD"), st = plugin.VarManager.GetVarData("ST");
+            Assert.Equal(33, rd.WriteValue);
+            int stRead = st.WriteValue;
+
+            // The model's values for RD alone: the model picked by its code.
+            Assert.Empty(WithDialogs(() => RowMenu(grid, "Apply default values/Only to selected parameters", "RD").PerformClick(), f =>
+            {
+                if (!(f is CommissioningIR33.Commissioning.ModelSelectionForm))
+                    return false;
+                Find<ComboBox>(f, "cbxCode").Text = "IR330_R23";
+                Find<Button>(f, "btnOk").PerformClick();
+                return true;
+            }));
+            Assert.Equal(20, rd.WriteValue);
+            Assert.Equal(stRead, st.WriteValue);
+
+            // The 2CD's setup Cooler: ST 2.0, RD 3.0.
+            RowMenu(grid, "Apply Setup/Cooler", "RD").PerformClick();
+            Assert.Equal(new[] { 20, 30 }, new[] { st.WriteValue, rd.WriteValue });
+
+            // Bank 1's values.
+            RowMenu(grid, "Copy from Bank/Bank 1", "RD").PerformClick();
+            Assert.Equal(55, rd.WriteValue);
+            Assert.True(IR33Program.PumpUntil(() => Filled(grid) && Row(grid, "RD") >= 0 && grid.TableModel.Rows[Row(grid, "RD")].Cells[6].Text == "5.5"));
+        }
+
+        /// <summary>Clicks the grid's cell (button down, up, click).</summary>
+        private static void ClickCell(Table table, int row, int column)
+        {
+            Rectangle r = (Rectangle)typeof(Table).GetMethod("CellRect", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(table, new object[] { row, column });
+            MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
+            foreach (string handler in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+                typeof(Table).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(table, new object[] { click });
+        }
+
+        public static void AVisibilityPickedInTheGridIsWrittenToTheKey()
+        {
+            IR33Plugin plugin = (IR33Plugin)IR33Program.Host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
+            KeyWithBanks(1, 30);
+            Config.ConfigStore.CommunicationPortKey = "COM5";
+            Find<RadioButton>(Home, "radKey").PerformClick();
+            CommissioningDocument doc = OpenCommissioning();
+            Assert.Empty(WithDialogs(() => Find<Button>(doc, "btnReadVar").PerformClick(), f => false));
+            Table grid = Descendants(Find<TabControl>(doc, "tabPages").SelectedTab).OfType<Table>().Single();
+            Assert.True(IR33Program.PumpUntil(() => Filled(grid) && Row(grid, "RD") >= 0));
+
+            // RD's written visibility F (its column after Mask and C).
+            ClickCell(grid, Row(grid, "RD"), 9);
+            Assert.Equal(CommissioningCommon.VariableData.VisibilityOption.F, plugin.VarManager.GetVarData("RD").WriteVisibility);
+            Assert.Empty(WithDialogs(() => Find<Button>(doc, "btnWriteVar").PerformClick(), f => Destination(f, "radKey")));
+
+            IDriver.IDriver key = ConnectKey();
+            ushort visibility;
+            Assert.Equal(0, key.Get_Visibility(4609, 2, 0, out visibility));
+            key.Disconnect_Device(0, false);
+            Assert.Equal(2, visibility);
         }
 
         /// <summary>Types the path into the file dialog and confirms it.</summary>
@@ -752,6 +1208,103 @@ namespace Tests.IR33
         public void AboutShowsTheProgramsAndTheDriversVersions()
         {
             IR33Program.Instance.Run(nameof(IR33Jobs.AboutShowsTheProgramsAndTheDriversVersions));
+        }
+        [Fact]
+        public void TheOnLineLampFollowsTheLinkTheDriverReports()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.TheOnLineLampFollowsTheLinkTheDriverReports));
+        }
+        [Fact]
+        public void UploadWritesTheModelFilesFirstBankToTheDeviceWithoutItsClock()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.UploadWritesTheModelFilesFirstBankToTheDeviceWithoutItsClock));
+        }
+
+        [Fact]
+        public void RestoreDefaultsPutsEveryVariableBackToItsDefault()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.RestoreDefaultsPutsEveryVariableBackToItsDefault));
+        }
+
+        [Fact]
+        public void SaveWritesTheWorkspaceLastSavedAsOrRefusesWithoutAModel()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.SaveWritesTheWorkspaceLastSavedAsOrRefusesWithoutAModel));
+        }
+
+        [Fact]
+        public void TheLogFileIsTheOnePicked()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.TheLogFileIsTheOnePicked));
+        }
+
+        [Fact]
+        public void Open2CFLoadsTheDescriptionPickedWithItsSettings()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.Open2CFLoadsTheDescriptionPickedWithItsSettings));
+        }
+
+        [Fact]
+        public void Set2CFFolderKeepsTheFolderPicked()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.Set2CFFolderKeepsTheFolderPicked));
+        }
+
+        [Fact]
+        public void TheOnlineGuideAndF1ShowTheHelpPage()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.TheOnlineGuideAndF1ShowTheHelpPage));
+        }
+
+        [Fact]
+        public void TheFirmwarePickedIsWrittenIntoEveryBank()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.TheFirmwarePickedIsWrittenIntoEveryBank));
+        }
+
+        [Fact]
+        public void ThePortWizardGivesTheKeyThePortThatCame()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.ThePortWizardGivesTheKeyThePortThatCame));
+        }
+
+        [Fact]
+        public void TheCategoriesStripShowsOneCategorysVariables()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.TheCategoriesStripShowsOneCategorysVariables));
+        }
+
+        [Fact]
+        public void AModelFileLoadedBringsItsBankCount()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.AModelFileLoadedBringsItsBankCount));
+        }
+        [Fact]
+        public void ClosingTheCommissioningPageKeepsTheShownBanksEdits()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.ClosingTheCommissioningPageKeepsTheShownBanksEdits));
+        }
+        [Fact]
+        public void TheRowMenuAppliesAModelsDefaultsASetupOrAnotherBank()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.TheRowMenuAppliesAModelsDefaultsASetupOrAnotherBank));
+        }
+
+        [Fact]
+        public void AVisibilityPickedInTheGridIsWrittenToTheKey()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.AVisibilityPickedInTheGridIsWrittenToTheKey));
+        }
+
+        [Fact]
+        public void UpdatesFindNothingToFetch()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.UpdatesFindNothingToFetch));
+        }
+        [Fact]
+        public void ExitAsksToSaveThenClosesTheProgram()
+        {
+            IR33Program.Instance.Run(nameof(IR33Jobs.ExitAsksToSaveThenClosesTheProgram));
         }
     }
 
