@@ -128,6 +128,86 @@ namespace Tests.Starter.Sinoptic
             }
         }
 
+        /// <summary>The user double-clicks the value item, types the text and presses Enter.</summary>
+        private static void Type(CommissioningCommon.Sinoptic.Objects.ValueObj value, string text)
+        {
+            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value.Controls.OfType<Label>().Single(), new object[] { EventArgs.Empty });
+            TextBox box = value.Controls.OfType<TextBox>().Single();
+            Assert.True(box.Visible);
+            box.Text = text;
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { new KeyEventArgs(Keys.Enter) });
+        }
+
+        [Fact]
+        public void AValueTypedInWithVirtualizationOnIsVirtualizedUntilItIsCancelled()
+        {
+            using (User user = new User())
+            {
+                SinopticDocument page = Open();
+                CommissioningCommon.Sinoptic.Sinoptic sinoptic = Find<CommissioningCommon.Sinoptic.Sinoptic>(page, "sinoptic");
+                CommissioningCommon.IVarManager vars = StartedProgram.Plugin<MPXProPlugin>(StartedProgram.MPXPro).VarManager;
+                Find<ComboBox>(page, "cbxGroup").SelectedItem = "Cabinet";
+                Find<CheckBox>(page, "chkEnableVirtualization").Checked = true;
+                Click(Find<CheckBox>(page, "chkRun"));
+                try
+                {
+                    // RD (Differential) is virtualizable (the .2cf says so); its value as the device has it.
+                    CommissioningCommon.VariableData rd = vars.GetVarData("RD");
+                    CommissioningCommon.Sinoptic.Objects.ValueObj value = All(sinoptic).OfType<CommissioningCommon.Sinoptic.Objects.ValueObj>().Single(o => o.Item.ItemVarName == "RD");
+                    Assert.True(StartedProgram.PumpUntil(() => rd.ReadStatus == CommissioningCommon.VariableData.ReadStatusOption.OK && value.Controls.OfType<Label>().Single().Text != "---"));
+                    int own = rd.ReadValue;
+
+                    // 3.5 K typed in: the device's value is replaced by it, shown in blue.
+                    Type(value, "3.5");
+                    Assert.True(value.Virtualized);
+                    Assert.Equal(CommissioningCommon.VariableData.RunMode.Virtualized, rd.Mode);
+                    Assert.True(StartedProgram.PumpUntil(() => rd.ReadValue == 35));
+                    Assert.Equal(System.Drawing.Color.Blue, value.Controls.OfType<Label>().Single().ForeColor);
+
+                    // An empty value cancels it: the device's own value is back.
+                    Type(value, "");
+                    Assert.False(value.Virtualized);
+                    Assert.Equal(CommissioningCommon.VariableData.RunMode.Real, rd.Mode);
+                    Assert.True(StartedProgram.PumpUntil(() => rd.ReadValue == own));
+                    Assert.True(StartedProgram.PumpUntil(() => value.Controls.OfType<Label>().Single().Text == (own / 10.0).ToString("0.0")));
+                }
+                finally
+                {
+                    Click(Find<CheckBox>(page, "chkStop"));
+                    Find<CheckBox>(page, "chkEnableVirtualization").Checked = false;
+                }
+            }
+        }
+
+        [Fact]
+        public void WithoutASynopticFileAnEmptySynopticOpens()
+        {
+            using (User user = new User())
+            {
+                // A start that has read no synoptic yet, and no synoptic.syn (nor a language folder's) beside the plug-in.
+                MPXProPlugin plugin = StartedProgram.Plugin<MPXProPlugin>(StartedProgram.MPXPro);
+                string file = Path.Combine(plugin.LocalPath, "synoptic.syn");
+                Assert.False(File.Exists(Path.Combine(plugin.LocalPath, plugin.PluginManager.Language, "synoptic.syn")));
+                CommissioningCommon.Sinoptic.SinContainer read = Config.ConfigStore.SinContainer;
+                Config.ConfigStore.SinContainer = null;
+                File.Move(file, file + ".aside");
+                try
+                {
+                    SinopticDocument page = Open();
+                    CommissioningCommon.Sinoptic.Sinoptic sinoptic = Find<CommissioningCommon.Sinoptic.Sinoptic>(page, "sinoptic");
+                    Assert.Empty(sinoptic.SinContainer.Groups);
+                    Assert.Empty(Find<ComboBox>(page, "cbxGroup").Items);
+                    Assert.Empty(All(sinoptic).OfType<CommissioningCommon.Sinoptic.Objects.BaseObject>());
+                    Assert.Equal(0, Find<ComboBox>(page, "cbxSamplePeriod").SelectedIndex);
+                }
+                finally
+                {
+                    File.Move(file + ".aside", file);
+                    Config.ConfigStore.SinContainer = read;
+                }
+            }
+        }
+
         [Fact]
         public void EditModeOpensOnlyWithTheAllowEditFileBesideTheProgram()
         {
