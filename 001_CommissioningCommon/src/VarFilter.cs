@@ -10,7 +10,7 @@ namespace CommissioningCommon
         string Category { get; set; }
         /// <summary>Text that the name or the description must contain, "" for any.</summary>
         string Contain { get; set; }
-        /// <summary>Only the variables that can be drawn in a graph.</summary>
+        /// <summary>Only the variables marked for plotting (Graphed) that can be drawn in a graph.</summary>
         bool FilterGraphics { get; set; }
         /// <summary>Access level of the user: only variables of this level or a higher number are shown.</summary>
         int AccessLevel { get; set; }
@@ -68,7 +68,7 @@ namespace CommissioningCommon
                 if (inCategory != null && !inCategory.Contains(var.Name)) continue;
                 if (var.AccessLevel < AccessLevel) continue;
                 if (byText && !ContainsText(var.Name) && !ContainsText(var.Description)) continue;
-                if (FilterGraphics && !IsGraphic(var)) continue;
+                if (FilterGraphics && !(var.Graphed && IsGraphic(var))) continue;
                 if (FilterSuperPars && var.ValueOptions.Count == 0) continue;
                 result.Add(var.Name);
             }

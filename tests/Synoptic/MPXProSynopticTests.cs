@@ -111,13 +111,13 @@ namespace Tests.Starter.Sinoptic
                 Assert.True(StartedProgram.PumpUntil(() => All(sinoptic).Any(c => c.Text == "12.5")));
                 Assert.True(StartedProgram.PumpUntil(() => All(sinoptic).OfType<Label>().Any(l => l.Visible && l.Text == "Set point out of -5.0..10.0 C")));
 
-                // The graph lists the watched variables and plots the one chosen.
+                // The graph lists the variables the items show and plots the one chosen.
                 Find<RadioButton>(page, "radGraphics").Checked = true;
                 FullVarGraph graph = All(page).OfType<FullVarGraph>().First();
                 Assert.True(graph.Visible);
                 ComboBox vars = Find<ComboBox>(graph, "cbxVar");
-                Assert.Contains("ST", vars.Items.Cast<object>());
-                Assert.Contains("RD", vars.Items.Cast<object>());
+                // Those of the group's items (not the relays: no graph draws them).
+                Assert.Equal(new object[] { "", "ST", "RD", "CAL", "DEF_MODE" }, vars.Items.Cast<object>().ToArray());
                 vars.SelectedItem = "ST";
                 Assert.True(StartedProgram.PumpUntil(() => Find<TextBox>(graph, "txtCurrent").Text == "12.5" && graph.GraphStore.PointList.Count > 1));
 

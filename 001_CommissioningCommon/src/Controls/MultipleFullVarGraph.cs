@@ -465,7 +465,16 @@ namespace CommissioningCommon.Controls {
 		public void Initialize(){
 			Color color;
 			ListViewItem item;
+			// Called again with each new list: a variable no longer in it leaves the list and the
+			// graph; one listed already stays as it is.
+			foreach (ListViewItem old in new System.Collections.ArrayList(lstVars.Items)){
+				if (!this.VarList.Contains(old.Name)){
+					RemoveVariable(old);
+					lstVars.Items.Remove(old);
+				}
+			}
 			foreach (string var in this.VarList){
+				if (lstVars.Items.ContainsKey(var)) continue;
 				color = Color.Black;
 				item = new ListViewItem();
 				item.ToolTipText = var;
