@@ -103,13 +103,20 @@ namespace Tests.Starter.Sinoptic
                 groups.SelectedItem = "Cabinet";
                 Assert.Contains("Showcase control", All(sinoptic).Select(c => c.Text));
                 Assert.DoesNotContain("Real-time clock", All(sinoptic).Select(c => c.Text));
-                // The user's sample period: 2 s.
+                // The user's sample period: 2 s, the watch's.
                 period.SelectedIndex = 1;
+                int sampled = 0;
+                CommissioningCommon.IVarManager watch = StartedProgram.Plugin<MPXProPlugin>(StartedProgram.MPXPro).VarManager;
+                CommissioningCommon.OnNewSampleArrivedDelegate sample = t => sampled = t;
+                watch.OnNewSampleArrived += sample;
 
                 Click(Find<CheckBox>(page, "chkRun"));
                 Assert.Equal(CommissioningCommon.WatchStatus.Running, StartedProgram.Plugin<MPXProPlugin>(StartedProgram.MPXPro).VarManager.WatchGetStatus());
                 Assert.True(StartedProgram.PumpUntil(() => All(sinoptic).Any(c => c.Text == "12.5")));
                 Assert.True(StartedProgram.PumpUntil(() => All(sinoptic).OfType<Label>().Any(l => l.Visible && l.Text == "Set point out of -5.0..10.0 C")));
+                Assert.True(StartedProgram.PumpUntil(() => sampled != 0));
+                watch.OnNewSampleArrived -= sample;
+                Assert.Equal(2000, sampled);
 
                 // The graph lists the variables the items show and plots the one chosen.
                 Find<RadioButton>(page, "radGraphics").Checked = true;
