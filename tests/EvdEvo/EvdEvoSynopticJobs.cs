@@ -15,6 +15,7 @@ namespace Tests.EvdEvo
         /// <summary>
         /// The Synoptic page as the group bar opens it, all read first (Commissioning) so that the
         /// item is enabled; the group bar's Home item first, as its item last clicked opens nothing.
+        /// The jobs end on the group bar's Home, so that the next job's item opens again.
         /// </summary>
         private Control OpenSynoptic()
         {
@@ -55,7 +56,9 @@ namespace Tests.EvdEvo
             string periodOfGroup = period.Text;
             string graphedOfGroup = Names(graphed);
             groups.SelectedIndex = 0;
-            return new[] { offered, periodOfGroup, period.Text, graphedOfGroup, Names(graphed) }.Concat(items).ToArray();
+            string[] job = new[] { offered, periodOfGroup, period.Text, graphedOfGroup, Names(graphed) }.Concat(items).ToArray();
+            ClickGroupBarItem(1);
+            return job;
         }
 
         /// <summary>
@@ -94,6 +97,7 @@ namespace Tests.EvdEvo
                 Click(Find<CheckBox>(page, "chkStop"));
                 Find<RadioButton>(page, "radSinoptic").Checked = true;
                 PumpUntil(() => EvdEvo.VarManager.WatchGetStatus() == CommissioningCommon.WatchStatus.Stopped);
+                ClickGroupBarItem(1);
             }
         }
 
@@ -125,6 +129,7 @@ namespace Tests.EvdEvo
             {
                 Click(Find<CheckBox>(page, "chkStop"));
                 PumpUntil(() => EvdEvo.VarManager.WatchGetStatus() == CommissioningCommon.WatchStatus.Stopped);
+                ClickGroupBarItem(1);
             }
             return new[] { before, afterBeyond, afterWithin, DeviceCell(ConfigStore.CommunicationPortRS485, ConfigStore.CommunicationAddress, cell).ToString() };
         }
@@ -148,9 +153,6 @@ namespace Tests.EvdEvo
             string file = Path.Combine(EvdEvo.LocalPath, "synoptic.syn");
             string language = Path.Combine(EvdEvo.LocalPath, EvdEvo.PluginManager.Language, "synoptic.syn");
             CommissioningCommon.Sinoptic.SinContainer read = ConfigStore.SinContainer;
-            // Another page first, so that the group bar opens a new one.
-            MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
-            Application.DoEvents();
             ConfigStore.SinContainer = null;
             File.Move(file, file + ".aside");
             try
@@ -164,8 +166,7 @@ namespace Tests.EvdEvo
             {
                 File.Move(file + ".aside", file);
                 ConfigStore.SinContainer = read;
-                MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
-                Application.DoEvents();
+                ClickGroupBarItem(1);
             }
         }
 
