@@ -103,21 +103,28 @@ namespace Tests.Starter.Sinoptic
                 groups.SelectedItem = "Cabinet";
                 Assert.Contains("Showcase control", All(sinoptic).Select(c => c.Text));
                 Assert.DoesNotContain("Real-time clock", All(sinoptic).Select(c => c.Text));
-                // The user's sample period: 2 s.
+                // The user's sample period: 2 s, the watch's.
                 period.SelectedIndex = 1;
+                int sampled = 0;
+                CommissioningCommon.IVarManager watch = StartedProgram.Plugin<MPXProPlugin>(StartedProgram.MPXPro).VarManager;
+                CommissioningCommon.OnNewSampleArrivedDelegate sample = t => sampled = t;
+                watch.OnNewSampleArrived += sample;
 
                 Click(Find<CheckBox>(page, "chkRun"));
                 Assert.Equal(CommissioningCommon.WatchStatus.Running, StartedProgram.Plugin<MPXProPlugin>(StartedProgram.MPXPro).VarManager.WatchGetStatus());
                 Assert.True(StartedProgram.PumpUntil(() => All(sinoptic).Any(c => c.Text == "12.5")));
                 Assert.True(StartedProgram.PumpUntil(() => All(sinoptic).OfType<Label>().Any(l => l.Visible && l.Text == "Set point out of -5.0..10.0 C")));
+                Assert.True(StartedProgram.PumpUntil(() => sampled != 0));
+                watch.OnNewSampleArrived -= sample;
+                Assert.Equal(2000, sampled);
 
-                // The graph lists the watched variables and plots the one chosen.
+                // The graph lists the variables the items show and plots the one chosen.
                 Find<RadioButton>(page, "radGraphics").Checked = true;
                 FullVarGraph graph = All(page).OfType<FullVarGraph>().First();
                 Assert.True(graph.Visible);
                 ComboBox vars = Find<ComboBox>(graph, "cbxVar");
-                Assert.Contains("ST", vars.Items.Cast<object>());
-                Assert.Contains("RD", vars.Items.Cast<object>());
+                // Those of the group's items (not the relays: no graph draws them).
+                Assert.Equal(new object[] { "", "ST", "RD", "CAL", "DEF_MODE" }, vars.Items.Cast<object>().ToArray());
                 vars.SelectedItem = "ST";
                 Assert.True(StartedProgram.PumpUntil(() => Find<TextBox>(graph, "txtCurrent").Text == "12.5" && graph.GraphStore.PointList.Count > 1));
 
@@ -125,6 +132,86 @@ namespace Tests.Starter.Sinoptic
                 Find<RadioButton>(page, "radSinoptic").Checked = true;
                 Assert.True(StartedProgram.PumpUntil(() => StartedProgram.Plugin<MPXProPlugin>(StartedProgram.MPXPro).VarManager.WatchGetStatus() == CommissioningCommon.WatchStatus.Idle));
                 WriteDevice(40);
+            }
+        }
+
+        /// <summary>The user double-clicks the value item, types the text and presses Enter.</summary>
+        private static void Type(CommissioningCommon.Sinoptic.Objects.ValueObj value, string text)
+        {
+            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value.Controls.OfType<Label>().Single(), new object[] { EventArgs.Empty });
+            TextBox box = value.Controls.OfType<TextBox>().Single();
+            Assert.True(box.Visible);
+            box.Text = text;
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { new KeyEventArgs(Keys.Enter) });
+        }
+
+        [Fact]
+        public void AValueTypedInWithVirtualizationOnIsVirtualizedUntilItIsCancelled()
+        {
+            using (User user = new User())
+            {
+                SinopticDocument page = Open();
+                CommissioningCommon.Sinoptic.Sinoptic sinoptic = Find<CommissioningCommon.Sinoptic.Sinoptic>(page, "sinoptic");
+                CommissioningCommon.IVarManager vars = StartedProgram.Plugin<MPXProPlugin>(StartedProgram.MPXPro).VarManager;
+                Find<ComboBox>(page, "cbxGroup").SelectedItem = "Cabinet";
+                Find<CheckBox>(page, "chkEnableVirtualization").Checked = true;
+                Click(Find<CheckBox>(page, "chkRun"));
+                try
+                {
+                    // RD (Differential) is virtualizable (the .2cf says so); its value as the device has it.
+                    CommissioningCommon.VariableData rd = vars.GetVarData("RD");
+                    CommissioningCommon.Sinoptic.Objects.ValueObj value = All(sinoptic).OfType<CommissioningCommon.Sinoptic.Objects.ValueObj>().Single(o => o.Item.ItemVarName == "RD");
+                    Assert.True(StartedProgram.PumpUntil(() => rd.ReadStatus == CommissioningCommon.VariableData.ReadStatusOption.OK && value.Controls.OfType<Label>().Single().Text != "---"));
+                    int own = rd.ReadValue;
+
+                    // 3.5 K typed in: the device's value is replaced by it, shown in blue.
+                    Type(value, "3.5");
+                    Assert.True(value.Virtualized);
+                    Assert.Equal(CommissioningCommon.VariableData.RunMode.Virtualized, rd.Mode);
+                    Assert.True(StartedProgram.PumpUntil(() => rd.ReadValue == 35));
+                    Assert.Equal(System.Drawing.Color.Blue, value.Controls.OfType<Label>().Single().ForeColor);
+
+                    // An empty value cancels it: the device's own value is back.
+                    Type(value, "");
+                    Assert.False(value.Virtualized);
+                    Assert.Equal(CommissioningCommon.VariableData.RunMode.Real, rd.Mode);
+                    Assert.True(StartedProgram.PumpUntil(() => rd.ReadValue == own));
+                    Assert.True(StartedProgram.PumpUntil(() => value.Controls.OfType<Label>().Single().Text == (own / 10.0).ToString("0.0")));
+                }
+                finally
+                {
+                    Click(Find<CheckBox>(page, "chkStop"));
+                    Find<CheckBox>(page, "chkEnableVirtualization").Checked = false;
+                }
+            }
+        }
+
+        [Fact]
+        public void WithoutASynopticFileAnEmptySynopticOpens()
+        {
+            using (User user = new User())
+            {
+                // A start that has read no synoptic yet, and no synoptic.syn (nor a language folder's) beside the plug-in.
+                MPXProPlugin plugin = StartedProgram.Plugin<MPXProPlugin>(StartedProgram.MPXPro);
+                string file = Path.Combine(plugin.LocalPath, "synoptic.syn");
+                Assert.False(File.Exists(Path.Combine(plugin.LocalPath, plugin.PluginManager.Language, "synoptic.syn")));
+                CommissioningCommon.Sinoptic.SinContainer read = Config.ConfigStore.SinContainer;
+                Config.ConfigStore.SinContainer = null;
+                File.Move(file, file + ".aside");
+                try
+                {
+                    SinopticDocument page = Open();
+                    CommissioningCommon.Sinoptic.Sinoptic sinoptic = Find<CommissioningCommon.Sinoptic.Sinoptic>(page, "sinoptic");
+                    Assert.Empty(sinoptic.SinContainer.Groups);
+                    Assert.Empty(Find<ComboBox>(page, "cbxGroup").Items);
+                    Assert.Empty(All(sinoptic).OfType<CommissioningCommon.Sinoptic.Objects.BaseObject>());
+                    Assert.Equal(0, Find<ComboBox>(page, "cbxSamplePeriod").SelectedIndex);
+                }
+                finally
+                {
+                    File.Move(file + ".aside", file);
+                    Config.ConfigStore.SinContainer = read;
+                }
             }
         }
 
