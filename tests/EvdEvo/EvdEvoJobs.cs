@@ -368,6 +368,146 @@ namespace Tests.EvdEvo
             return ConfigStore.File2CW.Customs.Values.Select(c => c.App + "." + c.Name + "=" + c.Value).OrderBy(c => c).ToArray();
         }
 
+        /// <summary>
+        /// The user saves the workspace as file (Save workspace as...), opens it from the toolbar
+        /// (Open workspace, the file picked in the file dialog), and after the file has gone saves
+        /// the workspace (Save workspace), which asks for no file. The workspace's file name once
+        /// opened, and whether Save wrote the file again.
+        /// </summary>
+        public string[] SaveWorkspaceAfterOpeningItFromToolbar(string file)
+        {
+            WhenShown<Form>(f => AnswerFileDialog(f, file));
+            MenuItem(Plugin + ".ID_MAIN_SAVEAS").PerformClick();
+            Application.DoEvents();
+            WhenShown<Form>(f => AnswerFileDialog(f, file));
+            ToolBarItem(Plugin + ".ID_TB_OPEN").PerformClick();
+            Application.DoEvents();
+            string opened = System.IO.Path.GetFileName(ConfigStore.File2CWPath);
+            System.IO.File.Delete(file);
+            MenuItem(Plugin + ".ID_MAIN_SAVE").PerformClick();
+            Application.DoEvents();
+            return new[] { opened, System.IO.File.Exists(file).ToString() };
+        }
+
+        /// <summary>The plug-in's folder beside the program.</summary>
+        public string PluginFolder()
+        {
+            return EvdEvo.LocalPath;
+        }
+
+        private ToolStripItem ToolBarItem(string name)
+        {
+            return Descendants(host.MainForm).OfType<ToolStrip>().Where(s => !(s is MenuStrip))
+                .SelectMany(s => s.Items.Cast<ToolStripItem>()).Single(i => i.Name == name);
+        }
+
+        /// <summary>
+        /// On the Commissioning page the user opens a description (EVD Evolution, Open 2CF...) and
+        /// picks the file: the pages but Home close, and the variables are the file's. The
+        /// description's file name, the pages then open and the number of variables.
+        /// </summary>
+        public string[] Open2CF(string file)
+        {
+            MenuItem(Plugin + ".ID_MOD_COMMISSIONING").PerformClick();
+            Application.DoEvents();
+            WhenShown<Form>(f => AnswerFileDialog(f, file));
+            MenuItem(Plugin + ".ID_MAIN_OPEN_2CF").PerformClick();
+            Application.DoEvents();
+            string pages = string.Join(", ", host.GUIEngine.WorkBench.DocumentContainer.Documents().Where(d => d.Context == Plugin).Select(d => d.Name));
+            return new[] { System.IO.Path.GetFileName(ConfigStore.File2CFPath), pages, EvdEvo.VarManager.GetVarCount().ToString() };
+        }
+
+        /// <summary>
+        /// The user chooses the log file (EVD Evolution, Log file...): a new file typed in the file
+        /// dialog. The log file then set.
+        /// </summary>
+        public string LogFile(string file)
+        {
+            WhenShown<Form>(f => AnswerFileDialog(f, file));
+            MenuItem(Plugin + ".ID_CHANGE_LOG_FILENAME").PerformClick();
+            Application.DoEvents();
+            return ConfigStore.LogFilename;
+        }
+
+        /// <summary>
+        /// With a model file as the source, the user types a new value of the variable on the
+        /// Commissioning page, then chooses Restore defaults. The value to write before and after.
+        /// </summary>
+        public string[] RestoreDefaults(string file, string variable, string value)
+        {
+            ModelOnCommissioning(file);
+            Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Single();
+            Find<TabControl>(host.MainForm, "tabPages").SelectedIndex = 1;
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            EditCell(grid, variable, 6, value);
+            IVarManager vars = EvdEvo.VarManager;
+            string edited = vars.VarToShow(vars.GetVarData(variable), false, (int)vars.GetVarData(variable).WriteValue);
+            MenuItem(Plugin + ".ID_RESTORE_DEFAULTS").PerformClick();
+            Application.DoEvents();
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            return new[] { edited, vars.VarToShow(vars.GetVarData(variable), false, (int)vars.GetVarData(variable).WriteValue) };
+        }
+
+        /// <summary>
+        /// The user opens EVD Evolution help, Help: the help window opens (its browser shows the
+        /// plug-in's help page, which the browser here cannot read back); then, on Home, the
+        /// toolbar's Help and F1. The windows' titles, and the help page with whether it is there.
+        /// </summary>
+        public string[] HelpWindows()
+        {
+            MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
+            MenuItem(Plugin + ".ID_MAIN_GUIDAINLINEA").PerformClick();
+            Application.DoEvents();
+            List<string> shown = Application.OpenForms.OfType<HelpContainingForm>().Select(f => f.Text).ToList();
+            foreach (HelpContainingForm f in Application.OpenForms.OfType<HelpContainingForm>().ToList())
+                f.Close();
+            ToolBarItem(Plugin + ".ID_TB_HELP").PerformClick();
+            typeof(Control).GetMethod("OnHelpRequested", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(HomePage, new object[] { new HelpEventArgs(System.Drawing.Point.Empty) });
+            Application.DoEvents();
+            shown.AddRange(Application.OpenForms.OfType<HelpContainingForm>().Select(f => f.Text));
+            foreach (HelpContainingForm f in Application.OpenForms.OfType<HelpContainingForm>().ToList())
+                f.Close();
+            string page = ((CommissioningCommon.Help)typeof(EvdEvoPlugin).GetField("help", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(EvdEvo)).GetDefaultPage();
+            shown.Add(System.IO.Path.GetFileName(page) + " " + System.IO.File.Exists(page));
+            return shown.ToArray();
+        }
+
+        /// <summary>
+        /// The commands that have nothing to do in this plug-in, on the Commissioning page:
+        /// Connect, Disconnect, Read and Write (toolbar), Updates (help menu). The page then in
+        /// front.
+        /// </summary>
+        public string NoOpCommands()
+        {
+            MenuItem(Plugin + ".ID_MOD_COMMISSIONING").PerformClick();
+            Application.DoEvents();
+            foreach (string id in new[] { "ID_CON_CONNECT", "ID_CON_DISCONNECT", "ID_VAR_READ", "ID_VAR_WRITE" })
+                ToolBarItem(Plugin + "." + id).PerformClick();
+            MenuItem(Plugin + ".ID_MAIN_UPDATES").PerformClick();
+            Application.DoEvents();
+            return host.GUIEngine.WorkBench.DocumentContainer.Selected(Plugin).Name;
+        }
+
+        /// <summary>
+        /// The user chooses Exit and answers Cancel to the question whether to save the project.
+        /// The question's title and text, and whether the program's window is still open.
+        /// </summary>
+        public string[] ExitCancelled()
+        {
+            MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
+            Application.DoEvents();
+            List<string> asked = new List<string>();
+            WhenShown<Form>(f =>
+            {
+                asked.Add(f.Text);
+                asked.AddRange(Descendants(f).OfType<Label>().Select(l => l.Text).Where(t => t != ""));
+                Descendants(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "Cancel").PerformClick();
+            });
+            MenuItem(Plugin + ".ID_MAIN_EXIT").PerformClick();
+            Application.DoEvents();
+            return asked.Concat(new[] { (host.MainForm.Visible && !host.MainForm.IsDisposed).ToString() }).ToArray();
+        }
+
         /// <summary>The user opens EVD Evolution help, About: the window's texts.</summary>
         public string[] About()
         {

@@ -225,5 +225,89 @@ namespace Tests.EvdEvo
             Assert.Equal(System.IO.Path.GetFileName(file), opened[0]);
             Assert.Contains("Low superheat, R404A", opened[1]);
         }
-    }
+    
+        [Fact]
+        public void TheToolbarOpensAWorkspaceAndSaveWritesItToItsFile()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "evdevo-" + System.Guid.NewGuid().ToString("N") + ".2cw");
+
+            string[] job = program.SaveWorkspaceAfterOpeningItFromToolbar(file);
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { System.IO.Path.GetFileName(file), "True" }, job);
+        }
+
+        [Fact]
+        public void Open2CFClosesTheCommissioningPageAndLoadsTheFilesVariables()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+
+            string[] job = program.Open2CF(System.IO.Path.Combine(program.PluginFolder(), "2CF", "evdevo_12_172.2cf"));
+
+            Assert.Equal(new string[0], program.Unexpected());
+            // The Commissioning page closed (Home had closed when it opened).
+            Assert.Equal(new[] { "evdevo_12_172.2cf", "", "16" }, job);
+        }
+
+        [Fact]
+        public void TheLogFileIsTheOneChosen()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "evdevo-" + System.Guid.NewGuid().ToString("N") + ".csv");
+
+            string log = program.LogFile(file);
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(file, log);
+        }
+
+        [Fact]
+        public void RestoreDefaultsGivesBackTheDefinitionsValues()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] values = program.RestoreDefaults(ModelFile(), "SH_SET", "12.5");
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "12.5", "11.0" }, values);
+        }
+
+        [Fact]
+        public void HelpShowsThePluginsHelpPageFromTheMenuAndF1()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] help = program.HelpWindows();
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "Help", "Help", "CommissioningEvdEvo.htm True" }, help);
+        }
+
+        [Fact]
+        public void TheConnectionVariableAndUpdatesCommandsLeaveThePageAsItIs()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+
+            string page = program.NoOpCommands();
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(EvdEvoProgram.Plugin + ".Commissioning", page);
+        }
+
+        [Fact]
+        public void ExitAsksToSaveTheProjectAndCancelKeepsTheProgramOpen()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] exit = program.ExitCancelled();
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal("Save project", exit[0]);
+            Assert.Equal("True", exit[exit.Length - 1]);
+        }
+}
 }
