@@ -1606,7 +1606,6 @@ namespace CommissioningEvdEvo
             propertyGrid.AddCustomProperty(T.Get("%PROPERTYCOMM.COMMUNICATION%", "Communication"), PROPPORTRS485, T.Get("%PROPERTYCOMM.PORTRS485%", "Port RS485"), new CustomComboProperty(ConfigStore.CommunicationPortRS485, Config.ConfigStore.GetCOMPorts()), "", false, true);
 
             propertyGrid.PropertyGridItem_Changed += new EventPropertyGridChangedDelegate(propertyConnection_PropertyGridItem_Changed);
-            propertyGrid.PropertyGridItem_Changed += new EventPropertyGridChangedDelegate(propertyConnection_PropertyGridItem_Changed);
 
             System.Reflection.PropertyInfo[] pInfos = propertyGrid.GetType().GetProperties();
             PropertyInfo info = Array.Find<PropertyInfo>(pInfos,

@@ -508,6 +508,79 @@ namespace Tests.EvdEvo
             return asked.Concat(new[] { (host.MainForm.Visible && !host.MainForm.IsDisposed).ToString() }).ToArray();
         }
 
+        /// <summary>
+        /// The user chooses Wizard as the tLAN port in the property grid: with the key unplugged
+        /// the machine has the ports before; plugged in, also the port. The wizard's steps, Next
+        /// after each, Finish at the end. The titles of the steps seen, the tLAN port then set
+        /// and the one the grid shows.
+        /// </summary>
+        public string[] TlanPortWizard(string[] before, string port)
+        {
+            List<string> steps = new List<string>();
+            WhenShown<Form>(wizard =>
+            {
+                Button next = Find<Button>(wizard, "btnNext");
+                steps.Add(wizard.Text);
+                ComPortUtility.COM_Port_Utility.PortNames = () => before;
+                next.PerformClick();
+                steps.Add(Find<Label>(wizard, "lblStep").Text);
+                next.PerformClick();
+                steps.Add(Find<Label>(wizard, "lblStep").Text);
+                ComPortUtility.COM_Port_Utility.PortNames = () => before.Concat(new[] { port }).ToArray();
+                next.PerformClick();
+                steps.Add(Find<Label>(wizard, "lblStep").Text);
+                Find<Button>(wizard, "btnFinish").PerformClick();
+            });
+            ChangeProperty(EvdEvoPlugin.PROPPORTTLAN, new CustomComboProperty(EvdEvoPlugin.WIZARD, ConfigStore.GetCOMPorts()));
+            return steps.Concat(new[] { ConfigStore.CommunicationPortTLAN, EvdEvo.PropertyGrid.GetPropertyValue(EvdEvoPlugin.PROPPORTTLAN).ToString() }).ToArray();
+        }
+
+        /// <summary>
+        /// The user imports a custom model (EVD Evolution, Import custom model...): the zip picked
+        /// in the file dialog. The custom models then known, and the firmware versions the
+        /// property grid offers.
+        /// </summary>
+        public string[] ImportCustomModel(string zip)
+        {
+            WhenShown<Form>(f => AnswerFileDialog(f, zip));
+            MenuItem(Plugin + ".ID_MAIN_OPEN_CUSTOM_MODEL").PerformClick();
+            Application.DoEvents();
+            string custom = System.IO.Path.Combine(EvdEvo.LocalPath, "TXT", "Custom");
+            string[] models = System.IO.Directory.Exists(custom) ? System.IO.Directory.GetFiles(custom).Select(System.IO.Path.GetFileName).ToArray() : new string[0];
+            return models.Concat(EvdEvo.FWManager.GetFWList()).ToArray();
+        }
+
+        /// <summary>
+        /// With the workspace's values, the user picks another firmware in the property grid: each
+        /// variable then out of its range is asked again (the value typed is the range's minimum).
+        /// Then the firmware before is picked again. The variables asked for, the description
+        /// then loaded, and the one loaded once the firmware before is picked again.
+        /// </summary>
+        public string[] SwitchFirmware(string firmware)
+        {
+            string previous = EvdEvo.PropertyGrid.GetPropertyValue(EvdEvoPlugin.PROPFIRMWARE).ToString();
+            List<string> asked = new List<string>();
+            for (int i = 0; i < 4; i++)
+                WhenShown<CommissioningMPXPro.VarEditMinMax>(edit =>
+                {
+                    asked.Add(edit.Text);
+                    Find<TextBox>(edit, "txtVal").Text = Find<Label>(edit, "lblMin").Text;
+                    Find<Button>(edit, "btnOk").PerformClick();
+                });
+            ChangeProperty(EvdEvoPlugin.PROPFIRMWARE, new CustomComboProperty(firmware, EvdEvo.FWManager.GetFWList()));
+            string switched = System.IO.Path.GetFileName(ConfigStore.File2CFPath);
+            answers.Clear();
+            for (int i = 0; i < 4; i++)
+                WhenShown<CommissioningMPXPro.VarEditMinMax>(edit =>
+                {
+                    Find<TextBox>(edit, "txtVal").Text = Find<Label>(edit, "lblMin").Text;
+                    Find<Button>(edit, "btnOk").PerformClick();
+                });
+            ChangeProperty(EvdEvoPlugin.PROPFIRMWARE, new CustomComboProperty(previous, EvdEvo.FWManager.GetFWList()));
+            answers.Clear();
+            return asked.Concat(new[] { switched, System.IO.Path.GetFileName(ConfigStore.File2CFPath) }).ToArray();
+        }
+
         /// <summary>The user opens EVD Evolution help, About: the window's texts.</summary>
         public string[] About()
         {

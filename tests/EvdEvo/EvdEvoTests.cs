@@ -309,5 +309,47 @@ namespace Tests.EvdEvo
             Assert.Equal("Save project", exit[0]);
             Assert.Equal("True", exit[exit.Length - 1]);
         }
+
+        [Fact]
+        public void ThePortWizardGivesTheTlanPortThatAppeared()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+
+            string[] wizard = program.TlanPortWizard(new[] { "COM1", "COM2" }, "COM7");
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal("COM port", wizard[0]);
+            Assert.Equal(new[] { "COM7", "COM7" }, wizard.Skip(wizard.Length - 2));
+        }
+
+        /// <summary>
+        /// A custom model zip: a model file and the description of an older firmware, 1.1, whose
+        /// superheat set point may not pass 1.5 K; the workspace's set point is out of that range.
+        /// </summary>
+        [Fact]
+        public void ACustomModelsFirmwareIsPickedInThePropertyGridAndEachValueOutOfRangeAskedOnce()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "evdevo-" + System.Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+            string shipped = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, EvdEvoProgram.Plugin);
+            System.IO.File.WriteAllLines(System.IO.Path.Combine(folder, "EVDTP_R11.hex"), System.IO.File.ReadAllLines(System.IO.Path.Combine(shipped, "TXT", "TXT_32", "EVD0S_R12.hex"))
+                .Select(l => l.StartsWith("fw=") ? "fw=11" : l));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "evdevo_11_172.2cf"), System.IO.File.ReadAllText(System.IO.Path.Combine(shipped, "2CF", "evdevo_12_172.2cf"))
+                .Replace("FWVer=\"12\"", "FWVer=\"11\"").Replace("Min=\"20\" Max=\"250\" Default=\"110\"", "Min=\"10\" Max=\"15\" Default=\"110\""));
+            foreach (string ext in new[] { ".2cd", ".2ct" })
+                System.IO.File.Copy(System.IO.Path.Combine(shipped, "2CF", "evdevo_12_172" + ext), System.IO.Path.Combine(folder, "evdevo_11_172" + ext));
+            string zip = folder + ".zip";
+            Assert.True(new ObvaZo.CommonLibraries.ZipLibraryWrapper.ZipLibraryWrapper().Zip(zip, folder, System.IO.Directory.GetFiles(folder).Select(System.IO.Path.GetFileName).ToArray()));
+
+            string[] imported = program.ImportCustomModel(zip);
+            string[] switched = program.SwitchFirmware("1.1 (172)");
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "EVDTP_R11.hex", "1.1 (172)", "1.2 (172)" }, imported);
+            Assert.Equal(new[] { "SH_SET (Superheat set point (K))", "evdevo_11_172.2cf", "evdevo_12_172.2cf" }, switched);
+        }
 }
 }
