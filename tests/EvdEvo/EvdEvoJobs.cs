@@ -581,6 +581,64 @@ namespace Tests.EvdEvo
             return asked.Concat(new[] { switched, System.IO.Path.GetFileName(ConfigStore.File2CFPath) }).ToArray();
         }
 
+        /// <summary>
+        /// With the RS485 line's address given, the user gives the tLAN port, opens Upload (group
+        /// bar), picks a model file, uploads it and chooses tLAN as the destination. The page's
+        /// message, and the cell of the device on the tLAN line (at its address, 1) read back.
+        /// </summary>
+        public string[] UploadToTlan(string file, string port, int rs485Address, int cell)
+        {
+            MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
+            ChangeProperty(EvdEvoPlugin.PROPPORTTLAN, new CustomComboProperty(port, ConfigStore.GetCOMPorts()));
+            ChangeProperty(EvdEvoPlugin.PROPADDRESS, rs485Address);
+            ClickGroupBarItem(6);
+            Control upload = (Control)host.GUIEngine.WorkBench.DocumentContainer.Search(Plugin + ".Upload").Document;
+            Find<ComboBox>(upload, "cbxTxtPath").Text = file;
+            WhenShown<DeviceDestinationSelection>(d =>
+            {
+                Find<RadioButton>(d, "radTLan").PerformClick();
+                Find<Button>(d, "btnContinue").PerformClick();
+            });
+            Find<Button>(upload, "btnUpload").PerformClick();
+            Application.DoEvents();
+            return new[] { Find<Label>(upload, "lblAdvice").Text, DeviceCell(7, port, 1, cell).ToString() };
+        }
+
+        /// <summary>
+        /// With a model file as the source, on the Commissioning page the user types a new value of
+        /// the variable and saves the model file (EVD Evolution, Save model file...) as file; then
+        /// types another value and loads the file saved (toolbar, Load model file). The messages'
+        /// titles, the file's line for the cell at address, and the value to write then.
+        /// </summary>
+        public string[] SaveAndLoadModelFile(string source, string file, string variable, string saved, string other, int address)
+        {
+            ModelOnCommissioning(source);
+            Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Single();
+            Find<TabControl>(host.MainForm, "tabPages").SelectedIndex = 1;
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            EditCell(grid, variable, 6, saved);
+            List<string> shown = new List<string>();
+            Action<Form> ok = f =>
+            {
+                shown.Add(f.Text);
+                Descendants(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "OK").PerformClick();
+            };
+            WhenShown<Form>(f => AnswerFileDialog(f, file));
+            WhenShown<Form>(ok);
+            MenuItem(Plugin + ".ID_MAIN_SAVETXT").PerformClick();
+            Application.DoEvents();
+            shown.Add(System.IO.File.ReadAllLines(file).FirstOrDefault(l => l.StartsWith(address + "=")));
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            EditCell(grid, variable, 6, other);
+            WhenShown<Form>(f => AnswerFileDialog(f, file));
+            WhenShown<Form>(ok);
+            ToolBarItem(Plugin + ".ID_TB_LOADTXT").PerformClick();
+            Application.DoEvents();
+            IVarManager vars = EvdEvo.VarManager;
+            shown.Add(vars.VarToShow(vars.GetVarData(variable), false, (int)vars.GetVarData(variable).WriteValue));
+            return shown.ToArray();
+        }
+
         /// <summary>The user opens EVD Evolution help, About: the window's texts.</summary>
         public string[] About()
         {
@@ -633,9 +691,15 @@ namespace Tests.EvdEvo
         /// <summary>A cell of the device, read with a driver of its own once the program has let go of it.</summary>
         private static uint DeviceCell(string port, int address, int cell)
         {
+            return DeviceCell(1, port, address, cell);
+        }
+
+        /// <summary>As DeviceCell, through the protocol given (1 RS485, 7 tLAN).</summary>
+        private static uint DeviceCell(ushort protocol, string port, int address, int cell)
+        {
             IDriver.IDriver driver = new DriverEvdEvo.Driver();
             uint value;
-            driver.Set_Communication_Protocol(1);
+            driver.Set_Communication_Protocol(protocol);
             driver.Connect_Device(port, "", 0, 0, (uint)address, 0, 0);
             driver.Set_Current_ConfigSet(0);
             driver.Get_VariableEx(cell, 16, 0, 16, false, out value);

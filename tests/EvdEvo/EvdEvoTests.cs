@@ -351,5 +351,30 @@ namespace Tests.EvdEvo
             Assert.Equal(new[] { "EVDTP_R11.hex", "1.1 (172)", "1.2 (172)" }, imported);
             Assert.Equal(new[] { "SH_SET (Superheat set point (K))", "evdevo_11_172.2cf", "evdevo_12_172.2cf" }, switched);
         }
+
+        [Fact]
+        public void UploadWritesAModelFilesValuesToTheDeviceThroughTlan()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            // A superheat set point of 6.6 K; the RS485 line's address, 5, is not the tLAN device's (1).
+            string file = ModelFile("8192=1", "8196=66");
+
+            string[] upload = program.UploadToTlan(file, "COM2", 5, 4);
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "Uploading process completed successfully.", "66" }, upload);
+        }
+
+        [Fact]
+        public void TheValuesSavedToAModelFileAreLoadedBackFromIt()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "EVD0S_R12-" + System.Guid.NewGuid().ToString("N") + ".hex");
+
+            string[] job = program.SaveAndLoadModelFile(ModelFile(), file, "SH_SET", "9.7", "5.0", 8196);
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "Save txt Ok", "8196=97", "Load txt Ok", "9.7" }, job);
+        }
 }
 }

@@ -604,7 +604,8 @@ namespace CommissioningEvdEvo.Upload
             }
             if (plugin.Driver.Set_Communication_Protocol(proto) == 0)
             {
-                if (plugin.Driver.Connect_Device(comPort, "", 0, 0, (uint)Config.ConfigStore.CommunicationAddress, 0, 0) == 0)
+                // The tLAN device answers at 1, as on the Commissioning page.
+                if (plugin.Driver.Connect_Device(comPort, "", 0, 0, device == DeviceType.SerialTLan ? 1u : (uint)Config.ConfigStore.CommunicationAddress, 0, 0) == 0)
                 {
                     plugin.SetOnLine(true);
                     connectedToDevice = true;
