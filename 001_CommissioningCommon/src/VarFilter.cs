@@ -34,7 +34,8 @@ namespace CommissioningCommon
         public string Category { get; set; } = "";
         public string Contain { get; set; } = "";
         public bool FilterGraphics { get; set; }
-        /// <summary>Only the super-parameters: the variables whose values are a list of options.</summary>
+        /// <summary>Without the super-parameters (the variables whose values are a list of options):
+        /// the Commissioning page's categories are those of its other parameters.</summary>
         public bool FilterSuperPars { get; set; }
         public int AccessLevel { get; set; }
 
@@ -69,7 +70,7 @@ namespace CommissioningCommon
                 if (var.AccessLevel < AccessLevel) continue;
                 if (byText && !ContainsText(var.Name) && !ContainsText(var.Description)) continue;
                 if (FilterGraphics && !IsGraphic(var)) continue;
-                if (FilterSuperPars && var.ValueOptions.Count == 0) continue;
+                if (FilterSuperPars && var.ValueOptions.Count > 0) continue;
                 result.Add(var.Name);
             }
             return result;

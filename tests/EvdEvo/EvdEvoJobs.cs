@@ -202,20 +202,31 @@ namespace Tests.EvdEvo
         /// </summary>
         public string[] UploadToRs485(string file, string port, int address, int cell)
         {
+            return Upload(file, EvdEvoPlugin.PROPPORTRS485, port, address, "radRs485", 1, address, cell);
+        }
+
+        /// <summary>
+        /// On Home the user gives the port (property portProperty) and the RS485 line's address,
+        /// opens Upload (group bar), picks a model file, uploads it and chooses the destination
+        /// (its radio button). The page's message, and the cell then read back from the device
+        /// through protocol at deviceAddress.
+        /// </summary>
+        private string[] Upload(string file, string portProperty, string port, int address, string destination, ushort protocol, int deviceAddress, int cell)
+        {
             MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
-            ChangeProperty(EvdEvoPlugin.PROPPORTRS485, new CustomComboProperty(port, ConfigStore.GetCOMPorts()));
+            ChangeProperty(portProperty, new CustomComboProperty(port, ConfigStore.GetCOMPorts()));
             ChangeProperty(EvdEvoPlugin.PROPADDRESS, address);
             ClickGroupBarItem(6);
             Control upload = (Control)host.GUIEngine.WorkBench.DocumentContainer.Search(Plugin + ".Upload").Document;
             Find<ComboBox>(upload, "cbxTxtPath").Text = file;
             WhenShown<DeviceDestinationSelection>(d =>
             {
-                Find<RadioButton>(d, "radRs485").PerformClick();
+                Find<RadioButton>(d, destination).PerformClick();
                 Find<Button>(d, "btnContinue").PerformClick();
             });
             Find<Button>(upload, "btnUpload").PerformClick();
             Application.DoEvents();
-            return new[] { Find<Label>(upload, "lblAdvice").Text, DeviceCell(port, address, cell).ToString() };
+            return new[] { Find<Label>(upload, "lblAdvice").Text, DeviceCell(protocol, port, deviceAddress, cell).ToString() };
         }
 
         /// <summary>
@@ -287,12 +298,7 @@ namespace Tests.EvdEvo
         /// </summary>
         public string[] Synoptic(string port, int address, int cell, uint value, string shown)
         {
-            IDriver.IDriver driver = new DriverEvdEvo.Driver();
-            driver.Set_Communication_Protocol(1);
-            driver.Connect_Device(port, "", 0, 0, (uint)address, 0, 0);
-            driver.Set_Current_ConfigSet(0);
-            driver.Set_VariableEx(cell, 16, 0, 16, false, value);
-            driver.Disconnect_Device((uint)address, false);
+            SetDeviceCell(port, address, cell, value);
             ClickGroupBarItem(8);
             Control sinoptic = Find<Control>(host.MainForm, "sinoptic");
             Click(Find<CheckBox>(host.MainForm, "chkRun"));
@@ -588,20 +594,7 @@ namespace Tests.EvdEvo
         /// </summary>
         public string[] UploadToTlan(string file, string port, int rs485Address, int cell)
         {
-            MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
-            ChangeProperty(EvdEvoPlugin.PROPPORTTLAN, new CustomComboProperty(port, ConfigStore.GetCOMPorts()));
-            ChangeProperty(EvdEvoPlugin.PROPADDRESS, rs485Address);
-            ClickGroupBarItem(6);
-            Control upload = (Control)host.GUIEngine.WorkBench.DocumentContainer.Search(Plugin + ".Upload").Document;
-            Find<ComboBox>(upload, "cbxTxtPath").Text = file;
-            WhenShown<DeviceDestinationSelection>(d =>
-            {
-                Find<RadioButton>(d, "radTLan").PerformClick();
-                Find<Button>(d, "btnContinue").PerformClick();
-            });
-            Find<Button>(upload, "btnUpload").PerformClick();
-            Application.DoEvents();
-            return new[] { Find<Label>(upload, "lblAdvice").Text, DeviceCell(7, port, 1, cell).ToString() };
+            return Upload(file, EvdEvoPlugin.PROPPORTTLAN, port, rs485Address, "radTLan", 7, 1, cell);
         }
 
         /// <summary>
@@ -637,6 +630,131 @@ namespace Tests.EvdEvo
             IVarManager vars = EvdEvo.VarManager;
             shown.Add(vars.VarToShow(vars.GetVarData(variable), false, (int)vars.GetVarData(variable).WriteValue));
             return shown.ToArray();
+        }
+
+        /// <summary>
+        /// With a model file as the source (its values are the defaults), on the Commissioning
+        /// page the user types new values (edits: name=value), right-clicks the variable's row
+        /// and applies the default values to the selected parameters, then applies the setup,
+        /// then the default values to all parameters. The shown values to write of the variables
+        /// after each step.
+        /// </summary>
+        public string[] DefaultsAndSetupOnTheModel(string file, string[] edits, string variable, string setup, params string[] shown)
+        {
+            ModelOnCommissioning(file);
+            Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Single();
+            Find<TabControl>(host.MainForm, "tabPages").SelectedIndex = 1;
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            foreach (string edit in edits)
+            {
+                EditCell(grid, edit.Split('=')[0], 6, edit.Split('=')[1]);
+                PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            }
+            List<string> values = new List<string> { string.Join(" ", shown.Select(Shown)) };
+            RowMenu(grid, variable, "Apply default values", "Only to selected parameters");
+            values.Add(string.Join(" ", shown.Select(Shown)));
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            RowMenu(grid, variable, "Apply Setup", setup);
+            values.Add(string.Join(" ", shown.Select(Shown)));
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            RowMenu(grid, variable, "Apply default values", "To all parameters");
+            values.Add(string.Join(" ", shown.Select(Shown)));
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            return values.ToArray();
+        }
+
+        /// <summary>
+        /// With RS485 as the source the Commissioning page has read the device; the user
+        /// right-clicks the variable's row, applies the default values to all parameters and
+        /// picks the model by its code in the dialog. The variable's shown value to write before
+        /// and after.
+        /// </summary>
+        public string[] DefaultsFromAModel(string variable, string code)
+        {
+            MenuItem(Plugin + ".ID_MOD_COMMISSIONING").PerformClick();
+            IVarManager vars = EvdEvo.VarManager;
+            PumpUntil(() => vars.GetVariables().Values.All(v => v.ReadStatus == VariableData.ReadStatusOption.OK));
+            Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Single();
+            Find<TabControl>(host.MainForm, "tabPages").SelectedIndex = 1;
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            string before = Shown(variable);
+            WhenShown<CommissioningEvdEvo.Commissioning.ModelSelectionForm>(f =>
+            {
+                ComboBox codes = Find<ComboBox>(f, "cbxCode");
+                codes.SelectedIndex = codes.Items.Cast<object>().ToList().FindIndex(i => i.ToString().Contains(code));
+                Find<Button>(f, "btnOk").PerformClick();
+            });
+            RowMenu(grid, variable, "Apply default values", "To all parameters");
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            return new[] { before, Shown(variable) };
+        }
+
+        /// <summary>
+        /// With a model file as the source, on the Commissioning page's parameters the user clicks
+        /// the category's button, then All. Whether the category bar is enabled, and its texts;
+        /// then the variables listed after each click (by name).
+        /// </summary>
+        public string[] Categories(string file, string category)
+        {
+            ModelOnCommissioning(file);
+            Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Single();
+            TabControl tabs = Find<TabControl>(host.MainForm, "tabPages");
+            tabs.SelectedIndex = 1;
+            ToolStrip bar = Find<ToolStrip>(host.MainForm, "tsCategories");
+            PumpUntil(() => bar.Items.Count > 2 && Table(grid).TableModel.Rows.Count > 0);
+            List<string> shown = new List<string> { bar.Enabled + ": " + string.Join(", ", bar.Items.Cast<ToolStripItem>().Select(i => i.Text)) };
+            foreach (string text in new[] { category, "All" })
+            {
+                bar.Items.Cast<ToolStripItem>().Single(i => i.Text == text).PerformClick();
+                List<string> filtered = EvdEvo.VarManager.CurrentFilter.GetFiltered() ?? EvdEvo.VarManager.GetVariables().Keys.ToList();
+                Func<string> names = () => string.Join(", ", Table(grid).TableModel.Rows.Cast<GUIEngine.WorkBench.ControlContainer.ListTable.Models.Row>().Select(r => r.Cells[Table(grid).GetInternalIndex(0)].Text).OrderBy(n => n));
+                PumpUntil(() => names() == string.Join(", ", filtered.OrderBy(n => n)));
+                shown.Add(names());
+            }
+            return shown.ToArray();
+        }
+
+        /// <summary>A cell of the device changed on the device itself (with a driver of its own).</summary>
+        public void SetDeviceCell(string port, int address, int cell, uint value)
+        {
+            IDriver.IDriver driver = new DriverEvdEvo.Driver();
+            driver.Set_Communication_Protocol(1);
+            driver.Connect_Device(port, "", 0, 0, (uint)address, 0, 0);
+            driver.Set_Current_ConfigSet(0);
+            driver.Set_VariableEx(cell, 16, 0, 16, false, value);
+            driver.Disconnect_Device((uint)address, false);
+        }
+
+        /// <summary>The variable's value to write as shown.</summary>
+        private string Shown(string variable)
+        {
+            IVarManager vars = EvdEvo.VarManager;
+            return vars.VarToShow(vars.GetVarData(variable), false, (int)vars.GetVarData(variable).WriteValue);
+        }
+
+        /// <summary>
+        /// The user right-clicks the variable's row (it is selected and the grid's menu shows)
+        /// and clicks the item at that path of the menu.
+        /// </summary>
+        private static void RowMenu(Control grid, string variable, params string[] path)
+        {
+            GUIEngine.WorkBench.ControlContainer.ListTable.Models.Table table = Table(grid);
+            System.Drawing.Rectangle r = (System.Drawing.Rectangle)typeof(GUIEngine.WorkBench.ControlContainer.ListTable.Models.Table).GetMethod("CellRect", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+                .Invoke(table, new object[] { RowOf(table, variable), table.GetInternalIndex(0) });
+            System.Drawing.Point p = new System.Drawing.Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+            typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(table, new object[] { new MouseEventArgs(MouseButtons.Right, 1, p.X, p.Y, 0) });
+            // The menu the right click showed (the grid makes it anew each time).
+            ContextMenuStrip menu = (ContextMenuStrip)grid.GetType().GetMethod("ShowMenu", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, null);
+            ToolStripItemCollection items = menu.Items;
+            ToolStripMenuItem item = null;
+            foreach (string text in path)
+            {
+                item = items.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
+                items = item.DropDownItems;
+            }
+            item.PerformClick();
+            Application.DoEvents();
         }
 
         /// <summary>The user opens EVD Evolution help, About: the window's texts.</summary>

@@ -376,5 +376,44 @@ namespace Tests.EvdEvo
             Assert.Equal(new string[0], program.Unexpected());
             Assert.Equal(new[] { "Save txt Ok", "8196=97", "Load txt Ok", "9.7" }, job);
         }
+
+        [Fact]
+        public void OnAModelTheRowMenuAppliesItsValuesToTheSelectedThenASetupThenItsValuesToAll()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            // A superheat set point of 7.7 K, a low superheat threshold of 4.0 K, refrigerant 5.
+            string file = ModelFile("8193=5", "8196=77", "8200=40");
+
+            string[] values = program.DefaultsAndSetupOnTheModel(file, new[] { "SH_SET=12.5", "LOWSH_THR=6.0" }, "SH_SET", "R404A", "SH_SET", "LOWSH_THR", "REFRIGERANT");
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "12.5 6.0 5", "7.7 6.0 5", "10.0 6.0 4", "7.7 4.0 5" }, values);
+        }
+
+        [Fact]
+        public void TheRowMenuAppliesAModelsValuesToWhatTheDeviceGave()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+            // The device's superheat set point: 13.3 K.
+            program.SetDeviceCell("COM1", 1, 4, 133);
+
+            string[] values = program.DefaultsFromAModel("SH_SET", "EVD0S_R12");
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "13.3", "11.0" }, values);
+        }
+
+        [Fact]
+        public void ACategorysButtonListsItsParametersAndAllListsThemAll()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] shown = program.Categories(ModelFile(), "Control");
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "True:  Categories :, All, Configuration, Control, Alarms, Information", "MOP_TEMP, PID_KP, SH_SET, VALVE_CMD" }, shown.Take(2));
+            Assert.Equal(16, shown[2].Split(',').Length);
+        }
 }
 }

@@ -980,8 +980,9 @@ namespace CommissioningEvdEvo.Commissioning
 
 			Dictionary<string, Category> categories = plugin.VarManager.GetCategories();
 			// A temporary filter is applied for each category so that only categories holding at
-			// least one variable get a button; ResetFilters afterwards clears it, so
-			// CurrentFilter.Category is empty on the following check.
+			// least one variable get a button; ResetFilters afterwards clears it, and the category
+			// chosen before is set again for the following check.
+			string chosen = plugin.VarManager.CurrentFilter.Category;
 			foreach(string key in categories.Keys)
 			{
 				plugin.VarManager.CurrentFilter.Category = categories[key].Name;
@@ -1015,6 +1016,7 @@ namespace CommissioningEvdEvo.Commissioning
 				}
 			}
 			plugin.VarManager.CurrentFilter.ResetFilters();
+			plugin.VarManager.CurrentFilter.Category = chosen;
 
 			ContextMenuStrip menu = SetupContextMenu(categories);
 			tsCategories.ContextMenuStrip = menu;
