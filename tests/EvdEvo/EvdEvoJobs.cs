@@ -344,6 +344,61 @@ namespace Tests.EvdEvo
         }
 
         /// <summary>
+        /// On the Upload FW page (group bar) the user picks a firmware file newer than the bus's
+        /// nodes (the bus of the firmware-upload library's stand-in), scans the bus on the RS485
+        /// port, selects the node at address, starts the upload and confirms it, then exits the
+        /// wizard. The upload step's status, whether the node then has the file's firmware, and
+        /// the wizard's step after Exit.
+        /// </summary>
+        public string[] UploadFirmwareToNode(string folder, int address)
+        {
+            ClickGroupBarItem(7);
+            Control page = (Control)host.GUIEngine.WorkBench.DocumentContainer.Search(Plugin + ".UploadFW").Document;
+            MpxProUploadFW.UploadFWControl wizard = Descendants(page).OfType<MpxProUploadFW.UploadFWControl>().Single();
+            Func<string, Control> step = name => Descendants(wizard.Controls[0]).First(c => c.Name == name);
+            Descendants(wizard).OfType<RadioButton>().Single(r => r.Text == "Rs485 (Front Connector)").PerformClick();
+            Dictionary<int, int> bus = Bus(new[] { 1, 2, 5 });
+            int version = bus.Values.Max() + 1;
+            string firmware = System.IO.Path.Combine(folder, "mpxpro_" + version + ".fwp");
+            System.IO.File.WriteAllText(firmware, "FWU FIRMWARE\nfw=" + version + "\nhw=150,MPXPRO full\nhw=151,MPXPRO light\n"
+                + string.Concat(bus.Values.Distinct().Select(f => "from=" + f + "\n")) + "S113000000000000000000000000000000000000EC\n");
+            WhenShown<Form>(f => AnswerFileDialog(f, firmware));
+            ((Button)step("btnBrowse")).PerformClick();
+            Application.DoEvents();
+            ((Button)step("btnNext")).PerformClick();
+            PumpUntil(() => wizard.CurrentStep == MpxProUploadFW.Steps.StepsEnum.Scan && step("btnNext").Enabled);
+            ((Button)step("btnNext")).PerformClick();
+            Application.DoEvents();
+            Descendants(wizard.Controls[0]).OfType<ListView>().First().Items.Cast<ListViewItem>().First(i => i.Text == address.ToString("000")).Checked = true;
+            Application.DoEvents();
+            ((Button)step("btnNext")).PerformClick();
+            Application.DoEvents();
+            WhenShown<Form>(f => Descendants(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "Yes").PerformClick());
+            ((Button)step("btnStartUpload")).PerformClick();
+            PumpUntil(() => step("btnNext").Enabled);
+            string[] uploaded = { wizard.CurrentStep.ToString(), step("lblUpload").Text, (Bus(new[] { address })[address] == version).ToString() };
+            // Exit: back to the first step, where the page can be left.
+            Descendants(wizard.Controls[0]).OfType<Button>().Single(b => b.Text == "Exit").PerformClick();
+            Application.DoEvents();
+            return uploaded.Concat(new[] { wizard.CurrentStep.ToString() }).ToArray();
+        }
+
+        /// <summary>The firmware of the bus's nodes at those addresses, as the upload library reads them.</summary>
+        private static Dictionary<int, int> Bus(int[] addresses)
+        {
+            Dictionary<int, int> fw = new Dictionary<int, int>();
+            FWULibWrapper.Wrapper.Connect_Device("COM1");
+            foreach (int address in addresses)
+            {
+                FWULibWrapper.node_info node;
+                FWULibWrapper.Wrapper.Get_Node_info(address, out node);
+                fw[address] = (int)node.fw_version;
+            }
+            FWULibWrapper.Wrapper.Disconnect_Device();
+            return fw;
+        }
+
+        /// <summary>
         /// The user gives address 0 in the property grid and answers the warnings with OK. The
         /// warnings' texts, and the address then kept.
         /// </summary>

@@ -415,5 +415,19 @@ namespace Tests.EvdEvo
             Assert.Equal(new[] { "True:  Categories :, All, Configuration, Control, Alarms, Information", "MOP_TEMP, PID_KP, SH_SET, VALVE_CMD" }, shown.Take(2));
             Assert.Equal(16, shown[2].Split(',').Length);
         }
+
+        [Fact]
+        public void UploadFirmwareGivesTheSelectedNodeTheFilesFirmware()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "evdevo-" + System.Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+
+            string[] upload = program.UploadFirmwareToNode(folder, 2);
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "Upload", "Idle.", "True", "SelectFW" }, upload);
+        }
 }
 }
