@@ -399,6 +399,43 @@ namespace Tests.EvdEvo
         }
 
         /// <summary>
+        /// The user chooses the folder of the descriptions (EVD Evolution, 2CF folder...): in the
+        /// folder dialog, the folder of that name under the tree's first node (My Computer), then
+        /// OK. The folder then set.
+        /// </summary>
+        public string Set2CFFolder(string folder)
+        {
+            WhenShown<Form>(f =>
+            {
+                TreeView tree = Descendants(f).OfType<TreeView>().Single();
+                tree.Nodes[0].Expand();
+                tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == folder);
+                Application.DoEvents();
+                Descendants(f).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+            });
+            MenuItem(Plugin + ".ID_MAIN_SET_2CF_DIR").PerformClick();
+            Application.DoEvents();
+            return ConfigStore.File2CFDefaultDir;
+        }
+
+        /// <summary>
+        /// With a model file as the source, the user closes the Commissioning page's tab (its
+        /// close button), then opens Home (Modules). The plug-in's pages after each.
+        /// </summary>
+        public string[] CloseCommissioningTab(string file)
+        {
+            ModelOnCommissioning(file);
+            Crownwood.DotNetMagic.Controls.TabbedGroups tabs = (Crownwood.DotNetMagic.Controls.TabbedGroups)host.GUIEngine.WorkBench.DocumentContainer.MDIManagerControl;
+            tabs.ClosePage(tabs.SelectedPage);
+            Application.DoEvents();
+            Func<string> pages = () => string.Join(", ", host.GUIEngine.WorkBench.DocumentContainer.Documents().Where(d => d.Context == Plugin).Select(d => d.Name));
+            string closed = pages();
+            MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
+            Application.DoEvents();
+            return new[] { closed, pages() };
+        }
+
+        /// <summary>
         /// The user gives address 0 in the property grid and answers the warnings with OK. The
         /// warnings' texts, and the address then kept.
         /// </summary>

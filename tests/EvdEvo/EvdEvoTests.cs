@@ -429,5 +429,27 @@ namespace Tests.EvdEvo
             Assert.Equal(new string[0], program.Unexpected());
             Assert.Equal(new[] { "Upload", "Idle.", "True", "SelectFW" }, upload);
         }
+
+        [Fact]
+        public void The2CFFolderIsTheOneChosen()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string folder = program.Set2CFFolder("Personal");
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), folder);
+        }
+
+        [Fact]
+        public void TheCommissioningPagesTabClosesAndHomeOpensAgain()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] pages = program.CloseCommissioningTab(ModelFile());
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "", EvdEvoProgram.Plugin + ".Home" }, pages);
+        }
 }
 }
