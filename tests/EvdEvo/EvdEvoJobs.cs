@@ -202,20 +202,31 @@ namespace Tests.EvdEvo
         /// </summary>
         public string[] UploadToRs485(string file, string port, int address, int cell)
         {
+            return Upload(file, EvdEvoPlugin.PROPPORTRS485, port, address, "radRs485", 1, address, cell);
+        }
+
+        /// <summary>
+        /// On Home the user gives the port (property portProperty) and the RS485 line's address,
+        /// opens Upload (group bar), picks a model file, uploads it and chooses the destination
+        /// (its radio button). The page's message, and the cell then read back from the device
+        /// through protocol at deviceAddress.
+        /// </summary>
+        private string[] Upload(string file, string portProperty, string port, int address, string destination, ushort protocol, int deviceAddress, int cell)
+        {
             MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
-            ChangeProperty(EvdEvoPlugin.PROPPORTRS485, new CustomComboProperty(port, ConfigStore.GetCOMPorts()));
+            ChangeProperty(portProperty, new CustomComboProperty(port, ConfigStore.GetCOMPorts()));
             ChangeProperty(EvdEvoPlugin.PROPADDRESS, address);
             ClickGroupBarItem(6);
             Control upload = (Control)host.GUIEngine.WorkBench.DocumentContainer.Search(Plugin + ".Upload").Document;
             Find<ComboBox>(upload, "cbxTxtPath").Text = file;
             WhenShown<DeviceDestinationSelection>(d =>
             {
-                Find<RadioButton>(d, "radRs485").PerformClick();
+                Find<RadioButton>(d, destination).PerformClick();
                 Find<Button>(d, "btnContinue").PerformClick();
             });
             Find<Button>(upload, "btnUpload").PerformClick();
             Application.DoEvents();
-            return new[] { Find<Label>(upload, "lblAdvice").Text, DeviceCell(port, address, cell).ToString() };
+            return new[] { Find<Label>(upload, "lblAdvice").Text, DeviceCell(protocol, port, deviceAddress, cell).ToString() };
         }
 
         /// <summary>
@@ -287,12 +298,7 @@ namespace Tests.EvdEvo
         /// </summary>
         public string[] Synoptic(string port, int address, int cell, uint value, string shown)
         {
-            IDriver.IDriver driver = new DriverEvdEvo.Driver();
-            driver.Set_Communication_Protocol(1);
-            driver.Connect_Device(port, "", 0, 0, (uint)address, 0, 0);
-            driver.Set_Current_ConfigSet(0);
-            driver.Set_VariableEx(cell, 16, 0, 16, false, value);
-            driver.Disconnect_Device((uint)address, false);
+            SetDeviceCell(port, address, cell, value);
             ClickGroupBarItem(8);
             Control sinoptic = Find<Control>(host.MainForm, "sinoptic");
             Click(Find<CheckBox>(host.MainForm, "chkRun"));
@@ -338,6 +344,98 @@ namespace Tests.EvdEvo
         }
 
         /// <summary>
+        /// On the Upload FW page (group bar) the user picks a firmware file newer than the bus's
+        /// nodes (the bus of the firmware-upload library's stand-in), scans the bus on the RS485
+        /// port, selects the node at address, starts the upload and confirms it, then exits the
+        /// wizard. The upload step's status, whether the node then has the file's firmware, and
+        /// the wizard's step after Exit.
+        /// </summary>
+        public string[] UploadFirmwareToNode(string folder, int address)
+        {
+            ClickGroupBarItem(7);
+            Control page = (Control)host.GUIEngine.WorkBench.DocumentContainer.Search(Plugin + ".UploadFW").Document;
+            MpxProUploadFW.UploadFWControl wizard = Descendants(page).OfType<MpxProUploadFW.UploadFWControl>().Single();
+            Func<string, Control> step = name => Descendants(wizard.Controls[0]).First(c => c.Name == name);
+            Descendants(wizard).OfType<RadioButton>().Single(r => r.Text == "Rs485 (Front Connector)").PerformClick();
+            Dictionary<int, int> bus = Bus(new[] { 1, 2, 5 });
+            int version = bus.Values.Max() + 1;
+            string firmware = System.IO.Path.Combine(folder, "mpxpro_" + version + ".fwp");
+            System.IO.File.WriteAllText(firmware, "FWU FIRMWARE\nfw=" + version + "\nhw=150,MPXPRO full\nhw=151,MPXPRO light\n"
+                + string.Concat(bus.Values.Distinct().Select(f => "from=" + f + "\n")) + "S113000000000000000000000000000000000000EC\n");
+            WhenShown<Form>(f => AnswerFileDialog(f, firmware));
+            ((Button)step("btnBrowse")).PerformClick();
+            Application.DoEvents();
+            ((Button)step("btnNext")).PerformClick();
+            PumpUntil(() => wizard.CurrentStep == MpxProUploadFW.Steps.StepsEnum.Scan && step("btnNext").Enabled);
+            ((Button)step("btnNext")).PerformClick();
+            Application.DoEvents();
+            Descendants(wizard.Controls[0]).OfType<ListView>().First().Items.Cast<ListViewItem>().First(i => i.Text == address.ToString("000")).Checked = true;
+            Application.DoEvents();
+            ((Button)step("btnNext")).PerformClick();
+            Application.DoEvents();
+            WhenShown<Form>(f => Descendants(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "Yes").PerformClick());
+            ((Button)step("btnStartUpload")).PerformClick();
+            PumpUntil(() => step("btnNext").Enabled);
+            string[] uploaded = { wizard.CurrentStep.ToString(), step("lblUpload").Text, (Bus(new[] { address })[address] == version).ToString() };
+            // Exit: back to the first step, where the page can be left.
+            Descendants(wizard.Controls[0]).OfType<Button>().Single(b => b.Text == "Exit").PerformClick();
+            Application.DoEvents();
+            return uploaded.Concat(new[] { wizard.CurrentStep.ToString() }).ToArray();
+        }
+
+        /// <summary>The firmware of the bus's nodes at those addresses, as the upload library reads them.</summary>
+        private static Dictionary<int, int> Bus(int[] addresses)
+        {
+            Dictionary<int, int> fw = new Dictionary<int, int>();
+            FWULibWrapper.Wrapper.Connect_Device("COM1");
+            foreach (int address in addresses)
+            {
+                FWULibWrapper.node_info node;
+                FWULibWrapper.Wrapper.Get_Node_info(address, out node);
+                fw[address] = (int)node.fw_version;
+            }
+            FWULibWrapper.Wrapper.Disconnect_Device();
+            return fw;
+        }
+
+        /// <summary>
+        /// The user chooses the folder of the descriptions (EVD Evolution, 2CF folder...): in the
+        /// folder dialog, the folder of that name under the tree's first node (My Computer), then
+        /// OK. The folder then set.
+        /// </summary>
+        public string Set2CFFolder(string folder)
+        {
+            WhenShown<Form>(f =>
+            {
+                TreeView tree = Descendants(f).OfType<TreeView>().Single();
+                tree.Nodes[0].Expand();
+                tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == folder);
+                Application.DoEvents();
+                Descendants(f).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+            });
+            MenuItem(Plugin + ".ID_MAIN_SET_2CF_DIR").PerformClick();
+            Application.DoEvents();
+            return ConfigStore.File2CFDefaultDir;
+        }
+
+        /// <summary>
+        /// With a model file as the source, the user closes the Commissioning page's tab (its
+        /// close button), then opens Home (Modules). The plug-in's pages after each.
+        /// </summary>
+        public string[] CloseCommissioningTab(string file)
+        {
+            ModelOnCommissioning(file);
+            Crownwood.DotNetMagic.Controls.TabbedGroups tabs = (Crownwood.DotNetMagic.Controls.TabbedGroups)host.GUIEngine.WorkBench.DocumentContainer.MDIManagerControl;
+            tabs.ClosePage(tabs.SelectedPage);
+            Application.DoEvents();
+            Func<string> pages = () => string.Join(", ", host.GUIEngine.WorkBench.DocumentContainer.Documents().Where(d => d.Context == Plugin).Select(d => d.Name));
+            string closed = pages();
+            MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
+            Application.DoEvents();
+            return new[] { closed, pages() };
+        }
+
+        /// <summary>
         /// The user gives address 0 in the property grid and answers the warnings with OK. The
         /// warnings' texts, and the address then kept.
         /// </summary>
@@ -366,6 +464,389 @@ namespace Tests.EvdEvo
             Application.DoEvents();
             OpenWorkspace(file);
             return ConfigStore.File2CW.Customs.Values.Select(c => c.App + "." + c.Name + "=" + c.Value).OrderBy(c => c).ToArray();
+        }
+
+        /// <summary>
+        /// The user saves the workspace as file (Save workspace as...), opens it from the toolbar
+        /// (Open workspace, the file picked in the file dialog), and after the file has gone saves
+        /// the workspace (Save workspace), which asks for no file. The workspace's file name once
+        /// opened, and whether Save wrote the file again.
+        /// </summary>
+        public string[] SaveWorkspaceAfterOpeningItFromToolbar(string file)
+        {
+            WhenShown<Form>(f => AnswerFileDialog(f, file));
+            MenuItem(Plugin + ".ID_MAIN_SAVEAS").PerformClick();
+            Application.DoEvents();
+            WhenShown<Form>(f => AnswerFileDialog(f, file));
+            ToolBarItem(Plugin + ".ID_TB_OPEN").PerformClick();
+            Application.DoEvents();
+            string opened = System.IO.Path.GetFileName(ConfigStore.File2CWPath);
+            System.IO.File.Delete(file);
+            MenuItem(Plugin + ".ID_MAIN_SAVE").PerformClick();
+            Application.DoEvents();
+            return new[] { opened, System.IO.File.Exists(file).ToString() };
+        }
+
+        /// <summary>The plug-in's folder beside the program.</summary>
+        public string PluginFolder()
+        {
+            return EvdEvo.LocalPath;
+        }
+
+        private ToolStripItem ToolBarItem(string name)
+        {
+            return Descendants(host.MainForm).OfType<ToolStrip>().Where(s => !(s is MenuStrip))
+                .SelectMany(s => s.Items.Cast<ToolStripItem>()).Single(i => i.Name == name);
+        }
+
+        /// <summary>
+        /// On the Commissioning page the user opens a description (EVD Evolution, Open 2CF...) and
+        /// picks the file: the pages but Home close, and the variables are the file's. The
+        /// description's file name, the pages then open and the number of variables.
+        /// </summary>
+        public string[] Open2CF(string file)
+        {
+            MenuItem(Plugin + ".ID_MOD_COMMISSIONING").PerformClick();
+            Application.DoEvents();
+            WhenShown<Form>(f => AnswerFileDialog(f, file));
+            MenuItem(Plugin + ".ID_MAIN_OPEN_2CF").PerformClick();
+            Application.DoEvents();
+            string pages = string.Join(", ", host.GUIEngine.WorkBench.DocumentContainer.Documents().Where(d => d.Context == Plugin).Select(d => d.Name));
+            return new[] { System.IO.Path.GetFileName(ConfigStore.File2CFPath), pages, EvdEvo.VarManager.GetVarCount().ToString() };
+        }
+
+        /// <summary>
+        /// The user chooses the log file (EVD Evolution, Log file...): a new file typed in the file
+        /// dialog. The log file then set.
+        /// </summary>
+        public string LogFile(string file)
+        {
+            WhenShown<Form>(f => AnswerFileDialog(f, file));
+            MenuItem(Plugin + ".ID_CHANGE_LOG_FILENAME").PerformClick();
+            Application.DoEvents();
+            return ConfigStore.LogFilename;
+        }
+
+        /// <summary>
+        /// With a model file as the source, the user types a new value of the variable on the
+        /// Commissioning page, then chooses Restore defaults. The value to write before and after.
+        /// </summary>
+        public string[] RestoreDefaults(string file, string variable, string value)
+        {
+            ModelOnCommissioning(file);
+            Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Single();
+            Find<TabControl>(host.MainForm, "tabPages").SelectedIndex = 1;
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            EditCell(grid, variable, 6, value);
+            IVarManager vars = EvdEvo.VarManager;
+            string edited = vars.VarToShow(vars.GetVarData(variable), false, (int)vars.GetVarData(variable).WriteValue);
+            MenuItem(Plugin + ".ID_RESTORE_DEFAULTS").PerformClick();
+            Application.DoEvents();
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            return new[] { edited, vars.VarToShow(vars.GetVarData(variable), false, (int)vars.GetVarData(variable).WriteValue) };
+        }
+
+        /// <summary>
+        /// The user opens EVD Evolution help, Help: the help window opens (its browser shows the
+        /// plug-in's help page, which the browser here cannot read back); then, on Home, the
+        /// toolbar's Help and F1. The windows' titles, and the help page with whether it is there.
+        /// </summary>
+        public string[] HelpWindows()
+        {
+            MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
+            MenuItem(Plugin + ".ID_MAIN_GUIDAINLINEA").PerformClick();
+            Application.DoEvents();
+            List<string> shown = Application.OpenForms.OfType<HelpContainingForm>().Select(f => f.Text).ToList();
+            foreach (HelpContainingForm f in Application.OpenForms.OfType<HelpContainingForm>().ToList())
+                f.Close();
+            ToolBarItem(Plugin + ".ID_TB_HELP").PerformClick();
+            typeof(Control).GetMethod("OnHelpRequested", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(HomePage, new object[] { new HelpEventArgs(System.Drawing.Point.Empty) });
+            Application.DoEvents();
+            shown.AddRange(Application.OpenForms.OfType<HelpContainingForm>().Select(f => f.Text));
+            foreach (HelpContainingForm f in Application.OpenForms.OfType<HelpContainingForm>().ToList())
+                f.Close();
+            string page = ((CommissioningCommon.Help)typeof(EvdEvoPlugin).GetField("help", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(EvdEvo)).GetDefaultPage();
+            shown.Add(System.IO.Path.GetFileName(page) + " " + System.IO.File.Exists(page));
+            return shown.ToArray();
+        }
+
+        /// <summary>
+        /// The commands that have nothing to do in this plug-in, on the Commissioning page:
+        /// Connect, Disconnect, Read and Write (toolbar), Updates (help menu). The page then in
+        /// front.
+        /// </summary>
+        public string NoOpCommands()
+        {
+            MenuItem(Plugin + ".ID_MOD_COMMISSIONING").PerformClick();
+            Application.DoEvents();
+            foreach (string id in new[] { "ID_CON_CONNECT", "ID_CON_DISCONNECT", "ID_VAR_READ", "ID_VAR_WRITE" })
+                ToolBarItem(Plugin + "." + id).PerformClick();
+            MenuItem(Plugin + ".ID_MAIN_UPDATES").PerformClick();
+            Application.DoEvents();
+            return host.GUIEngine.WorkBench.DocumentContainer.Selected(Plugin).Name;
+        }
+
+        /// <summary>
+        /// The user chooses Exit and answers Cancel to the question whether to save the project.
+        /// The question's title and text, and whether the program's window is still open.
+        /// </summary>
+        public string[] ExitCancelled()
+        {
+            MenuItem(Plugin + ".ID_MOD_HOME").PerformClick();
+            Application.DoEvents();
+            List<string> asked = new List<string>();
+            WhenShown<Form>(f =>
+            {
+                asked.Add(f.Text);
+                asked.AddRange(Descendants(f).OfType<Label>().Select(l => l.Text).Where(t => t != ""));
+                Descendants(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "Cancel").PerformClick();
+            });
+            MenuItem(Plugin + ".ID_MAIN_EXIT").PerformClick();
+            Application.DoEvents();
+            return asked.Concat(new[] { (host.MainForm.Visible && !host.MainForm.IsDisposed).ToString() }).ToArray();
+        }
+
+        /// <summary>
+        /// The user chooses Wizard as the tLAN port in the property grid: with the key unplugged
+        /// the machine has the ports before; plugged in, also the port. The wizard's steps, Next
+        /// after each, Finish at the end. The titles of the steps seen, the tLAN port then set
+        /// and the one the grid shows.
+        /// </summary>
+        public string[] TlanPortWizard(string[] before, string port)
+        {
+            List<string> steps = new List<string>();
+            WhenShown<Form>(wizard =>
+            {
+                Button next = Find<Button>(wizard, "btnNext");
+                steps.Add(wizard.Text);
+                ComPortUtility.COM_Port_Utility.PortNames = () => before;
+                next.PerformClick();
+                steps.Add(Find<Label>(wizard, "lblStep").Text);
+                next.PerformClick();
+                steps.Add(Find<Label>(wizard, "lblStep").Text);
+                ComPortUtility.COM_Port_Utility.PortNames = () => before.Concat(new[] { port }).ToArray();
+                next.PerformClick();
+                steps.Add(Find<Label>(wizard, "lblStep").Text);
+                Find<Button>(wizard, "btnFinish").PerformClick();
+            });
+            ChangeProperty(EvdEvoPlugin.PROPPORTTLAN, new CustomComboProperty(EvdEvoPlugin.WIZARD, ConfigStore.GetCOMPorts()));
+            return steps.Concat(new[] { ConfigStore.CommunicationPortTLAN, EvdEvo.PropertyGrid.GetPropertyValue(EvdEvoPlugin.PROPPORTTLAN).ToString() }).ToArray();
+        }
+
+        /// <summary>
+        /// The user imports a custom model (EVD Evolution, Import custom model...): the zip picked
+        /// in the file dialog. The custom models then known, and the firmware versions the
+        /// property grid offers.
+        /// </summary>
+        public string[] ImportCustomModel(string zip)
+        {
+            WhenShown<Form>(f => AnswerFileDialog(f, zip));
+            MenuItem(Plugin + ".ID_MAIN_OPEN_CUSTOM_MODEL").PerformClick();
+            Application.DoEvents();
+            string custom = System.IO.Path.Combine(EvdEvo.LocalPath, "TXT", "Custom");
+            string[] models = System.IO.Directory.Exists(custom) ? System.IO.Directory.GetFiles(custom).Select(System.IO.Path.GetFileName).ToArray() : new string[0];
+            return models.Concat(EvdEvo.FWManager.GetFWList()).ToArray();
+        }
+
+        /// <summary>
+        /// With the workspace's values, the user picks another firmware in the property grid: each
+        /// variable then out of its range is asked again (the value typed is the range's minimum).
+        /// Then the firmware before is picked again. The variables asked for, the description
+        /// then loaded, and the one loaded once the firmware before is picked again.
+        /// </summary>
+        public string[] SwitchFirmware(string firmware)
+        {
+            string previous = EvdEvo.PropertyGrid.GetPropertyValue(EvdEvoPlugin.PROPFIRMWARE).ToString();
+            List<string> asked = new List<string>();
+            for (int i = 0; i < 4; i++)
+                WhenShown<CommissioningMPXPro.VarEditMinMax>(edit =>
+                {
+                    asked.Add(edit.Text);
+                    Find<TextBox>(edit, "txtVal").Text = Find<Label>(edit, "lblMin").Text;
+                    Find<Button>(edit, "btnOk").PerformClick();
+                });
+            ChangeProperty(EvdEvoPlugin.PROPFIRMWARE, new CustomComboProperty(firmware, EvdEvo.FWManager.GetFWList()));
+            string switched = System.IO.Path.GetFileName(ConfigStore.File2CFPath);
+            answers.Clear();
+            for (int i = 0; i < 4; i++)
+                WhenShown<CommissioningMPXPro.VarEditMinMax>(edit =>
+                {
+                    Find<TextBox>(edit, "txtVal").Text = Find<Label>(edit, "lblMin").Text;
+                    Find<Button>(edit, "btnOk").PerformClick();
+                });
+            ChangeProperty(EvdEvoPlugin.PROPFIRMWARE, new CustomComboProperty(previous, EvdEvo.FWManager.GetFWList()));
+            answers.Clear();
+            return asked.Concat(new[] { switched, System.IO.Path.GetFileName(ConfigStore.File2CFPath) }).ToArray();
+        }
+
+        /// <summary>
+        /// With the RS485 line's address given, the user gives the tLAN port, opens Upload (group
+        /// bar), picks a model file, uploads it and chooses tLAN as the destination. The page's
+        /// message, and the cell of the device on the tLAN line (at its address, 1) read back.
+        /// </summary>
+        public string[] UploadToTlan(string file, string port, int rs485Address, int cell)
+        {
+            return Upload(file, EvdEvoPlugin.PROPPORTTLAN, port, rs485Address, "radTLan", 7, 1, cell);
+        }
+
+        /// <summary>
+        /// With a model file as the source, on the Commissioning page the user types a new value of
+        /// the variable and saves the model file (EVD Evolution, Save model file...) as file; then
+        /// types another value and loads the file saved (toolbar, Load model file). The messages'
+        /// titles, the file's line for the cell at address, and the value to write then.
+        /// </summary>
+        public string[] SaveAndLoadModelFile(string source, string file, string variable, string saved, string other, int address)
+        {
+            ModelOnCommissioning(source);
+            Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Single();
+            Find<TabControl>(host.MainForm, "tabPages").SelectedIndex = 1;
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            EditCell(grid, variable, 6, saved);
+            List<string> shown = new List<string>();
+            Action<Form> ok = f =>
+            {
+                shown.Add(f.Text);
+                Descendants(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "OK").PerformClick();
+            };
+            WhenShown<Form>(f => AnswerFileDialog(f, file));
+            WhenShown<Form>(ok);
+            MenuItem(Plugin + ".ID_MAIN_SAVETXT").PerformClick();
+            Application.DoEvents();
+            shown.Add(System.IO.File.ReadAllLines(file).FirstOrDefault(l => l.StartsWith(address + "=")));
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            EditCell(grid, variable, 6, other);
+            WhenShown<Form>(f => AnswerFileDialog(f, file));
+            WhenShown<Form>(ok);
+            ToolBarItem(Plugin + ".ID_TB_LOADTXT").PerformClick();
+            Application.DoEvents();
+            IVarManager vars = EvdEvo.VarManager;
+            shown.Add(vars.VarToShow(vars.GetVarData(variable), false, (int)vars.GetVarData(variable).WriteValue));
+            return shown.ToArray();
+        }
+
+        /// <summary>
+        /// With a model file as the source (its values are the defaults), on the Commissioning
+        /// page the user types new values (edits: name=value), right-clicks the variable's row
+        /// and applies the default values to the selected parameters, then applies the setup,
+        /// then the default values to all parameters. The shown values to write of the variables
+        /// after each step.
+        /// </summary>
+        public string[] DefaultsAndSetupOnTheModel(string file, string[] edits, string variable, string setup, params string[] shown)
+        {
+            ModelOnCommissioning(file);
+            Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Single();
+            Find<TabControl>(host.MainForm, "tabPages").SelectedIndex = 1;
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            foreach (string edit in edits)
+            {
+                EditCell(grid, edit.Split('=')[0], 6, edit.Split('=')[1]);
+                PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            }
+            List<string> values = new List<string> { string.Join(" ", shown.Select(Shown)) };
+            RowMenu(grid, variable, "Apply default values", "Only to selected parameters");
+            values.Add(string.Join(" ", shown.Select(Shown)));
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            RowMenu(grid, variable, "Apply Setup", setup);
+            values.Add(string.Join(" ", shown.Select(Shown)));
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            RowMenu(grid, variable, "Apply default values", "To all parameters");
+            values.Add(string.Join(" ", shown.Select(Shown)));
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            return values.ToArray();
+        }
+
+        /// <summary>
+        /// With RS485 as the source the Commissioning page has read the device; the user
+        /// right-clicks the variable's row, applies the default values to all parameters and
+        /// picks the model by its code in the dialog. The variable's shown value to write before
+        /// and after.
+        /// </summary>
+        public string[] DefaultsFromAModel(string variable, string code)
+        {
+            MenuItem(Plugin + ".ID_MOD_COMMISSIONING").PerformClick();
+            IVarManager vars = EvdEvo.VarManager;
+            PumpUntil(() => vars.GetVariables().Values.All(v => v.ReadStatus == VariableData.ReadStatusOption.OK));
+            Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Single();
+            Find<TabControl>(host.MainForm, "tabPages").SelectedIndex = 1;
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            string before = Shown(variable);
+            WhenShown<CommissioningEvdEvo.Commissioning.ModelSelectionForm>(f =>
+            {
+                ComboBox codes = Find<ComboBox>(f, "cbxCode");
+                codes.SelectedIndex = codes.Items.Cast<object>().ToList().FindIndex(i => i.ToString().Contains(code));
+                Find<Button>(f, "btnOk").PerformClick();
+            });
+            RowMenu(grid, variable, "Apply default values", "To all parameters");
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            return new[] { before, Shown(variable) };
+        }
+
+        /// <summary>
+        /// With a model file as the source, on the Commissioning page's parameters the user clicks
+        /// the category's button, then All. Whether the category bar is enabled, and its texts;
+        /// then the variables listed after each click (by name).
+        /// </summary>
+        public string[] Categories(string file, string category)
+        {
+            ModelOnCommissioning(file);
+            Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Single();
+            TabControl tabs = Find<TabControl>(host.MainForm, "tabPages");
+            tabs.SelectedIndex = 1;
+            ToolStrip bar = Find<ToolStrip>(host.MainForm, "tsCategories");
+            PumpUntil(() => bar.Items.Count > 2 && Table(grid).TableModel.Rows.Count > 0);
+            List<string> shown = new List<string> { bar.Enabled + ": " + string.Join(", ", bar.Items.Cast<ToolStripItem>().Select(i => i.Text)) };
+            foreach (string text in new[] { category, "All" })
+            {
+                bar.Items.Cast<ToolStripItem>().Single(i => i.Text == text).PerformClick();
+                List<string> filtered = EvdEvo.VarManager.CurrentFilter.GetFiltered() ?? EvdEvo.VarManager.GetVariables().Keys.ToList();
+                Func<string> names = () => string.Join(", ", Table(grid).TableModel.Rows.Cast<GUIEngine.WorkBench.ControlContainer.ListTable.Models.Row>().Select(r => r.Cells[Table(grid).GetInternalIndex(0)].Text).OrderBy(n => n));
+                PumpUntil(() => names() == string.Join(", ", filtered.OrderBy(n => n)));
+                shown.Add(names());
+            }
+            return shown.ToArray();
+        }
+
+        /// <summary>A cell of the device changed on the device itself (with a driver of its own).</summary>
+        public void SetDeviceCell(string port, int address, int cell, uint value)
+        {
+            IDriver.IDriver driver = new DriverEvdEvo.Driver();
+            driver.Set_Communication_Protocol(1);
+            driver.Connect_Device(port, "", 0, 0, (uint)address, 0, 0);
+            driver.Set_Current_ConfigSet(0);
+            driver.Set_VariableEx(cell, 16, 0, 16, false, value);
+            driver.Disconnect_Device((uint)address, false);
+        }
+
+        /// <summary>The variable's value to write as shown.</summary>
+        private string Shown(string variable)
+        {
+            IVarManager vars = EvdEvo.VarManager;
+            return vars.VarToShow(vars.GetVarData(variable), false, (int)vars.GetVarData(variable).WriteValue);
+        }
+
+        /// <summary>
+        /// The user right-clicks the variable's row (it is selected and the grid's menu shows)
+        /// and clicks the item at that path of the menu.
+        /// </summary>
+        private static void RowMenu(Control grid, string variable, params string[] path)
+        {
+            GUIEngine.WorkBench.ControlContainer.ListTable.Models.Table table = Table(grid);
+            System.Drawing.Rectangle r = (System.Drawing.Rectangle)typeof(GUIEngine.WorkBench.ControlContainer.ListTable.Models.Table).GetMethod("CellRect", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+                .Invoke(table, new object[] { RowOf(table, variable), table.GetInternalIndex(0) });
+            System.Drawing.Point p = new System.Drawing.Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+            typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(table, new object[] { new MouseEventArgs(MouseButtons.Right, 1, p.X, p.Y, 0) });
+            // The menu the right click showed (the grid makes it anew each time).
+            ContextMenuStrip menu = (ContextMenuStrip)grid.GetType().GetMethod("ShowMenu", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, null);
+            ToolStripItemCollection items = menu.Items;
+            ToolStripMenuItem item = null;
+            foreach (string text in path)
+            {
+                item = items.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
+                items = item.DropDownItems;
+            }
+            item.PerformClick();
+            Application.DoEvents();
         }
 
         /// <summary>The user opens EVD Evolution help, About: the window's texts.</summary>
@@ -420,9 +901,15 @@ namespace Tests.EvdEvo
         /// <summary>A cell of the device, read with a driver of its own once the program has let go of it.</summary>
         private static uint DeviceCell(string port, int address, int cell)
         {
+            return DeviceCell(1, port, address, cell);
+        }
+
+        /// <summary>As DeviceCell, through the protocol given (1 RS485, 7 tLAN).</summary>
+        private static uint DeviceCell(ushort protocol, string port, int address, int cell)
+        {
             IDriver.IDriver driver = new DriverEvdEvo.Driver();
             uint value;
-            driver.Set_Communication_Protocol(1);
+            driver.Set_Communication_Protocol(protocol);
             driver.Connect_Device(port, "", 0, 0, (uint)address, 0, 0);
             driver.Set_Current_ConfigSet(0);
             driver.Get_VariableEx(cell, 16, 0, 16, false, out value);

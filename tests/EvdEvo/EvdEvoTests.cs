@@ -225,5 +225,231 @@ namespace Tests.EvdEvo
             Assert.Equal(System.IO.Path.GetFileName(file), opened[0]);
             Assert.Contains("Low superheat, R404A", opened[1]);
         }
-    }
+    
+        [Fact]
+        public void TheToolbarOpensAWorkspaceAndSaveWritesItToItsFile()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "evdevo-" + System.Guid.NewGuid().ToString("N") + ".2cw");
+
+            string[] job = program.SaveWorkspaceAfterOpeningItFromToolbar(file);
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { System.IO.Path.GetFileName(file), "True" }, job);
+        }
+
+        [Fact]
+        public void Open2CFClosesTheCommissioningPageAndLoadsTheFilesVariables()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+
+            string[] job = program.Open2CF(System.IO.Path.Combine(program.PluginFolder(), "2CF", "evdevo_12_172.2cf"));
+
+            Assert.Equal(new string[0], program.Unexpected());
+            // The Commissioning page closed (Home had closed when it opened).
+            Assert.Equal(new[] { "evdevo_12_172.2cf", "", "16" }, job);
+        }
+
+        [Fact]
+        public void TheLogFileIsTheOneChosen()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "evdevo-" + System.Guid.NewGuid().ToString("N") + ".csv");
+
+            string log = program.LogFile(file);
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(file, log);
+        }
+
+        [Fact]
+        public void RestoreDefaultsGivesBackTheDefinitionsValues()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] values = program.RestoreDefaults(ModelFile(), "SH_SET", "12.5");
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "12.5", "11.0" }, values);
+        }
+
+        [Fact]
+        public void HelpShowsThePluginsHelpPageFromTheMenuAndF1()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] help = program.HelpWindows();
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "Help", "Help", "CommissioningEvdEvo.htm True" }, help);
+        }
+
+        [Fact]
+        public void TheConnectionVariableAndUpdatesCommandsLeaveThePageAsItIs()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+
+            string page = program.NoOpCommands();
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(EvdEvoProgram.Plugin + ".Commissioning", page);
+        }
+
+        [Fact]
+        public void ExitAsksToSaveTheProjectAndCancelKeepsTheProgramOpen()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] exit = program.ExitCancelled();
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal("Save project", exit[0]);
+            Assert.Equal("True", exit[exit.Length - 1]);
+        }
+
+        [Fact]
+        public void ThePortWizardGivesTheTlanPortThatAppeared()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+
+            string[] wizard = program.TlanPortWizard(new[] { "COM1", "COM2" }, "COM7");
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal("COM port", wizard[0]);
+            Assert.Equal(new[] { "COM7", "COM7" }, wizard.Skip(wizard.Length - 2));
+        }
+
+        /// <summary>
+        /// A custom model zip: a model file and the description of an older firmware, 1.1, whose
+        /// superheat set point may not pass 1.5 K; the workspace's set point is out of that range.
+        /// </summary>
+        [Fact]
+        public void ACustomModelsFirmwareIsPickedInThePropertyGridAndEachValueOutOfRangeAskedOnce()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "evdevo-" + System.Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+            string shipped = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, EvdEvoProgram.Plugin);
+            System.IO.File.WriteAllLines(System.IO.Path.Combine(folder, "EVDTP_R11.hex"), System.IO.File.ReadAllLines(System.IO.Path.Combine(shipped, "TXT", "TXT_32", "EVD0S_R12.hex"))
+                .Select(l => l.StartsWith("fw=") ? "fw=11" : l));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "evdevo_11_172.2cf"), System.IO.File.ReadAllText(System.IO.Path.Combine(shipped, "2CF", "evdevo_12_172.2cf"))
+                .Replace("FWVer=\"12\"", "FWVer=\"11\"").Replace("Min=\"20\" Max=\"250\" Default=\"110\"", "Min=\"10\" Max=\"15\" Default=\"110\""));
+            foreach (string ext in new[] { ".2cd", ".2ct" })
+                System.IO.File.Copy(System.IO.Path.Combine(shipped, "2CF", "evdevo_12_172" + ext), System.IO.Path.Combine(folder, "evdevo_11_172" + ext));
+            string zip = folder + ".zip";
+            Assert.True(new ObvaZo.CommonLibraries.ZipLibraryWrapper.ZipLibraryWrapper().Zip(zip, folder, System.IO.Directory.GetFiles(folder).Select(System.IO.Path.GetFileName).ToArray()));
+
+            string[] imported = program.ImportCustomModel(zip);
+            string[] switched = program.SwitchFirmware("1.1 (172)");
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "EVDTP_R11.hex", "1.1 (172)", "1.2 (172)" }, imported);
+            Assert.Equal(new[] { "SH_SET (Superheat set point (K))", "evdevo_11_172.2cf", "evdevo_12_172.2cf" }, switched);
+        }
+
+        [Fact]
+        public void UploadWritesAModelFilesValuesToTheDeviceThroughTlan()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            // A superheat set point of 6.6 K; the RS485 line's address, 5, is not the tLAN device's (1).
+            string file = ModelFile("8192=1", "8196=66");
+
+            string[] upload = program.UploadToTlan(file, "COM2", 5, 4);
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "Uploading process completed successfully.", "66" }, upload);
+        }
+
+        [Fact]
+        public void TheValuesSavedToAModelFileAreLoadedBackFromIt()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "EVD0S_R12-" + System.Guid.NewGuid().ToString("N") + ".hex");
+
+            string[] job = program.SaveAndLoadModelFile(ModelFile(), file, "SH_SET", "9.7", "5.0", 8196);
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "Save txt Ok", "8196=97", "Load txt Ok", "9.7" }, job);
+        }
+
+        [Fact]
+        public void OnAModelTheRowMenuAppliesItsValuesToTheSelectedThenASetupThenItsValuesToAll()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            // A superheat set point of 7.7 K, a low superheat threshold of 4.0 K, refrigerant 5.
+            string file = ModelFile("8193=5", "8196=77", "8200=40");
+
+            string[] values = program.DefaultsAndSetupOnTheModel(file, new[] { "SH_SET=12.5", "LOWSH_THR=6.0" }, "SH_SET", "R404A", "SH_SET", "LOWSH_THR", "REFRIGERANT");
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "12.5 6.0 5", "7.7 6.0 5", "10.0 6.0 4", "7.7 4.0 5" }, values);
+        }
+
+        [Fact]
+        public void TheRowMenuAppliesAModelsValuesToWhatTheDeviceGave()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+            // The device's superheat set point: 13.3 K.
+            program.SetDeviceCell("COM1", 1, 4, 133);
+
+            string[] values = program.DefaultsFromAModel("SH_SET", "EVD0S_R12");
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "13.3", "11.0" }, values);
+        }
+
+        [Fact]
+        public void ACategorysButtonListsItsParametersAndAllListsThemAll()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] shown = program.Categories(ModelFile(), "Control");
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "True:  Categories :, All, Configuration, Control, Alarms, Information", "MOP_TEMP, PID_KP, SH_SET, VALVE_CMD" }, shown.Take(2));
+            Assert.Equal(16, shown[2].Split(',').Length);
+        }
+
+        [Fact]
+        public void UploadFirmwareGivesTheSelectedNodeTheFilesFirmware()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "evdevo-" + System.Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+
+            string[] upload = program.UploadFirmwareToNode(folder, 2);
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "Upload", "Idle.", "True", "SelectFW" }, upload);
+        }
+
+        [Fact]
+        public void The2CFFolderIsTheOneChosen()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string folder = program.Set2CFFolder("Personal");
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), folder);
+        }
+
+        [Fact]
+        public void TheCommissioningPagesTabClosesAndHomeOpensAgain()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+
+            string[] pages = program.CloseCommissioningTab(ModelFile());
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "", EvdEvoProgram.Plugin + ".Home" }, pages);
+        }
+}
 }
