@@ -6,7 +6,8 @@
  *     first=1
  *     last=207
  *     cycles=3
- *     node=1,205,150        (address,firmware,hardware type)
+ *     node=1,205,150,3,4    (address,firmware,hardware type[,the protocols it answers on: the
+ *                           wrapper's PROTOCOLS, 1 RS485, 2 tLAN, 3 and 4 their MPXPro forms])
  * Ports are names only (a number): nothing opens a port. The scan runs on the library's own
  * thread and calls the device-found callback once for each node it finds (Get_ScanStatus: the node
  * and cycle being scanned, cycles from 0; once done, cycle = cycles and node 0); an upload runs on its
@@ -57,7 +58,7 @@ typedef struct {
 
 typedef void (*device_found)(node_info info);
 
-typedef struct { int address; uint32_t fw, hw; int found, selected; } node_t;
+typedef struct { int address; uint32_t fw, hw; int found, selected, protocols; } node_t;
 typedef struct { fw_info info; uint16_t from[64]; int from_count, records; } firmware_t;
 
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
@@ -103,8 +104,11 @@ static void load_settings(void)
     while (fgets(line, sizeof line, f)) {
         int a;
         unsigned fw, hw;
-        if (sscanf(line, "node=%d,%u,%u", &a, &fw, &hw) == 3 && node_count < MAX_NODES) {
-            node_t n = { a, fw, hw, 0, 0 };
+        int p[4], fields = sscanf(line, "node=%d,%u,%u,%d,%d,%d,%d", &a, &fw, &hw, &p[0], &p[1], &p[2], &p[3]);
+        if (fields >= 3 && node_count < MAX_NODES) {
+            node_t n = { a, fw, hw, 0, 0, 0 };
+            for (int i = 0; i < fields - 3; i++)
+                n.protocols |= 1 << (p[i] & 7);
             nodes[node_count++] = n;
         } else if (sscanf(line, "first=%d", &a) == 1) {
             first_address = a;
@@ -117,10 +121,12 @@ static void load_settings(void)
     fclose(f);
 }
 
+/* The node at that address, if it answers on the protocol set (one that lists none, on any). */
 static node_t *node_at(int address)
 {
     for (int i = 0; i < node_count; i++)
-        if (nodes[i].address == address)
+        if (nodes[i].address == address
+            && (!nodes[i].protocols || (protocol >= 0 && (nodes[i].protocols >> protocol & 1))))
             return &nodes[i];
     return NULL;
 }

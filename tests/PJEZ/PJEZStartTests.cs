@@ -167,21 +167,40 @@ namespace Tests.PJEZ
             Assert.Equal(40, plugin.VarManager.GetVarData("ST").ReadValue);
         }
 
-        public static void UploadFirmwareScansTheBusOnTheKeysPort()
+        /// <summary>
+        /// The firmware upload wizard from the functions bar, on the key's port: the PJ Easy firmware
+        /// file chosen, the bus scanned (fwulib.ini: nodes 11 and 12, PJ Easy 1.2 and 1.1, answer on
+        /// the RS485 protocol the wizard sets), node 12 chosen, uploaded and the bus scanned again.
+        /// </summary>
+        public static void UploadFirmwareGivesTheChosenNodeTheFilesFirmware()
         {
             HomeWithTheKey();
             GroupBarItem(7);
             PJEZUploadFW.UploadFWControl wizard = Descendants(PJEZProgram.Host.MainForm).OfType<PJEZUploadFW.UploadFWControl>().Single();
-            PJEZUploadFW.Steps.SelectFWControl selectFW = wizard.Controls.OfType<PJEZUploadFW.Steps.SelectFWControl>().Single();
+            System.Func<PJEZUploadFW.Steps.StepControl> step = () => wizard.Controls.OfType<PJEZUploadFW.Steps.StepControl>().Single();
+            System.Func<string, Button> button = text => step().Controls.OfType<Button>().Single(b => b.Text == text);
+            System.Func<string[]> rows = () => step().Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>()
+                .Select(i => string.Join(" ", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text))).OrderBy(r => r).ToArray();
 
-            selectFW.SelectFile(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "FW", "mpxpro_206.fwp"));
-            Answer(() => selectFW.Controls.OfType<Button>().Single(b => b.Text == "Next").PerformClick(), "OK");
-
-            Assert.Equal(PJEZUploadFW.Steps.StepsEnum.Scan, wizard.CurrentStep);
+            ((PJEZUploadFW.Steps.SelectFWControl)step()).SelectFile(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "FW", "pjez_103.fwp"));
             Assert.Equal("COM1", wizard.COMPort);
-            PJEZUploadFW.Steps.StepControl scan = wizard.Controls.OfType<PJEZUploadFW.Steps.StepControl>().Single();
-            scan.Controls.OfType<Button>().Single(b => b.Text == "Stop Scan").PerformClick();
-            scan.Controls.OfType<Button>().Single(b => b.Text == "Previous").PerformClick();
+            Answer(() => button("Next").PerformClick(), "OK");
+            Assert.Equal(PJEZUploadFW.Steps.StepsEnum.Scan, wizard.CurrentStep);
+            Assert.True(PJEZProgram.PumpUntil(() => button("Next").Enabled));
+            Assert.Equal(new[] { "011 1.2 258 Yes", "012 1.1 258 Yes" }, rows());
+
+            button("Next").PerformClick();
+            step().Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>().Single(i => i.Text == "012").Checked = true;
+            button("Next").PerformClick();
+            Assert.Equal(PJEZUploadFW.Steps.StepsEnum.Upload, wizard.CurrentStep);
+            button("Start Upload").PerformClick();
+            Assert.True(PJEZProgram.PumpUntil(() => button("Next").Enabled));
+            Assert.Equal("Process Completed!", step().Controls.OfType<Label>().Single(l => l.Text.StartsWith("Process")).Text);
+
+            button("Next").PerformClick();
+            Assert.True(PJEZProgram.PumpUntil(() => button("Exit").Enabled));
+            Assert.Equal(new[] { "011 1.2 1.2 NotSelected", "012 1.1 1.3 Updated" }, rows());
+            button("Exit").PerformClick();
             Assert.Equal(PJEZUploadFW.Steps.StepsEnum.SelectFW, wizard.CurrentStep);
         }
 
@@ -278,9 +297,9 @@ namespace Tests.PJEZ
         }
 
         [Fact]
-        public void UploadFirmwareScansTheBusOnTheKeysPort()
+        public void UploadFirmwareGivesTheChosenNodeTheFilesFirmware()
         {
-            PJEZProgram.Instance.Run(nameof(PJEZJobs.UploadFirmwareScansTheBusOnTheKeysPort));
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.UploadFirmwareGivesTheChosenNodeTheFilesFirmware));
         }
     }
 }
