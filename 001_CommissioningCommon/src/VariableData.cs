@@ -35,7 +35,6 @@ namespace CommissioningCommon
             BitField = 3,
             Relay = BitField,
             Group = BitField,
-            Command = BitField,
 
             Ascii = 4,
             CustomVar = 5,
@@ -49,6 +48,8 @@ namespace CommissioningCommon
             TPASSWORD = 9,
             /// <summary>A device's signature byte: not a relay output (the grids tell them apart).</summary>
             SIGNATURE_BYTE = 10,
+            /// <summary>A command to the device (written, not kept): not a relay output either.</summary>
+            Command = 11,
         }
 
         /// <summary>How the variable may be accessed.</summary>

@@ -18,7 +18,7 @@ namespace Tests.PJEZ
     /// The jobs of the PJEZ plug-in (005, 020), run in the program started with it (PJEZProgram, in
     /// its own application domain): each checks what it did.
     /// </summary>
-    public static class PJEZJobs
+    public static partial class PJEZJobs
     {
         private static PJEZPlugin Plugin
         {

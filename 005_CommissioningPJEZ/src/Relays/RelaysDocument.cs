@@ -377,8 +377,9 @@ namespace CommissioningPJEZ.Relays
             alreadyDone = true;
             ResizeControls();
             // The footer image is loaded from the plugin's local path, and a missing file throws
-            // here after the controls have been built.
-            this.picBox.Image = System.Drawing.Image.FromFile(Path.Combine(plugin.LocalPath, "pjall.png"));
+            // here after the controls have been built. GDI+ takes the path as it is (the local
+            // path ends with a backslash): the system's separator is put in.
+            this.picBox.Image = System.Drawing.Image.FromFile(Path.Combine(plugin.LocalPath, "pjall.png").Replace('\\', Path.DirectorySeparatorChar));
         }
 
         void ctrl_OnFireClick(object sender, System.ComponentModel.CancelEventArgs e)

@@ -192,9 +192,9 @@ namespace CommissioningPJEZ.Setups
 			// PerformAction, either via Invoke when the handle exists or via the main-thread
 			// invoker before that, so rows are never added from the filling thread.
 			if (this.IsHandleCreated)
-				this.Invoke(PerformAction, new object[] { Actions.SetMax, 0, nVars });
+				this.Invoke(PerformAction, new object[] { Actions.SetMax, 0, nVars, null });
 			else
-				Invoker.Instance.MainInvoke(PerformAction, new object[] { Actions.SetMax, 0, nVars });
+				Invoker.Instance.MainInvoke(PerformAction, new object[] { Actions.SetMax, 0, nVars, null });
 
 			// This first pass copies the set's written values and visibility into the shared
 			// VariableData before UpdateMinMax runs. Min and max that depend on other variables
@@ -337,9 +337,9 @@ namespace CommissioningPJEZ.Setups
 			}
 
 			if (this.IsHandleCreated)
-				this.Invoke(PerformAction, new object[] { Actions.EndFill, nVars, nVars });
+				this.Invoke(PerformAction, new object[] { Actions.EndFill, nVars, nVars, null });
 			else
-				Invoker.Instance.MainInvoke(PerformAction, new object[] { Actions.EndFill, nVars, nVars });
+				Invoker.Instance.MainInvoke(PerformAction, new object[] { Actions.EndFill, nVars, nVars, null });
 
             TimeSpan ellapsed = DateTime.Now.Subtract(time);
 
