@@ -769,26 +769,21 @@ namespace CommissioningPJEZ {
 		}
 		
 		/// <summary>
-		/// The mirror of OpenTxt(string): the model file the driver is connected to gets the
-		/// identity of the selected 2CF (hardware, firmware, database), the main set's values and
-		/// visibilities at their model addresses (config set 0), the EZ list and the EZ sets; the
-		/// flush saves it.
+		/// The mirror of OpenTxt(string): the model file the driver is connected to gets the main
+		/// set's values and visibilities at their model addresses (config set 0), the EZ list and
+		/// the EZ sets; the flush saves it. The file's identity is the driver's own (this driver
+		/// takes none: Add_DeviceInfo is not implemented).
 		/// </summary>
 		public bool SaveTxt(string filename) {
 			Util.LogIt(Util.LogLevel.INFO, "PJEZPlugin.SaveTxt filename:{0}", filename);
 			File2CF f2cf = Config.ConfigStore.File2CF;
-			uint hw, fw, db;
-			if (f2cf == null || !uint.TryParse(f2cf.Device.HWType, out hw) || !uint.TryParse(f2cf.Device.FWVer, out fw)
-				|| !uint.TryParse(f2cf.Device.DBVer.Replace(".", ""), out db)) {
+			if (f2cf == null) {
 				return false;
 			}
 			using (Progress progress = new Progress()) {
 				progress.EnableESC = false;
 				progress.Title = T.Get("%PLUGIN.SAVING%", "Saving") + " ...";
 				progress.Show();
-				if (driver.Add_DeviceInfo(1, hw) != 0 || driver.Add_DeviceInfo(2, fw) != 0 || driver.Add_DeviceInfo(3, db) != 0) {
-					return false;
-				}
 				SetPacketSize(f2cf, Config.Store.DataSourceOption.Model);
 				SetCheckSum(f2cf, Config.Store.DataSourceOption.Model);
 				if (driver.Set_Current_ConfigSet(0) != 0) {
@@ -922,7 +917,7 @@ namespace CommissioningPJEZ {
                                         {
                                             if (vData.RW != VariableData.ReadWriteMode.RO)
                                             {
-                                                line.Add(varManager.VarToShow(varName, false, val1));
+                                                line.Add(varManager.VarToShow(varName, false, val2));
                                             }
                                             else
                                             {

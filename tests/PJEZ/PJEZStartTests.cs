@@ -233,22 +233,7 @@ namespace Tests.PJEZ
         /// </summary>
         private static void Answer(System.Action action, params string[] buttons)
         {
-            System.EventHandler answer = delegate
-            {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f != PJEZProgram.Host.MainForm && f.Visible).ToList())
-                    foreach (Button b in form.Controls.OfType<Button>().Where(b => buttons.Contains(b.Text)).ToList())
-                        b.PerformClick();
-            };
-            Application.Idle += answer;
-            try
-            {
-                action();
-                Application.DoEvents();
-            }
-            finally
-            {
-                Application.Idle -= answer;
-            }
+            WithDialogs(action, f => buttons.Any(b => Press(f, b)));
         }
     }
 
