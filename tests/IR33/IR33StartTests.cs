@@ -561,7 +561,7 @@ namespace Tests.IR33
         }
 
         /// <summary>The grid's entry edited as the user would: its value set, then the grid's change raised.</summary>
-        private static void ChangeProperty(PropertyGrid grid, string label, string value)
+        internal static void ChangeProperty(PropertyGrid grid, string label, string value)
         {
             GridItem root = grid.SelectedGridItem;
             while (root.Parent != null)

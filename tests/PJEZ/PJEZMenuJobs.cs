@@ -105,6 +105,129 @@ namespace Tests.PJEZ
             OpenCommissioningOnTheKey();
             Assert.Equal(40, Plugin.VarManager.GetVarData("ST").ReadValue);
         }
+
+        public static void ExitAsksToSaveTheProjectAndCancelKeepsTheProgram()
+        {
+            HomeWithTheKey();
+
+            string asked = null;
+            Assert.Empty(WithDialogs(() => Menu("ID_MAIN_EXIT"), f => { asked = f.Text; return Press(f, "Cancel"); }));
+            Assert.Equal("Save project", asked);
+            Assert.False(PJEZProgram.Host.MainForm.IsDisposed);
+            Assert.NotNull(Home);
+        }
+
+        public static void AboutTheGuideAndUpdatesShowWhatTheyHave()
+        {
+            HomeWithTheKey();
+            Menu("ID_MAIN_ABOUT");
+            AboutForm about = Application.OpenForms.OfType<AboutForm>().Single();
+            string[] shown = new[] { "lblPackage", "lblDllVersion" }.Select(n => Find<Label>(about, n).Text).ToArray();
+            about.Close();
+            Assert.Equal(new[] { "PRIBERO Virtual Parameter Manager (VPM) Version 1.0.0", "PRIBERO PJEZ dll Version " + Config.ConfigStore.DLLVer }, shown);
+
+            Menu("ID_MAIN_GUIDAINLINEA");
+            CommissioningCommon.HelpContainingForm guide = Application.OpenForms.OfType<CommissioningCommon.HelpContainingForm>().Single();
+            string title = guide.Text;
+            guide.Close();
+            Assert.Equal("Help", title);
+
+            // No update site is reached (001's Ksa): nothing is shown.
+            Assert.Empty(WithDialogs(() => Menu("ID_MAIN_UPDATES"), f => false));
+        }
+
+        public static void Open2CFTakesTheChosenFileAndItsTwin2CD()
+        {
+            HomeWithTheKey();
+            string chosen = Path.Combine(Plugin.LocalPath.Replace('\\', Path.DirectorySeparatorChar), "2CF", "pjez_12_258.2cf");
+
+            // The user's level is asked again, with its password (the sample's: level n, "nnnn").
+            string password = new string((char)('0' + Config.ConfigStore.UserAccessLevel), 4);
+            Assert.Empty(WithDialogs(() => Menu("ID_MAIN_OPEN_2CF"), f =>
+            {
+                CommissioningCommon.SimpleTextEditor editor = f as CommissioningCommon.SimpleTextEditor;
+                if (editor == null)
+                    return AnswerFileDialog(f, chosen);
+                editor.Value = password;
+                return Press(f, "Ok");
+            }));
+            Assert.Equal(chosen, Config.ConfigStore.File2CFPath);
+            Assert.Equal(Path.ChangeExtension(chosen, ".2cd"), Config.ConfigStore.File2CDPath);
+            Assert.Equal(Config.Store.file2xxStatus.Valid, Config.ConfigStore.File2CFStatus);
+        }
+
+        /// <summary>
+        /// A custom model from a zip (PJEZC_R12, the template renamed) and from a .hex (PJEZD_R12)
+        /// goes among the models, in TXT/Custom.
+        /// </summary>
+        public static void ACustomModelIsImportedFromAZipOrAHexFile()
+        {
+            string folder = Temp("");
+            Directory.CreateDirectory(folder);
+            string template = Path.Combine(Plugin.LocalPath, "TXT", "TXT_32", "PJEZS_R12.hex");
+            File.Copy(template, Path.Combine(folder, "PJEZC_R12.hex"));
+            File.Copy(template, Path.Combine(folder, "PJEZD_R12.hex"));
+            string zip = folder + ".zip";
+            Assert.True(new ObvaZo.CommonLibraries.ZipLibraryWrapper.ZipLibraryWrapper().Zip(zip, folder, new[] { "PJEZC_R12.hex" }));
+            HomeWithTheKey();
+
+            Assert.Empty(WithDialogs(() => Menu("ID_MAIN_OPEN_CUSTOM_MODEL"), f => AnswerFileDialog(f, zip)));
+            Assert.Empty(WithDialogs(() => Menu("ID_MAIN_OPEN_CUSTOM_MODEL"), f => AnswerFileDialog(f, Path.Combine(folder, "PJEZD_R12.hex"))));
+
+            foreach (string model in new[] { "PJEZC_R12", "PJEZD_R12" })
+            {
+                Assert.True(File.Exists(Path.Combine(Plugin.LocalPath, "TXT", "Custom", model + ".hex")));
+                Assert.True(Plugin.ModelsManager.IsValidModel(model));
+            }
+            File.Delete(zip);
+            Directory.Delete(folder, true);
+        }
+
+        public static void TheLogFileAndThe2CFFolderAreChosen()
+        {
+            HomeWithTheKey();
+            string log = Temp(".txt");
+            Assert.Empty(WithDialogs(() => Menu("ID_CHANGE_LOG_FILENAME"), f => AnswerFileDialog(f, log)));
+            Assert.Equal(log, Config.ConfigStore.LogFilename);
+
+            // The folder shown first is the one set before: confirmed, it stays.
+            string folder = Path.GetDirectoryName(log);
+            Config.ConfigStore.File2CFDefaultDir = folder;
+            string asked = null;
+            Assert.Empty(WithDialogs(() => Menu("ID_MAIN_SET_2CF_DIR"), f => { asked = f.Text; return Press(f, "OK"); }));
+            Assert.NotNull(asked);
+            Assert.Equal(folder, Config.ConfigStore.File2CFDefaultDir);
+        }
+
+        /// <summary>
+        /// The property grid: the key's port picked with the port wizard (the key plugged in on
+        /// COM7), and the firmware template chosen by the user.
+        /// </summary>
+        public static void ThePropertyGridSetsTheKeysPortAndTheFirmware()
+        {
+            HomeWithTheKey();
+            PropertyGrid grid = (PropertyGrid)((GUIEngine.WorkBench.ControlContainer.ClControlItem)WorkBench.ControlContainer.Search("CommissioningPJEZ.PropertyConnection")).Control;
+            string[] plugged = { "COM1" };
+            ComPortUtility.COM_Port_Utility.PortNames = () => plugged;
+            Assert.Empty(WithDialogs(() => Tests.IR33.IR33Jobs.ChangeProperty(grid, "Port Key", "Wizard"), f =>
+            {
+                if (f.GetType().Namespace != "EggsWizard")
+                    return false;
+                ((Button)f.Controls["btnNext"]).PerformClick();
+                ((Button)f.Controls["btnNext"]).PerformClick();
+                plugged = new[] { "COM1", "COM7" };
+                ((Button)f.Controls["btnNext"]).PerformClick();
+                ((Button)f.Controls["btnFinish"]).PerformClick();
+                return true;
+            }));
+            Assert.Equal("COM7", Config.ConfigStore.CommunicationPortKey);
+
+            Assert.Empty(WithDialogs(() => Tests.IR33.IR33Jobs.ChangeProperty(grid, "Firmware", "1.2 (258)"), f => false));
+            Assert.True(Config.ConfigStore.UserChangedFW);
+            Assert.EndsWith("pjez_12_258.2cf", Config.ConfigStore.File2CFPath);
+            Config.ConfigStore.UserChangedFW = false;
+            Config.ConfigStore.CommunicationPortKey = "COM1";
+        }
     }
 
     public class PJEZMenuTests
@@ -131,6 +254,42 @@ namespace Tests.PJEZ
         public void FormatKeyWritesTheChosenModelToTheKey()
         {
             PJEZProgram.Instance.Run(nameof(PJEZJobs.FormatKeyWritesTheChosenModelToTheKey));
+        }
+
+        [Fact]
+        public void ExitAsksToSaveTheProjectAndCancelKeepsTheProgram()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.ExitAsksToSaveTheProjectAndCancelKeepsTheProgram));
+        }
+
+        [Fact]
+        public void AboutTheGuideAndUpdatesShowWhatTheyHave()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.AboutTheGuideAndUpdatesShowWhatTheyHave));
+        }
+
+        [Fact]
+        public void Open2CFTakesTheChosenFileAndItsTwin2CD()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.Open2CFTakesTheChosenFileAndItsTwin2CD));
+        }
+
+        [Fact]
+        public void ACustomModelIsImportedFromAZipOrAHexFile()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.ACustomModelIsImportedFromAZipOrAHexFile));
+        }
+
+        [Fact]
+        public void TheLogFileAndThe2CFFolderAreChosen()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.TheLogFileAndThe2CFFolderAreChosen));
+        }
+
+        [Fact]
+        public void ThePropertyGridSetsTheKeysPortAndTheFirmware()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.ThePropertyGridSetsTheKeysPortAndTheFirmware));
         }
     }
 }
