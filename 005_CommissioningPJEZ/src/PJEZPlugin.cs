@@ -319,6 +319,8 @@ namespace CommissioningPJEZ {
 			File2CD cd = varManager.FillWorkspace(Config.ConfigStore.File2CD);
 			SaveCustoms(cd);
 			if (cd.Save(filename)) {
+				// The path is taken only for a workspace that loads: a new file, once written.
+				Config.ConfigStore.File2CWPath = filename;
 				return true;
 			} else {
 				Util.LogIt(Util.LogLevel.ERROR, "PJEZPlugin.Open2CW - Unable to save file 2cw");

@@ -75,9 +75,18 @@ namespace Tests.PJEZ
             Assert.True(saved.Load(workspace));
             Assert.Equal("PJEZS_R12", saved.Customs["PJEZ.ModelName"].Value);
 
+            // Save writes the same file, without asking.
+            Config.ConfigStore.Autologon = true;
+            Assert.Empty(WithDialogs(() => Menu("ID_MAIN_SAVE"), f => false));
+            Assert.True(saved.Load(workspace));
+            Assert.Equal("True", saved.Customs["PJEZ.Autologon"].Value);
+
+            Config.ConfigStore.Autologon = false;
             Config.ConfigStore.ModelName = "";
             Config.ConfigStore.UserAccessLevel = 3;
             Assert.Empty(WithDialogs(() => Menu("ID_MAIN_OPEN_WS"), f => AnswerFileDialog(f, workspace)));
+            Assert.True(Config.ConfigStore.Autologon);
+            Config.ConfigStore.Autologon = false;
             Assert.Equal(workspace, Config.ConfigStore.File2CWPath);
             Assert.Equal("PJEZS_R12", Config.ConfigStore.ModelName);
             Assert.Equal(level, Config.ConfigStore.UserAccessLevel);
@@ -228,6 +237,37 @@ namespace Tests.PJEZ
             Config.ConfigStore.UserChangedFW = false;
             Config.ConfigStore.CommunicationPortKey = "COM1";
         }
+
+        public static void TheHelpButtonGivesThePageItsHelpOnF1()
+        {
+            HomeWithTheKey();
+            Tool("ID_TB_HELP").PerformClick();
+
+            typeof(Control).GetMethod("OnHelpRequested", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(Home, new object[] { new HelpEventArgs(System.Drawing.Point.Empty) });
+            CommissioningCommon.HelpContainingForm help = Application.OpenForms.OfType<CommissioningCommon.HelpContainingForm>().Single();
+            help.Close();
+        }
+
+        /// <summary>
+        /// The Summary and Commissioning pages closed by their tab's close button (the user not
+        /// saving): each leaves, with its own tab.
+        /// </summary>
+        public static void SummaryAndCommissioningCloseByTheirTabs()
+        {
+            Crownwood.DotNetMagic.Controls.TabbedGroups tabs = (Crownwood.DotNetMagic.Controls.TabbedGroups)WorkBench.DocumentContainer.MDIManagerControl;
+            foreach (int item in new[] { 4, 2 })
+            {
+                HomeWithTheKey();
+                Answer(() => GroupBarItem(item), "Yes", "Ok");
+                string page = item == 4 ? "CommissioningPJEZ.Summary" : "CommissioningPJEZ.Commissioning";
+                Control document = (Control)WorkBench.DocumentContainer.Search(page).Document;
+                Assert.Empty(WithDialogs(() => tabs.ClosePage(tabs.TabPages.Cast<TabPage>().Single(t => t.Controls.Contains(document))), f => Press(f, "No")));
+
+                Assert.Null(WorkBench.DocumentContainer.Search(page));
+                Assert.Empty(tabs.TabPages);
+            }
+        }
     }
 
     public class PJEZMenuTests
@@ -290,6 +330,18 @@ namespace Tests.PJEZ
         public void ThePropertyGridSetsTheKeysPortAndTheFirmware()
         {
             PJEZProgram.Instance.Run(nameof(PJEZJobs.ThePropertyGridSetsTheKeysPortAndTheFirmware));
+        }
+
+        [Fact]
+        public void TheHelpButtonGivesThePageItsHelpOnF1()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.TheHelpButtonGivesThePageItsHelpOnF1));
+        }
+
+        [Fact]
+        public void SummaryAndCommissioningCloseByTheirTabs()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.SummaryAndCommissioningCloseByTheirTabs));
         }
     }
 }
