@@ -123,7 +123,7 @@ namespace Tests.IR33
         }
 
         /// <summary>The grid's list has no fill running (each fill runs on a thread of its own).</summary>
-        private static bool Filled(Table grid)
+        internal static bool Filled(Table grid)
         {
             Control list = grid;
             while (!(list is CommissioningCommon.VarListControl))

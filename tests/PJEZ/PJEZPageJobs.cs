@@ -53,7 +53,7 @@ namespace Tests.PJEZ
             Answer(() => Tool("ID_MOD_COMMISSIONING").PerformClick(), "Yes", "Ok");
             Assert.False(Find<Button>(PJEZProgram.Host.MainForm, "btnReadVar").Enabled);
             Table grid = Descendants(PJEZProgram.Host.MainForm).OfType<Table>().First(t => t.Visible);
-            Assert.True(PJEZProgram.PumpUntil(() => Row(grid, "ST") >= 0));
+            Assert.True(PJEZProgram.PumpUntil(() => Tests.IR33.IR33Jobs.Filled(grid) && Row(grid, "ST") >= 0));
             Assert.Contains("4.0", grid.TableModel.Rows[Row(grid, "ST")].Cells.Cast<Cell>().Select(c => c.Text));
         }
 
@@ -94,7 +94,7 @@ namespace Tests.PJEZ
             Assert.True(easy.SetSetupVariableW(1, "ST", 55));
             GroupBarItem(4);
             Table grid = Descendants(PJEZProgram.Host.MainForm).OfType<Table>().First(t => t.Visible);
-            Assert.True(PJEZProgram.PumpUntil(() => Row(grid, "ST") >= 0));
+            Assert.True(PJEZProgram.PumpUntil(() => Tests.IR33.IR33Jobs.Filled(grid) && Row(grid, "ST") >= 0));
             string[] shown = grid.TableModel.Rows[Row(grid, "ST")].Cells.Cast<Cell>().Select(c => c.Text).ToArray();
             Assert.Equal(new[] { "Name" }, grid.ColumnModel.Columns.Cast<Column>().Take(1).Select(c => c.Text));
             Assert.Contains("5.5", shown);
@@ -117,7 +117,7 @@ namespace Tests.PJEZ
             CommissioningPJEZ.Setups.SetupDocument setups = Descendants(PJEZProgram.Host.MainForm).OfType<CommissioningPJEZ.Setups.SetupDocument>().Single();
             Func<ToolStrip> bar = () => Descendants(setups).OfType<ToolStrip>().FirstOrDefault(t => t.Items.OfType<ToolStripButton>().Any());
             Table grid = Descendants(setups).OfType<Table>().Single();
-            Assert.True(PJEZProgram.PumpUntil(() => bar() != null && grid.TableModel.Rows.Count > 0));
+            Assert.True(PJEZProgram.PumpUntil(() => bar() != null && Tests.IR33.IR33Jobs.Filled(grid) && grid.TableModel.Rows.Count > 0));
 
             Assert.Equal(new[] { "Default", "Freezer", "Cooler" }, bar().Items.OfType<ToolStripButton>().Select(b => b.Text));
             Assert.Contains("ST", grid.TableModel.Rows.Cast<Row>().Select(r => r.Cells[0].Text));
