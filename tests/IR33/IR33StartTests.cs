@@ -123,7 +123,7 @@ namespace Tests.IR33
         }
 
         /// <summary>The grid's list has no fill running (each fill runs on a thread of its own).</summary>
-        private static bool Filled(Table grid)
+        internal static bool Filled(Table grid)
         {
             Control list = grid;
             while (!(list is CommissioningCommon.VarListControl))
@@ -584,7 +584,7 @@ namespace Tests.IR33
         }
 
         /// <summary>The grid's entry edited as the user would: its value set, then the grid's change raised.</summary>
-        private static void ChangeProperty(PropertyGrid grid, string label, string value)
+        internal static void ChangeProperty(PropertyGrid grid, string label, string value)
         {
             GridItem item = All(RootItem(grid)).First(i => i.Label == label);
             object old = item.Value;
