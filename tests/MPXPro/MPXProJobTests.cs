@@ -29,13 +29,13 @@ namespace Tests.Starter.MPXPro
             User.Home();
         }
 
-        private static IWorkBench WorkBench
+        internal static IWorkBench WorkBench
         {
             get { return StartedProgram.Host.GUIEngine.WorkBench; }
         }
 
         /// <summary>The plug-in, its context brought to the front as the Extensions menu does.</summary>
-        private static MPXProPlugin Plugin()
+        internal static MPXProPlugin Plugin()
         {
             MPXProPlugin plugin = StartedProgram.Plugin<MPXProPlugin>(StartedProgram.MPXPro);
             StartedProgram.MenuItem(StarterHost.ITEM_EXTENSION_PREFIX + StartedProgram.MPXPro).PerformClick();
@@ -43,20 +43,20 @@ namespace Tests.Starter.MPXPro
             return plugin;
         }
 
-        private static T Document<T>(string name) where T : class
+        internal static T Document<T>(string name) where T : class
         {
             IDocumentItem item = WorkBench.DocumentContainer.Search(StartedProgram.MPXPro + "." + name);
             return item == null ? null : item.Document as T;
         }
 
         /// <summary>The page of the group bar's item, as the item's click hands its tag to the plug-in.</summary>
-        private static T FromGroupBar<T>(MPXProPlugin plugin, int item, string name) where T : class
+        internal static T FromGroupBar<T>(MPXProPlugin plugin, int item, string name) where T : class
         {
             typeof(MPXProPlugin).GetMethod("GroupBarManagerItem", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(plugin, new object[] { item });
             return Document<T>(name);
         }
 
-        private static T Find<T>(Control parent, string name) where T : Control
+        internal static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true).Single();
         }
@@ -303,19 +303,19 @@ namespace Tests.Starter.MPXPro
             return value;
         }
 
-        private static void Click(Control control)
+        internal static void Click(Control control)
         {
             typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { System.EventArgs.Empty });
             Application.DoEvents();
         }
 
-        private static void Invoke(Control control, string handler, object sender)
+        internal static void Invoke(Control control, string handler, object sender)
         {
             control.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new[] { sender, System.EventArgs.Empty });
             Application.DoEvents();
         }
 
-        private static System.Collections.Generic.IEnumerable<Control> All(Control parent)
+        internal static System.Collections.Generic.IEnumerable<Control> All(Control parent)
         {
             foreach (Control child in parent.Controls)
             {
