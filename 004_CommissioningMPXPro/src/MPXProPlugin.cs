@@ -1878,9 +1878,8 @@ namespace CommissioningMPXPro
                     #region Set current file2cf
                     // Allows opening a file with a different geometry
                     Config.ConfigStore.File2CFPath = f2cf;
-                    // The 2CD path is derived by replacing the extension in the lower-cased path,
-                    // so the stored path ends up lower case.
-                    Config.ConfigStore.File2CDPath = f2cf.ToLower().Replace(".2cf", ".2cd");
+                    // The 2CD beside the 2CF, by its extension.
+                    Config.ConfigStore.File2CDPath = Path.ChangeExtension(f2cf, ".2cd");
                     // Packet size and checksum positions must match the newly selected 2CF before
                     // the file is read.
                     SetPacketSize(Config.ConfigStore.File2CF, Config.Store.DataOption.Model);
@@ -3117,7 +3116,7 @@ namespace CommissioningMPXPro
                         // Questa riga riesegue il default dei valori remoti solo se il file caricato
                         // è ancora quello di defualt, in caso contrario non fa nulla..
                         Config.ConfigStore.File2CFPath = fwManager.Get2CF(version, device);
-                        Config.ConfigStore.File2CDPath = Config.ConfigStore.File2CFPath.ToLower().Replace(".2cf", ".2cd");
+                        Config.ConfigStore.File2CDPath = Path.ChangeExtension(Config.ConfigStore.File2CFPath, ".2cd");
                         // The access level is captured before the reload and set back afterwards,
                         // so the user stays at the same level.
                         int currAl = varManager.AccessLevel;

@@ -98,6 +98,93 @@ namespace Tests.Starter.MPXPro
             }
         }
 
+        [Fact]
+        public void C_ACustomModelZipBringsItsModelAndFirmwareWhichThePropertyGridSwitchesTo()
+        {
+            MPXProPlugin plugin = MPXProJobTests.Plugin();
+            using (User user = new User())
+            {
+                // The zip: a model of release 2.6 and the 2CF, 2CD and 2CT of firmware 2.6.
+                string folder = Path.Combine(temp, "zip");
+                Directory.CreateDirectory(folder);
+                File.WriteAllText(Path.Combine(folder, "MX30M_R26.txt"),
+                    File.ReadAllText(Path.Combine(plugin.LocalPath, "TXT", "TXT_32", "MX30M_R25.txt")).Replace("fw=25", "fw=26"));
+                foreach (string ext in new[] { ".2cf", ".2cd", ".2ct" })
+                    File.WriteAllText(Path.Combine(folder, "mpxpro_26_150" + ext),
+                        File.ReadAllText(Path.Combine(plugin.LocalPath, "2CF", "mpxpro_25_150" + ext)).Replace("FWVer=\"25\"", "FWVer=\"26\""));
+                string zip = Path.Combine(temp, "custom.zip");
+                Assert.True(new ObvaZo.CommonLibraries.ZipLibraryWrapper.ZipLibraryWrapper().Zip(zip, folder, Directory.GetFiles(folder).Select(Path.GetFileName).ToArray()));
+
+                WithFile(zip, ".ID_MAIN_OPEN_CUSTOM_MODEL");
+                Assert.Empty(user.Messages);
+                Assert.True(plugin.ModelsManager.IsValidModel("MX30M_R26"));
+                Assert.True(File.Exists(Path.Combine(plugin.LocalPath, "2CF", "mpxpro_26_150.2cd")));
+
+                // The firmware switched to 2.6: its 2CF and 2CD, the banks' firmware variables.
+                PropertyGrid grid = (PropertyGrid)((GUIEngine.WorkBench.ControlContainer.ClControlItem)WorkBench.ControlContainer.Search(StartedProgram.MPXPro + ".PropertyConnection")).Control;
+                try
+                {
+                    ChangeProperty(grid, "Firmware", "2.6 (150)");
+                    Assert.EndsWith("mpxpro_26_150.2cf", Config.ConfigStore.File2CFPath);
+                    Assert.EndsWith("mpxpro_26_150.2cd", Config.ConfigStore.File2CDPath);
+                    Assert.Equal(6, Config.ConfigStore.Banks[0].GetVardata(Config.ConfigStore.FwLoVarName).WValue);
+                    Assert.True(Config.ConfigStore.UserChangedFW);
+                }
+                finally
+                {
+                    ChangeProperty(grid, "Firmware", "2.5 (150)");
+                }
+                Assert.EndsWith("mpxpro_25_150.2cd", Config.ConfigStore.File2CDPath);
+            }
+        }
+
+        /// <summary>The release 2.6 model that C imported, loaded on the Setup device page.</summary>
+        [Fact]
+        public void D_AModelFileOfAnotherFirmwareSwitchesToThatFirmwaresFilesOnceTheUserAgrees()
+        {
+            MPXProPlugin plugin = MPXProJobTests.Plugin();
+            using (User user = new User())
+            {
+                Commissioning();
+                user.Messages.Clear();
+                try
+                {
+                    WithFile(plugin.ModelsManager.GetTxtFile("MX30M_R26"), ".ID_MAIN_LOADTXT");
+                    Assert.Equal(new[] { "Continue?", "Load txt Ok" }, user.Messages);
+                    Assert.EndsWith("mpxpro_26_150.2cf", Config.ConfigStore.File2CFPath);
+                    Assert.EndsWith("mpxpro_26_150.2cd", Config.ConfigStore.File2CDPath);
+                    Assert.True(Config.ConfigStore.UserChangedFW);
+                }
+                finally
+                {
+                    WithFile(Path.Combine(plugin.LocalPath, "TXT", "TXT_32", "MX30M_R25.txt"), ".ID_MAIN_LOADTXT");
+                }
+                Assert.EndsWith("mpxpro_25_150.2cd", Config.ConfigStore.File2CDPath);
+            }
+        }
+
+        /// <summary>The grid's entry edited as the user would: its value set, then the grid's change raised.</summary>
+        internal static void ChangeProperty(PropertyGrid grid, string label, string value)
+        {
+            GridItem root = grid.SelectedGridItem;
+            while (root.Parent != null)
+                root = root.Parent;
+            GridItem item = Items(root).First(i => i.Label == label);
+            object old = item.Value;
+            item.PropertyDescriptor.SetValue(grid.SelectedObject, item.PropertyDescriptor.Converter.ConvertFromString(value));
+            typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(grid, new object[] { new PropertyValueChangedEventArgs(item, old) });
+            Application.DoEvents();
+        }
+
+        private static IEnumerable<GridItem> Items(GridItem item)
+        {
+            yield return item;
+            foreach (GridItem child in item.GridItems)
+                foreach (GridItem i in Items(child))
+                    yield return i;
+        }
+
         /// <summary>The Setup device page (the menu's Commissioning), its questions answered yes.</summary>
         private static CommissioningMPXPro.Commissioning.CommissioningDocument Commissioning()
         {
