@@ -163,6 +163,109 @@ namespace Tests.Starter.MPXPro
             }
         }
 
+        [Fact]
+        public void E_FormatKeyWritesTheModelPickedToTheKey()
+        {
+            MPXProPlugin plugin = MPXProJobTests.Plugin();
+            using (User user = new User())
+            {
+                Config.ConfigStore.CommunicationPortKey = "COM2";
+                IDriver.IDriver driver = plugin.Driver;
+                OnKey(driver, () => Assert.Equal(0, driver.Set_VariableEx(4096, 16, 0, 16, true, 0)));
+                EventHandler pick = delegate
+                {
+                    CommissioningMPXPro.Commissioning.ModelSelectionForm form = Application.OpenForms.OfType<CommissioningMPXPro.Commissioning.ModelSelectionForm>().FirstOrDefault(f => f.Visible);
+                    if (form == null || form.DialogResult != DialogResult.None)
+                        return;
+                    Find<ComboBox>(form, "cbxCode").Text = "MX30M_R25";
+                    Find<Button>(form, "btnOk").PerformClick();
+                };
+                Application.Idle += pick;
+                try
+                {
+                    StartedProgram.MenuItem(StartedProgram.MPXPro + ".ID_MAIN_FORMAT_KEY").PerformClick();
+                }
+                finally
+                {
+                    Application.Idle -= pick;
+                }
+
+                Assert.Equal(new[] { "Init OK" }, user.Messages);
+                uint st = 0;
+                OnKey(driver, () => Assert.Equal(0, driver.Get_VariableEx(4096, 16, 0, 16, true, out st)));
+                Assert.Equal(40u, st);
+            }
+        }
+
+        /// <summary>The key (protocol 4, source 1) on its port, its first set.</summary>
+        private static void OnKey(IDriver.IDriver driver, Action action)
+        {
+            Assert.Equal(0, driver.Set_Communication_Protocol(4));
+            Assert.Equal(0, driver.SetSourceType(1));
+            Assert.Equal(0, driver.Connect_Device("COM2", "", 0, 0, 0, 0, 0));
+            Assert.Equal(0, driver.Set_Current_ConfigSet(0));
+            action();
+            driver.Flush_Variables();
+            driver.Disconnect_Device(0, false);
+        }
+
+        [Fact]
+        public void F_AdvancedWritingIsEnabledAndDisabledAgain()
+        {
+            MPXProJobTests.Plugin();
+            foreach (bool enable in new[] { true, false })
+            {
+                EventHandler answer = delegate
+                {
+                    AdvancedWriting form = Application.OpenForms.OfType<AdvancedWriting>().FirstOrDefault(f => f.Visible);
+                    if (form == null)
+                        return;
+                    Assert.Equal(!enable, Find<CheckBox>(form, "chkEnable").Checked);
+                    Find<CheckBox>(form, "chkEnable").Checked = enable;
+                    Find<Button>(form, "btnConfirm").PerformClick();
+                };
+                Application.Idle += answer;
+                try
+                {
+                    StartedProgram.MenuItem(StartedProgram.MPXPro + ".ID_MAIN_ENABLE_ADV_UPLOAD").PerformClick();
+                }
+                finally
+                {
+                    Application.Idle -= answer;
+                }
+                Assert.Equal(enable, Config.ConfigStore.EnabledCompleteWriting);
+            }
+        }
+
+        [Fact]
+        public void G_HelpShowsThePluginsHelpPage()
+        {
+            MPXProPlugin plugin = MPXProJobTests.Plugin();
+            StartedProgram.MenuItem(StartedProgram.MPXPro + ".ID_MAIN_GUIDAINLINEA").PerformClick();
+            CommissioningCommon.HelpContainingForm help = Application.OpenForms.OfType<CommissioningCommon.HelpContainingForm>().Single();
+            help.Close();
+            // The page asked for (Mono's browser, with no engine here, shows none): the plug-in's own.
+            string page = ((CommissioningCommon.Help)typeof(MPXProPlugin).GetField("help", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(plugin)).GetDefaultPage();
+            Assert.Equal(Path.Combine(plugin.LocalPath, "en", "CommissioningMPXPro.htm"), page);
+            Assert.True(File.Exists(page));
+
+            // The toolbar's help: F1 on the page shows it.
+            ToolButton(".ID_TB_HELP").PerformClick();
+            typeof(Control).GetMethod("OnHelpRequested", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(Document<Control>("Home"), new object[] { new HelpEventArgs(System.Drawing.Point.Empty) });
+            help = Application.OpenForms.OfType<CommissioningCommon.HelpContainingForm>().Single();
+            help.Close();
+        }
+
+        [Fact]
+        public void H_TheLogFileIsChosen()
+        {
+            MPXProJobTests.Plugin();
+            string log = Path.Combine(temp, "mpx.log.txt");
+            WithFile(log, ".ID_CHANGE_LOG_FILENAME");
+            Assert.Equal(log, Config.ConfigStore.LogFilename);
+        }
+
         /// <summary>The grid's entry edited as the user would: its value set, then the grid's change raised.</summary>
         internal static void ChangeProperty(PropertyGrid grid, string label, string value)
         {
@@ -191,6 +294,13 @@ namespace Tests.Starter.MPXPro
             StartedProgram.MenuItem(StartedProgram.MPXPro + ".ID_MOD_COMMISSIONING").PerformClick();
             Application.DoEvents();
             return Document<CommissioningMPXPro.Commissioning.CommissioningDocument>("Commissioning");
+        }
+
+        /// <summary>The plug-in's toolbar button.</summary>
+        private static ToolStripItem ToolButton(string command)
+        {
+            return All(StartedProgram.Host.MainForm).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>())
+                .Single(i => i.Name == StartedProgram.MPXPro + command);
         }
 
         private static Control Home()
