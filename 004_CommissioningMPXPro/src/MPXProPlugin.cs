@@ -3269,8 +3269,8 @@ namespace CommissioningMPXPro
                             if (address < 0 || address > 200)
                             {
                                 MessageBox.Show(
-                                    T.Get("PLUGIN.NOVALIDADDRESS", "Address must be a number between 0 and 200."),
-                                    T.Get("PLUGIN.INVALIDADDRESS", "Invalid Address"),
+                                    T.Get("%PLUGIN.NOVALIDADDRESS%", "Address must be a number between 0 and 200."),
+                                    T.Get("%PLUGIN.INVALIDADDRESS%", "Invalid Address"),
                                     MessageBoxButtons.OK,
                                     MessageBoxIcon.Error);
                                 propertyGrid.SetPropertyValue(propertyName, Config.ConfigStore.CommunicationAddress);

@@ -266,6 +266,63 @@ namespace Tests.Starter.MPXPro
             Assert.Equal(log, Config.ConfigStore.LogFilename);
         }
 
+        [Fact]
+        public void J_ThePropertyGridWarnsOfAddress0RefusesOneOutOfRangeAndFindsTheKeysPortWithTheWizard()
+        {
+            MPXProJobTests.Plugin();
+            PropertyGrid grid = (PropertyGrid)((GUIEngine.WorkBench.ControlContainer.ClControlItem)WorkBench.ControlContainer.Search(StartedProgram.MPXPro + ".PropertyConnection")).Control;
+            int address = Config.ConfigStore.CommunicationAddress;
+            Func<string[]> ports = ComPortUtility.COM_Port_Utility.PortNames;
+            try
+            {
+                using (User user = new User())
+                {
+                    // 0 (broadcast) taken once the user agrees; 300 refused.
+                    ChangeProperty(grid, "Address", "0");
+                    Assert.Equal(0, Config.ConfigStore.CommunicationAddress);
+                    ChangeProperty(grid, "Address", "300");
+                    Assert.Equal(0, Config.ConfigStore.CommunicationAddress);
+                    Assert.Equal(new[] { "Warning. Broadcast/Invalid adddress!", "Invalid Address" }, user.Messages);
+                }
+
+                // The port's Wizard entry: the key unplugged, then plugged in, brings its port.
+                string[] present = { "COM1" };
+                ComPortUtility.COM_Port_Utility.PortNames = () => present;
+                int next = 0;
+                EventHandler wizard = delegate
+                {
+                    Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Namespace == "EggsWizard");
+                    if (form == null)
+                        return;
+                    if (form.Controls["btnFinish"].Enabled)
+                        ((Button)form.Controls["btnFinish"]).PerformClick();
+                    else
+                    {
+                        if (++next == 3)
+                            present = new[] { "COM1", "COM7" };
+                        ((Button)form.Controls["btnNext"]).PerformClick();
+                    }
+                };
+                Application.Idle += wizard;
+                try
+                {
+                    ChangeProperty(grid, "Port Rs485", MPXProPlugin.WIZARD);
+                }
+                finally
+                {
+                    Application.Idle -= wizard;
+                }
+                Assert.Equal("COM7", Config.ConfigStore.CommunicationPortRS485);
+                Assert.Equal("COM7", Items(grid.SelectedGridItem.Parent.Parent).First(i => i.Label == "Port Rs485").Value.ToString());
+            }
+            finally
+            {
+                ComPortUtility.COM_Port_Utility.PortNames = ports;
+                Config.ConfigStore.CommunicationAddress = address;
+                Config.ConfigStore.CommunicationPortRS485 = "COM1";
+            }
+        }
+
         /// <summary>The grid's entry edited as the user would: its value set, then the grid's change raised.</summary>
         internal static void ChangeProperty(PropertyGrid grid, string label, string value)
         {
