@@ -323,6 +323,43 @@ namespace Tests.Starter.MPXPro
             }
         }
 
+        [Fact]
+        public void K_TheCategoriesBarFiltersTheGridAndHidesAndShowsACategory()
+        {
+            MPXProPlugin plugin = MPXProJobTests.Plugin();
+            using (User user = new User())
+            {
+                CommissioningMPXPro.Commissioning.CommissioningDocument page = Commissioning();
+                ToolStrip bar = Find<ToolStrip>(page, "tsCategories");
+                Func<GUIEngine.WorkBench.ControlContainer.ListTable.Models.Table> table = () =>
+                    All(Find<TabControl>(page, "tabPages").SelectedTab).OfType<GUIEngine.WorkBench.ControlContainer.ListTable.Models.Table>().Single();
+                Func<string[]> shown = () => table().TableModel.Rows.Cast<GUIEngine.WorkBench.ControlContainer.ListTable.Models.Row>()
+                    .Select(r => r.Cells[table().GetInternalIndex(0)].Text).OrderBy(n => n).ToArray();
+
+                // Control: its variables only; then All.
+                bar.Items["Control"].PerformClick();
+                string[] control = plugin.VarManager.GetFiltered().OrderBy(n => n).ToArray();
+                Assert.Contains("ST", control);
+                Assert.True(control.All(n => plugin.VarManager.GetCategories()["Control"].Variables.Contains(n)));
+                Assert.True(StartedProgram.PumpUntil(() => shown().SequenceEqual(control)));
+                bar.Items[1].PerformClick();
+                Assert.True(StartedProgram.PumpUntil(() => shown().Length > control.Length));
+
+                // Hidden from the bar's menu (a right click on it), then shown again from the menu's Unhide.
+                typeof(ToolStripItem).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(bar.Items["Control"], new object[] { new MouseEventArgs(MouseButtons.Right, 1, 1, 1, 0) });
+                // The menu's Hide clicked (Mono's PerformClick on a menu item does not tell the menu).
+                typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(bar.ContextMenuStrip, new object[] { new ToolStripItemClickedEventArgs(bar.ContextMenuStrip.Items[0]) });
+                Assert.True(plugin.VarManager.GetCategories()["Control"].Hide);
+                Assert.False(Find<ToolStrip>(page, "tsCategories").Items["Control"].Available);
+                ToolStripMenuItem unhide = (ToolStripMenuItem)Find<ToolStrip>(page, "tsCategories").ContextMenuStrip.Items[1];
+                unhide.DropDownItems.Cast<ToolStripItem>().Single(i => (string)i.Tag == "Control").PerformClick();
+                Assert.False(plugin.VarManager.GetCategories()["Control"].Hide);
+                Assert.True(Find<ToolStrip>(page, "tsCategories").Items["Control"].Available);
+            }
+        }
+
         /// <summary>The grid's entry edited as the user would: its value set, then the grid's change raised.</summary>
         internal static void ChangeProperty(PropertyGrid grid, string label, string value)
         {
@@ -348,9 +385,14 @@ namespace Tests.Starter.MPXPro
         /// <summary>The Setup device page (the menu's Commissioning), its questions answered yes.</summary>
         private static CommissioningMPXPro.Commissioning.CommissioningDocument Commissioning()
         {
+            // From the model template, the page needs a model picked.
+            if (Config.ConfigStore.DataSource == Config.Store.DataOption.Model && Config.ConfigStore.ModelName == "")
+                Find<ComboBox>(Home(), "cbxCode").Text = "MX30M_R25";
             StartedProgram.MenuItem(StartedProgram.MPXPro + ".ID_MOD_COMMISSIONING").PerformClick();
-            Application.DoEvents();
-            return Document<CommissioningMPXPro.Commissioning.CommissioningDocument>("Commissioning");
+            CommissioningMPXPro.Commissioning.CommissioningDocument page = Document<CommissioningMPXPro.Commissioning.CommissioningDocument>("Commissioning");
+            // Its delayed start (a timer) done: the categories bar filled.
+            Assert.True(StartedProgram.PumpUntil(() => Find<ToolStrip>(page, "tsCategories").Items.Count > 1));
+            return page;
         }
 
         /// <summary>The plug-in's toolbar button.</summary>
