@@ -360,6 +360,51 @@ namespace Tests.Starter.MPXPro
             }
         }
 
+        [Fact]
+        public void L_TheGridsMenuAppliesASetupCopiesABankAndAppliesTheDefaults()
+        {
+            MPXProPlugin plugin = MPXProJobTests.Plugin();
+            using (User user = new User())
+            {
+                CommissioningMPXPro.Commissioning.CommissioningDocument page = Commissioning();
+                if (Config.ConfigStore.Banks.Count < 2)
+                    Invoke(page, "addBank_Click", new ToolStripMenuItem());
+                Find<TabControl>(page, "tabPages").SelectedIndex = 0;
+                Application.DoEvents();
+                CommissioningMPXPro.Commissioning.VarListCommissioningControl grid = All(Find<TabControl>(page, "tabPages").SelectedTab)
+                    .OfType<CommissioningMPXPro.Commissioning.VarListCommissioningControl>().Single();
+                CommissioningCommon.VariableData st = plugin.VarManager.GetVarData("ST");
+                Func<string, ToolStripMenuItem> menu = path =>
+                {
+                    ToolStripItemCollection items = ((ContextMenuStrip)typeof(CommissioningMPXPro.Commissioning.VarListCommissioningControl)
+                        .GetMethod("ShowMenu", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, null)).Items;
+                    ToolStripMenuItem item = null;
+                    foreach (string text in path.Split('/'))
+                    {
+                        item = items.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
+                        items = item.DropDownItems;
+                    }
+                    return item;
+                };
+
+                // The 2CD's setup Night: ST 2.0.
+                menu("Apply Setup/Night").PerformClick();
+                Assert.Equal(20, st.WriteValue);
+
+                // Bank 1's ST copied into bank 0.
+                Config.ConfigStore.Banks[1].GetVardata("ST").WValue = 55;
+                menu("Copy from Bank/Bank 1").PerformClick();
+                Assert.Equal(55, st.WriteValue);
+                Assert.Equal(55, Config.ConfigStore.Banks[0].GetVardata("ST").WValue);
+
+                // The defaults (the model as source: the 2CF's).
+                Assert.Equal(Config.Store.DataOption.Model, Config.ConfigStore.DataSource);
+                menu("Apply default values/To all parameters").PerformClick();
+                Assert.Equal((int)st.Default, st.WriteValue);
+                Assert.Empty(user.Messages);
+            }
+        }
+
         /// <summary>The grid's entry edited as the user would: its value set, then the grid's change raised.</summary>
         internal static void ChangeProperty(PropertyGrid grid, string label, string value)
         {
