@@ -405,6 +405,88 @@ namespace Tests.Starter.MPXPro
             }
         }
 
+        [Fact]
+        public void I_A2CFOpenedFromTheMenuBringsItsOwn2CDAndThe2CFFolderIsSet()
+        {
+            MPXProPlugin plugin = MPXProJobTests.Plugin();
+            using (User user = new User())
+            {
+                string shipped = Config.ConfigStore.File2CFPath;
+                // Another 2CF: the user logs in again at the level Home shows (the sample's passwords).
+                string level = Find<ComboBox>(Home(), "cbxAccessLevel").Text;
+                EventHandler login = delegate
+                {
+                    CommissioningCommon.SimpleTextEditor form = Application.OpenForms.OfType<CommissioningCommon.SimpleTextEditor>().FirstOrDefault(f => f.Visible);
+                    if (form == null)
+                        return;
+                    Find<TextBox>(form, "txtName").Text = new Dictionary<string, string> { { "Manufacturer", "1111" }, { "Service", "2222" }, { "User", "3333" } }[level];
+                    Find<Button>(form, "btnOk").PerformClick();
+                };
+                Application.Idle += login;
+                foreach (string ext in new[] { ".2cf", ".2cd", ".2ct" })
+                    File.WriteAllText(Path.Combine(temp, "Site" + ext), File.ReadAllText(Path.ChangeExtension(shipped, ext)).Replace("Name=\"Night\"", "Name=\"Site night\""));
+                try
+                {
+                    WithFile(Path.Combine(temp, "Site.2cf"), ".ID_MAIN_OPEN_2CF");
+                    Assert.Equal(Path.Combine(temp, "Site.2cf"), Config.ConfigStore.File2CFPath);
+                    Assert.Equal(Path.Combine(temp, "Site.2cd"), Config.ConfigStore.File2CDPath);
+                    Assert.Empty(user.Messages);
+                }
+                finally
+                {
+                    WithFile(shipped, ".ID_MAIN_OPEN_2CF");
+                    Application.Idle -= login;
+                }
+                Assert.Equal(shipped, Config.ConfigStore.File2CFPath);
+
+                // The folder picked in the folder dialog.
+                string library = Path.Combine(temp, "library");
+                Directory.CreateDirectory(library);
+                string failure = null;
+                EventHandler pick = delegate
+                {
+                    Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Text == "Browse For Folder");
+                    if (form == null)
+                        return;
+                    try
+                    {
+                        // Mono's dialog opens at My Computer: the user walks down to the folder.
+                        TreeView folders = All(form).OfType<TreeView>().Single();
+                        if (folders.Nodes.Count == 0)
+                            return;
+                        TreeNode node = folders.Nodes[0];
+                        node.Expand();
+                        node = node.Nodes.Cast<TreeNode>().First(n => n.Text.StartsWith("HDD"));
+                        foreach (string folder in library.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+                        {
+                            node.Expand();
+                            node = node.Nodes.Cast<TreeNode>().Single(n => n.Text == folder);
+                        }
+                        folders.SelectedNode = node;
+                    }
+                    catch (Exception e)
+                    {
+                        // A tree other than Mono's (or no such folder): cancelled, the failure kept.
+                        failure = e.Message;
+                        All(form).OfType<Button>().Single(b => b.Text == "Cancel").PerformClick();
+                        return;
+                    }
+                    All(form).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+                };
+                Application.Idle += pick;
+                try
+                {
+                    StartedProgram.MenuItem(StartedProgram.MPXPro + ".ID_MAIN_SET_2CF_DIR").PerformClick();
+                }
+                finally
+                {
+                    Application.Idle -= pick;
+                }
+                Assert.Null(failure);
+                Assert.Equal(library, Config.ConfigStore.File2CFDefaultDir);
+            }
+        }
+
         /// <summary>The grid's entry edited as the user would: its value set, then the grid's change raised.</summary>
         internal static void ChangeProperty(PropertyGrid grid, string label, string value)
         {
