@@ -487,6 +487,69 @@ namespace Tests.Starter.MPXPro
             }
         }
 
+        /// <summary>
+        /// The welcome screen the Home page shows once the main window is first shown (the program's
+        /// start answered New): here the user opens a workspace from it.
+        /// </summary>
+        [Fact]
+        public void M_TheWelcomeScreensOpenLoadsTheWorkspaceChosen()
+        {
+            MPXProPlugin plugin = MPXProJobTests.Plugin();
+            using (User user = new User())
+            {
+                string workspace = Path.Combine(temp, "welcome.2cw");
+                Config.ConfigStore.File2CWPath = "";
+                if (Config.ConfigStore.ModelName == "")
+                    Find<ComboBox>(Home(), "cbxCode").Text = "MX30M_R25";
+                Setup mine = new Setup("Welcome");
+                mine.AddVariable(new VarArray.Variable("RD", 25, CommissioningCommon.VariableData.VisibilityOption.Writeable,
+                    CommissioningCommon.VariableData.UploadabilityOption.Allowed, CommissioningCommon.VariableData.FirstStartupOption.None));
+                Config.ConfigStore.Setups["Welcome"] = mine;
+                WithFile(workspace, ".ID_MAIN_SAVEAS");
+                Config.ConfigStore.Setups.Remove("Welcome");
+
+                HashSet<Form> welcomed = new HashSet<Form>();
+                EventHandler open = delegate
+                {
+                    CommissioningCommon.WelcomeScreen welcome = Application.OpenForms.OfType<CommissioningCommon.WelcomeScreen>().FirstOrDefault(f => f.Visible);
+                    if (welcome != null && welcomed.Add(welcome))
+                        Find<Button>(welcome, "btnOpen").PerformClick();
+                };
+                Application.Idle += open;
+                try
+                {
+                    EventHandler answer = delegate { };
+                    HashSet<Form> seen = new HashSet<Form>();
+                    answer = delegate
+                    {
+                        Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Text == "Open 2CW (Workspace) file" && seen.Add(f));
+                        if (dialog == null)
+                            return;
+                        All(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown && c.GetType() == typeof(ComboBox)).Text = workspace;
+                        All(dialog).OfType<Button>().First(b => b.Text == "Open").PerformClick();
+                    };
+                    Application.Idle += answer;
+                    try
+                    {
+                        typeof(CommissioningMPXPro.HomePage.HomePageDocument).GetMethod("HomePageDocument_Shown", BindingFlags.NonPublic | BindingFlags.Instance)
+                            .Invoke(Home(), new object[] { StartedProgram.Host.MainForm, EventArgs.Empty });
+                    }
+                    finally
+                    {
+                        Application.Idle -= answer;
+                    }
+                }
+                finally
+                {
+                    Application.Idle -= open;
+                }
+
+                Assert.Equal(workspace, Config.ConfigStore.File2CWPath);
+                Assert.Equal(25, Config.ConfigStore.Setups["Welcome"].GetVardata("RD").WValue);
+                Config.ConfigStore.Setups.Remove("Welcome");
+            }
+        }
+
         /// <summary>The grid's entry edited as the user would: its value set, then the grid's change raised.</summary>
         internal static void ChangeProperty(PropertyGrid grid, string label, string value)
         {
