@@ -1249,8 +1249,7 @@ namespace MpxProUploadFW
         }
 
         /// <summary>
-        /// If the port or device cannot be opened, this still returns true without reading
-        /// anything. The values then stored are whatever varManager holds after Init.
+        /// False when the port or device cannot be opened: nothing was read to be saved.
         /// </summary>
         private bool ReadingFromDevice(int address, string prefix)
         {
@@ -1378,10 +1377,11 @@ namespace MpxProUploadFW
                     }
 
                     driver.Disconnect_Device((uint)address, false);
+                    return true;
                 }
             }
 
-            return true;
+            return false;
         }
 
         /// <summary>

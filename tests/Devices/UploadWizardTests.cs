@@ -342,6 +342,56 @@ namespace Tests.Devices
             Assert.False(((StepControl)Step).Logic.Devices[highest].userSelected);
         }
 
+        /// <summary>
+        /// Node 2 (2.5, hardware 150) and a file of 2.6 that upgrades only 2.4: its parameters are
+        /// to be saved first (with the 2CFs of 2.5 and 2.6 in the folder, through the plug-in's
+        /// VarManager), but the controller stand-in answers at address 1 only.
+        /// </summary>
+        [Fact]
+        public void NodeWhoseParametersCannotBeReadIsNotUpdated()
+        {
+            Dictionary<int, int> bus = Bus();
+            Assert.Equal(205, bus[2]);
+            string shipped = Path.Combine(Path.GetDirectoryName(new Uri(typeof(UploadFWControl).Assembly.CodeBase).LocalPath), "CommissioningMPXPro", "2CF");
+            string folder = Path.Combine(temp, "2CF");
+            Directory.CreateDirectory(folder);
+            foreach (string ext in new[] { ".2cf", ".2cd", ".2ct" })
+            {
+                string sample = File.ReadAllText(Path.Combine(shipped, "mpxpro_25_150" + ext));
+                File.WriteAllText(Path.Combine(folder, "mpxpro_25_150" + ext), sample);
+                File.WriteAllText(Path.Combine(folder, "mpxpro_26_150" + ext), sample.Replace("FWVer=\"25\"", "FWVer=\"26\""));
+            }
+            var f2cf = new File2CFHelper.HighLevel.File2CF();
+            var f2cd = new File2CFHelper.HighLevel.File2CD();
+            var f2ct = new File2CFHelper.HighLevel.File2CT();
+            Assert.True(f2cf.Load(Path.Combine(folder, "mpxpro_25_150.2cf")) && f2cd.Load(Path.Combine(folder, "mpxpro_25_150.2cd")) && f2ct.Load(Path.Combine(folder, "mpxpro_25_150.2ct")));
+            DriverMPXPro.Driver driver = new DriverMPXPro.Driver();
+            wizard.Start("COM3", "COM4", new CommissioningMPXPro.VarManager(f2cf, f2cd, f2ct, "en", driver), driver, folder);
+            Application.DoEvents();
+
+            Scan(Firmware(206, "hw=150,MPXPRO full\n", new[] { 204 }));
+            Next();
+            Assert.Equal("No", List.Items.Cast<ListViewItem>().First(i => i.Text == "002").SubItems[3].Text);
+            Check("002");
+            Next();
+            string message = null;
+            Answer(f => f.Controls.OfType<Button>().Any(b => b.Text.Replace("&", "") == "Yes"), dialog =>
+            {
+                Button(dialog, "Yes").PerformClick();
+                Answer(f => f.Controls.OfType<Button>().Any(b => b.Text == "OK"), failed =>
+                {
+                    message = failed.Text;
+                    Button(failed, "OK").PerformClick();
+                });
+            });
+            Find<Button>("btnStartUpload").PerformClick();
+            WaitFor(() => message != null, "the upload to stop");
+
+            Assert.Equal("Save Pars Failed", message);
+            Assert.Equal(205, Bus()[2]);
+            Assert.False(File.Exists(Path.Combine(temp, "PRIBERO", "temp", "MpxPro", "2.tmp")));
+        }
+
         [Fact]
         public void NodeOfOtherHardwareIsNotCompatibleAndWarnedAbout()
         {
