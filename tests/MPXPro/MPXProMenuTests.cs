@@ -277,7 +277,9 @@ namespace Tests.Starter.MPXPro
             {
                 using (User user = new User())
                 {
-                    // 0 (broadcast) taken once the user agrees; 300 refused.
+                    // From 1: 0 (broadcast) taken once the user agrees; 300 refused.
+                    ChangeProperty(grid, "Address", "1");
+                    Assert.Equal(1, Config.ConfigStore.CommunicationAddress);
                     ChangeProperty(grid, "Address", "0");
                     Assert.Equal(0, Config.ConfigStore.CommunicationAddress);
                     ChangeProperty(grid, "Address", "300");
@@ -499,13 +501,15 @@ namespace Tests.Starter.MPXPro
             {
                 string workspace = Path.Combine(temp, "welcome.2cw");
                 Config.ConfigStore.File2CWPath = "";
-                if (Config.ConfigStore.ModelName == "")
-                    Find<ComboBox>(Home(), "cbxCode").Text = "MX30M_R25";
+                // The model picked (saving needs it, not changed since).
+                Find<ComboBox>(Home(), "cbxCode").Text = "";
+                Find<ComboBox>(Home(), "cbxCode").Text = "MX30M_R25";
                 Setup mine = new Setup("Welcome");
                 mine.AddVariable(new VarArray.Variable("RD", 25, CommissioningCommon.VariableData.VisibilityOption.Writeable,
                     CommissioningCommon.VariableData.UploadabilityOption.Allowed, CommissioningCommon.VariableData.FirstStartupOption.None));
                 Config.ConfigStore.Setups["Welcome"] = mine;
                 WithFile(workspace, ".ID_MAIN_SAVEAS");
+                Assert.True(File.Exists(workspace), string.Join("|", user.Messages));
                 Config.ConfigStore.Setups.Remove("Welcome");
 
                 HashSet<Form> welcomed = new HashSet<Form>();
@@ -522,9 +526,14 @@ namespace Tests.Starter.MPXPro
                     HashSet<Form> seen = new HashSet<Form>();
                     answer = delegate
                     {
-                        Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Text == "Open 2CW (Workspace) file" && seen.Add(f));
+                        Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Text == "Open 2CW (Workspace) file");
                         if (dialog == null)
                             return;
+                        if (!seen.Add(dialog))
+                        {
+                            All(dialog).OfType<Button>().First(b => b.Text == "Cancel").PerformClick();
+                            return;
+                        }
                         All(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown && c.GetType() == typeof(ComboBox)).Text = workspace;
                         All(dialog).OfType<Button>().First(b => b.Text == "Open").PerformClick();
                     };
@@ -601,16 +610,19 @@ namespace Tests.Starter.MPXPro
         /// <summary>The menu command; the file dialog it opens is answered with the path.</summary>
         internal static void WithFile(string path, string command)
         {
-            HashSet<Form> seen = new HashSet<Form>();
+            HashSet<Form> answered = new HashSet<Form>();
             EventHandler idle = delegate
             {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && seen.Add(f)).ToList())
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
                 {
                     ComboBox name = All(form).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown && c.GetType() == typeof(ComboBox));
                     Button ok = All(form).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Open" || b.Text.Replace("&", "") == "Save");
-                    if (name == null || ok == null)
+                    if (name == null || ok == null || form == StartedProgram.Host.MainForm)
+                        continue;
+                    if (!answered.Add(form))
                     {
-                        seen.Remove(form);
+                        // Still open after the answer (the file refused): cancelled, the test goes on.
+                        All(form).OfType<Button>().First(b => b.Text == "Cancel").PerformClick();
                         continue;
                     }
                     name.Text = path;
