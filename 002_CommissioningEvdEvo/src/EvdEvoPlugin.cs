@@ -1049,6 +1049,8 @@ namespace CommissioningEvdEvo
             File2CD f2cw = varManager.FillWorkspace(ConfigStore.File2CD);
             SaveCustoms(f2cw);
             f2cw.Save(filename);
+            // A new file is taken as the workspace once it exists (the path takes valid files only).
+            ConfigStore.File2CWPath = filename;
         }
 
         private Boolean IsValidWorkspace(File2CD file2cw)

@@ -1296,6 +1296,8 @@ namespace CommissioningMPXPro
             File2CD aFile2CD = varManager.FillWorkspace(Config.ConfigStore.File2CD);
             SaveCustoms(aFile2CD);
             aFile2CD.Save(filename);
+            // A new file is taken as the workspace once it exists (the path takes valid files only).
+            Config.ConfigStore.File2CWPath = filename;
         }
 
         private bool IsValidWorkspace(File2CD file2cw)

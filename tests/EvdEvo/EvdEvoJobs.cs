@@ -387,6 +387,8 @@ namespace Tests.EvdEvo
         private static Dictionary<int, int> Bus(int[] addresses)
         {
             Dictionary<int, int> fw = new Dictionary<int, int>();
+            // On the protocol the wizard uses (the bus's MPXPro nodes answer on it).
+            FWULibWrapper.Wrapper.Set_Communication_Protocol(FWULibWrapper.PROTOCOLS.SERIAL_RS485_MPXPRO);
             FWULibWrapper.Wrapper.Connect_Device("COM1");
             foreach (int address in addresses)
             {
@@ -455,15 +457,16 @@ namespace Tests.EvdEvo
 
         /// <summary>
         /// The user saves the workspace under a new name (Save workspace as...), then opens it again:
-        /// the tool's own entries it holds, as the open file reads them.
+        /// the workspace's file name once saved as, then the tool's own entries it holds, as the open file reads them.
         /// </summary>
         public string[] SaveWorkspaceAsAndOpen(string file)
         {
             WhenShown<Form>(f => AnswerFileDialog(f, file));
             MenuItem(Plugin + ".ID_MAIN_SAVEAS").PerformClick();
             Application.DoEvents();
+            string saved = System.IO.Path.GetFileName(ConfigStore.File2CWPath);
             OpenWorkspace(file);
-            return ConfigStore.File2CW.Customs.Values.Select(c => c.App + "." + c.Name + "=" + c.Value).OrderBy(c => c).ToArray();
+            return new[] { saved }.Concat(ConfigStore.File2CW.Customs.Values.Select(c => c.App + "." + c.Name + "=" + c.Value).OrderBy(c => c)).ToArray();
         }
 
         /// <summary>

@@ -205,9 +205,12 @@ namespace Tests.EvdEvo
             program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
             string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "evdevo-" + System.Guid.NewGuid().ToString("N") + ".2cw");
 
-            string[] customs = program.SaveWorkspaceAsAndOpen(file);
+            string[] job = program.SaveWorkspaceAsAndOpen(file);
 
             Assert.Equal(new string[0], program.Unexpected());
+            // The file saved as is the workspace that Save writes.
+            Assert.Equal(System.IO.Path.GetFileName(file), job[0]);
+            string[] customs = job.Skip(1).ToArray();
             Assert.Equal(new[] { "EvdEvo.AccessLevel", "EvdEvo.Autologon", "EvdEvo.ModelName" }, customs.Select(c => c.Split('=')[0]));
             Assert.Equal("EvdEvo.AccessLevel=1", customs[0]);
         }
