@@ -491,6 +491,102 @@ namespace Tests.Starter.MPXPro
             }
         }
 
+        /// <summary>
+        /// The welcome screen the Home page shows once the main window is first shown (the program's
+        /// start answered New): here the user opens a workspace from it.
+        /// </summary>
+        [Fact]
+        public void M_TheWelcomeScreensOpenLoadsTheWorkspaceChosen()
+        {
+            MPXProPlugin plugin = MPXProJobTests.Plugin();
+            using (User user = new User())
+            {
+                string workspace = Path.Combine(temp, "welcome.2cw");
+                string level = Find<ComboBox>(Home(), "cbxAccessLevel").Text;
+                Config.ConfigStore.File2CWPath = "";
+                // The model picked (saving needs it, not changed since).
+                Find<ComboBox>(Home(), "cbxCode").Text = "";
+                Find<ComboBox>(Home(), "cbxCode").Text = "MX30M_R25";
+                Setup mine = new Setup("Welcome");
+                mine.AddVariable(new VarArray.Variable("RD", 25, CommissioningCommon.VariableData.VisibilityOption.Writeable,
+                    CommissioningCommon.VariableData.UploadabilityOption.Allowed, CommissioningCommon.VariableData.FirstStartupOption.None));
+                Config.ConfigStore.Setups["Welcome"] = mine;
+                WithFile(workspace, ".ID_MAIN_SAVEAS");
+                Assert.True(File.Exists(workspace), string.Join("|", user.Messages));
+                Config.ConfigStore.Setups.Remove("Welcome");
+
+                HashSet<Form> welcomed = new HashSet<Form>();
+                EventHandler open = delegate
+                {
+                    CommissioningCommon.WelcomeScreen welcome = Application.OpenForms.OfType<CommissioningCommon.WelcomeScreen>().FirstOrDefault(f => f.Visible);
+                    if (welcome != null && welcomed.Add(welcome))
+                        Find<Button>(welcome, "btnOpen").PerformClick();
+                };
+                Application.Idle += open;
+                try
+                {
+                    EventHandler answer = delegate { };
+                    HashSet<Form> seen = new HashSet<Form>();
+                    answer = delegate
+                    {
+                        Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Text == "Open 2CW (Workspace) file");
+                        if (dialog == null)
+                            return;
+                        if (!seen.Add(dialog))
+                        {
+                            All(dialog).OfType<Button>().First(b => b.Text == "Cancel").PerformClick();
+                            return;
+                        }
+                        All(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown && c.GetType() == typeof(ComboBox)).Text = workspace;
+                        All(dialog).OfType<Button>().First(b => b.Text == "Open").PerformClick();
+                    };
+                    Application.Idle += answer;
+                    try
+                    {
+                        typeof(CommissioningMPXPro.HomePage.HomePageDocument).GetMethod("HomePageDocument_Shown", BindingFlags.NonPublic | BindingFlags.Instance)
+                            .Invoke(Home(), new object[] { StartedProgram.Host.MainForm, EventArgs.Empty });
+                    }
+                    finally
+                    {
+                        Application.Idle -= answer;
+                    }
+                }
+                finally
+                {
+                    Application.Idle -= open;
+                }
+
+                Assert.Equal(workspace, Config.ConfigStore.File2CWPath);
+                Assert.Equal(25, Config.ConfigStore.Setups["Welcome"].GetVardata("RD").WValue);
+                Config.ConfigStore.Setups.Remove("Welcome");
+
+                // The workspace opened from the welcome screen leaves the lowest level: the user picks
+                // the level the later jobs use again and types its password (the sample's).
+                EventHandler login = delegate
+                {
+                    CommissioningCommon.SimpleTextEditor form = Application.OpenForms.OfType<CommissioningCommon.SimpleTextEditor>().FirstOrDefault(f => f.Visible);
+                    if (form != null)
+                    {
+                        Find<TextBox>(form, "txtName").Text = "1111";
+                        Find<Button>(form, "btnOk").PerformClick();
+                    }
+                };
+                Application.Idle += login;
+                try
+                {
+                    ComboBox levels = Find<ComboBox>(Home(), "cbxAccessLevel");
+                    levels.Text = level;
+                    typeof(CommissioningMPXPro.HomePage.HomePageDocument).GetMethod("cbxAccessLevel_DropDownClosed", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(Home(), new object[] { levels, EventArgs.Empty });
+                }
+                finally
+                {
+                    Application.Idle -= login;
+                }
+                Assert.Equal(level, Find<ComboBox>(Home(), "cbxAccessLevel").Text);
+            }
+        }
+
         /// <summary>The grid's entry edited as the user would: its value set, then the grid's change raised.</summary>
         internal static void ChangeProperty(PropertyGrid grid, string label, string value)
         {
