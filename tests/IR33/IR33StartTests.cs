@@ -95,7 +95,7 @@ namespace Tests.IR33
         /// Runs the action as the user would, answering the windows it opens with the handler
         /// (true: answered); any other window is closed and its text listed.
         /// </summary>
-        private static List<string> WithDialogs(Action action, Func<Form, bool> handler)
+        internal static List<string> WithDialogs(Action action, Func<Form, bool> handler)
         {
             List<string> unexpected = new List<string>();
             HashSet<Form> seen = new HashSet<Form>();

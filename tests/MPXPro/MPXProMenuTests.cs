@@ -588,16 +588,9 @@ namespace Tests.Starter.MPXPro
         }
 
         /// <summary>The grid's entry edited as the user would: its value set, then the grid's change raised.</summary>
-        internal static void ChangeProperty(PropertyGrid grid, string label, string value)
+        private static void ChangeProperty(PropertyGrid grid, string label, string value)
         {
-            GridItem root = grid.SelectedGridItem;
-            while (root.Parent != null)
-                root = root.Parent;
-            GridItem item = Items(root).First(i => i.Label == label);
-            object old = item.Value;
-            item.PropertyDescriptor.SetValue(grid.SelectedObject, item.PropertyDescriptor.Converter.ConvertFromString(value));
-            typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(grid, new object[] { new PropertyValueChangedEventArgs(item, old) });
+            Tests.IR33.IR33Jobs.ChangeProperty(grid, label, value);
             Application.DoEvents();
         }
 

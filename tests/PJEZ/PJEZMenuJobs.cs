@@ -36,10 +36,10 @@ namespace Tests.PJEZ
             ((VarManager)Plugin.VarManager).SetVarWriteValue("ST", 77);
             string file = Temp(".hex");
 
-            Assert.Equal(new[] { "MessageBoxForm: Save txt Ok OK" }, WithDialogs(() => Menu("ID_MAIN_SAVETXT"), f => AnswerFileDialog(f, file)));
+            Assert.Equal(new[] { "MessageBoxForm: Save txt Ok OK" }, Tests.IR33.IR33Jobs.WithDialogs(() => Menu("ID_MAIN_SAVETXT"), f => AnswerFileDialog(f, file)));
             ((VarManager)Plugin.VarManager).SetVarWriteValue("ST", 1);
             Config.ConfigStore.EasyObj.SetSetupVariableW(2, "ST", 1);
-            Assert.Equal(new[] { "MessageBoxForm: Load txt Ok OK" }, WithDialogs(() => Menu("ID_MAIN_LOADTXT"), f => AnswerFileDialog(f, file)));
+            Assert.Equal(new[] { "MessageBoxForm: Load txt Ok OK" }, Tests.IR33.IR33Jobs.WithDialogs(() => Menu("ID_MAIN_LOADTXT"), f => AnswerFileDialog(f, file)));
 
             Assert.Equal(77, Plugin.VarManager.GetVarData("ST").WriteValue);
             int read, written;
@@ -55,7 +55,7 @@ namespace Tests.PJEZ
             ((VarManager)Plugin.VarManager).SetVarWriteValue("ST", 77);
             string csv = Temp(".csv");
 
-            Assert.Equal(new[] { "MessageBoxForm: Completed OK" }, WithDialogs(() => Menu("ID_MAIN_EXPORTCSV"), f => AnswerFileDialog(f, csv)));
+            Assert.Equal(new[] { "MessageBoxForm: Completed OK" }, Tests.IR33.IR33Jobs.WithDialogs(() => Menu("ID_MAIN_EXPORTCSV"), f => AnswerFileDialog(f, csv)));
 
             string sep = System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator;
             string[] lines = File.ReadAllLines(csv);
@@ -70,21 +70,21 @@ namespace Tests.PJEZ
             string workspace = Temp(".2cw");
             int level = Config.ConfigStore.UserAccessLevel;
 
-            Assert.Empty(WithDialogs(() => Menu("ID_MAIN_SAVEAS"), f => AnswerFileDialog(f, workspace)));
+            Assert.Empty(Tests.IR33.IR33Jobs.WithDialogs(() => Menu("ID_MAIN_SAVEAS"), f => AnswerFileDialog(f, workspace)));
             File2CFHelper.HighLevel.File2CD saved = new File2CFHelper.HighLevel.File2CD();
             Assert.True(saved.Load(workspace));
             Assert.Equal("PJEZS_R12", saved.Customs["PJEZ.ModelName"].Value);
 
             // Save writes the same file, without asking.
             Config.ConfigStore.Autologon = true;
-            Assert.Empty(WithDialogs(() => Menu("ID_MAIN_SAVE"), f => false));
+            Assert.Empty(Tests.IR33.IR33Jobs.WithDialogs(() => Menu("ID_MAIN_SAVE"), f => false));
             Assert.True(saved.Load(workspace));
             Assert.Equal("True", saved.Customs["PJEZ.Autologon"].Value);
 
             Config.ConfigStore.Autologon = false;
             Config.ConfigStore.ModelName = "";
             Config.ConfigStore.UserAccessLevel = 3;
-            Assert.Empty(WithDialogs(() => Menu("ID_MAIN_OPEN_WS"), f => AnswerFileDialog(f, workspace)));
+            Assert.Empty(Tests.IR33.IR33Jobs.WithDialogs(() => Menu("ID_MAIN_OPEN_WS"), f => AnswerFileDialog(f, workspace)));
             Assert.True(Config.ConfigStore.Autologon);
             Config.ConfigStore.Autologon = false;
             Assert.Equal(workspace, Config.ConfigStore.File2CWPath);
@@ -102,7 +102,7 @@ namespace Tests.PJEZ
             ((VarManager)Plugin.VarManager).SetVarWriteValue("ST", 123);
             Answer(() => Find<Button>(PJEZProgram.Host.MainForm, "btnWriteVar").PerformClick(), "Yes", "Ok");
 
-            Assert.Equal(new[] { "MessageBoxForm: Init OK OK" }, WithDialogs(() => Menu("ID_MAIN_FORMAT_KEY"), f =>
+            Assert.Equal(new[] { "MessageBoxForm: Init OK OK" }, Tests.IR33.IR33Jobs.WithDialogs(() => Menu("ID_MAIN_FORMAT_KEY"), f =>
             {
                 ModelSelectionForm models = f as ModelSelectionForm;
                 if (models == null)
@@ -120,7 +120,7 @@ namespace Tests.PJEZ
             HomeWithTheKey();
 
             string asked = null;
-            Assert.Empty(WithDialogs(() => Menu("ID_MAIN_EXIT"), f => { asked = f.Text; return Press(f, "Cancel"); }));
+            Assert.Empty(Tests.IR33.IR33Jobs.WithDialogs(() => Menu("ID_MAIN_EXIT"), f => { asked = f.Text; return Press(f, "Cancel"); }));
             Assert.Equal("Save project", asked);
             Assert.False(PJEZProgram.Host.MainForm.IsDisposed);
             Assert.NotNull(Home);
@@ -142,7 +142,7 @@ namespace Tests.PJEZ
             Assert.Equal("Help", title);
 
             // No update site is reached (001's Ksa): nothing is shown.
-            Assert.Empty(WithDialogs(() => Menu("ID_MAIN_UPDATES"), f => false));
+            Assert.Empty(Tests.IR33.IR33Jobs.WithDialogs(() => Menu("ID_MAIN_UPDATES"), f => false));
         }
 
         public static void Open2CFTakesTheChosenFileAndItsTwin2CD()
@@ -152,7 +152,7 @@ namespace Tests.PJEZ
 
             // The user's level is asked again, with its password (the sample's: level n, "nnnn").
             string password = new string((char)('0' + Config.ConfigStore.UserAccessLevel), 4);
-            Assert.Empty(WithDialogs(() => Menu("ID_MAIN_OPEN_2CF"), f =>
+            Assert.Empty(Tests.IR33.IR33Jobs.WithDialogs(() => Menu("ID_MAIN_OPEN_2CF"), f =>
             {
                 CommissioningCommon.SimpleTextEditor editor = f as CommissioningCommon.SimpleTextEditor;
                 if (editor == null)
@@ -180,8 +180,8 @@ namespace Tests.PJEZ
             Assert.True(new ObvaZo.CommonLibraries.ZipLibraryWrapper.ZipLibraryWrapper().Zip(zip, folder, new[] { "PJEZC_R12.hex" }));
             HomeWithTheKey();
 
-            Assert.Empty(WithDialogs(() => Menu("ID_MAIN_OPEN_CUSTOM_MODEL"), f => AnswerFileDialog(f, zip)));
-            Assert.Empty(WithDialogs(() => Menu("ID_MAIN_OPEN_CUSTOM_MODEL"), f => AnswerFileDialog(f, Path.Combine(folder, "PJEZD_R12.hex"))));
+            Assert.Empty(Tests.IR33.IR33Jobs.WithDialogs(() => Menu("ID_MAIN_OPEN_CUSTOM_MODEL"), f => AnswerFileDialog(f, zip)));
+            Assert.Empty(Tests.IR33.IR33Jobs.WithDialogs(() => Menu("ID_MAIN_OPEN_CUSTOM_MODEL"), f => AnswerFileDialog(f, Path.Combine(folder, "PJEZD_R12.hex"))));
 
             foreach (string model in new[] { "PJEZC_R12", "PJEZD_R12" })
             {
@@ -196,14 +196,14 @@ namespace Tests.PJEZ
         {
             HomeWithTheKey();
             string log = Temp(".txt");
-            Assert.Empty(WithDialogs(() => Menu("ID_CHANGE_LOG_FILENAME"), f => AnswerFileDialog(f, log)));
+            Assert.Empty(Tests.IR33.IR33Jobs.WithDialogs(() => Menu("ID_CHANGE_LOG_FILENAME"), f => AnswerFileDialog(f, log)));
             Assert.Equal(log, Config.ConfigStore.LogFilename);
 
             // The folder shown first is the one set before: confirmed, it stays.
             string folder = Path.GetDirectoryName(log);
             Config.ConfigStore.File2CFDefaultDir = folder;
             string asked = null;
-            Assert.Empty(WithDialogs(() => Menu("ID_MAIN_SET_2CF_DIR"), f => { asked = f.Text; return Press(f, "OK"); }));
+            Assert.Empty(Tests.IR33.IR33Jobs.WithDialogs(() => Menu("ID_MAIN_SET_2CF_DIR"), f => { asked = f.Text; return Press(f, "OK"); }));
             Assert.NotNull(asked);
             Assert.Equal(folder, Config.ConfigStore.File2CFDefaultDir);
         }
@@ -218,7 +218,7 @@ namespace Tests.PJEZ
             PropertyGrid grid = (PropertyGrid)((GUIEngine.WorkBench.ControlContainer.ClControlItem)WorkBench.ControlContainer.Search("CommissioningPJEZ.PropertyConnection")).Control;
             string[] plugged = { "COM1" };
             ComPortUtility.COM_Port_Utility.PortNames = () => plugged;
-            Assert.Empty(WithDialogs(() => Tests.IR33.IR33Jobs.ChangeProperty(grid, "Port Key", "Wizard"), f =>
+            Assert.Empty(Tests.IR33.IR33Jobs.WithDialogs(() => Tests.IR33.IR33Jobs.ChangeProperty(grid, "Port Key", "Wizard"), f =>
             {
                 if (f.GetType().Namespace != "EggsWizard")
                     return false;
@@ -231,7 +231,7 @@ namespace Tests.PJEZ
             }));
             Assert.Equal("COM7", Config.ConfigStore.CommunicationPortKey);
 
-            Assert.Empty(WithDialogs(() => Tests.IR33.IR33Jobs.ChangeProperty(grid, "Firmware", "1.2 (258)"), f => false));
+            Assert.Empty(Tests.IR33.IR33Jobs.WithDialogs(() => Tests.IR33.IR33Jobs.ChangeProperty(grid, "Firmware", "1.2 (258)"), f => false));
             Assert.True(Config.ConfigStore.UserChangedFW);
             Assert.EndsWith("pjez_12_258.2cf", Config.ConfigStore.File2CFPath);
             Config.ConfigStore.UserChangedFW = false;
@@ -262,7 +262,7 @@ namespace Tests.PJEZ
                 Answer(() => GroupBarItem(item), "Yes", "Ok");
                 string page = item == 4 ? "CommissioningPJEZ.Summary" : "CommissioningPJEZ.Commissioning";
                 Control document = (Control)WorkBench.DocumentContainer.Search(page).Document;
-                Assert.Empty(WithDialogs(() => tabs.ClosePage(tabs.TabPages.Cast<TabPage>().Single(t => t.Controls.Contains(document))), f => Press(f, "No")));
+                Assert.Empty(Tests.IR33.IR33Jobs.WithDialogs(() => tabs.ClosePage(tabs.TabPages.Cast<TabPage>().Single(t => t.Controls.Contains(document))), f => Press(f, "No")));
 
                 Assert.Null(WorkBench.DocumentContainer.Search(page));
                 Assert.Empty(tabs.TabPages);

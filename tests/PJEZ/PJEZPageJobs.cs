@@ -32,7 +32,7 @@ namespace Tests.PJEZ
         private static void HomeWithTheModel()
         {
             HomeWithTheKey();
-            WithDialogs(() =>
+            Tests.IR33.IR33Jobs.WithDialogs(() =>
             {
                 Find<RadioButton>(Home, "radTxt").PerformClick();
                 Find<ComboBox>(Home, "cbxCode").Text = "PJEZS_R12";
@@ -102,7 +102,7 @@ namespace Tests.PJEZ
             string csv = Temp(".csv");
             CommissioningPJEZ.Summary.VarListSummaryControl list = Descendants(PJEZProgram.Host.MainForm).OfType<CommissioningPJEZ.Summary.VarListSummaryControl>().Single();
             Assert.Equal(new[] { "MessageBoxForm: Save CSV Ok OK" },
-                WithDialogs(() => Call(list, "exportCSV_Click", null, EventArgs.Empty), f => AnswerFileDialog(f, csv)));
+                Tests.IR33.IR33Jobs.WithDialogs(() => Call(list, "exportCSV_Click", null, EventArgs.Empty), f => AnswerFileDialog(f, csv)));
             string sep = System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator;
             Assert.StartsWith("ST" + sep + "4.0" + sep, File.ReadAllLines(csv).Single(l => l.StartsWith("ST" + sep)));
             Assert.Contains(sep + "5.5", File.ReadAllLines(csv).Single(l => l.StartsWith("ST" + sep)));
@@ -127,37 +127,6 @@ namespace Tests.PJEZ
         private static int Row(Table grid, string variable)
         {
             return grid.TableModel.Rows.Cast<Row>().ToList().FindIndex(r => r.Cells.Count > 0 && r.Cells[0].Text == variable);
-        }
-
-        /// <summary>
-        /// Runs the action as the user would, answering the windows it opens with the handler
-        /// (true: answered); any other window is closed and its text listed.
-        /// </summary>
-        private static List<string> WithDialogs(Action action, Func<Form, bool> handler)
-        {
-            List<string> unexpected = new List<string>();
-            HashSet<Form> seen = new HashSet<Form>();
-            EventHandler idle = delegate
-            {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
-                {
-                    if (!seen.Add(form) || handler(form))
-                        continue;
-                    unexpected.Add(form.GetType().Name + ": " + form.Text + " " + string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text)));
-                    form.Close();
-                }
-            };
-            Application.Idle += idle;
-            try
-            {
-                action();
-                Application.DoEvents();
-            }
-            finally
-            {
-                Application.Idle -= idle;
-            }
-            return unexpected;
         }
 
         /// <summary>Presses the window's button of that text, if it has one.</summary>

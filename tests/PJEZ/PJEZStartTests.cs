@@ -233,7 +233,7 @@ namespace Tests.PJEZ
         /// </summary>
         private static void Answer(System.Action action, params string[] buttons)
         {
-            WithDialogs(action, f => buttons.Any(b => Press(f, b)));
+            Tests.IR33.IR33Jobs.WithDialogs(action, f => buttons.Any(b => Press(f, b)));
         }
     }
 
