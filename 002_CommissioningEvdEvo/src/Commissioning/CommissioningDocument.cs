@@ -463,14 +463,17 @@ namespace CommissioningEvdEvo.Commissioning
 
 		public void ReadVars()
 		{
+			usrVarToolBox_OnAction(VarToolBoxRed.Actions.ReadAll);
 		}
 
 		public void WriteVars()
 		{
+			usrVarToolBox_OnAction(VarToolBoxRed.Actions.WriteAll);
 		}
 
 		public void UpdateVars()
 		{
+			UpdateView();
 		}
         
 		#endregion

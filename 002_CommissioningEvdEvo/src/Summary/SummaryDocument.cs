@@ -283,6 +283,7 @@ namespace CommissioningEvdEvo.Summary
 
         public void UpdateVars()
         {
+            UpdateView();
         }
 
         #endregion

@@ -304,14 +304,22 @@ namespace CommissioningIR33.Commissioning
 
         public void ReadVars()
         {
+            usrVarToolBox_OnAction(VarToolBoxRed.Actions.ReadAll);
         }
 
         public void WriteVars()
         {
+            usrVarToolBox_OnAction(VarToolBoxRed.Actions.WriteAll);
         }
 
+        /// <summary>
+        /// The var manager's values in the bank shown; the bank takes them as it takes an edit (on
+        /// a tab change, a write or closing).
+        /// </summary>
         public void UpdateVars()
         {
+            if (tabPages.SelectedIndex >= 0)
+                usrVarLists[tabPages.SelectedIndex].FillTable();
         }
 
         /// <summary>

@@ -439,9 +439,17 @@ namespace CommissioningMPXPro.Commissioning
 
 
 		#region Variable Editing
-		public void ReadVars(){}
-		public void WriteVars(){}
-		public void UpdateVars(){}
+		public void ReadVars(){ usrVarToolBox_OnAction(VarToolBoxRed.Actions.ReadAll); }
+		public void WriteVars(){ usrVarToolBox_OnAction(VarToolBoxRed.Actions.WriteAll); }
+		/// <summary>
+		/// The VarManager's values in the bank shown; the bank takes them as it takes an edit (on a
+		/// tab change, a write or closing).
+		/// </summary>
+		public void UpdateVars()
+		{
+			if (this.tabPages.SelectedIndex >= 0)
+				usrVarLists[this.tabPages.SelectedIndex].FillTable();
+		}
 		#endregion
 
 

@@ -305,8 +305,8 @@ namespace CommissioningPJEZ.Commissioning
 
 		#region IReadWriteVariable Members
 		public void UpdateFromOT(){}
-		public void ReadVars(){}
-		public void WriteVars(){}
+		public void ReadVars(){ usrVarToolBox_OnAction( VarToolBoxRed.Actions.ReadAll ); }
+		public void WriteVars(){ usrVarToolBox_OnAction( VarToolBoxRed.Actions.WriteAll ); }
 		public void UpdateVars(){}
 		#endregion
 
