@@ -326,7 +326,7 @@ namespace Tests.Starter.MPXPro
         }
 
         /// <summary>The value typed into ST's Write cell; false when the grid refused it.</summary>
-        private static bool Edit(Table table, int row, string text)
+        internal static bool Edit(Table table, int row, string text)
         {
             const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
             typeof(Table).GetMethod("EditCell", flags).Invoke(table, new object[] { row, table.GetInternalIndex(9) });

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows.Forms;
 
 using CommissioningMPXPro;
+using GUIEngine.WorkBench.ControlContainer.ListTable.Models;
 using Xunit;
 using static Tests.Starter.MPXPro.MPXProJobTests;
 
@@ -335,9 +336,9 @@ namespace Tests.Starter.MPXPro
             {
                 CommissioningMPXPro.Commissioning.CommissioningDocument page = Commissioning();
                 ToolStrip bar = Find<ToolStrip>(page, "tsCategories");
-                Func<GUIEngine.WorkBench.ControlContainer.ListTable.Models.Table> table = () =>
-                    All(Find<TabControl>(page, "tabPages").SelectedTab).OfType<GUIEngine.WorkBench.ControlContainer.ListTable.Models.Table>().Single();
-                Func<string[]> shown = () => table().TableModel.Rows.Cast<GUIEngine.WorkBench.ControlContainer.ListTable.Models.Row>()
+                Func<Table> table = () =>
+                    All(Find<TabControl>(page, "tabPages").SelectedTab).OfType<Table>().Single();
+                Func<string[]> shown = () => table().TableModel.Rows.Cast<Row>()
                     .Select(r => r.Cells[table().GetInternalIndex(0)].Text).OrderBy(n => n).ToArray();
 
                 // Control: its variables only; then All.
@@ -585,6 +586,63 @@ namespace Tests.Starter.MPXPro
                 }
                 Assert.Equal(level, Find<ComboBox>(Home(), "cbxAccessLevel").Text);
             }
+        }
+
+        [Fact]
+        public void N_RestoreDefaultsOnTheSetupDevicePageShowsTheDefaultsAtOnce()
+        {
+            MPXProJobTests.Plugin();
+            using (User user = new User())
+            {
+                Table table = All(Commissioning()).OfType<Table>().First(t => t.Visible);
+                Assert.True(StartedProgram.PumpUntil(() => SetPointWritten(table) != null));
+                Assert.True(Edit(table, SetPointRow(table), "12.5"));
+
+                StartedProgram.MenuItem(StartedProgram.MPXPro + ".ID_RESTORE_DEFAULTS").PerformClick();
+
+                Assert.True(StartedProgram.PumpUntil(() => SetPointWritten(table) == "4.0"), SetPointWritten(table));
+            }
+        }
+
+        /// <summary>
+        /// The device on RS485 as the source: what the page's Write put on the device comes back with
+        /// the toolbar's Read, over the value typed since.
+        /// </summary>
+        [Fact]
+        public void O_TheToolbarsReadOnTheSetupDevicePageReadsTheDevice()
+        {
+            MPXProJobTests.Plugin();
+            using (User user = new User())
+            {
+                Config.ConfigStore.CommunicationPortRS485 = "COM1";
+                Config.ConfigStore.CommunicationAddress = 1;
+                Find<RadioButton>(Home(), "radDirectRs485").PerformClick();
+                Application.DoEvents();
+                CommissioningMPXPro.Commissioning.CommissioningDocument page = Commissioning();
+                Table table = All(page).OfType<Table>().First(t => t.Visible);
+                Assert.True(StartedProgram.PumpUntil(() => SetPointWritten(table) != null));
+                Assert.True(Edit(table, SetPointRow(table), "12.5"));
+                Find<Button>(page, "btnWriteVar").PerformClick();
+                // The page shows the grid again once written.
+                Assert.True(StartedProgram.PumpUntil(() => SetPointWritten(table) == "12.5"));
+                Assert.True(Edit(table, SetPointRow(table), "7.0"));
+
+                ToolButton(".ID_VAR_READ").PerformClick();
+
+                Assert.True(StartedProgram.PumpUntil(() => SetPointWritten(table) == "12.5"), SetPointWritten(table));
+            }
+        }
+
+        /// <summary>ST's row in the grid, and its Written cell as shown (null while the grid has no ST).</summary>
+        private static int SetPointRow(Table table)
+        {
+            return table.TableModel.Rows.Cast<Row>().ToList().FindIndex(r => r.Cells[table.GetInternalIndex(0)].Text == "ST");
+        }
+
+        private static string SetPointWritten(Table table)
+        {
+            int row = SetPointRow(table);
+            return row < 0 ? null : table.TableModel.Rows[row].Cells[table.GetInternalIndex(9)].Text;
         }
 
         /// <summary>The grid's entry edited as the user would: its value set, then the grid's change raised.</summary>
