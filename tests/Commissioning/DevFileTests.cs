@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using CommissioningCommon;
@@ -28,7 +29,9 @@ namespace Tests.Commissioning
         [Fact]
         public void ValuesGoIntoTheirBitsOfTheImageAndComeBack()
         {
-            string file = Path.Combine(Path.GetTempPath(), "cc_devfile_test.dev");
+            string folder = Path.Combine(Path.GetTempPath(), "devfile-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string file = Path.Combine(folder, "cc_devfile_test.dev");
             try
             {
                 var dev = new DevManager();
@@ -47,7 +50,7 @@ namespace Tests.Commissioning
             }
             finally
             {
-                File.Delete(file);
+                Directory.Delete(folder, true);
             }
         }
     }

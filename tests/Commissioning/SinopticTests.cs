@@ -175,7 +175,9 @@ namespace Tests.Commissioning
         [Fact]
         public void AnItemAddedInEditModeIsSavedAndReadBack()
         {
-            string file = Path.Combine(Path.GetTempPath(), "synoptic-test.syn");
+            string folder = Path.Combine(Path.GetTempPath(), "synoptic-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string file = Path.Combine(folder, "synoptic-test.syn");
             Vars vars = new Vars();
             Sinoptic sinoptic = Open(vars);
             sinoptic.EditMode = true;
@@ -185,7 +187,7 @@ namespace Tests.Commissioning
 
             sinoptic.SinContainer.Save(file);
             SinContainer read = SinContainer.Read(file);
-            File.Delete(file);
+            Directory.Delete(folder, true);
 
             Assert.Equal(sinoptic.SinContainer.Groups.Keys, read.Groups.Keys);
             SinItem item = read.Groups["Cabinet"].Items[added.ItemName];

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -32,7 +33,9 @@ namespace Tests.Commissioning
         [Fact]
         public void OpenGivesTheChosenFileAndNewGivesNone()
         {
-            string file = Path.Combine(Path.GetTempPath(), "welcome-test.2cw");
+            string folder = Path.Combine(Path.GetTempPath(), "welcome-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string file = Path.Combine(folder, "welcome-test.2cw");
             File.WriteAllText(file, "<Workspace/>");
             try
             {
@@ -49,7 +52,7 @@ namespace Tests.Commissioning
             }
             finally
             {
-                File.Delete(file);
+                Directory.Delete(folder, true);
             }
         }
     }
