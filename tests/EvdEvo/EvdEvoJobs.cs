@@ -84,6 +84,28 @@ namespace Tests.EvdEvo
         }
 
         /// <summary>
+        /// On the Commissioning page, all read, the user types a new value of variable in its Written
+        /// cell and chooses the toolbar's Read: the page reads the device again. The Written cell
+        /// once typed, then once read.
+        /// </summary>
+        public string[] CommissioningToolbarRead(string variable, string value)
+        {
+            MenuItem(Plugin + ".ID_MOD_COMMISSIONING").PerformClick();
+            IVarManager vars = EvdEvo.VarManager;
+            PumpUntil(() => vars.GetVariables().Values.All(v => v.ReadStatus == VariableData.ReadStatusOption.OK));
+            Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Single();
+            Find<TabControl>(host.MainForm, "tabPages").SelectedIndex = 1;
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            EditCell(grid, variable, 6, value);
+            string edited = Cell(grid, variable, 6);
+
+            ToolBarItem(Plugin + ".ID_VAR_READ").PerformClick();
+
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0 && Cell(grid, variable, 6) != value);
+            return new[] { edited, Cell(grid, variable, 6) };
+        }
+
+        /// <summary>
         /// The user opens a workspace (EVD Evolution, Open workspace...) and picks the file in the
         /// file dialog. The workspace's file name and the setups then known.
         /// </summary>
@@ -575,14 +597,13 @@ namespace Tests.EvdEvo
 
         /// <summary>
         /// The commands that have nothing to do in this plug-in, on the Commissioning page:
-        /// Connect, Disconnect, Read and Write (toolbar), Updates (help menu). The page then in
-        /// front.
+        /// Connect, Disconnect (toolbar), Updates (help menu). The page then in front.
         /// </summary>
         public string NoOpCommands()
         {
             MenuItem(Plugin + ".ID_MOD_COMMISSIONING").PerformClick();
             Application.DoEvents();
-            foreach (string id in new[] { "ID_CON_CONNECT", "ID_CON_DISCONNECT", "ID_VAR_READ", "ID_VAR_WRITE" })
+            foreach (string id in new[] { "ID_CON_CONNECT", "ID_CON_DISCONNECT" })
                 ToolBarItem(Plugin + "." + id).PerformClick();
             MenuItem(Plugin + ".ID_MAIN_UPDATES").PerformClick();
             Application.DoEvents();

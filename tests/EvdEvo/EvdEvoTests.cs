@@ -41,6 +41,19 @@ namespace Tests.EvdEvo
         }
 
         [Fact]
+        public void TheToolbarsReadOnTheCommissioningPageReadsTheDeviceAgain()
+        {
+            EvdEvoProgram program = EvdEvoProgram.Instance;
+            program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
+            program.CommissioningReadEditWriteReadBack("SH_SET", "12.5");
+
+            string[] job = program.CommissioningToolbarRead("SH_SET", "7.0");
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal(new[] { "7.0", "12.5" }, job);
+        }
+
+        [Fact]
         public void ChoosingTlanKeepsTheAddressGivenForRs485()
         {
             EvdEvoProgram program = EvdEvoProgram.Instance;
@@ -290,7 +303,7 @@ namespace Tests.EvdEvo
         }
 
         [Fact]
-        public void TheConnectionVariableAndUpdatesCommandsLeaveThePageAsItIs()
+        public void TheConnectionAndUpdatesCommandsLeaveThePageAsItIs()
         {
             EvdEvoProgram program = EvdEvoProgram.Instance;
             program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);

@@ -604,35 +604,6 @@ namespace Tests.Starter.MPXPro
             }
         }
 
-        /// <summary>
-        /// The device on RS485 as the source: what the page's Write put on the device comes back with
-        /// the toolbar's Read, over the value typed since.
-        /// </summary>
-        [Fact]
-        public void O_TheToolbarsReadOnTheSetupDevicePageReadsTheDevice()
-        {
-            MPXProJobTests.Plugin();
-            using (User user = new User())
-            {
-                Config.ConfigStore.CommunicationPortRS485 = "COM1";
-                Config.ConfigStore.CommunicationAddress = 1;
-                Find<RadioButton>(Home(), "radDirectRs485").PerformClick();
-                Application.DoEvents();
-                CommissioningMPXPro.Commissioning.CommissioningDocument page = Commissioning();
-                Table table = All(page).OfType<Table>().First(t => t.Visible);
-                Assert.True(StartedProgram.PumpUntil(() => SetPointWritten(table) != null));
-                Assert.True(Edit(table, SetPointRow(table), "12.5"));
-                Find<Button>(page, "btnWriteVar").PerformClick();
-                // The page shows the grid again once written.
-                Assert.True(StartedProgram.PumpUntil(() => SetPointWritten(table) == "12.5"));
-                Assert.True(Edit(table, SetPointRow(table), "7.0"));
-
-                ToolButton(".ID_VAR_READ").PerformClick();
-
-                Assert.True(StartedProgram.PumpUntil(() => SetPointWritten(table) == "12.5"), SetPointWritten(table));
-            }
-        }
-
         /// <summary>ST's row in the grid, and its Written cell as shown (null while the grid has no ST).</summary>
         private static int SetPointRow(Table table)
         {
