@@ -90,12 +90,7 @@ namespace Tests.EvdEvo
         /// </summary>
         public string[] CommissioningToolbarRead(string variable, string value)
         {
-            MenuItem(Plugin + ".ID_MOD_COMMISSIONING").PerformClick();
-            IVarManager vars = EvdEvo.VarManager;
-            PumpUntil(() => vars.GetVariables().Values.All(v => v.ReadStatus == VariableData.ReadStatusOption.OK));
-            Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Single();
-            Find<TabControl>(host.MainForm, "tabPages").SelectedIndex = 1;
-            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            Control grid = CommissioningAllRead(variable);
             EditCell(grid, variable, 6, value);
             string edited = Cell(grid, variable, 6);
 
@@ -103,6 +98,21 @@ namespace Tests.EvdEvo
 
             PumpUntil(() => RowOf(Table(grid), variable) >= 0 && Cell(grid, variable, 6) != value);
             return new[] { edited, Cell(grid, variable, 6) };
+        }
+
+        /// <summary>
+        /// The Commissioning page (Modules, Setup device) once all is read, its Configuration tab
+        /// showing the variable: its grid.
+        /// </summary>
+        private Control CommissioningAllRead(string variable)
+        {
+            MenuItem(Plugin + ".ID_MOD_COMMISSIONING").PerformClick();
+            IVarManager vars = EvdEvo.VarManager;
+            PumpUntil(() => vars.GetVariables().Values.All(v => v.ReadStatus == VariableData.ReadStatusOption.OK));
+            Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Single();
+            Find<TabControl>(host.MainForm, "tabPages").SelectedIndex = 1;
+            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            return grid;
         }
 
         /// <summary>
@@ -787,12 +797,7 @@ namespace Tests.EvdEvo
         /// </summary>
         public string[] DefaultsFromAModel(string variable, string code)
         {
-            MenuItem(Plugin + ".ID_MOD_COMMISSIONING").PerformClick();
-            IVarManager vars = EvdEvo.VarManager;
-            PumpUntil(() => vars.GetVariables().Values.All(v => v.ReadStatus == VariableData.ReadStatusOption.OK));
-            Control grid = Descendants(host.MainForm).OfType<CommissioningEvdEvo.Commissioning.VarListCommissioningControl>().Single();
-            Find<TabControl>(host.MainForm, "tabPages").SelectedIndex = 1;
-            PumpUntil(() => RowOf(Table(grid), variable) >= 0);
+            Control grid = CommissioningAllRead(variable);
             string before = Shown(variable);
             WhenShown<CommissioningEvdEvo.Commissioning.ModelSelectionForm>(f =>
             {
