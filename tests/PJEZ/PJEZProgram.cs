@@ -24,6 +24,7 @@ namespace Tests.PJEZ
         public const string Plugin = "CommissioningPJEZ";
 
         private static PJEZProgram instance;
+        private static PJEZProgram besideEvdEvo;
 
         /// <summary>In the program's domain: the started program.</summary>
         public static StarterHost Host { get; private set; }
@@ -34,16 +35,24 @@ namespace Tests.PJEZ
         /// <summary>The started program, in its domain (started at the first use).</summary>
         public static PJEZProgram Instance
         {
-            get
-            {
-                if (instance == null)
-                {
-                    AppDomain domain = AppDomain.CreateDomain(Plugin, null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
-                    instance = (PJEZProgram)domain.CreateInstanceAndUnwrap(typeof(PJEZProgram).Assembly.FullName, typeof(PJEZProgram).FullName);
-                    instance.Start();
-                }
-                return instance;
-            }
+            get { return instance ?? (instance = Started(Plugin)); }
+        }
+
+        /// <summary>
+        /// The program started with EvdEvo's folder beside PJEZ's, in a domain of its own (at the
+        /// first use): the selector asks which device first, and the user picks PJ Easy.
+        /// </summary>
+        public static PJEZProgram BesideEvdEvo
+        {
+            get { return besideEvdEvo ?? (besideEvdEvo = Started(Plugin, Tests.EvdEvo.EvdEvoProgram.Plugin)); }
+        }
+
+        private static PJEZProgram Started(params string[] plugins)
+        {
+            AppDomain domain = AppDomain.CreateDomain(string.Join("+", plugins), null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+            PJEZProgram started = (PJEZProgram)domain.CreateInstanceAndUnwrap(typeof(PJEZProgram).Assembly.FullName, typeof(PJEZProgram).FullName);
+            started.Start(plugins);
+            return started;
         }
 
         public override object InitializeLifetimeService()
@@ -64,7 +73,7 @@ namespace Tests.PJEZ
             }
         }
 
-        private void Start()
+        private void Start(string[] plugins)
         {
             string root = Path.Combine(Path.GetTempPath(), "pjez-" + Guid.NewGuid().ToString("N"));
             string programFolder = Path.Combine(root, "program");
@@ -72,7 +81,8 @@ namespace Tests.PJEZ
             Directory.CreateDirectory(userFolder);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", userFolder);
             string baseFolder = AppDomain.CurrentDomain.BaseDirectory;
-            CopyFolder(Path.Combine(baseFolder, Plugin), Path.Combine(programFolder, Plugin));
+            foreach (string plugin in plugins)
+                CopyFolder(Path.Combine(baseFolder, plugin), Path.Combine(programFolder, plugin));
             // The assembly the manifest names (../Framework.dll): the one already loaded.
             File.Copy(typeof(CommissioningPJEZ.PJEZPlugin).Assembly.Location, Path.Combine(programFolder, "Framework.dll"));
             File.Copy(Path.Combine(baseFolder, "starter.log.config"), Path.Combine(programFolder, "starter.log.config"));
@@ -87,13 +97,17 @@ namespace Tests.PJEZ
             StarterEnvironment.Configure(programFolder, settings);
             LocalizedDictionary dictionary = StarterEnvironment.LoadDictionary(baseFolder);
 
-            // The windows of the start (the welcome screen) are closed as they show.
+            // The windows of the start (the welcome screen) are closed as they show; in the
+            // selector the user picks PJ Easy.
             EventHandler answer = delegate
             {
                 foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
                 {
                     ShownAtStart.Add(form.GetType().Name + ": " + form.Text + " " + string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text)));
-                    form.Close();
+                    if (form is CommissioningCommon.PlugInSelector)
+                        form.Controls.Find("pnlPlugins", true)[0].Controls.OfType<Button>().Single(b => (string)b.Tag == Plugin).PerformClick();
+                    else
+                        form.Close();
                 }
             };
             Application.Idle += answer;

@@ -39,6 +39,21 @@ namespace Tests.PJEZ
             Assert.Equal("CommissioningPJEZ", WorkBench.ForegroundContext);
         }
 
+        /// <summary>
+        /// Run in PJEZProgram.BesideEvdEvo: after the choice only PJ Easy's group bar, property grid
+        /// and list are docked, its group bar in front.
+        /// </summary>
+        public static void OnlyTheChosenPluginsControlsAreDocked()
+        {
+            object groupBar = WorkBench.ControlContainer.Search("CommissioningPJEZ.GroupBar1");
+
+            Assert.Contains(PJEZProgram.ShownAtStart, s => s.StartsWith("PlugInSelector"));
+            Assert.Equal(new[] { "CommissioningPJEZ.GroupBar1", "CommissioningPJEZ.ListView", "CommissioningPJEZ.PropertyConnection" },
+                WorkBench.ControlContainer.Controls.Select(c => c.Name).Where(WorkBench.ControlContainer.IsItemVisible).OrderBy(n => n));
+            Assert.Contains(groupBar.GetType().GetProperty("Control").GetValue(groupBar, null),
+                Descendants(PJEZProgram.Host.MainForm).OfType<Crownwood.DotNetMagic.Docking.Window>().Select(w => w.ActiveControl));
+        }
+
         private static HomePageDocument Home
         {
             get
@@ -243,6 +258,12 @@ namespace Tests.PJEZ
         public void TheStartLoadsThePluginAndShowsItsHomePage()
         {
             PJEZProgram.Instance.Run(nameof(PJEZJobs.TheStartLoadsThePluginAndShowsItsHomePage));
+        }
+
+        [Fact]
+        public void WithEvdEvoBesideItOnlyTheChosenPluginsControlsAreDocked()
+        {
+            PJEZProgram.BesideEvdEvo.Run(nameof(PJEZJobs.OnlyTheChosenPluginsControlsAreDocked));
         }
 
         [Fact]

@@ -70,9 +70,14 @@ namespace Starter
                     CONSTANTS.CONTROLS type = (CONSTANTS.CONTROLS)Enum.Parse(typeof(CONSTANTS.CONTROLS), node.getAttribute("type", string.Empty), true);
                     engine.WorkBench.ControlContainer.Add(name, text, nodeContext, (short)type);
                     AddContents(engine.WorkBench.ControlContainer.Search(name), node, localPath);
-                    // A docked control is hidden until shown (then its context's saved layout keeps it).
+                    // A docked control is hidden until its context is shown (only the plug-in chosen in the
+                    // selector shows its own); then its context's saved layout keeps it.
                     if (node.getAttribute("visible", string.Empty) == "true")
-                        engine.WorkBench.ControlContainer.ShowControlWithoutRefresh(name);
+                        engine.WorkBench.BeforeShowContext += delegate(object sender, string[] contexts, bool show)
+                        {
+                            if (Array.IndexOf(contexts, nodeContext) >= 0 && engine.WorkBench.ForegroundContext != nodeContext)
+                                engine.WorkBench.ControlContainer.ShowControlWithoutRefresh(name);
+                        };
                 }
             }
         }
