@@ -16,8 +16,9 @@ namespace GUIEngine.WorkBench.ControlContainer.ListTable.Models
 	/// cells line up with the columns of its ColumnModel.
 	/// - Mouse: a left click selects a row (with MultiSelect, Ctrl adds or removes one and Shift
 	///   takes a range); a double click on an editable cell edits it in place with its column's
-	///   editor (Enter or a click elsewhere stops, Escape cancels). Each press, release, click and
-	///   double click over a cell raises the Cell* event with its row and column.
+	///   editor (Enter or a click elsewhere stops, Escape cancels), opened by the press that
+	///   completes the double click. Each press, release, click and double click over a cell raises
+	///   the Cell* event with its row and column, but for that press when it opens the editor.
 	/// - Headers: a click sorts the rows by that column, ascending then descending; dragging a
 	///   header's right edge resizes the column; dragging a header moves the column, with its
 	///   cells, to another place.
@@ -31,6 +32,7 @@ namespace GUIEngine.WorkBench.ControlContainer.ListTable.Models
 		private const int ResizeGrip = 4;
 		private const int DragThreshold = 5;
 		private const int MinColumnWidth = 8;
+		private const int WM_LBUTTONDBLCLK = 0x0203;
 
 		private TableModel tableModel;
 		private ColumnModel columnModel;
@@ -49,6 +51,7 @@ namespace GUIEngine.WorkBench.ControlContainer.ListTable.Models
 		private int hotRow = -1;
 		private int anchorRow = -1;
 		private CellPos downCell = CellPos.Empty;
+		private bool doubleClickPress;
 		private Keys heldModifiers = Keys.None;
 
 		private int resizeColumn = -1;
@@ -836,6 +839,7 @@ namespace GUIEngine.WorkBench.ControlContainer.ListTable.Models
 
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
+			bool completesDoubleClick = this.doubleClickPress;
 			base.OnMouseDown(e);
 			if (!this.StopEditing())
 			{
@@ -878,10 +882,26 @@ namespace GUIEngine.WorkBench.ControlContainer.ListTable.Models
 				this.SelectAt(row);
 			}
 			this.downCell = this.CellAt(e.Location);
+			// A CellMouseDown handler may start a drag, whose loop takes the release and with it
+			// the double click: the press that completes a double click opens the editor itself.
+			if (completesDoubleClick && this.downCell.Row >= 0)
+			{
+				this.EditCell(this.downCell.Row, this.downCell.Column);
+				if (this.activeEditor != null)
+				{
+					return;
+				}
+			}
 			if (this.downCell.Row >= 0 && this.CellMouseDown != null)
 			{
 				this.CellMouseDown(this, new CellMouseEventArgs(this.CellOf(row, this.downCell.Column), row, this.downCell.Column, e));
 			}
+		}
+
+		protected override void WndProc(ref Message m)
+		{
+			this.doubleClickPress = m.Msg == WM_LBUTTONDBLCLK;
+			base.WndProc(ref m);
 		}
 
 		/// <summary>
