@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -124,6 +125,55 @@ namespace Tests.PJEZ
             Answer(() => Tool("ID_MOD_HOME").PerformClick(), "No");
         }
 
+        /// <summary>
+        /// On the Setups page the user picks Freezer and double-clicks ST's value: the system's
+        /// messages, each press starting the rows' drag that its release ends. A value out of range
+        /// is refused with the page's message and stays in the editor; one in range is kept in the
+        /// setup and saved with it.
+        /// </summary>
+        public static void SetupsEditAValueInTheGridAndSaveItWithTheSetup()
+        {
+            HomeWithTheModel();
+            GroupBarItem(5);
+            CommissioningPJEZ.Setups.SetupDocument setups = Descendants(PJEZProgram.Host.MainForm).OfType<CommissioningPJEZ.Setups.SetupDocument>().Single();
+            Func<ToolStripButton> freezer = () => Descendants(setups).OfType<ToolStrip>().SelectMany(t => t.Items.OfType<ToolStripButton>()).FirstOrDefault(b => b.Text == "Freezer");
+            Assert.True(PJEZProgram.PumpUntil(() => freezer() != null));
+            freezer().PerformClick();
+            Table grid = Descendants(setups).OfType<Table>().Single();
+            Assert.True(PJEZProgram.PumpUntil(() => Tests.IR33.IR33Jobs.Filled(grid) && grid.TableModel.Rows.Count == 2));
+
+            Rectangle cell = (Rectangle)Call(grid, "CellRect", Row(grid, "ST"), grid.GetInternalIndex(4));
+            IntPtr at = (IntPtr)((cell.Y + cell.Height / 2) << 16 | (cell.X + cell.Width / 2));
+            // Press, release, the press that completes the double click, release (Mono's queue).
+            Type msg = typeof(Control).Assembly.GetType("System.Windows.Forms.Msg");
+            MethodInfo post = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI")
+                .GetMethod("PostMessage", BindingFlags.Static | BindingFlags.NonPublic, null, new[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null);
+            foreach (int message in new[] { 0x201, 0x202, 0x203, 0x202 })
+                post.Invoke(null, new object[] { grid.Handle, Enum.ToObject(msg, message), (IntPtr)(message == 0x202 ? 0 : 1), at });
+            Application.DoEvents();
+            TextBox editor = grid.Controls.OfType<TextBox>().Single(b => b.Visible);
+            Message enter = Message.Create(grid.Handle, 0x100, (IntPtr)(int)Keys.Enter, IntPtr.Zero);
+            editor.Text = "99";
+            Assert.Equal(new[] { "MessageBoxForm: Value Not valid OK" },
+                Tests.IR33.IR33Jobs.WithDialogs(() => Call(grid, "ProcessCmdKey", enter, Keys.Enter), f => false));
+            Assert.True(editor.Visible);
+            editor.Text = "12.5";
+            Assert.Empty(Tests.IR33.IR33Jobs.WithDialogs(() => Call(grid, "ProcessCmdKey", enter, Keys.Enter), f => false));
+
+            Assert.Equal("12.5", grid.TableModel.Rows[Row(grid, "ST")].Cells[grid.GetInternalIndex(4)].Text);
+            string folder = Temp("");
+            Directory.CreateDirectory(folder);
+            string workspace = Path.Combine(folder, "setups.2cw");
+            Assert.Empty(Tests.IR33.IR33Jobs.WithDialogs(() => Menu("ID_MAIN_SAVEAS"), f => AnswerFileDialog(f, workspace)));
+            File2CFHelper.HighLevel.File2CD saved = new File2CFHelper.HighLevel.File2CD();
+            Assert.True(saved.Load(workspace));
+            Assert.Equal(125, saved.Setups["Freezer"].Variables["ST"].Value);
+            // The folder stays: Mono's file dialogs start in the last one used (a missing one
+            // makes them start on a Desktop that does not exist, where no file can be chosen).
+            File.Delete(workspace);
+            Answer(() => Tool("ID_MOD_HOME").PerformClick(), "No");
+        }
+
         private static int Row(Table grid, string variable)
         {
             return grid.TableModel.Rows.Cast<Row>().ToList().FindIndex(r => r.Cells.Count > 0 && r.Cells[0].Text == variable);
@@ -175,6 +225,12 @@ namespace Tests.PJEZ
         public void SetupsShowTheDefaultSetupAndThe2CDsSetups()
         {
             PJEZProgram.Instance.Run(nameof(PJEZJobs.SetupsShowTheDefaultSetupAndThe2CDsSetups));
+        }
+
+        [Fact]
+        public void SetupsEditAValueInTheGridAndSaveItWithTheSetup()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.SetupsEditAValueInTheGridAndSaveItWithTheSetup));
         }
     }
 }
