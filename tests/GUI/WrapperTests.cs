@@ -42,7 +42,6 @@ namespace Tests.GUI
 					s.DrawString("Hi", font, blue.Brush, e.NewPointF(70, 15));
 					s.Flush();
 				}
-				bitmap.Save("/tmp/gui/surface.png");
 				Assert.True(Near(Color.Red, bitmap.GetPixel(60, 5)));
 				Assert.True(Near(Color.Blue, bitmap.GetPixel(20, 30)));
 				Assert.True(Near(Color.Red, bitmap.GetPixel(50, 30)));
