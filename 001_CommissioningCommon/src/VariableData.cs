@@ -304,7 +304,6 @@ namespace CommissioningCommon
             string link = "", image = "";
             T.SetLanguageDescription(file2ct, lang, descriptionKey, ref description, ref link, ref image);
             Description = description ?? "";
-            UserDescription = "";
             Virtual = virtualizable;
             Selected = selected;
             ReadVisibility = (VisibilityOption)readVisibility;
@@ -368,7 +367,7 @@ namespace CommissioningCommon
         public FunctionOption FunctionType { get; set; }
         public string Father { get; set; }
         public string Description { get; set; }
-        public string UserDescription { get; set; }
+        public string UserDescription { get => Description; set => Description = value; }
         public bool Virtual { get; set; }
         public bool Force { get; set; }
         public int EasyIndex { get; set; }

@@ -1171,7 +1171,7 @@ namespace CommissioningPJEZ
                     File2CFHelper.HighLevel.CD.Variable newVar = new File2CFHelper.HighLevel.CD.Variable( var.Name );
                     newVar.VarName = var.Name;
                     newVar.AccessLevel = var.AccessLevel;
-                    newVar.Note = var.Description;
+                    newVar.Note = var.UserDescription;
                     file2cw.Variables.Add( newVar.VarName, newVar );
                 }
             }

@@ -55,6 +55,20 @@ namespace Tests.MPXPro
         }
 
         [Fact]
+        public void WorkspaceKeepsTheDescriptionsOfTheVariablesItHolds()
+        {
+            vm.SetAccessLevel("RD", "User");
+            vm.SetVarUserDescription("ST", "Shop set point");
+            File2CD workspace = vm.FillWorkspace(Config.ConfigStore.File2CD);
+
+            VarManager opened = new VarManager(Config.ConfigStore.File2CF, Config.ConfigStore.File2CD, Config.ConfigStore.File2CT, "en", null);
+            opened.ApplyWorkspace(workspace);
+            Assert.Equal("Shop set point", opened.GetVarData("ST").Description);
+            Assert.Equal("Differential (K)", opened.GetVarData("RD").Description);
+            Assert.Equal(3, opened.GetVarData("RD").AccessLevel);
+        }
+
+        [Fact]
         public void AddedBankCopiesTheFirstAndRemovingOneRenumbersTheRest()
         {
             Config.ConfigStore.NrBankVarName = "NR_BANKS";
