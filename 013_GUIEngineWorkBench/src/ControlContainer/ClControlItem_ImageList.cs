@@ -48,7 +48,7 @@ namespace GUIEngine.WorkBench.ControlContainer
 
         public override void InitForPopulation(IPoint location, ISize size)
         {
-            Size = size;
+            // The container's size is not the images': they keep their own (16x16).
         }
 
         /// <summary>
