@@ -1099,6 +1099,9 @@ namespace CommissioningIR33
                 
                     int accLev = varManager.AccessLevel;
                     InitVarManager(true, false);
+                    // reload the current workspace against the model's description, as the Home page does
+                    if (Config.ConfigStore.File2CWPath != "")
+                        varManager.ApplyWorkspace(Config.ConfigStore.File2CW);
                     SetAccessLevel(accLev);
                         
                     //Fill VarManager with values and min and max values of a model that support detected FW and HW of a txt file

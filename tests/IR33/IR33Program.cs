@@ -88,12 +88,14 @@ namespace Tests.IR33
             LocalizedDictionary dictionary = StarterEnvironment.LoadDictionary(baseFolder);
 
             // The welcome screen's Open, with a workspace of the plug-in's 2CD (model IR330_R23,
-            // level User) picked in its file dialog; other windows of the start are closed.
+            // level User, a description of AL_DELAY) picked in its file dialog; other windows of the
+            // start are closed.
             Workspace = Path.Combine(root, "start.2cw");
             File2CFHelper.HighLevel.File2CD workspace = new File2CFHelper.HighLevel.File2CD();
             workspace.Load(Path.Combine(programFolder, Plugin, "2CF", "ir33_23_147.2cd"));
             foreach (string[] custom in new[] { new[] { "AccessLevel", "3" }, new[] { "Autologon", "False" }, new[] { "ModelName", "IR330_R23" } })
                 workspace.Customs.Add("IR33." + custom[0], new File2CFHelper.HighLevel.CD.Custom { App = "IR33", Name = custom[0], Value = custom[1] });
+            workspace.Variables.Add("AL_DELAY", new File2CFHelper.HighLevel.CD.Variable("AL_DELAY") { AccessLevel = 3, Note = "Door alarm delay" });
             workspace.Save(Workspace);
             HashSet<Form> seen = new HashSet<Form>();
             EventHandler answer = delegate

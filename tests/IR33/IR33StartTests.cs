@@ -163,6 +163,7 @@ namespace Tests.IR33
             Assert.Equal(IR33Program.Workspace, Config.ConfigStore.File2CWPath);
             Assert.Equal("IR330_R23", Config.ConfigStore.ModelName);
             Assert.Equal("User", Find<ComboBox>(Home, "cbxAccessLevel").Text);
+            Assert.Equal("Door alarm delay", ((IR33Plugin)host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance).VarManager.GetVarData("AL_DELAY").Description);
             Assert.Equal("Open 2CF...", IR33Program.MenuItem("CommissioningIR33.ID_MAIN_OPEN_2CF").Text);
             // The model template is the first source: the latest firmware's 2CF and 2CD of the plug-in's folder.
             Assert.Equal(Config.Store.file2xxStatus.Valid, Config.ConfigStore.File2CFStatus);
