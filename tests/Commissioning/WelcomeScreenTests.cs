@@ -52,7 +52,9 @@ namespace Tests.Commissioning
             }
             finally
             {
-                Directory.Delete(folder, true);
+                // The folder stays: Mono's file dialogs start in the last one used (a missing one
+                // makes them start on a Desktop that does not exist, where no file can be chosen).
+                File.Delete(file);
             }
         }
     }
