@@ -2362,8 +2362,8 @@ namespace CommissioningEvdEvo
                     {
                         if ((addr < 0) || (addr > 200))
                         {
-                            MessageBox.Show(T.Get("PLUGIN.NOVALIDADDRESS", "Address must be a number between 0 and 200."),
-                                T.Get("PLUGIN.INVALIDADDRESS","Invalid Address"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show(T.Get("%PLUGIN.NOVALIDADDRESS%", "Address must be a number between 0 and 200."),
+                                T.Get("%PLUGIN.INVALIDADDRESS%","Invalid Address"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                             propertyGrid.SetPropertyValue(PROPADDRESS, ConfigStore.CommunicationAddress);
                             return;
                         }

@@ -438,10 +438,10 @@ namespace Tests.EvdEvo
         }
 
         /// <summary>
-        /// The user gives address 0 in the property grid and answers the warnings with OK. The
+        /// The user gives the address in the property grid and answers the warnings with OK. The
         /// warnings' texts, and the address then kept.
         /// </summary>
-        public string[] AddressZero()
+        public string[] Address(int address)
         {
             List<string> warnings = new List<string>();
             for (int i = 0; i < 2; i++)
@@ -450,7 +450,7 @@ namespace Tests.EvdEvo
                     warnings.Add(f.Text);
                     Descendants(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "OK").PerformClick();
                 });
-            ChangeProperty(EvdEvoPlugin.PROPADDRESS, 0);
+            ChangeProperty(EvdEvoPlugin.PROPADDRESS, address);
             answers.Clear();
             return warnings.Concat(new[] { ConfigStore.CommunicationAddress.ToString() }).ToArray();
         }

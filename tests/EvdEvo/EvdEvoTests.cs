@@ -175,15 +175,17 @@ namespace Tests.EvdEvo
         }
 
         [Fact]
-        public void AddressZeroIsWarnedOnceAndKeptWhenTheUserAgrees()
+        public void AddressZeroIsWarnedOnceAndKeptWhenTheUserAgreesOneAbove200Refused()
         {
             EvdEvoProgram program = EvdEvoProgram.Instance;
             program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
 
-            string[] address = program.AddressZero();
+            string[] address = program.Address(0);
+            string[] refused = program.Address(300);
 
             Assert.Equal(new string[0], program.Unexpected());
             Assert.Equal(new[] { "Warning. Broadcast/Invalid adddress!", "0" }, address);
+            Assert.Equal(new[] { "Invalid Address", "0" }, refused);
         }
 
         [Fact]
