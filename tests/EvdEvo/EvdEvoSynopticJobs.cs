@@ -104,8 +104,8 @@ namespace Tests.EvdEvo
         /// <summary>
         /// On the Synoptic page (first group) run, the user double-clicks the variable's value,
         /// types a value beyond its limits and presses Enter, then one within them; then stops.
-        /// The text shown before, after each, and the device's cell then (EvdEvo's synoptic writes
-        /// what is typed in: it has no virtualization).
+        /// The text shown before, after each (after the one beyond, with the tool tip shown), and the
+        /// device's cell then (EvdEvo's synoptic writes what is typed in: it has no virtualization).
         /// </summary>
         public string[] SynopticValueTypedIn(string variable, int cell, string beyond, string within)
         {
@@ -114,7 +114,7 @@ namespace Tests.EvdEvo
             Find<ComboBox>(page, "cbxGroup").SelectedIndex = 0;
             CommissioningCommon.Sinoptic.Objects.ValueObj value = Descendants(sinoptic).OfType<CommissioningCommon.Sinoptic.Objects.ValueObj>().Single(o => o.Item.ItemVarName == variable);
             Label shown = value.Controls.OfType<Label>().Single();
-            string before, afterBeyond, afterWithin;
+            string before, afterBeyond, tip, afterWithin;
             Click(Find<CheckBox>(page, "chkRun"));
             try
             {
@@ -122,6 +122,9 @@ namespace Tests.EvdEvo
                 before = shown.Text;
                 TypeInto(value, beyond);
                 afterBeyond = shown.Text;
+                // The item's tool tip, as Mono's window for it holds it.
+                ToolTip toolTip = (ToolTip)typeof(CommissioningCommon.Sinoptic.Objects.BaseObject).GetField("toolTip", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(value);
+                tip = ((Control)typeof(ToolTip).GetField("tooltip_window", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(toolTip)).Text;
                 TypeInto(value, within);
                 afterWithin = shown.Text;
             }
@@ -131,7 +134,7 @@ namespace Tests.EvdEvo
                 PumpUntil(() => EvdEvo.VarManager.WatchGetStatus() == CommissioningCommon.WatchStatus.Stopped);
                 ClickGroupBarItem(1);
             }
-            return new[] { before, afterBeyond, afterWithin, DeviceCell(ConfigStore.CommunicationPortRS485, ConfigStore.CommunicationAddress, cell).ToString() };
+            return new[] { before, afterBeyond, tip, afterWithin, DeviceCell(ConfigStore.CommunicationPortRS485, ConfigStore.CommunicationAddress, cell).ToString() };
         }
 
         /// <summary>The user double-clicks the value item, types the text and presses Enter.</summary>

@@ -53,9 +53,9 @@ namespace Tests.EvdEvo
             string[] job = program.SynopticValueTypedIn("MOP_TEMP", 5, "120.0", "45.5");
 
             Assert.Equal(new string[0], program.Unexpected());
-            // Beyond: refused, the value read stays; within: written.
+            // Beyond: refused, the value read stays, the tool tip tells the limit; within: written.
             Assert.Equal(job[0], job[1]);
-            Assert.Equal(new[] { "45.5", "955" }, job.Skip(2));
+            Assert.Equal(new[] { "Max/Min value allowed: 50.0", "45.5", "955" }, job.Skip(2));
         }
 
         [Fact]

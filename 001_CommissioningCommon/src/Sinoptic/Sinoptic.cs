@@ -436,7 +436,13 @@ namespace CommissioningCommon.Sinoptic
 					obj.EditMode = editMode;
 					obj.Virtualization = virtualization;
 					obj.CheckMinMaxRoutine = CheckMinMax;
-					obj.GetTranslationRoutine = (key, def) => T.Get(key.StartsWith("%") ? key : "%" + key + "%", def);
+					obj.GetTranslationRoutine = (key, def) =>
+					{
+						// A key the dictionary lacks (one without a section comes back as it is) gives the default.
+						string reference = key.StartsWith("%") ? key : "%" + key + "%";
+						string text = T.Get(reference, def);
+						return text == reference ? def : text;
+					};
 					obj.OnSetValue += Object_OnSetValue;
 					obj.OnVirtualize += Object_OnVirtualize;
 					Hook(obj);
