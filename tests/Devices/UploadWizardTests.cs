@@ -59,6 +59,8 @@ namespace Tests.Devices
         private static Dictionary<int, int> Bus()
         {
             var fw = new Dictionary<int, int>();
+            // The MPXPro nodes answer on their own protocols only.
+            Assert.Equal(RAW_ERRORS.RAW_OK, Wrapper.Set_Communication_Protocol(PROTOCOLS.SERIAL_RS485_MPXPRO));
             Assert.Equal(RAW_ERRORS.RAW_OK, Wrapper.Connect_Device("COM3"));
             foreach (int address in new[] { 1, 2, 5 })
             {
@@ -234,6 +236,7 @@ namespace Tests.Devices
                 "005 " + (bus[5] / 100) + "." + (bus[5] % 100) + " 151 Yes",
             }, Rows());
             Assert.Equal("Idle.", Find<Label>("lblScan").Text);
+            Assert.EndsWith("Cycle 3/3", Find<Label>("lblScanStatus").Text);
             Assert.False(wizard.CanClose());
         }
 
@@ -289,6 +292,7 @@ namespace Tests.Devices
                 "005 " + shown(before[5]) + " " + shown(version) + " 151 Updated!",
                 "009 0.0 - 0 Not updated",
             }, Rows());
+            Assert.EndsWith("Cycle 3/3", Find<Label>("lblScanStatus").Text);
             Assert.False(wizard.CanClose());
         }
 

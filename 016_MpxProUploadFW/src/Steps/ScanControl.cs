@@ -177,7 +177,7 @@ namespace MpxProUploadFW.Steps
                 if (status.Cycle > 2) StopScan();
 
                 // Get percent done
-                lblScanStatus.Text = T.Get("%UPLOADFW.SCANINFO%", "Device address {0}/{1} Cycle {2}/{3}", status.Address.ToString("000"), 207.ToString(), (status.Cycle + 1).ToString(), "3");
+                lblScanStatus.Text = T.Get("%UPLOADFW.SCANINFO%", "Device address {0}/{1} Cycle {2}/{3}", status.Address.ToString("000"), 207.ToString(), (Math.Min(status.Cycle, 2) + 1).ToString(), "3");
                 // Progress covers 3 cycles of 207 addresses, 621 steps in all. For example,
                 // address 100 in cycle 1 gives (100 + 207) * 100 / 621 = 49%. Values past 621
                 // would go beyond the bar's default maximum of 100.

@@ -157,7 +157,7 @@ namespace MpxProUploadFW.Steps
                     // this range 0-620 (threee triple no zero bus)
                     this.StopVerify();
                 }
-                this.lblScanStatus.Text = T.Get("%UPLOADFW.SCANINFO%", "Device address {0}/{1} Cycle {2}/{3}", status.Address.ToString("000"), 207.ToString(), (status.Cycle + 1).ToString(), "3");
+                this.lblScanStatus.Text = T.Get("%UPLOADFW.SCANINFO%", "Device address {0}/{1} Cycle {2}/{3}", status.Address.ToString("000"), 207.ToString(), (Math.Min(status.Cycle, 2) + 1).ToString(), "3");
                 // Progress over three passes of 207 addresses, 621 in total; for example address
                 // 100 in cycle 1 gives (100 + 207) * 100 / 621 = 49 percent.
                 pbrScan.Value = ((status.Address + status.Cycle * 207) * 100) / 621;
