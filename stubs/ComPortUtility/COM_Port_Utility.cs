@@ -1,9 +1,12 @@
 // Stand-in for ComPortUtility (the vendor's utility that lists the virtual COM ports of the
-// controllers' USB adapters; no registry serves it). Only the members the code calls: the serial
-// ports present on the machine, from System.IO.Ports.SerialPort.GetPortNames.
+// controllers' USB adapters; no registry serves it). Only the members the code calls. The adapters
+// are stand-ins too (the controllers and the key are not here): their ports are the names in
+// comports.ini beside the program, one a line (';' starts a comment), read again each time the
+// list is asked for, so a line added while the key-port wizard waits is the key plugged in.
 using System;
 using System.Collections;
-using System.IO.Ports;
+using System.Collections.Generic;
+using System.IO;
 
 namespace ComPortUtility
 {
@@ -15,9 +18,24 @@ namespace ComPortUtility
         }
 
         /// <summary>
-        /// Where the port names come from: the machine's serial ports. A test may give its own.
+        /// The settings file that lists the adapters' ports; none there: no port.
         /// </summary>
-        public static Func<string[]> PortNames = SerialPort.GetPortNames;
+        public static string PortsFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "comports.ini");
+
+        /// <summary>
+        /// Where the port names come from: the lines of PortsFile. A test may give its own.
+        /// </summary>
+        public static Func<string[]> PortNames = ReadPortsFile;
+
+        private static string[] ReadPortsFile()
+        {
+            List<string> names = new List<string>();
+            if (File.Exists(PortsFile))
+                foreach (string line in File.ReadAllLines(PortsFile))
+                    if (line.Trim() != "" && !line.TrimStart().StartsWith(";"))
+                        names.Add(line.Trim());
+            return names.ToArray();
+        }
 
         /// <summary>
         /// The ports present, at most maxPorts of them, sorted by name.

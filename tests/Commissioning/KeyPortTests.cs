@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO.Ports;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using ComPortUtility;
@@ -11,16 +11,21 @@ namespace Tests.Commissioning
 {
     /// <summary>
     /// The serial ports the plug-ins offer (their Config.GetCOMPorts lists them through
-    /// COM_Port_Utility) and the wizard that finds the port of a programming key.
+    /// COM_Port_Utility, from the ports file beside the program) and the wizard that finds the
+    /// port of a programming key.
     /// </summary>
     public class KeyPortTests : IDisposable
     {
-        private readonly Func<string[]> machinePorts = COM_Port_Utility.PortNames;
-        private string[] ports = { "/dev/ttyS0" };
+        private readonly Func<string[]> filePorts = COM_Port_Utility.PortNames;
+        private readonly string programFile = COM_Port_Utility.PortsFile;
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "ports-" + Guid.NewGuid().ToString("N"));
 
         public void Dispose()
         {
-            COM_Port_Utility.PortNames = machinePorts;
+            COM_Port_Utility.PortNames = filePorts;
+            COM_Port_Utility.PortsFile = programFile;
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
         }
 
         private static List<string> Listed(int max)
@@ -31,10 +36,10 @@ namespace Tests.Commissioning
         }
 
         [Fact]
-        public void ThePortListIsTheMachinesSerialPorts()
+        public void ThePortListIsThePortsFileBesideTheProgram()
         {
-            List<string> machine = SerialPort.GetPortNames().OrderBy(p => p, StringComparer.Ordinal).ToList();
-            Assert.Equal(machine.Take(10), Listed(10));
+            // As the build ships it: the port of the controllers' line and the key's.
+            Assert.Equal(new[] { "COM1", "COM2" }, Listed(10));
 
             COM_Port_Utility.PortNames = () => new[] { "COM3", "COM1", "COM2" };
             Assert.Equal(new[] { "COM1", "COM2" }, Listed(2));
@@ -82,16 +87,18 @@ namespace Tests.Commissioning
         }
 
         [Fact]
-        public void TheWizardGivesThePortThatCameWithTheKeyOrNothingOnCancel()
+        public void TheWizardGivesThePortAddedToThePortsFileOrNothingOnCancel()
         {
-            COM_Port_Utility.PortNames = () => ports;
+            Directory.CreateDirectory(folder);
+            COM_Port_Utility.PortsFile = Path.Combine(folder, "comports.ini");
+            File.WriteAllText(COM_Port_Utility.PortsFile, "COM1\n");
             string port = RunWizard((step, form) =>
             {
                 if (step == "plug")
-                    ports = new[] { "/dev/ttyUSB0", "/dev/ttyS0" };
+                    File.WriteAllText(COM_Port_Utility.PortsFile, "COM1\n; the key\nCOM5\n");
                 Press(form, step == "found" ? "btnFinish" : "btnNext");
             });
-            Assert.Equal("/dev/ttyUSB0", port);
+            Assert.Equal("COM5", port);
 
             // Plugged in again, the key brings no new port: the wizard says so; then the user cancels.
             bool failed = false;
