@@ -323,6 +323,8 @@ namespace Tests.EvdEvo
 
             Assert.Equal(new string[0], program.Unexpected());
             Assert.Equal("COM port", wizard[0]);
+            // Each step shows its title from the plug-in's dictionary.
+            Assert.Equal(new[] { "Unplug the adapter", "Plug the adapter in", "Port found" }, wizard.Skip(1).Take(3));
             Assert.Equal(new[] { "COM7", "COM7" }, wizard.Skip(wizard.Length - 2));
         }
 
