@@ -188,15 +188,17 @@ namespace Tests.EvdEvo
         }
 
         [Fact]
-        public void AddressZeroIsWarnedOnceAndKeptWhenTheUserAgrees()
+        public void AddressZeroIsWarnedOnceAndKeptWhenTheUserAgreesOneAbove200Refused()
         {
             EvdEvoProgram program = EvdEvoProgram.Instance;
             program.HomeFromRs485(new[] { "COM1" }, "COM1", 1);
 
-            string[] address = program.AddressZero();
+            string[] address = program.Address(0);
+            string[] refused = program.Address(300);
 
             Assert.Equal(new string[0], program.Unexpected());
             Assert.Equal(new[] { "Warning. Broadcast/Invalid adddress!", "0" }, address);
+            Assert.Equal(new[] { "Invalid Address", "0" }, refused);
         }
 
         [Fact]
@@ -336,6 +338,8 @@ namespace Tests.EvdEvo
 
             Assert.Equal(new string[0], program.Unexpected());
             Assert.Equal("COM port", wizard[0]);
+            // Each step shows its title from the plug-in's dictionary.
+            Assert.Equal(new[] { "Unplug the adapter", "Plug the adapter in", "Port found" }, wizard.Skip(1).Take(3));
             Assert.Equal(new[] { "COM7", "COM7" }, wizard.Skip(wizard.Length - 2));
         }
 
