@@ -332,9 +332,9 @@ namespace CommissioningEvdEvo
         /// <returns>lista de modelos que cumplen las condiciones</returns>
         public List<string> GetModels(int familyIndex, int classIndex, int firmwareIndex)
         {
-            // The incoming class is a list position translated through the last class list built.
-            // Throws if GetClassesDescriptions has never run.
-            if (classIndexes.ContainsKey(classIndex))
+            // The incoming class is a list position translated through the last class list built,
+            // if GetClassesDescriptions has run.
+            if (classIndexes != null && classIndexes.ContainsKey(classIndex))
             {
                 classIndex = classIndexes[classIndex];
             }

@@ -241,10 +241,9 @@ namespace CommissioningMPXPro
 		public List<string> GetModels(int familyIndex, int classIndex, int firmwareIndex)
 		{
 			// classIndex arrives as a position in the filtered class list and is mapped back to
-			// the class's own index. This relies on classIndexes having been built by the last
-			// GetClassesDescriptions call. If that was never called, classIndexes is null and this
-			// line throws.
-			if (classIndexes.ContainsKey(classIndex))
+			// the class's own index by the map the last GetClassesDescriptions call built; before
+			// any such call there is no map and the index is used as it is.
+			if (classIndexes != null && classIndexes.ContainsKey(classIndex))
 				classIndex = (int)classIndexes[classIndex];
 
 			List<string> items = new List<string>();

@@ -251,7 +251,7 @@ namespace CommissioningPJEZ
         public List<string> GetModels(Int32 familyIndex, Int32 classIndex)
         {
             // Riconvertisco l'indice corretto
-            if (this.classIndexes.ContainsKey(classIndex))
+            if (this.classIndexes != null && this.classIndexes.ContainsKey(classIndex))
             {
                 // The class index is treated as a list position and translated when it is in the
                 // map; otherwise it is used as a raw class index.

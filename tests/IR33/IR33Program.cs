@@ -91,27 +91,14 @@ namespace Tests.IR33
             // level User, a description of AL_DELAY) picked in its file dialog; other windows of the
             // start are closed.
             Workspace = Path.Combine(root, "start.2cw");
-            File2CFHelper.HighLevel.File2CD workspace = new File2CFHelper.HighLevel.File2CD();
-            workspace.Load(Path.Combine(programFolder, Plugin, "2CF", "ir33_23_147.2cd"));
-            foreach (string[] custom in new[] { new[] { "AccessLevel", "3" }, new[] { "Autologon", "False" }, new[] { "ModelName", "IR330_R23" } })
-                workspace.Customs.Add("IR33." + custom[0], new File2CFHelper.HighLevel.CD.Custom { App = "IR33", Name = custom[0], Value = custom[1] });
-            workspace.Variables.Add("AL_DELAY", new File2CFHelper.HighLevel.CD.Variable("AL_DELAY") { AccessLevel = 3, Note = "Door alarm delay" });
-            workspace.Save(Workspace);
+            SaveWorkspace(Path.Combine(programFolder, Plugin, "2CF", "ir33_23_147.2cd"), Workspace, "IR33", "IR330_R23", "AL_DELAY", 3, "Door alarm delay");
             HashSet<Form> seen = new HashSet<Form>();
             EventHandler answer = delegate
             {
                 foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && seen.Add(f)).ToList())
                 {
                     ShownAtStart.Add(form.GetType().Name + ": " + form.Text + " " + string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text)));
-                    ComboBox file = Descendants(form).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
-                    if (form is CommissioningCommon.WelcomeScreen)
-                        form.Controls.Find("btnOpen", true).OfType<Button>().Single().PerformClick();
-                    else if (file != null)
-                    {
-                        file.Text = Workspace;
-                        Descendants(form).OfType<Button>().First(b => b.Text == "Open").PerformClick();
-                    }
-                    else
+                    if (!OpenFromWelcome(form, Workspace))
                         form.Close();
                 }
             };
@@ -130,6 +117,39 @@ namespace Tests.IR33
 
         /// <summary>In the program's domain: the workspace opened from the welcome screen.</summary>
         public static string Workspace { get; private set; }
+
+        /// <summary>
+        /// A workspace of the plug-in's 2CD as the plug-in saves one (app's customs: level User, no
+        /// autologon, the model, "" when saved from a device or key), one variable with its level and note.
+        /// </summary>
+        public static void SaveWorkspace(string file2CD, string path, string app, string model, string variable, int level, string note)
+        {
+            File2CFHelper.HighLevel.File2CD workspace = new File2CFHelper.HighLevel.File2CD();
+            workspace.Load(file2CD);
+            foreach (string[] custom in new[] { new[] { "AccessLevel", "3" }, new[] { "Autologon", "False" }, new[] { "ModelName", model } })
+                workspace.Customs.Add(app + "." + custom[0], new File2CFHelper.HighLevel.CD.Custom { App = app, Name = custom[0], Value = custom[1] });
+            workspace.Variables.Add(variable, new File2CFHelper.HighLevel.CD.Variable(variable) { AccessLevel = level, Note = note });
+            workspace.Save(path);
+        }
+
+        /// <summary>
+        /// A window of the start answered as the user opening a workspace: the welcome screen's Open,
+        /// then the workspace typed into the file dialog; false for any other window.
+        /// </summary>
+        public static bool OpenFromWelcome(Form form, string workspace)
+        {
+            ComboBox file = Descendants(form).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+            if (form is CommissioningCommon.WelcomeScreen)
+                form.Controls.Find("btnOpen", true).OfType<Button>().Single().PerformClick();
+            else if (file != null)
+            {
+                file.Text = workspace;
+                Descendants(form).OfType<Button>().First(b => b.Text == "Open").PerformClick();
+            }
+            else
+                return false;
+            return true;
+        }
 
         private static IEnumerable<Control> Descendants(Control parent)
         {

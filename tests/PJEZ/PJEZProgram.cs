@@ -32,6 +32,9 @@ namespace Tests.PJEZ
         /// <summary>In the program's domain: the windows the start opened, with their texts.</summary>
         public static readonly List<string> ShownAtStart = new List<string>();
 
+        /// <summary>In the program's domain beside EvdEvo: the workspace opened from the welcome screen.</summary>
+        public static string Workspace { get; private set; }
+
         /// <summary>The started program, in its domain (started at the first use).</summary>
         public static PJEZProgram Instance
         {
@@ -97,16 +100,23 @@ namespace Tests.PJEZ
             StarterEnvironment.Configure(programFolder, settings);
             LocalizedDictionary dictionary = StarterEnvironment.LoadDictionary(baseFolder);
 
-            // The windows of the start (the welcome screen) are closed as they show; in the
-            // selector the user picks PJ Easy.
+            // In the selector the user picks PJ Easy. The welcome screen is closed (a new project);
+            // beside EvdEvo, the user opens a workspace saved from the key (no model, ST at level
+            // Service with a note of its own) instead. Other windows of the start are closed.
+            if (plugins.Length > 1)
+            {
+                Workspace = Path.Combine(root, "key.2cw");
+                Tests.IR33.IR33Program.SaveWorkspace(Path.Combine(programFolder, Plugin, "2CF", "pjez_12_258.2cd"), Workspace, "PJEZ", "", "ST", 2, "Cabinet set point");
+            }
+            HashSet<Form> seen = new HashSet<Form>();
             EventHandler answer = delegate
             {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && seen.Add(f)).ToList())
                 {
                     ShownAtStart.Add(form.GetType().Name + ": " + form.Text + " " + string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text)));
                     if (form is CommissioningCommon.PlugInSelector)
                         form.Controls.Find("pnlPlugins", true)[0].Controls.OfType<Button>().Single(b => (string)b.Tag == Plugin).PerformClick();
-                    else
+                    else if (Workspace == null || !Tests.IR33.IR33Program.OpenFromWelcome(form, Workspace))
                         form.Close();
                 }
             };

@@ -54,6 +54,33 @@ namespace Tests.PJEZ
                 Descendants(PJEZProgram.Host.MainForm).OfType<Crownwood.DotNetMagic.Docking.Window>().Select(w => w.ActiveControl));
         }
 
+        /// <summary>
+        /// Run in PJEZProgram.BesideEvdEvo: the welcome screen's Open of a workspace saved from the key,
+        /// which names no model, opens it with its variable's level and description.
+        /// </summary>
+        public static void TheWelcomeScreenOpensAWorkspaceWithoutAModel()
+        {
+            Assert.Contains(PJEZProgram.ShownAtStart, s => s.StartsWith("WelcomeScreen"));
+            Assert.Equal(PJEZProgram.Workspace, Config.ConfigStore.File2CWPath);
+            Assert.Equal("", Config.ConfigStore.ModelName);
+            Assert.Equal(2, Plugin.VarManager.GetVarData("ST").AccessLevel);
+            Assert.Equal("Cabinet set point", Plugin.VarManager.GetVarData("ST").Description);
+        }
+
+        /// <summary>
+        /// Run in PJEZProgram.BesideEvdEvo: Extensions offers only the plug-in chosen in the selector
+        /// (EvdEvo gave no start page), and brings its context to the front.
+        /// </summary>
+        public static void ExtensionsOffersOnlyTheChosenPlugin()
+        {
+            ToolStripMenuItem extensions = PJEZProgram.MenuItem(global::Starter.StarterHost.MENU_EXTENSIONS);
+
+            Assert.Equal(new[] { "CommissioningPJEZ" }, extensions.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
+            extensions.DropDownItems[0].PerformClick();
+            Application.DoEvents();
+            Assert.Equal("CommissioningPJEZ", WorkBench.ForegroundContext);
+        }
+
         private static HomePageDocument Home
         {
             get
@@ -264,6 +291,18 @@ namespace Tests.PJEZ
         public void WithEvdEvoBesideItOnlyTheChosenPluginsControlsAreDocked()
         {
             PJEZProgram.BesideEvdEvo.Run(nameof(PJEZJobs.OnlyTheChosenPluginsControlsAreDocked));
+        }
+
+        [Fact]
+        public void WithEvdEvoBesideItTheWelcomeScreenOpensAWorkspaceWithoutAModel()
+        {
+            PJEZProgram.BesideEvdEvo.Run(nameof(PJEZJobs.TheWelcomeScreenOpensAWorkspaceWithoutAModel));
+        }
+
+        [Fact]
+        public void WithEvdEvoBesideItExtensionsOffersOnlyTheChosenPlugin()
+        {
+            PJEZProgram.BesideEvdEvo.Run(nameof(PJEZJobs.ExtensionsOffersOnlyTheChosenPlugin));
         }
 
         [Fact]

@@ -218,8 +218,8 @@ namespace Starter
 
         /// <summary>
         /// Edit (undo, redo), Options (the plug-ins' options, layout export and import), Extensions (one entry per
-        /// plug-in: shows its context) and Help (About) on the main menu bar; the support may change
-        /// Options, Extensions and Help (ManageGlobalMenuItems).
+        /// plug-in that started, giving its start page: shows its context) and Help (About) on the main menu bar;
+        /// the support may change Options, Extensions and Help (ManageGlobalMenuItems).
         /// </summary>
         private void CreateMenus()
         {
@@ -248,8 +248,11 @@ namespace Starter
             ToolStripMenuItem extensions = this.NewMenu(MENU_EXTENSIONS, "MENU_EXTENSIONS");
             List<string> names = new List<string>(this.pluginManager.AvailablePlugins.Keys);
             names.Sort();
+            List<string> started = this.guiEngine.WorkBench.DocumentContainer.Documents().ConvertAll(d => d.Context);
             foreach (string name in names)
             {
+                if (!started.Contains(name))
+                    continue;
                 ToolStripMenuItem item = new ToolStripMenuItem(name);
                 item.Name = ITEM_EXTENSION_PREFIX + name;
                 item.Tag = IGUIEngineConstants.GLOBAL_CONTEXT;
