@@ -7,7 +7,8 @@ namespace GUIEngine.WorkBench
 {
 	/// <summary>
 	/// The tool strip panel of the main window. It lays its rows out itself, top to bottom, each
-	/// row's strips left to right at their own X where there is room, and takes the height of the
+	/// row's strips left to right at their own X where there is room (a strip wider than the room
+	/// left narrowed to it, its other items on its overflow button), and takes the height of the
 	/// rows: Mono's ToolStripPanel places only the first strip of a row and keeps its first
 	/// height. The base layout runs first (it keeps Rows).
 	/// </summary>
@@ -72,9 +73,23 @@ namespace GUIEngine.WorkBench
 				{
 					if (c is MenuStrip)
 						c.Width = Width;
+					// A tool strip's full width is its preferred one with no maximum.
+					ToolStrip strip = (c is MenuStrip) ? null : c as ToolStrip;
+					if (strip != null)
+						strip.MaximumSize = Size.Empty;
+					int width = (strip == null) ? c.Width : strip.GetPreferredSize(Size.Empty).Width;
 					int left = Math.Max(x, c.Left);
-					if (left + c.Width > Width)
+					if (left + width > Width)
 						left = x;
+					if (strip != null)
+					{
+						// Wider than the room left, it is narrowed to it (the panel's row gives it
+						// its preferred width, which the maximum bounds), and the items that don't
+						// fit go to its overflow button.
+						int room = Math.Max(Width - left, 1);
+						strip.MaximumSize = (width <= room) ? Size.Empty : new Size(room, 0);
+						strip.Width = Math.Min(width, room);
+					}
 					c.Location = new Point(left, y);
 					x = left + c.Width;
 					height = Math.Max(height, c.Height);

@@ -66,5 +66,36 @@ namespace Tests.GUI
 				Assert.Equal("A.Setup", wb.DocumentContainer.Selected("A").Name);
 			}
 		}
+
+		[Fact]
+		public void AToolbarWiderThanTheWindowPutsTheItemsThatDontFitOnItsOverflowButton()
+		{
+			using (Bench b = new Bench())
+			{
+				IWorkBench wb = b.WorkBench;
+				ToolStrip strip = AddToolBar(wb, "A.ToolBar1", "A");
+				for (int i = 0; i < 30; i++)
+					strip.Items.Add("Tool " + i);
+				wb.Show("A");
+				b.Form.Width = 3000;
+				Application.DoEvents();
+				ToolStripPanel bars = ((WorkBenchForm)b.Form).BarPanel;
+				int full = strip.Width;
+				Assert.False(strip.OverflowButton.Visible);
+
+				b.Form.Width = full / 2;
+				Application.DoEvents();
+				Assert.True(strip.Right <= bars.Width, strip.Bounds + " in " + bars.Width);
+				Assert.True(strip.OverflowButton.Visible);
+				Assert.Contains(strip.Items.Cast<ToolStripItem>(), i => i.IsOnOverflow);
+				Assert.False(strip.Items[0].IsOnOverflow);
+
+				b.Form.Width = full + 200;
+				Application.DoEvents();
+				Assert.Equal(full, strip.Width);
+				Assert.False(strip.OverflowButton.Visible);
+				Assert.DoesNotContain(strip.Items.Cast<ToolStripItem>(), i => i.IsOnOverflow);
+			}
+		}
 	}
 }
