@@ -128,8 +128,8 @@ namespace Tests.PJEZ
         /// <summary>
         /// On the Setups page the user picks Freezer and double-clicks ST's value: the system's
         /// messages, each press starting the rows' drag that its release ends. A value out of range
-        /// is refused with the page's message and stays in the editor; one in range is kept in the
-        /// setup and saved with it.
+        /// is refused with the page's message (the range as the grid shows it) and stays in the
+        /// editor; one in range is kept in the setup and saved with it.
         /// </summary>
         public static void SetupsEditAValueInTheGridAndSaveItWithTheSetup()
         {
@@ -154,8 +154,15 @@ namespace Tests.PJEZ
             TextBox editor = grid.Controls.OfType<TextBox>().Single(b => b.Visible);
             Message enter = Message.Create(grid.Handle, 0x100, (IntPtr)(int)Keys.Enter, IntPtr.Zero);
             editor.Text = "99";
-            Assert.Equal(new[] { "MessageBoxForm: Value Not valid OK" },
-                Tests.IR33.IR33Jobs.WithDialogs(() => Call(grid, "ProcessCmdKey", enter, Keys.Enter), f => false));
+            // A message box draws its text: Mono keeps it in msgbox_text.
+            string refused = null;
+            Assert.Empty(Tests.IR33.IR33Jobs.WithDialogs(() => Call(grid, "ProcessCmdKey", enter, Keys.Enter), f =>
+            {
+                refused = f.Text + ": " + f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+                f.Close();
+                return true;
+            }));
+            Assert.Equal("Value Not valid: Value must be between -50.0 and 50.0", refused);
             Assert.True(editor.Visible);
             editor.Text = "12.5";
             Assert.Empty(Tests.IR33.IR33Jobs.WithDialogs(() => Call(grid, "ProcessCmdKey", enter, Keys.Enter), f => false));

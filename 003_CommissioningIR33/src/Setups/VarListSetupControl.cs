@@ -751,12 +751,11 @@ namespace CommissioningIR33.Setups
 					{
 						int anValue = varManager.VarFromEdit(var, value);
 						// The range check uses the converted raw value from VarFromEdit, not the
-						// typed text. For example, with Min 0 and Max 100, text that converts to
-						// 150 is rejected with "between 0 and 100".
+						// typed text; the refusal gives the range as the grid shows it.
 						if ((anValue <= var.Max) && (anValue >= var.Min))
 							Variable.WValue = anValue;
 						else
-							res = string.Format(T.Get("%SETUPS.VALUEBETWEEN%", "Value must be between {0} and {1}"), var.Min, var.Max);
+							res = string.Format(T.Get("%SETUPS.VALUEBETWEEN%", "Value must be between {0} and {1}"), varManager.VarToShow(var, false, (int)var.Min), varManager.VarToShow(var, false, (int)var.Max));
 					}
 					else
 					{
@@ -779,7 +778,7 @@ namespace CommissioningIR33.Setups
 						if ((iValue <= var.Max) && (iValue >= var.Min))
 							Variable.WValue = iValue;
 						else
-							res = string.Format(T.Get("%SETUPS.VALUEBETWEEN%", "Value must be between {0} and {1}"), var.Min, var.Max);
+							res = string.Format(T.Get("%SETUPS.VALUEBETWEEN%", "Value must be between {0} and {1}"), varManager.VarToShow(var, false, (int)var.Min), varManager.VarToShow(var, false, (int)var.Max));
 					}
 					else
 					{

@@ -994,7 +994,7 @@ namespace CommissioningMPXPro.Setups
                         }
                         else
                         {
-                            error = string.Format(T.Get("%SETUPS.VALUEBETWEEN%", "Value must be between {0} and {1}"), var.Min, var.Max);
+                            error = string.Format(T.Get("%SETUPS.VALUEBETWEEN%", "Value must be between {0} and {1}"), varManager.VarToShow(var, false, (int)var.Min), varManager.VarToShow(var, false, (int)var.Max));
                         }
                     }
                     else
@@ -1026,7 +1026,7 @@ namespace CommissioningMPXPro.Setups
                         }
                         else
                         {
-                            error = string.Format(T.Get("%SETUPS.VALUEBETWEEN%", "Value must be between {0} and {1}"), var.Min, var.Max);
+                            error = string.Format(T.Get("%SETUPS.VALUEBETWEEN%", "Value must be between {0} and {1}"), varManager.VarToShow(var, false, (int)var.Min), varManager.VarToShow(var, false, (int)var.Max));
                         }
                     }
                     else
