@@ -199,10 +199,9 @@ namespace Tests.IR33
             Assert.Equal(Config.Store.DataOption.Model, Config.ConfigStore.DataSource);
             Assert.Equal("IR330_R23", Config.ConfigStore.ModelName);
             Assert.EndsWith("IR330_R23.txt", Config.ConfigStore.ModelTxtFile);
-            // The template's bank count 1 (the highest set): its set 0, and its blank set 1.
-            Assert.Equal(new[] { 0, 1 }, Config.ConfigStore.Banks.Keys.ToArray());
+            // The template's bank count 0 (the highest set): its set 0 alone.
+            Assert.Equal(new[] { 0 }, Config.ConfigStore.Banks.Keys.ToArray());
             Assert.Equal(20, Config.ConfigStore.Banks[0].GetVardata("RD").WValue);
-            Assert.Equal(0, Config.ConfigStore.Banks[1].GetVardata("RD").WValue);
         }
 
         public static void CommissioningReadsTheKeysBanksAndWritesAnEditedValueBack()
@@ -457,10 +456,9 @@ namespace Tests.IR33
             Assert.Empty(WithDialogs(() => Find<Button>(upload, "btnUpload").PerformClick(), f => Destination(f, "radKey")));
 
             Assert.Equal("Upload done.", Find<Label>(upload, "lblAdvice").Text);
-            // The template's two sets (its bank count 1 is the highest set): set 0's values, set 1 blank.
+            // The template's one set (its bank count 0 is the highest set): set 0's values.
             Assert.Equal(20u, OnKey(0, 4097));
-            Assert.Equal(1u, OnKey(0, 4108));
-            Assert.Equal(0u, OnKey(1, 4097));
+            Assert.Equal(0u, OnKey(0, 4108));
             File.Delete(model);
         }
 
@@ -641,9 +639,10 @@ namespace Tests.IR33
             });
             Config.ConfigStore.CommunicationPortDevice = "COM5";
             IR33Plugin plugin = (IR33Plugin)host.PluginManager.AvailablePlugins["CommissioningIR33"].Instance;
-            // The template: two banks (its bank count 1), the clock off (RTC_EN 0) in both.
+            // A model file of two banks (its bank count 1): the template's set twice, the clock off (RTC_EN 0) in both.
             string model = Path.Combine(Path.GetTempPath(), "ir33-upload-" + Guid.NewGuid().ToString("N") + ".txt");
-            File.Copy(Path.Combine(plugin.LocalPath, "TXT", "TXT_32", "IR330_R23.txt"), model);
+            string template = File.ReadAllText(Path.Combine(plugin.LocalPath, "TXT", "TXT_32", "IR330_R23.txt")).Replace("8204=0", "8204=1");
+            File.WriteAllText(model, template + template.Substring(template.IndexOf("[set 0]")).Replace("[set 0]", "[set 1]"));
 
             ClickGroupBarItem(7);
             UploadDocument upload = (UploadDocument)WorkBench.DocumentContainer.Search("CommissioningIR33.Upload").Document;
