@@ -261,7 +261,7 @@ namespace CommissioningCommon
 
         // lock and sync data
         private ReaderWriterLock rwLock = new ReaderWriterLock();
-        private string lockObj = "HAHAHA";
+        private string lockObj = new string("HAHAHA".ToCharArray());
 
         // connection namber
         public int ConnectionPLAN = -1;
