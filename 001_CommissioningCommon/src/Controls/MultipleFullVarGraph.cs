@@ -42,6 +42,7 @@ namespace CommissioningCommon.Controls {
 		private Dictionary<int, VariableData> variableList;
 
 		private Dictionary<int, GraphTempStore> graphStoreList;
+		private readonly object varLock = new object();
 
 
 		private bool testing = false;
@@ -302,8 +303,14 @@ namespace CommissioningCommon.Controls {
 			double value;
 			string varValue="";
 			bool wasHighLight=false;
-            foreach (int md in this.variableList.Keys){
-                Var = variableList[md];
+			List<int> keys;
+			lock (varLock){
+				keys = new List<int>(this.variableList.Keys);
+			}
+            foreach (int md in keys){
+				lock (varLock){
+					if (!variableList.TryGetValue(md, out Var)) continue;
+				}
 				ObjectStore.ui.Invoker.Instance.MainInvokeUI(new SetCurrentValueDelegate(SetCurrentValue), new object[]{Var});
 
                 varValue = varManager.VarToShow(Var, true, Var.ReadValueG.GetValue(Var));
@@ -319,7 +326,10 @@ namespace CommissioningCommon.Controls {
                 // Every key in variableList needs a store under the same key in graphStoreList.
                 // The counter advances on every sample, even when the value did not parse and no
                 // point was pushed.
-                graphStoreList[md].Counter += 1;
+				GraphTempStore store;
+				lock (varLock){
+					if (graphStoreList.TryGetValue(md, out store)) store.Counter += 1;
+				}
 
 				ObjectStore.ui.Invoker.Instance.MainInvokeUI(new SetFrequencyDelegate(SetTimeSample), new object[]{timeSample});
 			}
@@ -573,12 +583,16 @@ namespace CommissioningCommon.Controls {
 			VariableData Var = varManager.GetVarData(varName);
 			if((Var != null) && !variableList.ContainsValue(Var)){
 				int index=GetNextAvailableIndex();
-				variableList.Add(index, Var);
+				lock (varLock){
+					variableList.Add(index, Var);
+				}
 
 				//check for continuity
 				GraphTempStore gts =new GraphTempStore(varManager);
 				gts.VarName= Var.Name;
-				graphStoreList.Add(index, gts);
+				lock (varLock){
+					graphStoreList.Add(index, gts);
+				}
 
 				// The new store's counter starts at the graph's highest counter rather than 0.
 				double counter = varGraph.getMaxCounter();
@@ -615,8 +629,10 @@ namespace CommissioningCommon.Controls {
 				}
 
 				if(index >= 0){
-					variableList.Remove(index);
-					graphStoreList.Remove(index);
+					lock (varLock){
+						variableList.Remove(index);
+						graphStoreList.Remove(index);
+					}
 					varGraph.RemoveVariable(index);
 					varGraph.Initialize();
 				}
