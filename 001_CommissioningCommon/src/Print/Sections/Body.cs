@@ -58,13 +58,17 @@ namespace CommissioningCommon.Print.Sections
 			float scaleFactor = (float)page.MarginBounds.Width / (float)sumWidth;
 
 			bool reverse = false;
+			bool moreRows = false;
 			for (int row = startRow; row < data.RowCount; row++)
 			{
 				// LastRow is set before the height check, so after a break it holds the first row
 				// that did not fit.
 				lastRow = row;
 				if (sectionHeight + 3 + itemHeight > sectionInfo.MaxHeight)
+				{
+					moreRows = true;
 					break;
+				}
 
 				vPos += 3;
 				sectionHeight += 3;
@@ -123,7 +127,7 @@ namespace CommissioningCommon.Print.Sections
 
 			sectionInfo.EffectiveHeight = sectionHeight;
 			// An empty table returns false, so no extra page is requested.
-			return lastRow != data.RowCount - 1 && data.RowCount > 0;
+			return moreRows && data.RowCount > 0;
 		}
 	}
 }
