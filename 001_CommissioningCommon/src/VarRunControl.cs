@@ -123,8 +123,7 @@ namespace CommissioningCommon
         {
             InitializeComponent();
 
-            // The Disposed handler detaches from varManager, so VarManager must have been assigned
-            // before the control is disposed.
+            // The Disposed handler detaches from varManager when VarManager has been assigned.
             Disposed += VarRunControl_Disposed;
         }
 
@@ -181,6 +180,8 @@ namespace CommissioningCommon
             if (varManager.WatchRun(GetMillisecs(cbxSamplePeriod.SelectedIndex)))
             {
                 SetRunView();
+                chkStop.Enabled = true;
+                chkPause.Enabled = true;
                 if (OnRun != null)
                 {
                     OnRun();
@@ -551,6 +552,9 @@ namespace CommissioningCommon
         /// </summary>
         private void VarRunControl_Disposed(object sender, EventArgs e)
         {
+            if (varManager == null)
+                return;
+
             DeregisterReceivingEvent();
 
             varManager.OnNewEventSampleArrived -= new CommissioningCommon.OnNewEventSampleArrivedDelegate(varManager_OnNewEventSampleArrived);
