@@ -26,10 +26,14 @@ namespace CommissioningEvdEvo.Common
         public XmlAttribute Get(string tree, string attributeName)
         {
             XmlNodeList list = GetList(tree);
+            if (list == null)
+            {
+                return null;
+            }
 
             foreach (XmlNode node in list)
             {
-                var attr = node.Attributes["name"];
+                var attr = node.Attributes != null ? node.Attributes["name"] : null;
                 if (attr != null)
                 {
                     if (attr.Value == attributeName)
@@ -97,6 +101,10 @@ namespace CommissioningEvdEvo.Common
 
             foreach (string item in ar)
             {
+                if (current == null)
+                {
+                    return null;
+                }
                 current = GetChilds(current, item);
             }
 
