@@ -174,19 +174,18 @@ namespace CommissioningEvdEvo
                     Cursor.Current = Cursors.WaitCursor;
                     // Lets the wait cursor show before the load blocks the UI thread.
                     Application.DoEvents();
-                    file2CF = new File2CFHelper.HighLevel.File2CF();
-					// If Load throws, the cursor stays on wait and the status is not updated.
-					file2CF.Load(filename);
+                    File2CFHelper.HighLevel.File2CF loaded2CF = new File2CFHelper.HighLevel.File2CF();
+					// Load gives false on a file it cannot read; the previous file2CF is then kept.
+					bool loaded = loaded2CF.Load(filename);
                     Cursor.Current = prevCursor;
 
-                    // Just assigned from a constructor, so this branch is never taken and a loaded
-                    // file is always marked Valid.
-                    if (file2CF == null)
+                    if (!loaded)
                     {
                         this.File2CFStatus = file2xxStatus.Invalid;
                     }
                     else
                     {
+                        file2CF = loaded2CF;
                         this.File2CFStatus = file2xxStatus.Valid;
                         // The lowercased file name with the .2ct extension, beside the .2cf: "C:\X\A.2CF"
                         // gives "C:\X\a.2ct". An absent .2ct is skipped silently, and an earlier
