@@ -12,7 +12,7 @@ namespace CommissioningEvdEvo.HomePage
         /// </summary>
         void System.IDisposable.Dispose()
         {
-            for (int ix = 0; ix < components.Components.Count; ix++)
+            for (int ix = components.Components.Count - 1; ix >= 0; ix--)
             {
                 System.ComponentModel.IComponent item = components.Components[ix];
                 item.Dispose();
