@@ -309,11 +309,11 @@ namespace CommissioningEvdEvo
 
          if (DesignMode) return;
 
-         // When the var manager fails to start, Close is called, but loading still carries on
-         // below it.
+         // When the var manager fails to start, Close is called and loading stops there.
          if (!plugin.InitVarManager(false, false))
          {
             Close();
+            return;
          }
 
          plugin.NotificationHide();
@@ -610,6 +610,10 @@ namespace CommissioningEvdEvo
                   plugin.SetOnLine(true);
                   this.connected = true;
                   return true;
+               }
+               else
+               {
+                  plugin.Driver.Disconnect_Device((uint)ConfigStore.CommunicationAddress, false);
                }
          return false;
       }
