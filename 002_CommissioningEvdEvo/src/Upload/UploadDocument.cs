@@ -401,8 +401,8 @@ namespace CommissioningEvdEvo.Upload
 			{
                 string filename = ofd.FileName;
 				// If the path is already in the list, selecting it raises TextChanged; adding a
-				// new one sets Text, which also triggers validation. The button is then enabled
-				// even if the check failed.
+				// new one sets Text, which also triggers validation. The button then follows
+				// the result of that check.
 				if (cbxTxtPath.Items.Contains(filename))
 					cbxTxtPath.SelectedIndex = cbxTxtPath.Items.IndexOf(filename);
 				else
@@ -413,7 +413,7 @@ namespace CommissioningEvdEvo.Upload
 				// The chosen path is stored in the recent list that is shown again when the page
 				// loads.
 				Config.ConfigStore.RecentTXT.Add(filename);
-                btnUpload.Enabled = true;
+                btnUpload.Enabled = path2cf != "";
 			}
 		}
         
