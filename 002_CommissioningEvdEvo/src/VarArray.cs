@@ -166,9 +166,10 @@ namespace CommissioningEvdEvo
         /// <returns>true si ha sido modificada</returns>
         public bool HasBeenModified(string varName)
         {
-            // This overload looks up the raw name without FixName, so a prefixed name such as
-            // "X.Speed" is not found here although Contain finds it.
-            return variables.ContainsKey(varName) && HasBeenModified(variables[varName]);
+            // This overload looks up the name through FixName, so a prefixed name such as
+            // "X.Speed" is found here just as Contain finds it.
+            string name = FixName(varName);
+            return variables.ContainsKey(name) && HasBeenModified(variables[name]);
         }
         /// <summary>
         /// Funcion para validar nombre de variable
