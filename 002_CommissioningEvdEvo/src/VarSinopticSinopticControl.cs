@@ -36,7 +36,7 @@ namespace CommissioningEvdEvo
             radGraphics.Font = new Font(radGraphics.Font, FontStyle.Regular);
 
             // Raised only when someone has subscribed.
-            if (OnSinopticSelected != null)
+            if (radSinoptic.Checked && OnSinopticSelected != null)
                 OnSinopticSelected();
         }
 
@@ -48,7 +48,7 @@ namespace CommissioningEvdEvo
             radSinoptic.Font = new Font(radSinoptic.Font, FontStyle.Regular);
             radGraphics.Font = new Font(radGraphics.Font, FontStyle.Bold);
 
-            if (OnGraphicsSelected != null)
+            if (radGraphics.Checked && OnGraphicsSelected != null)
                 OnGraphicsSelected();
         }
 
