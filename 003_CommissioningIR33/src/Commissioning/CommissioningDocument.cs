@@ -273,9 +273,9 @@ namespace CommissioningIR33.Commissioning
                     if (bank.Name != "") usrVarToolBox.BankName = bank.Name;
                 }
             }
-            // Indexes usrVarLists with SelectedIndex even when it is -1, which would throw if no
-            // bank exists.
-            usrVarLists[tabPages.SelectedIndex].FillTable();
+            // Refreshes the selected list's table only when a tab is selected.
+            if (tabPages.SelectedIndex >= 0)
+                usrVarLists[tabPages.SelectedIndex].FillTable();
         }
 
         public void DisableFunctionality(Services services)
@@ -335,11 +335,11 @@ namespace CommissioningIR33.Commissioning
 
             if (this.DesignMode) return;
 
-            // If the var manager fails to start, the document closes, but the method goes on and
-            // InitUserControls still runs.
+            // If the var manager fails to start, the document closes and loading stops.
             if (!plugin.InitVarManager(false, false))
             {
                 Close();
+                return;
             }
 
             InitUserControls();
@@ -893,6 +893,7 @@ namespace CommissioningIR33.Commissioning
             CommissioningCommon.Util.LogIt(CommissioningCommon.Util.LogLevel.INFO, "CommissioningDocument.CommissioningDocument_FormClosing");
             if (tabPages.SelectedIndex >= 0)
                 VarArray.GetFromVarManager(plugin.VarManager, Config.ConfigStore.Banks[tabPages.SelectedIndex], true, true);
+            if (usrVarLists != null)
             foreach (VarListCommissioningControl usrVarList in usrVarLists.Values)
             {
                 usrVarList.BeforeCloseOperations();
@@ -995,7 +996,7 @@ namespace CommissioningIR33.Commissioning
         /// <summary>
         /// Pushes the stored bank values into the var manager, selects the config set and writes
         /// the list. The bank is then refreshed from the var manager, so values the write updates
-        /// are kept. The return code of Set_Current_ConfigSet is ignored here.
+        /// are kept. A failed Set_Current_ConfigSet returns false without writing.
         /// </summary>
         private bool WriteSingleBank(int key)
         {
@@ -1003,7 +1004,8 @@ namespace CommissioningIR33.Commissioning
             if (key >= 0)
             {
                 VarArray.SetToVarManager(Config.ConfigStore.Banks[key], plugin.VarManager, false, true);
-                plugin.Driver.Set_Current_ConfigSet((byte)key);
+                if (plugin.Driver.Set_Current_ConfigSet((byte)key) != 0)
+                    return false;
                 result = usrVarLists[key].WriteVars(false);
                 VarArray.GetFromVarManager(plugin.VarManager, Config.ConfigStore.Banks[key], true, false);
             }
@@ -1292,6 +1294,7 @@ namespace CommissioningIR33.Commissioning
                 case RetInitKey.InvalidCom:
                 case RetInitKey.NothingDone:
                     result = true;
+                    plugin.Driver.Disconnect_Device(0, false);
                     break;
 
                 case RetInitKey.Error:
@@ -1462,9 +1465,10 @@ namespace CommissioningIR33.Commissioning
                                                             }
                                                         }
 
-                                                        // The return value of AddBank is not checked here.
-                                                        // If AddBank can fail, the loop keeps calling it.
-                                                        Bank.AddBank(plugin.VarManager);
+                                                        // A negative index from AddBank means no more banks
+                                                        // can be added, so the loop stops.
+                                                        if (Bank.AddBank(plugin.VarManager) < 0)
+                                                            break;
                                                     }
 
                                                     // Rimuove le banche in eccesso se l'utente lo desidera
@@ -1514,6 +1518,7 @@ namespace CommissioningIR33.Commissioning
                                     {
                                         MessageBox.Show(T.Get("%SETUP.UNSUPPORTEDFWVER%", "Unsupported firmware version"), T.Get("%SETUP.UNSUPPORTEDFW%", "Unsupported Firmware"), MessageBoxButtons.OK, MessageBoxIcon.Stop);
                                         result = RetInitKey.Error;
+                                        plugin.Driver.Disconnect_Device(0, false);
                                     }
                                 }
                                 else
