@@ -41,7 +41,7 @@ namespace CommissioningIR33.Common
 			
 			foreach(XmlNode node in sibl)
 			{
-				name = node.Attributes["name"];
+				name = node.Attributes == null ? null : node.Attributes["name"];
 
                 if (name != null && name.Value == attributeName)
 				{
