@@ -489,7 +489,11 @@ namespace CommissioningIR33
         public void Open2CW(string filename)
         {            
             Config.ConfigStore.File2CWPath = filename;
-            InitVarManager();
+            if (!InitVarManager())
+            {
+                Config.ConfigStore.File2CWPath = "";
+                return;
+            }
             // A workspace is accepted when it has no custom entries, or when every custom entry
             // belongs to app "IR33". A null workspace is rejected and the stored path is cleared.
             if (IsValidWorkspace(Config.ConfigStore.File2CW))
