@@ -527,6 +527,7 @@ namespace CommissioningIR33.Upload
 			if (plugin.Driver.OpenFile(filename) != 0)
 			{
                 lblAdvice.Text = T.Get("%UPLOAD.FAILOPENSOURCE%", "Fail Opening File");
+                path2cf = "";
 				return;
 			}
 
@@ -538,6 +539,7 @@ namespace CommissioningIR33.Upload
                 if (plugin.Driver.Set_Current_ConfigSet(0) != 0)
                 {
                     lblAdvice.Text = T.Get("%UPLOAD.FAILOPENSOURCE%", "Fail Opening File");
+                    path2cf = "";
                     return;
                 }
 
@@ -545,6 +547,7 @@ namespace CommissioningIR33.Upload
 				if (plugin.Driver.Get_Variable(varBank.AddressTXT, (byte)varBank.Length, (byte)varBank.BitPosition, varBank.Signed, out retval) != 0)
 				{
                     lblAdvice.Text = T.Get("%UPLOAD.FAILOPENSOURCE%", "Fail Opening File");
+                    path2cf = "";
                     return;
 				}
 
@@ -556,6 +559,7 @@ namespace CommissioningIR33.Upload
             else
             {
                 lblAdvice.Text = T.Get("%UPLOAD.FAILOPENSOURCE%", "Fail Opening File");
+                path2cf = "";
                 return;
             }
 
