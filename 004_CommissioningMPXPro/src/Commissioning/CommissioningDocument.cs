@@ -383,6 +383,7 @@ namespace CommissioningMPXPro.Commissioning
 			if(!plugin.InitVarManager(false, false))
 			{
 				Close();
+				return;
 			}
 
 			InitUserControls();
@@ -422,6 +423,8 @@ namespace CommissioningMPXPro.Commissioning
 			{
 				InitCategories();
 			}
+			else
+				return;
 			UpdateView();
             if (!ConfigStore.ConfigurationAlreadyRead)
             {
@@ -590,6 +593,7 @@ namespace CommissioningMPXPro.Commissioning
 						// VarManager contents over the banks just read.
 						lastSelectedIndex = -1;
 						this.tabPages.SelectedIndex = bank;
+						lastSelectedIndex = this.tabPages.SelectedIndex;
 						adjustUserButtons();
 						UpdateView();
 					}
@@ -1024,8 +1028,9 @@ namespace CommissioningMPXPro.Commissioning
 
             if (this.tabPages.SelectedIndex >= 0)
                 VarArray.GetFromVarManager(this.plugin.VarManager, ConfigStore.Banks[this.tabPages.SelectedIndex], true, true);
-            foreach (VarListCommissioningControl usrVL in usrVarLists.Values)
-                usrVL.BeforeCloseOperations();
+            if (usrVarLists != null)
+                foreach (VarListCommissioningControl usrVL in usrVarLists.Values)
+                    usrVL.BeforeCloseOperations();
             plugin.PluginManager.GUIEngine.WorkBench.DocumentContainer.PageChanged -= new EventPageChangedDelegate(DocumentContainer_PageChanged);
             plugin.PluginManager.GUIEngine.WorkBench.DocumentContainer.PageCloseRequest -= new EventPageCloseRequestDelegate(DocumentContainer_PageCloseRequest);
             plugin.PluginManager.GUIEngine.WorkBench.DocumentContainer.PageLoaded -= new EventPageLoadedDelegate(DocumentContainer_PageLoaded);
