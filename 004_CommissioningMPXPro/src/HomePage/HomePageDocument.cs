@@ -553,6 +553,7 @@ namespace CommissioningMPXPro.HomePage
                 {
                     MessageBox.Show(T.Get("%HOME.INVALIDCOM%", "Invalid COM port. Please choose a valid COM port."), T.Get("%HOME.INVALIDCOMTITLE%", "Invalid COM port"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     this.radTxt.Checked = true;
+                    neworigin = Config.Store.DataOption.Model;
                 }
             }
             #endregion
