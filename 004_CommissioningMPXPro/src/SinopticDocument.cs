@@ -429,11 +429,12 @@ namespace CommissioningMPXPro
 
 			if (DesignMode) return;
 
-            // Close is called when the variable manager fails to start, but the method does not
-            // return, so the initialisation below still runs.
+            // Close is called when the variable manager fails to start, and the method then
+            // returns without running the initialisation below.
             if (!plugin.InitVarManager(false, false))
             {
                 Close();
+                return;
             }
             // Notifications are hidden while this page is open and restored in Close.
             plugin.NotificationHide();
