@@ -301,7 +301,10 @@ namespace CommissioningMPXPro.Summary
                 return;
 
             if (!plugin.InitVarManager(false, false))
+            {
                 Close();
+                return;
+            }
 
             InitUserControls();
 
