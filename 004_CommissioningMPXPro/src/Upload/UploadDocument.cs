@@ -370,7 +370,7 @@ namespace CommissioningMPXPro.Upload
                 // The file is stored in the recent list that fills the combo box when the page
                 // loads.
                 Config.ConfigStore.RecentTXT.Add(filename);
-                btnUpload.Enabled = true;
+                btnUpload.Enabled = (path2cf != "");
             }
         }
 
@@ -849,7 +849,7 @@ namespace CommissioningMPXPro.Upload
             {
                 pbJobProgress.Style = ProgressBarStyle.Blocks;
                 // While banks are read from the file, the data source is set to the model. It is
-                // put back once all banks have been read.
+                // put back when reading ends, whether it succeeds or fails.
                 Config.Store.DataOption oldSource = ConfigStore.DataSource;
                 ConfigStore.DataSource = Config.Store.DataOption.Model;
                 for (int i = 0; i < banks.Length; i++)
@@ -862,6 +862,7 @@ namespace CommissioningMPXPro.Upload
                         lblAdvice.Text = T.Get("%UPLOAD.FAILREAD%", "Fail Reading Source File");
                         pbJobProgress.Style = ProgressBarStyle.Blocks;
                         pbJobProgress.Value = 0;
+                        ConfigStore.DataSource = oldSource;
                         return false;
                     }
 
@@ -876,6 +877,7 @@ namespace CommissioningMPXPro.Upload
                             lblAdvice.Text = T.Get("%UPLOAD.FAILREAD%", "Fail Reading Source File");
                             pbJobProgress.Style = ProgressBarStyle.Blocks;
                             pbJobProgress.Value = 0;
+                            ConfigStore.DataSource = oldSource;
                             return false;
                         }
                         banks[i].AddVariable(new VarArray.Variable(name, data.ReadValue, data.ReadVisibility, data.ReadUploadability, data.ReadFirstStartup));
