@@ -334,11 +334,11 @@ namespace CommissioningMPXPro
         /// </summary>
         public bool HasBeenModified(string varName)
         {
-            // Unlike the other lookups this one skips FixName, so a prefixed name such as
-            // "Variable.X" is not found and gives false.
-            if (variables.ContainsKey(varName))
+            // Like the other lookups this one uses FixName, so "Variable.X" and "X" match.
+            string realName = FixName(varName);
+            if (variables.ContainsKey(realName))
             {
-                return HasBeenModified(variables[varName]);
+                return HasBeenModified(variables[realName]);
             }
             return false;
         }
