@@ -171,7 +171,7 @@ namespace CommissioningMPXPro
 		/// </summary>
 		private void ConfirmValue()
 		{
-			if (updateVarAfterEdit)
+			if (updateVarAfterEdit && ok)
 			{
 				var.WriteValue = valueProp;
 				var.WriteStatus = VariableData.WriteStatusOption.WRITE_PENDING;
