@@ -34,10 +34,14 @@ namespace CommissioningMPXPro
 
         /// <summary>
         /// CheckedChanged fires on both radios when the selection moves, so this handler also runs
-        /// when Synoptic is cleared; it restyles and raises OnSinopticSelected either way.
+        /// when Synoptic is cleared; it then returns without restyling or raising OnSinopticSelected.
         /// </summary>
         private void radSinoptic_CheckedChanged(object sender, EventArgs e)
         {
+            if (!radSinoptic.Checked)
+            {
+                return;
+            }
             radSinoptic.ForeColor = Color.MediumBlue;
             radGraphics.ForeColor = Color.Black;
             // Each change builds a new Font from the current one, switching only the style.
@@ -52,6 +56,10 @@ namespace CommissioningMPXPro
 
         private void radGraphics_CheckedChanged(object sender, EventArgs e)
         {
+            if (!radGraphics.Checked)
+            {
+                return;
+            }
             radSinoptic.ForeColor = Color.Black;
             radGraphics.ForeColor = Color.MediumBlue;
             radSinoptic.Font = new Font(radSinoptic.Font, FontStyle.Regular);
