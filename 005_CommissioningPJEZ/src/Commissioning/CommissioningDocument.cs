@@ -321,7 +321,10 @@ namespace CommissioningPJEZ.Commissioning
 			if( DesignMode )
 				return;
 			if( !plugin.InitVarManager(false, false) )
+			{
 				this.Close();
+				return;
+			}
 
 			InitUserControls();
 			alreadyLoaded = true;
@@ -745,8 +748,9 @@ namespace CommissioningPJEZ.Commissioning
 		private void ExitDoc()
 		{
 			Util.LogIt(Util.LogLevel.Debug, "CommissioningDocument.ExitDoc");
-			foreach( VarListCommissioningControl list in usrVarLists.Values )
-				list.BeforeCloseOperations();
+			if( usrVarLists != null )
+				foreach( VarListCommissioningControl list in usrVarLists.Values )
+					list.BeforeCloseOperations();
 			// Removing with a new delegate works because delegates compare by target and method,
 			// so the handlers added in the constructor are detached.
 			plugin.PluginManager.GUIEngine.WorkBench.DocumentContainer.PageChanged -= new GUIEngine.WorkBench.DocumentContainer.EventPageChangedDelegate(this.DocumentContainer_PageChanged);
