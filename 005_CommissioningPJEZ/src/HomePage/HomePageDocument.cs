@@ -601,6 +601,7 @@ namespace CommissioningPJEZ.HomePage
 				{
 					MessageBox.Show(T.Get("%HOME.INVALIDCOM%", "Invalid COM port. Please choose a valid COM port."), T.Get("%HOME.INVALIDCOMTITLE%", "Invalid COM port"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 					radTxt.Checked = true;
+					dataSourceOption = Store.DataSourceOption.Model;
 				}
 
 			}
