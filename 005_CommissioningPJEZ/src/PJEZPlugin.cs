@@ -268,6 +268,8 @@ namespace CommissioningPJEZ {
 		public void GetCustoms(File2CD file2cw) {
 			Util.LogIt(Util.LogLevel.DEBUG, "PJEZPlugin.GetCustoms");
 			Dictionary<string, Custom> customs = file2cw.Customs;
+			if (customs.Count == 0)
+				return;
 			Config.ConfigStore.UserAccessLevel = int.Parse(customs["PJEZ.AccessLevel"].Value);
 			Config.ConfigStore.Autologon = Convert.ToBoolean(customs["PJEZ.Autologon"].Value);
 			Config.ConfigStore.ModelName = customs["PJEZ.ModelName"].Value;
