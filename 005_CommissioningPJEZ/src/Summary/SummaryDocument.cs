@@ -396,11 +396,12 @@ namespace CommissioningPJEZ.Summary
             }
 
             // If the variable manager cannot be set up, the document closes without the save
-            // prompt; execution then still continues into InitUserControls below.
+            // prompt and the load stops there.
             if (!plugin.InitVarManager(false, false))
             {
                 // Chiude il documento senza chiedere di salvare visto che è ancora in costruzione
                 Close();
+                return;
             }
 
             InitUserControls();
