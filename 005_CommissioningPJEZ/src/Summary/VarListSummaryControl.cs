@@ -389,7 +389,8 @@ namespace CommissioningPJEZ.Summary
 
         /// <summary>
         /// Writes a header line plus one line per filtered parameter. Returns false when an
-        /// existing file at the path cannot be deleted, and true once the lines are written.
+        /// existing file at the path cannot be deleted or the file cannot be written, and true once
+        /// the lines are written.
         /// </summary>
         public bool ExportCSV(String filename)
         {
@@ -503,10 +504,17 @@ namespace CommissioningPJEZ.Summary
 
             // All lines are built in memory first, so the file is created only after every row has
             // been formatted.
-            using (StreamWriter csv = File.CreateText(filename))
+            try
             {
-                foreach (var line in lines)
-                    csv.WriteLine(line);
+                using (StreamWriter csv = File.CreateText(filename))
+                {
+                    foreach (var line in lines)
+                        csv.WriteLine(line);
+                }
+            }
+            catch (Exception)
+            {
+                return false;
             }
             return true;
         }
