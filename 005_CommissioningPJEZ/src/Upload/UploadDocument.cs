@@ -314,7 +314,7 @@ namespace CommissioningPJEZ.Upload
                 }
 
                 Config.ConfigStore.RecentTXT.Add(filename);
-                this.btnUpload.Enabled = true;
+                this.btnUpload.Enabled = (path2cf != "" && file2cf != null);
             }
         }
 
