@@ -177,7 +177,8 @@ namespace CommissioningPJEZ
                 }
                 else
                 {
-                    Variable newVar = new Variable(varData.Name, varData.ReadValue, varData.WriteValue, varData.ReadVisibility, varData.WriteVisibility);
+                    Variable existing = vars.GetVardata(varData.Name);
+                    Variable newVar = new Variable(varData.Name, read ? varData.ReadValue : existing.RValue, write ? varData.WriteValue : existing.WValue, varData.ReadVisibility, varData.WriteVisibility);
                     if (write)
                     {
                         vars.UpdateVar(newVar.Name, newVar);
