@@ -47,10 +47,12 @@ namespace CommissioningPJEZ
         {
             int tempDefault;
 
+            tempMin = (int)var.Min;
+            tempMax = (int)var.Max;
+
             if (var.MinRifName != "")
             {
-                // A name that is not found falls back to the variable's own limit. An empty name
-                // leaves the previous value, 0 on first use.
+                // A name that is empty or not found falls back to the variable's own limit.
                 int minRifIndex = easy.EasyConf.GetIndex(var.MinRifName);
 
                 if (minRifIndex >= 0)
