@@ -250,8 +250,8 @@ namespace DriverEvdEvo
         public static extern void Raw_Set_LogFilename(char[] filename);
         public void Set_LogFileName(string path)
         {
-            // The path is sent as a character array with no terminator added here.
-            char[] path2 = path.ToCharArray();
+            // The path is sent as a character array with a terminating zero added here.
+            char[] path2 = (path + "\0").ToCharArray();
             Raw_Set_LogFilename(path2);
         }
 
