@@ -302,8 +302,8 @@ namespace DriverIR33
 
         public void Set_LogFileName(String path)
         {
-            // The path is passed as a char array with no terminating null added.
-            char[] param = path.ToCharArray();
+            // The path is passed as a char array with a terminating null added.
+            char[] param = (path + "\0").ToCharArray();
             Raw_Set_LogFilename(param);
         }
 
