@@ -1165,25 +1165,29 @@ namespace GraphicLib.Nodes
 
 				// Test fill region.
 
-				SetTempRegion(path, matrix, false);
-				try
+				lock (objLookForTEMP_PATH ?? TEMP_PATH)
+				lock (objLookForTEMP_REGION ?? TEMP_REGION)
 				{
-					if (Brush != null && TEMP_REGION.IsVisible(bounds))
+					SetTempRegion(path, matrix, false);
+					try
 					{
-						return true;
+						if (Brush != null && TEMP_REGION.IsVisible(bounds))
+						{
+							return true;
+						}
+
+						// Test outline of path.
+
+						if (pen != null)
+						{
+							SetTempRegion(path, matrix, true);
+							return IsVisibleTEMP_REGION(ref bounds);
+						}
 					}
-
-					// Test outline of path.
-
-					if (pen != null)
+					catch(System.Runtime.InteropServices.ExternalException)
 					{
-						SetTempRegion(path, matrix, true);
-						return IsVisibleTEMP_REGION(ref bounds);
+						return false;
 					}
-				}
-				catch(System.Runtime.InteropServices.ExternalException)
-				{
-					return false;
 				}
 			}
 			return false;
@@ -1257,20 +1261,24 @@ namespace GraphicLib.Nodes
 			{
 				try
 				{
-					AddPathSimpleToStaticTEMP_PATH(path, false);
-					if (pen != null)
+					RectangleF t;
+					lock (objLookForTEMP_PATH ?? TEMP_PATH)
 					{
-						if (Points_TEMP_PATH() > 0)
+						AddPathSimpleToStaticTEMP_PATH(path, false);
+						if (pen != null)
 						{
-							// RectangleF.IsEmpty is true when width or height is zero or less. A
-							// straight horizontal or vertical line is therefore not widened, and
-							// its bounds leave out the pen width.
-							if(!Bounds_TEMP_PATH().IsEmpty)
-								WidenPen_TEMP_PATH(pen);
+							if (Points_TEMP_PATH() > 0)
+							{
+								// RectangleF.IsEmpty is true when width or height is zero or less. A
+								// straight horizontal or vertical line is therefore not widened, and
+								// its bounds leave out the pen width.
+								if(!Bounds_TEMP_PATH().IsEmpty)
+									WidenPen_TEMP_PATH(pen);
+							}
 						}
-					}
 
-					RectangleF t = Bounds_TEMP_PATH();
+						t = Bounds_TEMP_PATH();
+					}
 					SetBounds(t.X, t.Y, t.Width, t.Height);
 				}
 				catch (OutOfMemoryException)
