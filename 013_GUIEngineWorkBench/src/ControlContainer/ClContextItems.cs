@@ -37,9 +37,9 @@ namespace GUIEngine.WorkBench.ControlContainer
             Object newItem;
             newItem = Search(Name);
 
-            // A key stored with a null value also reads back as null, so a second AddItem on that
-            // key calls base.Add again and throws a duplicate key exception.
-            if (newItem == null)
+            // A key stored with a null value also reads back as null, so the key itself is
+            // checked before adding.
+            if (ContainsKey(Name) == false)
             {
                 base.Add(Name, Object);
                 newItem = Search(Name);
