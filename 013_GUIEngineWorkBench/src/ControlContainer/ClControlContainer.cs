@@ -967,7 +967,7 @@ namespace GUIEngine.WorkBench.ControlContainer
             for (int i = 0; i < dockingManager.Contents.Count; i++)
             {
                 Content content = dockingManager.Contents[i];
-                if (content.Control != null && content.Control.Name == name)
+                if (content.Control != null && content.UniqueName == item.Name)
                 {
                     dockingManager.HideContent(content);
                     try
