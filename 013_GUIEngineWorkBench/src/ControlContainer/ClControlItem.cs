@@ -303,10 +303,9 @@ namespace GUIEngine.WorkBench.ControlContainer
 		{
 			set
 			{
-				// A null value or a non-ClImage throws here; the image cannot be cleared by
-				// assigning null.
+				// A non-ClImage throws here; assigning null clears the image.
 				ClImage cImage=value as ClImage;
-				image = cImage.InternalObject as Image;
+				image = value == null ? null : cImage.InternalObject as Image;
 			}
 			get
 			{
