@@ -4,8 +4,7 @@ namespace GUIEngine.WorkBench.ControlContainer
 	using System.Windows.Forms;
 
 	/// <summary>
-	/// Its TextAlign acts on the wrapped header, while Text, Index and Width act on this object's
-	/// own base, not on the wrapped one.
+	/// Its TextAlign, Text, Index and Width act on the wrapped header.
 	/// </summary>
 	public class ClControlItem_ColumnHeader : System.Windows.Forms.ColumnHeader, IControlItem_ColumnHeader
 	{
@@ -34,11 +33,11 @@ namespace GUIEngine.WorkBench.ControlContainer
 		{
 			set
 			{
-				base.Text = value;
+				internalHeader.Text = value;
 			}
 			get
 			{
-				return base.Text;
+				return internalHeader.Text;
 			}
 		}
 
@@ -46,7 +45,7 @@ namespace GUIEngine.WorkBench.ControlContainer
 		{
 			get
 			{
-				return base.Index;
+				return internalHeader.Index;
 			}
 		}
 
@@ -54,11 +53,11 @@ namespace GUIEngine.WorkBench.ControlContainer
 		{
 			set
 			{
-				base.Width = value;
+				internalHeader.Width = value;
 			}
 			get
 			{
-				return base.Width;
+				return internalHeader.Width;
 			}
 		}
 		#endregion
