@@ -600,6 +600,8 @@ namespace GUIEngine.WorkBench.ControlContainer
             Control = new ScrollableToolBox();
             this.Name = Name;
 
+            if (!EnableDrag)
+                DragEnabled = false;
             GroupBar.TabHeight = 18;
             // A fixed 800-pixel height gives the scroll container content taller than its view, so
             // it can scroll.
