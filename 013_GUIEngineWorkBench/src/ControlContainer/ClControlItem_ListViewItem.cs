@@ -42,10 +42,10 @@ namespace GUIEngine.WorkBench.ControlContainer
 			ClControlItem_ListViewItem cli = new ClControlItem_ListViewItem(li.Text);
 			cli.Tag = li.Tag;
 
-			foreach (ListViewItem.ListViewSubItem lvsi in li.SubItems)
+			for (int i = 1; i < li.SubItems.Count; i++)
 			{
 				// The same subitem objects are added to the copy, not clones of them.
-				cli.SubItems.Add(lvsi);
+				cli.SubItems.Add(li.SubItems[i]);
 			}
 
 			cli.customHashing = true;
