@@ -155,9 +155,10 @@ namespace GUIEngine.WorkBench.ControlContainer
         #region public override bool Equals(object obj)
         public override bool Equals(object obj)
         {
-            // Compares the native cursor with the argument as given, so passing another ClCursor
-            // wrapper of the same cursor does not compare equal.
-            return internalObject.Equals(obj);
+            // Compares the native cursor with the argument, unwrapping another ClCursor first,
+            // so wrappers of the same cursor compare equal.
+            ClCursor other = obj as ClCursor;
+            return internalObject.Equals(other != null ? other.internalObject : obj);
         }
         #endregion
 
