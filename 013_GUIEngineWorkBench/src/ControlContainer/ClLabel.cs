@@ -1576,6 +1576,7 @@ namespace GUIEngine.WorkBench.ControlContainer
             internalObject.TabStopChanged += new EventHandler(WE_TabStopChanged);
             internalObject.TextAlignChanged += new EventHandler(WE_TextAlignChanged);
             internalObject.BackColorChanged += new EventHandler(WE_BackColorChanged);
+            internalObject.ClientSizeChanged += new EventHandler(WE_ClientSizeChanged);
             internalObject.CursorChanged += new EventHandler(WE_CursorChanged);
             internalObject.DockChanged += new EventHandler(WE_DockChanged);
             internalObject.EnabledChanged += new EventHandler(WE_EnabledChanged);
