@@ -203,9 +203,8 @@ namespace GUIEngine.WorkBench.ControlContainer
         #region public IMenuItem MdiListItem
         public IMenuItem MdiListItem
         {
-            // A fresh wrapper is created on each read and the native value is passed through
-            // unchecked.
-            get { return new ClMenuItem(internalObject.MdiListItem); }
+            // A fresh wrapper is created on each read; null is returned when there is no item.
+            get { System.Windows.Forms.MenuItem item = internalObject.MdiListItem; return item == null ? null : new ClMenuItem(item); }
         }
         #endregion
 
@@ -307,8 +306,9 @@ namespace GUIEngine.WorkBench.ControlContainer
         #region public IMenuItem FindMenuItem(int type, IntPtr value)
         public IMenuItem FindMenuItem(int type, IntPtr value)
         {
-            // Wraps whatever the native search returns, with no check that an item was found.
-            return new ClMenuItem(internalObject.FindMenuItem(type, value));
+            // Wraps the item the native search returns, or returns null when none was found.
+            System.Windows.Forms.MenuItem item = internalObject.FindMenuItem(type, value);
+            return item == null ? null : new ClMenuItem(item);
         }
         #endregion
 
