@@ -367,7 +367,8 @@ namespace GUIEngine.WorkBench.ControlContainer
         /// </summary>
         public override bool Equals(object obj)
         {
-            return internalObject.Equals(obj);
+            ClMetafile other = obj as ClMetafile;
+            return internalObject.Equals(other != null ? other.NativeObject : obj);
         }
 
         public override int GetHashCode()
