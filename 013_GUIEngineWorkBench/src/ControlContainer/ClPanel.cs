@@ -234,7 +234,7 @@ namespace GUIEngine.WorkBench.ControlContainer
 			set
 			{
 			    ClImage argument =(value as ClImage);
-				(internalObject as System.Windows.Forms.Panel).BackgroundImage=argument.NativeObject;
+				(internalObject as System.Windows.Forms.Panel).BackgroundImage=argument == null ? null : argument.NativeObject;
 			}
 		}
 			
@@ -511,7 +511,7 @@ namespace GUIEngine.WorkBench.ControlContainer
 			set
 			{
 				ClControl argument =(value as ClControl);
-				(internalObject as System.Windows.Forms.Panel).Parent=argument.NativeObject as System.Windows.Forms.Control;
+				(internalObject as System.Windows.Forms.Panel).Parent=argument == null ? null : argument.NativeObject as System.Windows.Forms.Control;
 			}
 		}
 		
@@ -974,7 +974,8 @@ namespace GUIEngine.WorkBench.ControlContainer
 		/// </summary>
 		public override bool Equals(object obj)
 		{
-			return (internalObject as System.Windows.Forms.Panel).Equals(obj);
+			ClPanel other = obj as ClPanel;
+			return (internalObject as System.Windows.Forms.Panel).Equals(other != null ? other.internalObject : obj);
 		}
 		
 		public override int GetHashCode()
