@@ -76,7 +76,8 @@ namespace GUIEngine.WorkBench.ControlContainer
 
 		public override bool Equals(object obj)
 		{
-			return this.internalObject.Equals(obj);
+			ClPathData other = obj as ClPathData;
+			return this.internalObject.Equals(other != null ? other.internalObject : obj);
 		}
 
 		public override int GetHashCode()
