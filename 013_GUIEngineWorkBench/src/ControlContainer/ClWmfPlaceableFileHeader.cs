@@ -143,11 +143,11 @@ namespace GUIEngine.WorkBench.ControlContainer
 		}
 
 		/// <summary>
-		/// Compares the wrapped header with obj itself, not with obj's wrapped header.
+		/// Compares the wrapped header with obj's wrapped header when obj is a wrapper, else with obj itself.
 		/// </summary>
 		public override bool Equals(object obj)
 		{
-			return this.internalObject.Equals(obj);
+			return this.internalObject.Equals(obj is ClWmfPlaceableFileHeader ? ((ClWmfPlaceableFileHeader)obj).internalObject : obj);
 		}
 
 		public override int GetHashCode()
