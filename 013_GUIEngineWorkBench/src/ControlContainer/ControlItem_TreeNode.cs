@@ -207,7 +207,7 @@ namespace GUIEngine.WorkBench.ControlContainer
 		{
 		}
 		public ClControlItem_TreeNode(string text, IControlItem_TreeNode[] childs)
-			: base(text,childs as TreeNode[])
+			: base(text,ToTreeNodes(childs))
 		{
 		}
 		public ClControlItem_TreeNode(string text, int imgIndex, int selImgIndex)
@@ -215,9 +215,23 @@ namespace GUIEngine.WorkBench.ControlContainer
 		{
 		}
 		public ClControlItem_TreeNode(string text, int imgIndex, int selImgIndex, IControlItem_TreeNode[] childs)
-			: base(text, imgIndex, selImgIndex, childs as TreeNode[])
+			: base(text, imgIndex, selImgIndex, ToTreeNodes(childs))
 		{
 
+		}
+
+		private static TreeNode[] ToTreeNodes(IControlItem_TreeNode[] childs)
+		{
+			if (childs == null)
+			{
+				return null;
+			}
+			TreeNode[] nodes = new TreeNode[childs.Length];
+			for (int i = 0; i < childs.Length; i++)
+			{
+				nodes[i] = childs[i] as TreeNode;
+			}
+			return nodes;
 		}
 
 		/// <summary>
