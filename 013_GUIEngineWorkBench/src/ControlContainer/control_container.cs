@@ -561,12 +561,13 @@ namespace GUIEngine.WorkBench.ControlContainer
 		}
 
 		/// <summary>
-		/// Compares the native object with obj as given, so a wrapper compared with another wrapper
-		/// does not compare their wrapped objects.
+		/// Compares the native object with obj; when obj is a wrapper, its wrapped object is
+		/// compared instead.
 		/// </summary>
 		public override bool Equals(object obj)
 		{
-			return internalObject.Equals(obj);
+			ClImageAttributes other = obj as ClImageAttributes;
+			return internalObject.Equals(other != null ? other.NativeObject : obj);
 		}
 
 		public override int GetHashCode()
