@@ -80,7 +80,10 @@ namespace GUIEngine.WorkBench.Global
         /// <returns>true if the specified object is equal to the current object; otherwise, false.</returns>
         public override bool Equals(object obj)
         {
-            // obj is compared as given, not unwrapped.
+            // A wrapper is compared by the palette it wraps.
+            ClColorPalette other = obj as ClColorPalette;
+            if (other != null)
+                obj = other.internalObject;
             return internalObject.Equals(obj);
         }
 
