@@ -56,9 +56,10 @@ namespace GUIEngine.WorkBench.Global
         /// <returns>true if the specified object is equal to the current object; otherwise, false.</returns>
         public override bool Equals(object obj)
         {
-            // obj is passed through unchanged, not unwrapped, so the comparison is made by
+            // A wrapper passed as obj is unwrapped first; the comparison is made by
             // RegionData.Equals.
-            return internalObject.Equals(obj);
+            ClRegionData other = obj as ClRegionData;
+            return internalObject.Equals(other != null ? other.internalObject : obj);
         }
 
         /// <summary>
