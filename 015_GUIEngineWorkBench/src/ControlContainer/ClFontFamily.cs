@@ -59,7 +59,8 @@ namespace GUIEngine.WorkBench.ControlContainer
 
         public override bool Equals(object obj)
         {
-            return internalObject.Equals(obj);
+            ClFontFamily other = obj as ClFontFamily;
+            return internalObject.Equals(other != null ? other.internalObject : obj);
         }
 
         public override string ToString()
