@@ -142,7 +142,8 @@ namespace GUIEngine.WorkBench.ControlContainer
 		
 		public override bool Equals (Object obj)
 		{
-			return internalObject.Equals(obj);
+			ClRectangle other = obj as ClRectangle;
+			return internalObject.Equals(other != null ? (Object)other.NativeObject : obj);
 		}
 		
 		public override int GetHashCode()
