@@ -85,8 +85,13 @@ namespace GUIEngine.WorkBench.ControlContainer
 					
 		public override bool Equals(object obj)
 		{
-			// Equals is true only when obj is a boxed System.Drawing.Size with the same
+			// Equals is true only when obj is a boxed System.Drawing.Size or a ClSize with the same
 			// dimensions.
+			ClSize other = obj as ClSize;
+			if( other != null)
+			{
+				return internalObject.Equals(other.internalObject);
+			}
 			return internalObject.Equals(obj);
 		}
 		
