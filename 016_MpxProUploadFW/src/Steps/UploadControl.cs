@@ -204,9 +204,10 @@ namespace MpxProUploadFW.Steps
             }
 
             UpdateView(progress, T.Get("%UPLOADFW.UPLOADING%", "Uploading ...") + " " + detail);
-            // Polling ends only on exactly 100; any other value, including one that stays at 0,
-            // keeps the timer ticking every 0.5 s.
-            if (progress != 100) tmr.Enabled = true;
+            // Polling ends once progress reaches 100 or the process is no longer running; any
+            // lower value, including one that stays at 0, keeps the timer ticking every 0.5 s.
+            if (!running) return;
+            if (progress < 100) tmr.Enabled = true;
             else StartUpload2();
         }
 
