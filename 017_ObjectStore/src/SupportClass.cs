@@ -16,13 +16,13 @@ public class SupportClass
             ArrayList IList1 = new ArrayList(source.GetType().GetInterfaces());
             ArrayList IList2 = new ArrayList(target.GetType().GetInterfaces());
 
-            if (!(IList1.Contains(Type.GetType("SupportClass+SetSupport"))) ||
-                IList2.Contains(Type.GetType("SupportClass+SetSupport")))
+            if (IList1.Contains(Type.GetType("SupportClass+SetSupport")) &&
+                !(IList2.Contains(Type.GetType("SupportClass+SetSupport"))))
             {
                 equals = false;
             }
-            else if (!(IList2.Contains(Type.GetType("SupportClass+SetSupport"))) ||
-                IList1.Contains(Type.GetType("SupportClass+SetSupport")))
+            else if (IList2.Contains(Type.GetType("SupportClass+SetSupport")) &&
+                !(IList1.Contains(Type.GetType("SupportClass+SetSupport"))))
             {
                 equals = false;
             }
