@@ -258,7 +258,7 @@ namespace ObjectStore.configuration
             string _w = string.Format("%{0}%", _key);
             if (!string.IsNullOrEmpty(value) && value.Contains(_w))
             {
-              value = value.Replace(_w, OTEnvironment.Get(_key));
+              value = value.Replace(_w, OTEnvironment.Get(_key, kt));
               libenv[key] = value;
             }
           }
