@@ -49,7 +49,7 @@ namespace ObjectStore.io
 
             srelPath = "";
 
-            if (0 == count)
+            if (count <= 1)
             {
                 srelPath = ".";
             }
