@@ -79,16 +79,17 @@ namespace ObjectStore.io
         {
             //Contrôle si l'entrée zip contient des dossiers
             var EntryName = zipentry.Name;
-            // Only the first path segment becomes a folder. For "docs/a.txt" the folder is
+            // Every folder on the entry's path is created. For "docs/a.txt" the folder is
             // dDir\docs and the file is dDir\docs\a.txt.
             if (EntryName.Contains("/"))
             {
                 SubDirSght = EnsureInside(dDir, dDir + "\\" + EntryName.Substring(0, EntryName.IndexOf("/")));
                 FileName = EnsureInside(dDir, System.IO.Path.Combine(SubDirSght, zipentry.Name.Substring(EntryName.IndexOf("/") + 1)));
-                Directory.CreateDirectory(SubDirSght);
+                Directory.CreateDirectory(Path.GetDirectoryName(FileName));
             }
             else
                 FileName = EnsureInside(dDir, System.IO.Path.Combine(dDir, zipentry.Name));
+            if (zipentry.IsDirectory) continue;
                        
             FileStream streamWriter = File.Create(FileName);
             int size = 2048;
