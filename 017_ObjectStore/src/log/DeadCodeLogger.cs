@@ -23,27 +23,27 @@ namespace ObjectStore.log
         private static LogWrapper internalLog;
 
         /// <summary>
-        /// These flags are true only for the exact configured level, not for levels above it.
+        /// These flags are true for the configured level and for every level above it.
         /// </summary>
         public bool IsDebugEnabled
         {
-            get { return (internalLoggingLevel == LoggingLevel.Debug); }
+            get { return ((int)LoggingLevel.Debug >= (int)internalLoggingLevel); }
         }
         public bool IsInfoEnabled
         {
-            get { return (internalLoggingLevel == LoggingLevel.Info); }
+            get { return ((int)LoggingLevel.Info >= (int)internalLoggingLevel); }
         }
         public bool IsWarnEnabled
         {
-            get { return (internalLoggingLevel == LoggingLevel.Warn); }
+            get { return ((int)LoggingLevel.Warn >= (int)internalLoggingLevel); }
         }
         public bool IsErrorEnabled
         {
-            get { return (internalLoggingLevel == LoggingLevel.Error); }
+            get { return ((int)LoggingLevel.Error >= (int)internalLoggingLevel); }
         }
         public bool IsFatalEnabled
         {
-            get { return (internalLoggingLevel == LoggingLevel.Fatal); }
+            get { return ((int)LoggingLevel.Fatal >= (int)internalLoggingLevel); }
         }
 
         private DeadCodeLogger() { }
@@ -81,10 +81,13 @@ namespace ObjectStore.log
                 if (showCallingMethod)
                 {
                     StackTrace callingMethod = new StackTrace();
-                    // Frame 1 is the immediate caller. When the one-argument LogIt overload is
-                    // used, that caller is this class's own overload.
-                    MethodBase callingClassID = callingMethod.GetFrame(1).GetMethod();
-                    Type callingClass = callingMethod.GetFrame(1).GetMethod().DeclaringType;
+                    // Frames belonging to this class's own overloads are skipped so that the
+                    // reported method is the real caller.
+                    int frameIndex = 1;
+                    while (frameIndex < callingMethod.FrameCount - 1 && callingMethod.GetFrame(frameIndex).GetMethod().DeclaringType == typeof(DeadCodeLogger))
+                        frameIndex++;
+                    MethodBase callingClassID = callingMethod.GetFrame(frameIndex).GetMethod();
+                    Type callingClass = callingMethod.GetFrame(frameIndex).GetMethod().DeclaringType;
                     loggingText = loggingText + " - Calling method: " + callingClass + " : " + callingClassID.Name;
                 }
                 // The logger is looked up again on every call. This also makes a freshly created
