@@ -119,10 +119,10 @@ namespace ObjectStore.mru
 
             Registry.SetValue(MRUBaseKey + @"\" + ext, newKey, filename);
 
-            // The chosen letter is moved to the front. When the list was already full, the last
-            // letter is also dropped, keeping MRUMaxEntries letters.
+            // The chosen letter is moved to the front. The last letter is dropped only if the
+            // list would otherwise exceed MRUMaxEntries letters.
             mruListLetters = mruListLetters.Replace(newKey, string.Empty);
-            mruListLetters = newKey + (mruListLetters.Length > 1 ? mruListLetters.Substring(0, mruListLetters.Length - (oldlength < MRUMaxEntries ? 0 : 1)) : mruListLetters);
+            mruListLetters = newKey + (mruListLetters.Length > 1 ? mruListLetters.Substring(0, mruListLetters.Length - (mruListLetters.Length < MRUMaxEntries ? 0 : 1)) : mruListLetters);
 
 
             Registry.SetValue(MRUBaseKey + @"\" + ext, "MRUList", mruListLetters);
