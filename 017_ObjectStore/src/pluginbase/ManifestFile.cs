@@ -704,13 +704,13 @@ namespace ObjectStore.pluginbase
 
         /// <summary>
         /// Reads the references of the argument, not of this instance. a.DependsOn(b) is true when
-        /// b references a by name, with the reference type equal to b's own LogicalType.
+        /// b references a by name, with the reference type equal to a's LogicalType.
         /// </summary>
         public bool DependsOn(ManifestFile myManifestFile)
         {
             foreach (ReferenceFile reference in myManifestFile.References)
             {
-                if (reference.Name == this.Name && myManifestFile.LogicalType == reference.TypeReference)
+                if (reference.Name == this.Name && this.LogicalType == reference.TypeReference)
                 {
                     return true;
                 }
