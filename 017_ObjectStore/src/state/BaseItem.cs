@@ -265,9 +265,9 @@ namespace ObjectStore.state
             // Property changes record only the property's old and new values, not whole-state
             // snapshots.
             ChangedStateDescriptor oCSD = SaveOldState(ChangeType.Property);
-            // SaveOldState returns null when state management is off or there is no state list, so
-            // this branch is skipped in that case.
-            if (null != oCSD)
+            // SaveOldState returns null when state management is off or there is no state list; the
+            // property is then written without recording the change.
+            bool removed = false;
             {
                 try
                 {
@@ -277,28 +277,38 @@ namespace ObjectStore.state
 
                     if (null != removeLookupHandler)
                         removeLookupHandler(this);
+                    removed = true;
 
-                    oCSD.PropertyName = property;
-                    oCSD.PropertyIndexes = indexes;
-                    // The old value must be read before the set below; cloneable values come back
-                    // cloned, so the set does not alter them.
-                    oCSD.OldProperty = Lookup.GetPropertyValue(item, property, indexes);
+                    if (null != oCSD)
+                    {
+                        oCSD.PropertyName = property;
+                        oCSD.PropertyIndexes = indexes;
+                        // The old value must be read before the set below; cloneable values come back
+                        // cloned, so the set does not alter them.
+                        oCSD.OldProperty = Lookup.GetPropertyValue(item, property, indexes);
+                    }
                     Lookup.SetPropertyValue(item, property, val, indexes);
-                    oCSD.NewProperty = val;
-                    oCSD.NeedReverseOnRestore = NeedReverseOnRestore;
- 
-                    SaveNewState(oCSD, ChangeType.Property);
+                    if (null != oCSD)
+                    {
+                        oCSD.NewProperty = val;
+                        oCSD.NeedReverseOnRestore = NeedReverseOnRestore;
 
-                    // This is set after SaveNewState, which leaves the recorded change's type as
-                    // Property.
-                    oCSD.ChangeType = ChangeType.Property;
+                        SaveNewState(oCSD, ChangeType.Property);
 
+                        // This is set after SaveNewState, which leaves the recorded change's type as
+                        // Property.
+                        oCSD.ChangeType = ChangeType.Property;
+                    }
+
+                    removed = false;
                     if (null != addLookupHandler)
                         addLookupHandler(this);
                 }
                 catch (Exception e)
                 {
-                    // do nothing for now
+                    if (removed && null != addLookupHandler)
+                        addLookupHandler(this);
+                    throw;
                 }
             }
         }
@@ -411,7 +421,7 @@ namespace ObjectStore.state
             
             // The stored value is a clone, so later undo/redo steps can reuse the same recorded
             // state. A descriptor that is not a TI throws NullReferenceException here.
-            newState.StateDescriptor = (oItemState.StateDescriptor as TI).Clone();
+            newState.StateDescriptor = null == oItemState.StateDescriptor ? null : (oItemState.StateDescriptor as TI).Clone();
 
             m_oState = newState as TS;
         }
