@@ -57,11 +57,12 @@ namespace ObjectStore.state
             }
         }
         /// <summary>
-        /// This constructor leaves the static associated type unchanged.
+        /// This constructor also sets the static associated type.
         /// </summary>
         public ItemTableState(int iIndexID)
         {
             m_iIndexID = iIndexID;
+            m_oAssociatedType = typeof(ItemTable);
         }
 
         /// <summary>
@@ -149,8 +150,14 @@ namespace ObjectStore.state
 
             set
             {
-                m_oTable.Clear();
-                AddRange(value as Hashtable);
+                ICollection oSource = null;
+                SortedDictionary<int, IDescriptableItemState> oDict = value as SortedDictionary<int, IDescriptableItemState>;
+                if (null != oDict)
+                    oSource = new List<IDescriptableItemState>(oDict.Values);
+                else if (value is Hashtable)
+                    oSource = new ArrayList(((Hashtable)value).Values);
+                Clear();
+                AddRange(oSource);
             }
         }
 
@@ -189,9 +196,9 @@ namespace ObjectStore.state
             }
             set
             {
-                // The indexer setter bypasses updateMaxID, so MaxIndexID does not follow ids added
-                // this way.
+                // The indexer setter also keeps MaxIndexID up to date.
                 m_oTable[iIndexID] = value;
+                updateMaxID(iIndexID, true);
             }
         }
 
@@ -259,6 +266,7 @@ namespace ObjectStore.state
         public void Clear()
         {
             m_oTable.Clear();
+            m_iMaxIndexID = -1;
         }
         #endregion
 
