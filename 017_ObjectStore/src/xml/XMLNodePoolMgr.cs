@@ -30,7 +30,11 @@ namespace ObjectStore.xml
 		protected internal static IXMLNode getXMLNode(string encoding)
 		{
 			if (0 < m_oXmlObjectPool.size())
-				return m_oXmlObjectPool.get_Renamed() as IXMLNode;
+			{
+				IXMLNode ret = m_oXmlObjectPool.get_Renamed() as IXMLNode;
+				ret.OutputEncoding = encoding;
+				return ret;
+			}
 
 
 			return new XMLDynamicNode(encoding);
