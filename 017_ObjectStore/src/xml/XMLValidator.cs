@@ -21,7 +21,7 @@ namespace ObjectStore.xml
         private List<XmlSchema> m_schSchemas = new List<XmlSchema>();
 
         private bool m_bValidXML = false;
-        private bool m_bValidSchema = false;
+        private bool m_bValidSchema = true;
 
         private ArrayList m_sValidationError = new ArrayList();
         private ArrayList m_sSchemaError = new ArrayList();
@@ -76,8 +76,6 @@ namespace ObjectStore.xml
                 XmlSchema sch = XmlSchema.Read(xmlread, new ValidationEventHandler(SchemaReadError));
 
                 m_schSchemas.Add(sch);
-
-                m_bValidSchema = m_bValidSchema;
             }
             catch (XmlException e)
             {
