@@ -20,11 +20,12 @@ namespace ObjectStore.zip
         /// </summary>
         public static bool CreateZipFromStringList(string zipfullname, List<string> filenames, bool savepathinfo)
         {
+            ZipOutputStream s = null;
             try
             {
                 // create the output stream
                 Crc32 crc = new Crc32();
-                ZipOutputStream s = new ZipOutputStream(File.Create(zipfullname));
+                s = new ZipOutputStream(File.Create(zipfullname));
                 string strZipParentDirectory = Path.GetDirectoryName(zipfullname); 
 
                 s.SetLevel(6); // 0 - store only to 9 - means best compression
@@ -48,7 +49,7 @@ namespace ObjectStore.zip
                     strFileNameInZip = strFileNameInZip.Replace('\\', '/');
                     if (!savepathinfo)
                     {
-                        strFileNameInZip = @"\" + strBasePath;
+                        strFileNameInZip = strBasePath;
                     }
 
                     ZipEntry entry = new ZipEntry(strFileNameInZip);
@@ -84,6 +85,13 @@ namespace ObjectStore.zip
             catch (Exception)
             {
                 return false;
+            }
+            finally
+            {
+                if (s != null)
+                {
+                    s.Close();
+                }
             }
 
             return true;
