@@ -83,9 +83,14 @@ namespace FenmeTo.UserInterface
 
         public override bool Equals(object obj)
         {
-            // Compares the stored Color with obj itself, so a Color argument can compare equal
-            // while another DisplayColor compares unequal.
-            return Color.Equals(obj);
+            // Compares the stored Color with another DisplayColor's Color, or with obj itself.
+            DisplayColor other = obj as DisplayColor;
+            return other != null ? Color.Equals(other.Color) : Color.Equals(obj);
+        }
+
+        public override int GetHashCode()
+        {
+            return Color.GetHashCode();
         }
 
         /// <summary>
