@@ -686,7 +686,7 @@ namespace OTWizard {
         }
         
         [Description("Gets/Sets whether the next button will be enabled at finish and will operate like finish button")]
-        [DefaultValue(true)]
+        [DefaultValue(false)]
         [Category("Wizard")]
         [Browsable(true)]
         public bool NextEnabledAsFinish {
@@ -1013,8 +1013,17 @@ namespace OTWizard {
         
         public IBaseStep RemoveStep(string name) {
             IBaseStep iBaseStep = Steps[name];
-            // Only the step is removed; its tab page and its template in allTabPage stay.
+            // The step, its tab page and its template in allTabPage are removed.
             if (iBaseStep != null) Steps.Remove(name);
+            if (tabStep.TabPages.ContainsKey(name)) {
+                tabStep.TabPages.RemoveByKey(name);
+                UpdateStepMovements();
+            }
+            for (int i = allTabPage.Count - 1; i >= 0; i--) {
+                if (((System.Windows.Forms.TabPage)allTabPage[i]).Name == name) {
+                    allTabPage.RemoveAt(i);
+                }
+            }
             return iBaseStep;
         }
         
@@ -1239,6 +1248,7 @@ namespace OTWizard {
         {
             if (manageCancelAsEvent)
             {
+                this.DialogResult = DialogResult.None;
                 OnCancelClicked(EventArgs.Empty);
             }
             else
