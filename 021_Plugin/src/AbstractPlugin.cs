@@ -232,11 +232,11 @@ namespace Plugin
                     if (doc != null && doc.Context.Equals(Name))
                     {
                         mDoc = doc.Document as IManagedDocument;
-                        // A document of this context that is not managed ends the check at once
-                        // with true, and any later documents are left unchecked.
+                        // A document of this context that is not managed is skipped, and any
+                        // later documents are still checked.
                         if (mDoc == null)
                         {
-                            return true;
+                            continue;
                         }
                         else
                         {
