@@ -239,27 +239,37 @@ namespace Starter.Helpers
             {
                 if (this.guiEngine != null)
                 {
+                    string context = null;
+                    bool stateOff = false;
                     try
                     {
                         this.guiEngine.WorkBench.LockFromUpdate(true);
-                        string context = this.guiEngine.WorkBench.ForegroundContext;
+                        context = this.guiEngine.WorkBench.ForegroundContext;
                         // The document layout is saved before the foreground context is switched
                         // off and reloaded after it is switched back on. The control and menu
                         // layouts are saved in between, and the whole sequence runs inside
                         // LockFromUpdate and UnLockFromUpdate.
                         this.guiEngine.WorkBench.DocumentContainer.SaveLayout(context);
                         this.guiEngine.WorkBench.SetState(context, false);
+                        stateOff = true;
                         this.guiEngine.WorkBench.ControlContainer.SaveLayout();
                         this.guiEngine.WorkBench.MenuContainer.SaveLayout();
                         this.guiEngine.WorkBench.SetState(context, true);
+                        stateOff = false;
                         this.guiEngine.WorkBench.DocumentContainer.LoadLayout(context);
                         this.guiEngine.WorkBench.UnLockFromUpdate(true);
                     }
                     catch (Exception error)
                     {
-                        // A failure here is only shown, and the archive below is still written
-                        // from whatever the Docking folder already holds.
+                        // A failure here is shown after the workbench is restored, and no archive
+                        // is written.
+                        if (stateOff)
+                        {
+                            this.guiEngine.WorkBench.SetState(context, true);
+                        }
+                        this.guiEngine.WorkBench.UnLockFromUpdate(true);
                         MessageBox.Show(error.Message);
+                        return;
                     }
                 }
 
@@ -297,37 +307,71 @@ namespace Starter.Helpers
 
             string destFolder = ObjectStore.Core.DirectoryManager.Combine(ObjectStore.Core.DirectoryContext.Base, "Docking");
 
-            //clear the docking folder
-            string[] files = System.IO.Directory.GetFiles(destFolder);
-            foreach (string fil in files)
-            {
-                System.IO.File.Delete(fil);
-            }
-
+            string tempFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName());
+            string context = null;
+            bool locked = false;
+            bool stateOff = false;
             try
             {
                 this.guiEngine.WorkBench.LockFromUpdate(true);
-                string context = this.guiEngine.WorkBench.ForegroundContext;
+                locked = true;
+                context = this.guiEngine.WorkBench.ForegroundContext;
                 this.guiEngine.WorkBench.SetState(context, false);
+                stateOff = true;
 
                 //extract
+                System.IO.Directory.CreateDirectory(tempFolder);
                 ZipLibraryWrapper ziper = new ZipLibraryWrapper();
-                ziper.UnZip(importFile, destFolder,false);
+                ziper.UnZip(importFile, tempFolder,false);
                 ziper = null;
+
+                //clear the docking folder
+                string[] files = System.IO.Directory.GetFiles(destFolder);
+                foreach (string fil in files)
+                {
+                    System.IO.File.Delete(fil);
+                }
+
+                foreach (string extracted in System.IO.Directory.GetFiles(tempFolder, "*", System.IO.SearchOption.AllDirectories))
+                {
+                    string target = System.IO.Path.Combine(destFolder, extracted.Substring(tempFolder.Length + 1));
+                    System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(target));
+                    System.IO.File.Copy(extracted, target, true);
+                }
                 
                 this.guiEngine.WorkBench.SetState(context, true);
+                stateOff = false;
 
                 this.guiEngine.WorkBench.DocumentContainer.ShowEx(context, true);
                 this.guiEngine.WorkBench.UnLockFromUpdate(true);
+                locked = false;
 
                 this.Close();
             }
             catch (Exception error)
             {
+                if (stateOff)
+                {
+                    this.guiEngine.WorkBench.SetState(context, true);
+                }
+                if (locked)
+                {
+                    this.guiEngine.WorkBench.UnLockFromUpdate(true);
+                }
                 MessageBox.Show(error.Message);
             }
             finally
             {
+                try
+                {
+                    if (System.IO.Directory.Exists(tempFolder))
+                    {
+                        System.IO.Directory.Delete(tempFolder, true);
+                    }
+                }
+                catch (IOException)
+                {
+                }
                 this.Close();
             }
 
