@@ -92,8 +92,10 @@ namespace ObvaZo.CommonLibraries.ZipLibraryWrapper
             else
             {
                 CurentDirectory = Path.GetDirectoryName(InputFiles);
+                if (CurentDirectory.Length == 0) CurentDirectory = ".";
                 InputFiles = Path.GetFileName(InputFiles);
             }
+            ZipArchive = Path.GetFullPath(ZipArchive);
             // Entry names come from paths relative to this directory, so it must be set before the
             // file list is built.
             Directory.SetCurrentDirectory(CurentDirectory);
@@ -854,6 +856,7 @@ namespace ObvaZo.CommonLibraries.ZipLibraryWrapper
             }
             string BackupCurentDirectory = Directory.GetCurrentDirectory();
 
+            ZipFile = Path.GetFullPath(ZipFile);
             string DirToWork = Path.GetDirectoryName(ZipFile);
             if (DirToWork.Length == 0) DirToWork = ".";
             // The working directory is switched to the archive's folder, so relative paths in
@@ -954,10 +957,10 @@ namespace ObvaZo.CommonLibraries.ZipLibraryWrapper
 
             Cancelled = Notify(s, RootDir, ModulePathName, ZipFile, BackupCurentDirectory, false);
 
-            // ZipEntry2 stores ModulePathName as given, so this directory change only affects how
+            // The entry is stored as Root + "/" + file name, so this directory change only affects how
             // a relative path is opened.
             Directory.SetCurrentDirectory(RootDir);
-            ZipEntry2(ModulePathName, RootDir, s, ecrc);
+            ZipEntry(ModulePathName, Root, s, ecrc);
             Directory.SetCurrentDirectory(BackupCurentDirectory);
 
             s.Finish();
@@ -996,6 +999,7 @@ namespace ObvaZo.CommonLibraries.ZipLibraryWrapper
             }
             string BackupCurentDirectory = Directory.GetCurrentDirectory();
 
+            ZipFile = Path.GetFullPath(ZipFile);
             string DirToWork = Path.GetDirectoryName(ZipFile);
             if (DirToWork.Length == 0) DirToWork = ".";
             Directory.SetCurrentDirectory(DirToWork);
@@ -1045,7 +1049,8 @@ namespace ObvaZo.CommonLibraries.ZipLibraryWrapper
 
             ZipStream.Close();
 
-            ZipOutputStream s = new ZipOutputStream(File.Create(ZipFile));
+            MemoryStream outBuffer = new MemoryStream();
+            ZipOutputStream s = new ZipOutputStream(outBuffer);
             s.SetLevel(m_CompressionLevel);
             if (progressInfo == null)
             {
@@ -1089,13 +1094,14 @@ namespace ObvaZo.CommonLibraries.ZipLibraryWrapper
                 crc.Reset();
                 // The new entry is named Root + "/" + file name, the same name that was skipped
                 // above.
-                ZipEntry(ModulePathName, RootDir, s, crc);
+                ZipEntry(ModulePathName, Root, s, crc);
             }
 
             Cancelled = Notify(s, RootDir, ModulePathName, ZipFile, BackupCurentDirectory, false);
             Directory.SetCurrentDirectory(BackupCurentDirectory);
             s.Finish();
             s.Close();
+            File.WriteAllBytes(ZipFile, outBuffer.ToArray());
             return Cancelled;
         }
 
