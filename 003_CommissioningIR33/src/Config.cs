@@ -161,11 +161,10 @@ namespace CommissioningIR33
                     // Lets the wait cursor show before the load, which can take a while.
                     System.Windows.Forms.Application.DoEvents();
                     file2CF = new File2CFHelper.HighLevel.File2CF();
-                    file2CF.Load(filename);
+                    bool loaded = file2CF.Load(filename);
                     System.Windows.Forms.Cursor.Current = oldCur;
-                    // A null check after constructing the object is never true here, so a
-                    // successful return from Load always yields Valid.
-                    if (file2CF == null)
+                    // Load gives false on a file it cannot read.
+                    if (!loaded)
                     {
                         File2CFStatus = file2xxStatus.Invalid;
                         return;

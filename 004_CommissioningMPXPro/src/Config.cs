@@ -129,14 +129,13 @@ namespace CommissioningMPXPro
                     Cursor.Current = Cursors.WaitCursor;
                     Application.DoEvents();
 
-                    // file2CF is freshly assigned just above, so the null check below never sees
-                    // null and this path always ends Valid; a Load that throws leaves file2CF
+                    // Load gives false on a file it cannot read; a Load that throws leaves file2CF
                     // replaced and the cursor not restored.
                     file2CF = new File2CF();
-                    file2CF.Load(filename);
+                    bool loaded = file2CF.Load(filename);
 
                     Cursor.Current = cur;
-                    if (file2CF == null)
+                    if (!loaded)
                     {
                         File2CFStatus = file2xxStatus.Invalid;
                     }

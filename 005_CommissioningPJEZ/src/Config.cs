@@ -157,13 +157,12 @@ namespace CommissioningPJEZ
 				    Application.DoEvents();
                             
 					file2CF = new File2CFHelper.HighLevel.File2CF();
-					file2CF.Load(filename);
+					bool loaded = file2CF.Load(filename);
 
 				    Cursor.Current = oldC;
                     
-					// file2CF was just assigned and cannot be null here, so a failed load can only
-					// be seen through an exception from Load.
-					if (file2CF == null)
+					// Load gives false on a file it cannot read.
+					if (!loaded)
 					{
 						File2CFStatus = file2xxStatus.Invalid;
 					}
