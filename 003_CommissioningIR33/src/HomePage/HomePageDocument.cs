@@ -565,7 +565,7 @@ namespace CommissioningIR33.HomePage
         }
         void IDisposable.Dispose()
         {
-            for (int i = 0; i < components.Components.Count; i++)
+            for (int i = components.Components.Count - 1; i >= 0; i--)
             {
                 IComponent component = components.Components[i];
                 component.Dispose();

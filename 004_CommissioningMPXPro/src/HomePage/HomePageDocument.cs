@@ -1447,7 +1447,7 @@ namespace CommissioningMPXPro.HomePage
         #region IDisposable
         void IDisposable.Dispose()
         {
-            for (int i = 0; i < this.components.Components.Count; i++)
+            for (int i = this.components.Components.Count - 1; i >= 0; i--)
             {
                 IComponent comp = this.components.Components[i];
                 comp.Dispose();

@@ -64,7 +64,7 @@ namespace CommissioningPJEZ.HomePage
 
 		void IDisposable.Dispose()
 		{
-			for (int i = 0; i < components.Components.Count; i++)
+			for (int i = components.Components.Count - 1; i >= 0; i--)
 			{
 				IComponent comp = components.Components[i];
 				comp.Dispose();
