@@ -533,6 +533,8 @@ namespace CommissioningIR33
         public void GetCustoms(File2CD file2cw)
         {
             Dictionary<string, Custom> customList = file2cw.Customs;
+            if (customList.Count == 0)
+                return;
             
             // The three keys "IR33.AccessLevel", "IR33.Autologon" and "IR33.ModelName" are the
             // ones SaveCustoms writes as app "IR33" plus the names DOC_ACCESSLEVEL, "Autologon"

@@ -1229,6 +1229,8 @@ namespace CommissioningMPXPro
         public void GetCustoms(File2CD file2cw)
         {
             Dictionary<string, Custom> customs = file2cw.Customs;
+            if (customs.Count == 0)
+                return;
             // All three custom keys must be present. A missing key or a non-numeric access level
             // throws.
             Config.ConfigStore.UserAccessLevel = int.Parse(customs["MPXPro.AccessLevel"].Value);
