@@ -499,6 +499,7 @@ namespace CommissioningEvdEvo.Commissioning
 			if(!plugin.InitVarManager(false, false))
 			{
 				Close();
+				return;
 			}
 
             InitUserControls();
@@ -1077,15 +1078,21 @@ namespace CommissioningEvdEvo.Commissioning
 		private void ExitDoc()
 		{
 			Util.LogIt(Util.LogLevel.Detailed, "CommissioningDocument.CommissioningDocument_FormClosing");
-			usrConfVarList.StopRead();
-			usrConfVarList.StopWrite();
+			if(usrConfVarList != null)
+			{
+				usrConfVarList.StopRead();
+				usrConfVarList.StopWrite();
+			}
 			if(Config.ConfigStore.DataSource == Store.DataSourceOption.TLAN || Config.ConfigStore.DataSource == Store.DataSourceOption.Rs485)
 			{
 				plugin.Driver.Disconnect_Device((uint)Config.ConfigStore.CommunicationAddress, false);
 				plugin.SetOnLine(false);
 			}
-			usrConfVarList.BeforeCloseOperations();
-			usrSuperParVarList.BeforeCloseOperations();
+			if(usrConfVarList != null)
+			{
+				usrConfVarList.BeforeCloseOperations();
+				usrSuperParVarList.BeforeCloseOperations();
+			}
 
 			plugin.PluginManager.GUIEngine.WorkBench.DocumentContainer.PageChanged -= new EventPageChangedDelegate(DocumentContainer_PageChanged );
 			plugin.PluginManager.GUIEngine.WorkBench.DocumentContainer.PageCloseRequest -= new EventPageCloseRequestDelegate(DocumentContainer_PageCloseRequest );

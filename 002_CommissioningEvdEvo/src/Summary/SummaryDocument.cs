@@ -303,7 +303,10 @@ namespace CommissioningEvdEvo.Summary
                 return;
 
             if (!plugin.InitVarManager(false, false))
+            {
                 Close();
+                return;
+            }
 
             InitUserControls();
 

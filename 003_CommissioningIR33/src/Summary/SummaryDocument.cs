@@ -302,7 +302,10 @@ namespace CommissioningIR33.Summary
                 return;
 
             if (!plugin.InitVarManager(false, false))
+            {
                 Close();
+                return;
+            }
 
             InitUserControls();
 
