@@ -536,6 +536,8 @@ namespace CommissioningEvdEvo.Commissioning
 			{
 				InitCategories();
 			}
+			else
+				return;
 			UpdateView();
 
 			// The delegate is kept in a field so it stays referenced while the driver holds it;

@@ -381,6 +381,8 @@ namespace CommissioningIR33.Commissioning
             }
             if (SetAccessLevel())
                 InitCategories();
+            else
+                return;
             UpdateView();
 
             // The offer reuses the ReadAll toolbox action, so it goes through CanReadAll and its

@@ -360,6 +360,8 @@ namespace CommissioningPJEZ.Commissioning
 			}
 			if( SetAccessLevel() )
 				InitCategories();
+			else
+				return;
 			ResumeLayout( false );
 			UpdateView();
 			// Only a key source gets prompt text. For other sources the question is shown with an
