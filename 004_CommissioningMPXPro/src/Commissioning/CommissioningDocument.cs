@@ -1158,7 +1158,7 @@ namespace CommissioningMPXPro.Commissioning
         }
         /// <summary>
         /// Loads the bank's stored write values into the VarManager, selects the config set and
-        /// writes. The write values are then copied to the read values whatever the result.
+        /// writes. The write values are then copied to the read values whatever the write's result.
         /// </summary>
         private bool WriteSingleBank(int key, Store.DataOption dest)
         {
@@ -1167,9 +1167,10 @@ namespace CommissioningMPXPro.Commissioning
             {
                 Bank bank=ConfigStore.Banks[key];
                 VarArray.SetToVarManager(bank, this.plugin.VarManager, false, true);
-                // The return code of Set_Current_ConfigSet is ignored here, unlike in
+                // A failed Set_Current_ConfigSet returns false without writing, as in
                 // ReadSingleBank.
-                this.plugin.Driver.Set_Current_ConfigSet((byte)key);
+                if (this.plugin.Driver.Set_Current_ConfigSet((byte)key) != 0)
+                    return false;
                 retVal = this.usrVarLists[key].WriteVars(false, dest);
                 Bank.CopyWToR(bank);
             }

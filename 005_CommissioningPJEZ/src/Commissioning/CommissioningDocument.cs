@@ -916,14 +916,16 @@ namespace CommissioningPJEZ.Commissioning
 			bool ret = false;
 			if( key == 0 )
 			{
-				plugin.Driver.Set_Current_ConfigSet( 0 );
+				if( plugin.Driver.Set_Current_ConfigSet( 0 ) != 0 )
+					return false;
 				// Bank 0 goes through WriteVars, and setup banks go through WriteSetVars with
 				// their index. The config set is selected on the driver first in both cases.
 				ret = usrVarLists[key].WriteVars( false, dest );
 			}
 			else if( key >= 1 )
 			{
-				plugin.Driver.Set_Current_ConfigSet( (byte)key );
+				if( plugin.Driver.Set_Current_ConfigSet( (byte)key ) != 0 )
+					return false;
 				ret = usrVarLists[key].WriteSetVars( key, dest );
 			}
 			return ret;
