@@ -1624,7 +1624,8 @@ namespace CommissioningMPXPro.Commissioning
                                                     }
                                                     
                                                 }
-                                                 Bank.AddBank(this.plugin.VarManager);
+                                                 if (Bank.AddBank(this.plugin.VarManager) < 0)
+                                                     break;
                                             }                                            
                                             bFirst=true;
                                             // Excess banks are then trimmed from the end down to
