@@ -971,7 +971,11 @@ namespace CommissioningEvdEvo
         public void Open2CW(String filename)
         {
             ConfigStore.File2CWPath = filename;
-            InitVarManager();
+            if (!InitVarManager())
+            {
+                ConfigStore.File2CWPath = "";
+                return;
+            }
             if (IsValidWorkspace(ConfigStore.File2CW))
             {
                 varManager.ApplyWorkspace(ConfigStore.File2CW);

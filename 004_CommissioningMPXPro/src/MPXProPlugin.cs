@@ -1187,7 +1187,11 @@ namespace CommissioningMPXPro
         {
             Config.ConfigStore.File2CWPath = filename;
             // The variable manager must exist before a workspace can be applied to it.
-            InitVarManager();
+            if (!InitVarManager())
+            {
+                Config.ConfigStore.File2CWPath = "";
+                return;
+            }
             {
                 // A workspace that fails validation is not applied, and its path is cleared so a
                 // later Save asks for a new name.

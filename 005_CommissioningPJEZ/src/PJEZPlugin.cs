@@ -234,7 +234,10 @@ namespace CommissioningPJEZ {
 		public bool Open2CW(string filename) {
 			Util.LogIt(Util.LogLevel.INFO, "PJEZPlugin.Open2CW");
 			Config.ConfigStore.File2CWPath = filename;
-			InitVarManager();
+			if (!InitVarManager()) {
+				Config.ConfigStore.File2CWPath = "";
+				return false;
+			}
 			if (IsValidWorkspace(Config.ConfigStore.File2CW)) {
 				varManager.ApplyWorkspace(Config.ConfigStore.File2CW);
 				GetCustoms(Config.ConfigStore.File2CW);
