@@ -753,21 +753,25 @@ namespace CommissioningMPXPro.Upload
                                 else
                                 {
                                     lblAdvice.Text = T.Get("%UPLOAD.FAILOPENSOURCE%", "Fail Opening File");
+                                    path2cf = "";
                                 }
                             }
                             else
                             {
                                 lblAdvice.Text = T.Get("%UPLOAD.FAILOPENSOURCE%", "Fail Opening File");
+                                path2cf = "";
                             }
                         }
                         else
                         {
                             lblAdvice.Text = T.Get("%UPLOAD.FAILOPENSOURCE%", "Fail Opening File");
+                            path2cf = "";
                         }
                     }
                     else
                     {
                         lblAdvice.Text = T.Get("%UPLOAD.FAILOPENSOURCE%", "Fail Opening File");
+                        path2cf = "";
                     }
                 }
                 else

@@ -609,8 +609,8 @@ namespace CommissioningPJEZ.Upload
                       plugin.SetPacketSize(f2cf, Config.Store.DataSourceOption.Model);
                       plugin.SetCheckSum(f2cf, Config.Store.DataSourceOption.Model);
 
-                      // File2CF is returned even when selecting set 0 fails. Only the advice text
-                      // shows the difference.
+                      // File2CF is returned even when selecting set 0 fails; path2cf is then
+                      // cleared, so Upload stays disabled.
                       if (plugin.Driver.Set_Current_ConfigSet((byte)0) == 0)
                       {
                           lblAdvice.Text = T.Get("%UPLOAD.FILEOK%", "Source file ok. Connect key and proceed with uploading.");
@@ -618,6 +618,7 @@ namespace CommissioningPJEZ.Upload
                       else
                       {
                           lblAdvice.Text = T.Get("%UPLOAD.FAILOPENSOURCE%", "Fail Opening File");
+                          path2cf = "";
                       }
 
                       return f2cf;
