@@ -809,8 +809,8 @@ namespace CommissioningEvdEvo.Upload
 
                 Config.Store.DataSourceOption my = Config.ConfigStore.DataSource;
                 // The read runs with the data source forced to Model and the previous value is put
-                // back afterwards. An early return on a failed variable leaves it as Model and
-                // also leaves the file connection open.
+                // back afterwards, also on an early return for a failed variable, which leaves the
+                // file connection open.
                 Config.ConfigStore.DataSource = Config.Store.DataSourceOption.Model;
 
                 int tot = varManager.GetVarCount();
@@ -823,6 +823,7 @@ namespace CommissioningEvdEvo.Upload
                     if (!varManager.ReadVariableValue(strInd, false, false))
                     {
                         lblAdvice.Text = T.Get("%UPLOAD.FAILREAD%", "Fail Reading Source File");
+                        Config.ConfigStore.DataSource = my;
                         return false;
                     }
 
