@@ -601,6 +601,7 @@ namespace CommissioningEvdEvo.HomePage
                         T.Get("%HOME.INVALIDCOMTITLE%", "Invalid COM port"),
                         MessageBoxButtons.OK, MessageBoxIcon.Error);
                     radTxt.Checked = true;
+                    dataSource = Config.Store.DataSourceOption.Model;
                 }
             }
 
