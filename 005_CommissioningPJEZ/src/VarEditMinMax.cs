@@ -132,7 +132,7 @@ namespace CommissioningPJEZ
         {
             // Without updateVarAfterEdit the caller reads Value instead. Value holds the last
             // in-range entry.
-            if (updateVarAfterEdit) { var.WriteValue = value; var.WriteStatus = VariableData.WriteStatusOption.WM_TAG; }
+            if (updateVarAfterEdit && ok) { var.WriteValue = value; var.WriteStatus = VariableData.WriteStatusOption.WM_TAG; }
             this.Close();
         }
 
