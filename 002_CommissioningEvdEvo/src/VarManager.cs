@@ -1266,9 +1266,9 @@ namespace CommissioningEvdEvo
                     }
                     else
                     {
-                        // An early return here leaves stackDepth incremented. The counter is only
-                        // reset by the next RUN transition, by the exception handler in
-                        // DelayedWatchCallBack, or by the depth-over-5 branch below.
+                        // An early return here releases this callback's count in stackDepth
+                        // before leaving.
+                        this.stackDepth--;
                         return false;
                     }
                 }

@@ -1778,41 +1778,45 @@ namespace CommissioningIR33
 
         bool GetWatchedVars()
         {
-            stackDepth++;
-            Util.LogIt( Util.LogLevel.Debug, "VarManager.GetWatchedVars" );
-
-            int value = 0;
-            foreach ( VariableData var in watchedVarList )
+            Interlocked.Increment( ref stackDepth );
+            try
             {
-                value = 0;
-                if ( Driver.Get_Sampled_VariableEx( var.Address, (byte)var.Length, (byte)var.BitPosition, (byte)var.Dimension, var.Signed, out uint rawValue ) != 0 )
+                Util.LogIt( Util.LogLevel.Debug, "VarManager.GetWatchedVars" );
+
+                int value = 0;
+                foreach ( VariableData var in watchedVarList )
+                {
+                    value = 0;
+                    if ( Driver.Get_Sampled_VariableEx( var.Address, (byte)var.Length, (byte)var.BitPosition, (byte)var.Dimension, var.Signed, out uint rawValue ) != 0 )
+                    {
+                        return false;
+                    }
+
+                    value = GenericValue.ToInt( rawValue, var );
+                    var.ReadValue = value;
+                    var.Timestamp = DateTime.Now;
+                    var.ReadStatus = VariableData.ReadStatusOption.Read;
+                    if ( var.Logged && logger != null )
+                    {
+                        // The logged text is formatted through the read rule, so the log matches what
+                        // the screen shows.
+                        logger.Push( var.Name, VarToShow( var.Name, true, var.ReadValueG.GetValue( var ) ), var.Timestamp.ToString( "G" ) );
+                    }
+                }
+
+                // Each call raises stackDepth and lowers it again on every exit. Once more than 5
+                // calls are in progress at the same time the method returns false.
+                if ( Thread.VolatileRead( ref stackDepth ) > 5 )
                 {
                     return false;
                 }
- 
-                value = GenericValue.ToInt( rawValue, var );
-                var.ReadValue = value;
-                var.Timestamp = DateTime.Now;
-                var.ReadStatus = VariableData.ReadStatusOption.Read;
-                if ( var.Logged && logger != null )
-                {
-                    // The logged text is formatted through the read rule, so the log matches what
-                    // the screen shows.
-                    logger.Push( var.Name, VarToShow( var.Name, true, var.ReadValueG.GetValue( var ) ), var.Timestamp.ToString( "G" ) );
-                }
-            }
 
-            // Each call raises stackDepth and only a successful pass lowers it. Once more than 5
-            // calls are counted the method returns false, and the count stays raised until the
-            // next start resets it. A failed driver read returns before the decrement as well.
-            if ( stackDepth > 5 )
+                return true;
+            }
+            finally
             {
-                return false;
+                Interlocked.Decrement( ref stackDepth );
             }
-
-            stackDepth--;
-
-            return true;
         }
 
         /// <summary>
