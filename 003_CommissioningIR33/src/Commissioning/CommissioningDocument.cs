@@ -220,7 +220,8 @@ namespace CommissioningIR33.Commissioning
             CommissioningCommon.Util.LogIt(CommissioningCommon.Util.LogLevel.TRACE, "CommissioningDocument.UpdateWorkspace");
             if (SetAccessLevel())
                 InitCategories();
-            usrVarLists[tabPages.SelectedIndex].FillTable();
+            if (tabPages.SelectedIndex >= 0)
+                usrVarLists[tabPages.SelectedIndex].FillTable();
 
         }
 
@@ -469,7 +470,7 @@ namespace CommissioningIR33.Commissioning
                 if (!(plugin.VarManager.CurrentFilter.Category == button.Name) | first)
                 {
                     plugin.VarManager.CurrentFilter.Category = button.Name;
-                    usrVarLists[tabPages.SelectedIndex].FillTable();
+                    if (tabPages.SelectedIndex >= 0) usrVarLists[tabPages.SelectedIndex].FillTable();
                 }
             }
             foreach (ToolStripItem item in tsCategories.Items)

@@ -307,7 +307,8 @@ namespace CommissioningMPXPro.Commissioning
 			{
 				InitCategories();
 			}
-			usrVarLists[this.tabPages.SelectedIndex].FillTable();
+			if (this.tabPages.SelectedIndex >= 0)
+				usrVarLists[this.tabPages.SelectedIndex].FillTable();
 		}
         public void UpdateUserRight()
         {

@@ -259,7 +259,8 @@ namespace CommissioningPJEZ.Commissioning
 			// are then left as they are.
 			if( SetAccessLevel() )
 				InitCategories();
-			usrVarLists[tabPages.SelectedIndex].FillTable();
+			if( tabPages.SelectedIndex >= 0 )
+				usrVarLists[tabPages.SelectedIndex].FillTable();
 		}
 
 		public void UpdateUserRight()
