@@ -520,14 +520,14 @@ namespace CommissioningIR33.Setups
             edName.Value = item.Text;
             edName.Location = Util.GetSafeWinLocation(edName, Control.MousePosition);
             edName.ShowDialog(this);
-            if (edName.DialogResult == DialogResult.OK)
+            if (edName.DialogResult == DialogResult.OK && (edName.Value == item.Text || !ConfigStore.Setups.ContainsKey(edName.Value)))
             {
                 // The dictionary key is the setup name, so renaming removes the old key and adds
                 // the setup under the new one, keeping key and Name equal.
                 Setup setup = ConfigStore.Setups[item.Text];
                 ConfigStore.Setups.Remove(item.Text);
                 setup.Name = edName.Value;
-                // Adding under a name that already exists as a key throws, since Dictionary.Add
+                // A name that already exists as a key was refused above, since Dictionary.Add
                 // rejects duplicate keys.
                 ConfigStore.Setups.Add(edName.Value, setup);
             }
@@ -546,9 +546,9 @@ namespace CommissioningIR33.Setups
                     edLabel.Question = T.Get("%SETUPS.NAME%", "Name");
                     edLabel.Location = Util.GetSafeWinLocation(edLabel, Control.MousePosition);
                     DialogResult dr = edLabel.ShowDialog(this);
-                    // An empty name is ignored; a name already used by another setup makes
-                    // Dictionary.Add throw.
-                    if (dr == DialogResult.OK && edLabel.Value != "")
+                    // An empty name is ignored, and so is a name already used by another
+                    // setup.
+                    if (dr == DialogResult.OK && edLabel.Value != "" && !ConfigStore.Setups.ContainsKey(edLabel.Value))
                     {
                         ConfigStore.Setups.Add(edLabel.Value, new Setup(edLabel.Value));
                         InitSetups();
