@@ -424,7 +424,13 @@ namespace CommissioningEvdEvo.Setups
 					Setup oldSetup = Config.ConfigStore.Setups[oldSetupName];
 					Setup newSetup = Config.ConfigStore.Setups[newSetupName];
 					foreach (string varName in this.selectedVarNames)
+					{
 						Setup.MoveVar(varName, oldSetup, newSetup);
+
+						VariableData var = plugin.VarManager.GetVarData(varName);
+						var.WriteValue = (int)var.Default;
+						var.WriteStatus = VariableData.WriteStatusOption.New;
+					}
                     
 					// PerformClick on the text box is used to close the open menu after Return.
 					tb.PerformClick();

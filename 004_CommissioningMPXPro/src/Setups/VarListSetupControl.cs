@@ -725,6 +725,9 @@ namespace CommissioningMPXPro.Setups
                     foreach (string varName in selectedVarNames)
                     {
                         Setup.MoveVar(varName, oldSetup, newSetup);
+                        VariableData vd = plugin.VarManager.GetVarData(varName);
+                        vd.WriteValue = (int)vd.Default;
+                        vd.WriteStatus = VariableData.WriteStatusOption.Normal;
                     }
 
                     textBox.PerformClick();
