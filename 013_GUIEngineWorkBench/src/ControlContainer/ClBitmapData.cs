@@ -104,10 +104,10 @@ namespace GUIEngine.WorkBench.ControlContainer
 
 		public override bool Equals (object obj)
 		{
-			// Equality and hashing are those of the wrapped object, so a wrapper is compared to
-			// obj as if it were the BitmapData itself; two wrappers of the same object are not
-			// equal to each other.
-			return internalObject.Equals (obj);
+			// Equality and hashing are those of the wrapped object; another wrapper is unwrapped
+			// first, so two wrappers of the same object are equal.
+			ClBitmapData other = obj as ClBitmapData;
+			return internalObject.Equals (other != null ? other.internalObject : obj);
 		}
 		public override int GetHashCode ()
 		{

@@ -50,7 +50,8 @@ namespace GUIEngine.WorkBench.ControlContainer
         /// </summary>
         public override bool Equals(object obj)
         {
-            return internalObject.Equals(obj);
+            ClBrush other = obj as ClBrush;
+            return internalObject.Equals(other != null ? other.internalObject : obj);
         }
 
         public override int GetHashCode()

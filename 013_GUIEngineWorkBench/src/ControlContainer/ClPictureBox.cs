@@ -1246,7 +1246,8 @@ namespace GUIEngine.WorkBench.ControlContainer {
         /// </summary>
         public override bool Equals( object obj )
         {
-            return internalObject.Equals( obj );
+            ClPictureBox other = obj as ClPictureBox;
+            return internalObject.Equals( other != null ? other.internalObject : obj );
         }
 
         public override int GetHashCode()

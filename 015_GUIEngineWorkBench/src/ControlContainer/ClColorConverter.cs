@@ -139,8 +139,10 @@ namespace GUIEngine.WorkBench.ControlContainer
 		
 		public override bool Equals (Object obj)
 		{
-			// Equality and hash code come from the wrapped converter, not from this wrapper.
-			return internalObject.Equals(obj);
+			// Equality and hash code come from the wrapped converter; another wrapper is unwrapped
+			// first.
+			ClColorConverter other = obj as ClColorConverter;
+			return internalObject.Equals(other != null ? other.internalObject : obj);
 		}
 		
 		public override int GetHashCode()

@@ -117,7 +117,8 @@ namespace GUIEngine.WorkBench.ControlContainer
         /// </summary>
         public override bool Equals(object obj)
         {
-            return internalObject.Equals(obj);
+            ClFont other = obj as ClFont;
+            return internalObject.Equals(other != null ? other.internalObject : obj);
         }
 
         public override int GetHashCode()

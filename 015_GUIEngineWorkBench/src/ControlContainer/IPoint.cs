@@ -114,9 +114,9 @@ namespace GUIEngine.WorkBench.ControlContainer
 		
 		public override bool Equals(object obj)
 		{
-			// The native Point is compared with obj directly, so passing another IPoint wrapper
-			// never returns true.
-			return internalObject.Equals(obj);
+			// The native Point is compared with obj, unwrapping another IPoint wrapper first.
+			IPoint other = obj as IPoint;
+			return internalObject.Equals(other != null ? (object)other.internalObject : obj);
 		}
 		
 		public override int GetHashCode()

@@ -13,8 +13,9 @@ namespace GUIEngine.WorkBench.ControlContainer
 		internal System.Drawing.SizeF internalObject;
 		public override bool Equals(object obj)
 		{
-			// Only a raw SizeF with the same dimensions compares equal here.
-			return internalObject.Equals(obj);
+			// A raw SizeF or another ISizeF wrapper with the same dimensions compares equal.
+			ISizeF other = obj as ISizeF;
+			return internalObject.Equals(other != null ? (object)other.internalObject : obj);
 		}
 		
 		public override int GetHashCode()
