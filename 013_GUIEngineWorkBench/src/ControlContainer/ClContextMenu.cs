@@ -77,7 +77,7 @@ namespace GUIEngine.WorkBench.ControlContainer
         #region public IMenuItem MdiListItem
         public IMenuItem MdiListItem
         {
-            get { return new ClMenuItem(internalObject.MdiListItem); }
+            get { System.Windows.Forms.MenuItem item = internalObject.MdiListItem; return item == null ? null : new ClMenuItem(item); }
         }
         #endregion
 
@@ -147,7 +147,8 @@ namespace GUIEngine.WorkBench.ControlContainer
         #region public IMenuItem FindMenuItem(int type, IntPtr value)
         public IMenuItem FindMenuItem(int type, IntPtr value)
         {
-            return new ClMenuItem(internalObject.FindMenuItem(type, value));
+            System.Windows.Forms.MenuItem item = internalObject.FindMenuItem(type, value);
+            return item == null ? null : new ClMenuItem(item);
         }
         #endregion
 

@@ -78,7 +78,8 @@ namespace GUIEngine.WorkBench.ControlContainer
 		{ 
 			get
 			{ 
-				return new ClMenuItem(internalObject.MdiListItem);
+				System.Windows.Forms.MenuItem item = internalObject.MdiListItem;
+				return item == null ? null : new ClMenuItem(item);
 			}
 		}
 
@@ -165,7 +166,8 @@ namespace GUIEngine.WorkBench.ControlContainer
 
 		public IMenuItem FindMenuItem(int type, IntPtr value)
 		{
-			return new ClMenuItem(internalObject.FindMenuItem(type, value));
+			System.Windows.Forms.MenuItem item = internalObject.FindMenuItem(type, value);
+			return item == null ? null : new ClMenuItem(item);
 		}
 
 		public IContextMenu GetContextMenu()
