@@ -1722,7 +1722,7 @@ namespace CommissioningPJEZ.Commissioning
             foreach (string varName in selectedVarNames)
             {
                 VariableData var = varManager.GetVarData(varName);
-                if ((var != null) && (var.EasyIndex >= 0))
+                if ((var != null) && (var.EasyIndex >= 0) && !easyObj.EasyConf.Contains(varName))
                 {
                     if (easyObj.EasyConf.AddVar(varName, var.EasyIndex, varManager))
                     {
