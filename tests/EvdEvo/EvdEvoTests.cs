@@ -268,6 +268,19 @@ namespace Tests.EvdEvo
             Assert.Equal(new string[0], program.Unexpected());
             // The Commissioning page closed (Home had closed when it opened).
             Assert.Equal(new[] { "evdevo_12_172.2cf", "", "16" }, job);
+
+            // A file that is no description: the one loaded stays. Open 2CF also takes the missing
+            // broken.2cd as the parameters' file, so the description is opened again after it.
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "evdevo-" + System.Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+            string file = System.IO.Path.Combine(folder, "broken.2cf");
+            System.IO.File.WriteAllText(file, "not a description");
+            string[] broken = program.Open2CF(file);
+            System.IO.Directory.Delete(folder, true);
+            program.Open2CF(System.IO.Path.Combine(program.PluginFolder(), "2CF", "evdevo_12_172.2cf"));
+
+            Assert.Equal(new string[0], program.Unexpected());
+            Assert.Equal("evdevo_12_172.2cf", broken[0]);
         }
 
         [Fact]

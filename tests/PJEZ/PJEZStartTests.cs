@@ -155,6 +155,26 @@ namespace Tests.PJEZ
             Assert.Equal(123, varManager.GetVarData("ST").ReadValue);
         }
 
+        /// <summary>
+        /// With ST in the EZ sets' list, the user selects ST and another variable of the sets in the
+        /// grid and picks Add to Easy list: the other one is added and ST stays once, so the sets
+        /// are then written to the key.
+        /// </summary>
+        public static void AddToEasyListTakesOnlyTheVariablesNotInTheList()
+        {
+            OpenCommissioningOnTheKey();
+            SetPointInTheEzSets();
+            Easy easy = Config.ConfigStore.EasyObj;
+            string other = Plugin.VarManager.GetVariables().Values.First(v => v.EasyIndex >= 0 && !easy.EasyConf.Contains(v.Name)).Name;
+            CommissioningPJEZ.Commissioning.VarListCommissioningControl list = Descendants(PJEZProgram.Host.MainForm).OfType<CommissioningPJEZ.Commissioning.VarListCommissioningControl>().First(l => l.Visible);
+            list.GetType().GetField("selectedVarNames", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(list, new System.Collections.Generic.List<string> { "ST", other });
+
+            Call(list, "addVarToEasy_Click", null, System.EventArgs.Empty);
+
+            Assert.Equal(new[] { "ST", other }, Enumerable.Range(0, easy.EasyConf.GetVarCount()).Select(i => easy.EasyConf.GetName(i)).OrderBy(n => n == other));
+            Answer(() => Find<Button>(PJEZProgram.Host.MainForm, "btnWriteVar").PerformClick(), "Yes", "Ok");
+        }
+
         public static void CommissioningRefusesAnInPlaceEditOutOfRange()
         {
             OpenCommissioningOnTheKey();
@@ -321,6 +341,12 @@ namespace Tests.PJEZ
         public void CommissioningWritesAllSetsToTheKeyAndReadsThemBack()
         {
             PJEZProgram.Instance.Run(nameof(PJEZJobs.CommissioningWritesAllSetsToTheKeyAndReadsThemBack));
+        }
+
+        [Fact]
+        public void AddToEasyListTakesOnlyTheVariablesNotInTheList()
+        {
+            PJEZProgram.Instance.Run(nameof(PJEZJobs.AddToEasyListTakesOnlyTheVariablesNotInTheList));
         }
 
         [Fact]

@@ -161,6 +161,18 @@ namespace Tests.Starter
 
             Assert.Empty(unexpected);
             Assert.Equal(saved, Directory.GetFiles(docking).Select(Path.GetFileName).OrderBy(n => n).ToArray());
+
+            // A layout that is no archive: the import tells the error and the docking files stay.
+            File.WriteAllText(Path.Combine(Path.GetDirectoryName(layout), "broken.olb"), "not an archive");
+            StartedProgram.ClickWithDialog<LayoutEditorForm>(StarterHost.ITEM_LAYOUT_IMPORT, f =>
+            {
+                f.Controls.Find("textBoxEditLayout", true)[0].Text = "broken";
+                ((Button)f.Controls.Find("openSaveButton", true)[0]).PerformClick();
+            }, unexpected);
+            File.Delete(Path.Combine(Path.GetDirectoryName(layout), "broken.olb"));
+
+            Assert.Single(unexpected);
+            Assert.Equal(saved, Directory.GetFiles(docking).Select(Path.GetFileName).OrderBy(n => n).ToArray());
         }
 
         [Fact]
