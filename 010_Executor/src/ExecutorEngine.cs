@@ -1098,11 +1098,17 @@ namespace Executor
                 if (plugfile != null)
                 {
                     obeSimple = this.StartBE(plugfile);
-                    if (obeSimple.InternalManifestFile.IsMissingDependency)
+                    if (obeSimple == null || obeSimple.InternalManifestFile.IsMissingDependency)
+                    {
+                        if (userActionEnteringAutostart) this.TrxStop();
                         return -3;
+                    }
                 }
                 else
+                {
+                    if (userActionEnteringAutostart) this.TrxStop();
                     return -2;
+                }
 
             }
 
@@ -1111,7 +1117,11 @@ namespace Executor
             // The business engine action is looked up by oData["ACTION"], not by sAction; sAction
             // only picks the COPY/CUT/PASTE shortcuts and names the events.
             string sActionOrig = oData["ACTION"] as string;
-            if (string.IsNullOrEmpty(sActionOrig)) return -2;
+            if (string.IsNullOrEmpty(sActionOrig))
+            {
+                if (userActionEnteringAutostart) this.TrxStop();
+                return -2;
+            }
             IBusinessEngineAction busEngAction = availableBE.GetAction(sActionOrig);
 
             if (oTrxUserAction != null)
@@ -1223,7 +1233,7 @@ namespace Executor
                         }
                         myStack.Remove(iTrxMacroAction);
 
-
+                        if (userActionEnteringAutostart) this.TrxStop();
                         return -1;
                     }
 

@@ -19,9 +19,11 @@ namespace Tests.Plugin
         /// <summary>
         /// The executor with the business engine a manifest names: ObvaZoBE, TestEngine of this assembly.
         /// </summary>
-        private static ExecutorEngine NewExecutor(out TestEngine engine)
+        private static ExecutorEngine NewExecutor(out TestEngine engine, params string[] references)
         {
             ManifestFile manifest = new ManifestFile();
+            foreach (string reference in references)
+                manifest.References.Add(new ReferenceFile { Name = reference });
             manifest.Name = "ObvaZoBE";
             manifest.LogicalType = ETypeReference.BusinessEngine;
             manifest.CompleteName = typeof(TestEngine).FullName;
@@ -82,6 +84,26 @@ namespace Tests.Plugin
             Assert.False(executor.TrxStarted);
             Assert.Equal(0, engine.Value);
             Assert.False(executor.CommitManualTransaction());
+        }
+
+        [Fact]
+        public void AnActionThatCannotRunLeavesNoTransactionOpen()
+        {
+            TestEngine engine;
+            ExecutorEngine executor = NewExecutor(out engine);
+            Hashtable noAction = new Hashtable();
+            noAction["ACTION"] = "";
+            Assert.Equal(-2, executor.Execute("CTX", null, "ObvaZoBE", "NONE", noAction));
+            Assert.False(executor.TrxStarted);
+            executor.Execute("CTX", null, "ObvaZoBE", "INC", Inc());
+            executor.Execute("CTX", null, "ObvaZoBE", "INC", Inc());
+            executor.Undo("CTX", null, new Hashtable());
+            Assert.Equal(1, engine.Value);
+
+            // An engine whose reference is not there does not start.
+            executor = NewExecutor(out engine, "Missing");
+            Assert.Equal(-3, executor.Execute("CTX", null, "ObvaZoBE", "INC", Inc()));
+            Assert.False(executor.TrxStarted);
         }
 
         [Fact]
