@@ -66,6 +66,14 @@ namespace Tests.GUI
 				Assert.NotEqual(-1, id);
 				ToolStripProgressBar bar = (ToolStripProgressBar)((StatusStrip)status.StatusStripControl).Items[id];
 				Assert.Equal(150, bar.Value);
+
+				// A value outside the bar's own range is refused; the strip still lays itself out.
+				Assert.Equal(-1, status.AddProgressBar("wrong", 100, 300, 100, 200, 1, ""));
+				bool laidOut = false;
+				StatusStrip strip = (StatusStrip)status.StatusStripControl;
+				strip.Layout += delegate { laidOut = true; };
+				strip.PerformLayout();
+				Assert.True(laidOut);
 			}
 		}
 

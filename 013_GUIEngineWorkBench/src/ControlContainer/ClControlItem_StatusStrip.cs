@@ -616,43 +616,48 @@ namespace GUIEngine.WorkBench.ControlContainer
 
         /// <summary>
         /// Must run on the UI thread. Layout is suspended so that adding the bar causes a single
-        /// relayout.
+        /// relayout; it is resumed also when building the bar throws.
         /// </summary>
         public int l_AddProgressBar(string Name, int Width, int Value, int Minimum, int Maximum, int Step, string ToolTipText, bool WithMarquee, int Interval)
         {
             (Control as StatusStrip).SuspendLayout();
-
-            ToolStripProgressBar pb = new ToolStripProgressBar(Name);
-            pb.Name = Name;
-            pb.Width = Width;
-            pb.Style = ((WithMarquee) ? ProgressBarStyle.Marquee : ProgressBarStyle.Blocks);
-            if (WithMarquee)
+            try
             {
-                pb.MarqueeAnimationSpeed = Interval;
-            }
-            else
-            {
-                // The range comes first, so Value is checked against it.
-                pb.Minimum = Minimum;
-                pb.Maximum = Maximum;
-                pb.Value = Value;
-                pb.Step = Step;
-            }
-            pb.Text = ToolTipText;
-            pb.ToolTipText = ToolTipText;
-            // Height is fixed at 16 px whatever the strip's height.
-            pb.Size = new Size(Width, 16);
+                ToolStripProgressBar pb = new ToolStripProgressBar(Name);
+                pb.Name = Name;
+                pb.Width = Width;
+                pb.Style = ((WithMarquee) ? ProgressBarStyle.Marquee : ProgressBarStyle.Blocks);
+                if (WithMarquee)
+                {
+                    pb.MarqueeAnimationSpeed = Interval;
+                }
+                else
+                {
+                    // The range comes first, so Value is checked against it.
+                    pb.Minimum = Minimum;
+                    pb.Maximum = Maximum;
+                    pb.Value = Value;
+                    pb.Step = Step;
+                }
+                pb.Text = ToolTipText;
+                pb.ToolTipText = ToolTipText;
+                // Height is fixed at 16 px whatever the strip's height.
+                pb.Size = new Size(Width, 16);
 
-            // A null ToolTipText also differs from Empty and so enables AutoToolTip.
-            if (ToolTipText != string.Empty)
-            {
-                pb.AutoToolTip = true;
-            }
+                // A null ToolTipText also differs from Empty and so enables AutoToolTip.
+                if (ToolTipText != string.Empty)
+                {
+                    pb.AutoToolTip = true;
+                }
 
-            int ipb = -1;
-            ipb = (Control as StatusStrip).Items.Add(pb);
-            (Control as StatusStrip).ResumeLayout();
-            return ipb;
+                int ipb = -1;
+                ipb = (Control as StatusStrip).Items.Add(pb);
+                return ipb;
+            }
+            finally
+            {
+                (Control as StatusStrip).ResumeLayout();
+            }
         }
 
         /// <summary>
