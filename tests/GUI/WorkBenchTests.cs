@@ -119,6 +119,11 @@ namespace Tests.GUI
 				grid.AddCustomProperty("Communication", "PORT", "Port", "COM1", "", false, true);
 				PropertyGrid pg = (PropertyGrid)gridControl;
 				Assert.Equal(2, pg.SelectedGridItem.Parent.GridItems.Count);
+				// Walking up the engine's items ends at the root, above the category.
+				IControlItem_GridItem root = grid.SelectedGridItem;
+				while (root.Parent != null)
+					root = root.Parent;
+				Assert.Equal(2, root.GridItems[0].GridItems.Count);
 				string changed = null;
 				object changedValue = null;
 				grid.PropertyGridItem_Changed += delegate(IControlItem_PropertyGrid s, IPropertyValueChangedEventArgs e, IEventElementParams p)

@@ -53,12 +53,13 @@ namespace GUIEngine.WorkBench.ControlContainer
         }
 
         /// <summary>
-        /// For a root item, Parent wraps null, which gives a non-null wrapper whose members throw.
+        /// For a root item, Parent is null.
         /// </summary>
         public IControlItem_GridItem Parent
         {
             get
             {
+                if (this.internalObject.Parent == null) return null;
                 return new ClControlItem_GridItem(this.internalObject.Parent);
             }
         }
