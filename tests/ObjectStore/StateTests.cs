@@ -113,6 +113,11 @@ namespace Tests.ObjectStore
             Assert.Equal(back.Get(0).ADD, back.Get(0).ActionType);
             Assert.Equal(5, back.Get(0).ItemState.IndexID);
             Assert.Equal("row", ((Payload)back.Get(0).ItemState.StateDescriptor).Name);
+
+            // A table of the structure is copied with its structure.
+            ItemTableState table = new ItemTableState(4);
+            table.StructureID = 2;
+            Assert.Equal(2, ((ItemTableState)table.Clone()).StructureID);
         }
     }
 }

@@ -176,9 +176,11 @@ namespace ObjectStore.state
         /// <returns></returns>
         public Object Clone()
         {
-            // The clone copies the entries into a new dictionary, but the item states themselves
-            // are the same instances.
-            return new ItemTableState(m_iIndexID, m_oTable);
+            // The clone copies the entries into a new dictionary and the structure id, but the
+            // item states themselves are the same instances.
+            ItemTableState clone = new ItemTableState(m_iIndexID, m_oTable);
+            clone.StructureID = m_iStructureID;
+            return clone;
         }
 
 
