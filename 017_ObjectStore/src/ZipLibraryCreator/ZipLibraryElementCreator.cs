@@ -884,12 +884,12 @@ namespace ObjectStore.ZipLibraryCreator
         }
 
 
-        public static void AddEntryInLibrary(string sourceLibPath, string entryName, EntryType type, Byte[] buffer)
+        public static bool AddEntryInLibrary(string sourceLibPath, string entryName, EntryType type, Byte[] buffer)
         {
             //WIN7 ;)
             //Controllo permessi di scrittura su sourceLibPath e destinationLibPath:
             if (!FileSystemPermissions.checkAndSetFileWritingAttributes(sourceLibPath))
-                return;
+                return false;
 
             ZipArchive zip = null;
             try
@@ -916,7 +916,7 @@ namespace ObjectStore.ZipLibraryCreator
                 opener.Write(buffer, 0, buffer.Length);
                 zip.Close();
                 zip = null;
-
+                return true;
             }
             catch (Exception)
             {
@@ -924,9 +924,9 @@ namespace ObjectStore.ZipLibraryCreator
                     zip.Close();
                 zip = null;
                 // Errors are not thrown to the caller; they are reported through the message box
-                // event with the library path added.
+                // event with the library path added, and false is returned.
                 raiseMessage(sourceLibPath);
-                
+                return false;
             }
 
         }
@@ -1257,7 +1257,8 @@ namespace ObjectStore.ZipLibraryCreator
                         tmpZipLibrarySource.Close();
                         tmpZipLibrarySource = null;
                         DoAppEvent();
-                        AddEntryInLibrary(destinationLibPath, entryKey, type, fileBuffer);
+                        if (!AddEntryInLibrary(destinationLibPath, entryKey, type, fileBuffer))
+                            return false;
                         DoAppEvent();
                         break;
                     }
