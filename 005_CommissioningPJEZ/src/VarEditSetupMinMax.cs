@@ -26,6 +26,18 @@ namespace CommissioningPJEZ
         }
 
         /// <summary>
+        /// The set's limits stand in for the variable's own before the base shows them in the
+        /// advice and the min/max labels.
+        /// </summary>
+        protected override void OnLoad(System.EventArgs e)
+        {
+            CalculateMinMax();
+            AltMin = tempMin;
+            AltMax = tempMax;
+            base.OnLoad(e);
+        }
+
+        /// <summary>
         /// The passed limits are ignored. Limits come from other parameters of set setNr, computed
         /// before the base sets the text that triggers UpdateVal.
         /// </summary>

@@ -96,6 +96,19 @@ namespace Tests.PJEZ
             Assert.Equal(new[] { "AL_LOW" }, easy.CheckMinMaxSetup(1, vm, false));
             Assert.Empty(easy.CheckMinMaxSetup(2, vm, false));
 
+            // The dialog that fixes set 1's AL_LOW shows the limit that the set gives it.
+            using (VarEditSetupMinMax edit = new VarEditSetupMinMax())
+            {
+                edit.Variable = vm.GetVarData("AL_LOW");
+                edit.VarManager = vm;
+                edit.Easy = easy;
+                edit.SetNr = 1;
+                edit.Show();
+                Assert.Equal(vm.VarToShow(edit.Variable, false, 10), edit.Controls.Find("lblMax", true)[0].Text);
+                edit.Controls.Find("txtVal", true)[0].Text = vm.VarToShow(edit.Variable, false, 5);
+                edit.Close();
+            }
+
             // Not in the set's list, the limit is the main set's value.
             Assert.True(easy.EasyConf.RemoveVar("AL_HIGH", vm));
             Assert.Empty(easy.CheckMinMaxSetup(1, vm, false));
