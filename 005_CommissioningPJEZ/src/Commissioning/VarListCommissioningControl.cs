@@ -953,8 +953,8 @@ namespace CommissioningPJEZ.Commissioning
                         case TABLE_READ_INDEX2: //Read
                             if (var.Type == VariableData.VarType.BitField)
                             {
-                                // The Easy list is looked up by printName, which includes the
-                                // "Father." prefix for child variables.
+                                // The Easy list is looked up by printName, which is the plain name
+                                // here: the "Father." prefix is added in the name column only.
                                 easyObj.GetSetupVariable(set, easyObj.EasyConf.GetIndex(printName), out int r, out int w);
                                 SettingsManager sets = ConfigStore.Settings;
                                 ReleInOutManager releInOutManager = new ReleInOutManager(sets, varManager);
@@ -1113,9 +1113,12 @@ namespace CommissioningPJEZ.Commissioning
                     // Captured here because the menu handlers run later, after the selection may
                     // have changed.
                     selectedVarNames = new List<string>();
+                    // Child rows show "Father.Name"; the list keeps the variable's own name, as
+                    // the Easy list and the var manager do.
                     foreach (Row r in table.TableModel.Selections.SelectedItems)
                     {
-                        selectedVarNames.Add(r.Cells[table.GetInternalIndex(TABLE_NAME_INDEX)].Text);
+                        string text = r.Cells[table.GetInternalIndex(TABLE_NAME_INDEX)].Text;
+                        selectedVarNames.Add(text.Substring(text.IndexOf('.') + 1));
                     }
 
                     ContextMenuStrip cs = ShowMenu();
