@@ -1166,7 +1166,7 @@ namespace MpxProUploadFW
             {
                 bool retVal = Connect(false);
 
-                if (connected)
+                if (retVal)
                 {
                     Disconnect();
                 }
@@ -1532,7 +1532,7 @@ namespace MpxProUploadFW
 
         /// <summary>
         /// Writes every variable of the current 2CF to the device. Individual write results are not
-        /// checked, so only a failed connection or an interrupt stops it.
+        /// checked, so only a failed connection or an interrupt stops it, and either returns false.
         /// </summary>
         private bool WritingToDevice(int address, string prefix)
         {
@@ -1602,10 +1602,11 @@ namespace MpxProUploadFW
                     }
 
                     driver.Disconnect_Device((uint)address, false);
+                    return true;
                 }
             }
 
-            return true;
+            return false;
         }
         #endregion
 

@@ -860,7 +860,7 @@ namespace PJEZUploadFW
                 return true;
 
             bool result = Connect(false);
-            if (connected)
+            if (result)
                 Disconnect();
 
             return result;
@@ -942,8 +942,8 @@ namespace PJEZUploadFW
         /// <summary>
         /// Reads each variable and its visibility, uploadability and first-startup attributes from
         /// the device, in the order given by the varManager. A negative address means the attribute
-        /// does not exist for that variable and it is skipped. An interrupt or a failed read
-        /// returns false.
+        /// does not exist for that variable and it is skipped. A failed connection, an interrupt or
+        /// a failed read returns false.
         /// </summary>
         private bool ReadingFromDevice(int address, string prefix)
         {
@@ -1054,10 +1054,11 @@ namespace PJEZUploadFW
                     }
 
                     driver.Disconnect_Device((uint)address, false);
+                    return true;
                 }
             }
 
-            return true;
+            return false;
         }
 
         /// <summary>
@@ -1202,7 +1203,7 @@ namespace PJEZUploadFW
 
         /// <summary>
         /// Writes the loaded values and attributes back to the device. Attributes with a negative
-        /// address are skipped.
+        /// address are skipped. A failed connection returns false.
         /// </summary>
         private bool WritingToDevice(int address, string prefix)
         {
@@ -1273,10 +1274,11 @@ namespace PJEZUploadFW
                     }
 
                     driver.Disconnect_Device((uint)address, false);
+                    return true;
                 }
             }
 
-            return true;
+            return false;
         }
 
         private bool Connect()
