@@ -1,8 +1,15 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using System.Xml;
 using CommissioningPJEZ;
+using CommissioningPJEZ.Commissioning;
 using File2CFHelper.HighLevel;
+using GUIEngine.WorkBench.ControlContainer.ListTable.Models;
 using Tests.Devices;
 using Xunit;
 
@@ -74,6 +81,8 @@ namespace Tests.PJEZ
             XmlDocument xml = new XmlDocument();
             xml.Load(shipped);
             ((XmlElement)xml.SelectSingleNode("/File2CF/Configurations//Variable[@Name='AL_LOW']")).SetAttribute("MaxRif", "AL_HIGH");
+            // AL_LOW is a child of ALARMS: the grid's rows show it as ALARMS.AL_LOW.
+            ((XmlElement)xml.SelectSingleNode("/File2CF/Configurations//Variable[@Name='AL_LOW']")).SetAttribute("Father", "ALARMS");
             string path = Path.Combine(temp, "pjez_12_258.2cf");
             xml.Save(path);
             File2CF cf = new File2CF();
@@ -114,6 +123,35 @@ namespace Tests.PJEZ
             Assert.Empty(easy.CheckMinMaxSetup(1, vm, false));
             Assert.True(easy.SetSetupVariableW(1, "AL_LOW", 55));
             Assert.Equal(new[] { "AL_LOW" }, easy.CheckMinMaxSetup(1, vm, false));
+
+            // Set 1's grid shows AL_LOW as ALARMS.AL_LOW. The user right-clicks its row and picks
+            // Remove From Easy list: AL_LOW leaves the list, kept by its own name.
+            Easy shown = Config.ConfigStore.EasyObj;
+            Config.ConfigStore.EasyObj = easy;
+            try
+            {
+                using (VarListCommissioningControl list = new VarListCommissioningControl { VarManager = vm, SetNr = 1 })
+                {
+                    list.CreateControl();
+                    list.FillTable();
+                    Table grid = list.Controls.OfType<Table>().Single();
+                    Assert.True(PJEZProgram.PumpUntil(() => Tests.IR33.IR33Jobs.Filled(grid)));
+                    Assert.Equal("ALARMS.AL_LOW", grid.TableModel.Rows.Cast<Row>().Single().Cells[grid.GetInternalIndex(0)].Text);
+                    typeof(VarListCommissioningControl).GetMethod("MouseDownOnCell", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(list, new object[] { 0, 0, MouseButtons.Right, Point.Empty });
+                    // The menu the right click showed (Mono keeps the tool strips made).
+                    ContextMenuStrip menu = ((List<WeakReference>)typeof(ToolStripManager).GetField("toolstrips", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))
+                        .Select(w => w.Target).OfType<ContextMenuStrip>().Single(m => m.Visible);
+                    menu.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Remove From Easy list").PerformClick();
+                    Assert.True(PJEZProgram.PumpUntil(() => Tests.IR33.IR33Jobs.Filled(grid)));
+                    Assert.Equal(0, easy.EasyConf.GetVarCount());
+                    Assert.False(menu.Visible);
+                }
+            }
+            finally
+            {
+                Config.ConfigStore.EasyObj = shown;
+            }
         }
     }
 }
