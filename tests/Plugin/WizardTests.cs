@@ -71,7 +71,7 @@ namespace Tests.Plugin
             using (TwoStepWizard wizard = new TwoStepWizard { Walk = false, AllowClose = AllowClose.Ask })
             {
                 int cancels = 0;
-                bool answeredNo = false;
+                bool answeredNo = false, cancelling = false;
                 System.EventHandler user = delegate
                 {
                     Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Text == "Exit wizard?");
@@ -80,10 +80,14 @@ namespace Tests.Plugin
                         answeredNo |= cancels == 1;
                         box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == (cancels == 1 ? "No" : "Yes")).PerformClick();
                     }
-                    else if (wizard.Visible && (cancels == 0 || answeredNo && cancels == 1))
+                    // Idle also comes inside Cancel, once its boxes are answered: the user presses
+                    // Cancel again only after the first press is over.
+                    else if (!cancelling && wizard.Visible && (cancels == 0 || answeredNo && cancels == 1))
                     {
                         cancels++;
+                        cancelling = true;
                         wizard.Cancel();
+                        cancelling = false;
                     }
                 };
                 Application.Idle += user;
