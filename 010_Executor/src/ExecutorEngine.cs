@@ -239,8 +239,8 @@ namespace Executor
                 this.oTrxUserAction.DocumentRef = null;
 
                 // Snapshots here use the engine chosen by an earlier Execute; before any such call
-                // it is null.
-                if (enableSnapshotManagement)
+                // it is null and no snapshot is taken.
+                if (enableSnapshotManagement && this.oBusinessEngineShot != null)
                     this.beforeSnapshot = this.oBusinessEngineShot.GetCountSnapshot();
 
                 return this.TrxStartManual;
@@ -269,7 +269,7 @@ namespace Executor
                         forceClearStack = false;
                     }
 
-                    if (this.enableSnapshotManagement)
+                    if (this.enableSnapshotManagement && this.oBusinessEngineShot != null)
                     {
                         this.afterSnapshot = this.oBusinessEngineShot.GetCountSnapshot();
                         CountSnapshot.PrintReport(this.beforeSnapshot, this.afterSnapshot, true);
@@ -297,9 +297,8 @@ namespace Executor
                     // The flags are cleared first, so the Undo below runs outside a transaction.
                     this.TrxStop();
                     this.trxAborted = true;
-                    // Reads the context and document stored for the transaction; trxInit cleared
-                    // them when the transaction started, so in document-based mode CanUndo finds
-                    // no stack and nothing is undone.
+                    // Reads the context and document stored by the transaction's first undoable
+                    // step, so in document-based mode CanUndo finds that document's stack.
                     if (this.CanUndo(this.trxContext, this.trxDocument))
                     {
                         this.Undo(this.trxContext, this.trxDocument, new Hashtable());
@@ -427,9 +426,9 @@ namespace Executor
         {
             string ret = string.Empty;
             // Null context gives the shared stack only in non document-based mode; in
-            // document-based mode GetDocStack returns null and this line throws.
+            // document-based mode GetDocStack returns null and there is no action to name.
             this.myStack = this.GetDocStack(null, null);
-            UserAction oUndoredo = this.myStack.PreviewUndoRedoAction(true);
+            UserAction oUndoredo = this.myStack == null ? null : this.myStack.PreviewUndoRedoAction(true);
             if (oUndoredo != null)
                 ret = oUndoredo.Context;
 
@@ -440,7 +439,7 @@ namespace Executor
         {
             string ret = string.Empty;
             this.myStack = this.GetDocStack(null, null);
-            UserAction oUndoredo = this.myStack.PreviewUndoRedoAction(false);
+            UserAction oUndoredo = this.myStack == null ? null : this.myStack.PreviewUndoRedoAction(false);
             if (oUndoredo != null)
                 ret = oUndoredo.Context;
             return ret;
@@ -810,7 +809,7 @@ namespace Executor
             if (myUndoRedo != null)
                 myUndoRedo.Clear();
 
-            RaiseEventStateUndoRedo(context, string.Empty);
+            RaiseEventStateUndoRedo(context, null, string.Empty);
 
         }
         #endregion
@@ -1202,6 +1201,8 @@ namespace Executor
                     if (this.TrxStartManual && oTrxUserAction.Context == CTX_EMPTY)
                     {
                         oTrxUserAction.Context = sContext;
+                        this.trxContext = sContext;
+                        this.trxDocument = oDocument;
                     }
 
                     if (operationOrig.ReturnCode == 0)
@@ -1284,7 +1285,7 @@ namespace Executor
                     if (userActionEnteringAutostart)
                     {
                         this.TrxStop();
-                        if (this.enableSnapshotManagement)
+                        if (this.enableSnapshotManagement && this.oBusinessEngineShot != null)
                         {
                             this.afterSnapshot = this.oBusinessEngineShot.GetCountSnapshot();
                             CountSnapshot.PrintReport(this.beforeSnapshot, this.afterSnapshot, true);
@@ -1319,19 +1320,19 @@ namespace Executor
             // null and this line throws.
             if (operationOrig.ReturnCode == Constants.EXECUTOR_OK
                 && busEngAction != null && busEngAction.canUndo == UndoBehaviour.undoable)
-                this.RaiseEventStateUndoRedo(sContext, sAction);
+                this.RaiseEventStateUndoRedo(sContext, oDocument, sAction);
 
             return operationOrig.ReturnCode;
         }
 
 
 
-        private void RaiseEventStateUndoRedo(string sContext, string sActionName)
+        private void RaiseEventStateUndoRedo(string sContext, IManagedDocument oDocument, string sActionName)
         {
-            // Passing null context and document reads the shared stack in non document-based mode;
-            // in document-based mode both flags always come out false.
-            bool canUndo = this.CanUndo(null, null);
-            bool canRedo = this.CanRedo(null, null);
+            // The flags are those of the action's context and document (the shared stack in non
+            // document-based mode).
+            bool canUndo = this.CanUndo(sContext, oDocument);
+            bool canRedo = this.CanRedo(sContext, oDocument);
             OTAppEventArgs eventArgs = new OTAppEventArgs("Executor");
             eventArgs.EventData.Add("ACTIONNAME", sActionName);
             eventArgs.EventData.Add("CANUNDO", canUndo);
@@ -1467,13 +1468,12 @@ namespace Executor
                             if (mytype.IsPublic && !mytype.IsAbstract)
                             {
                                 Type obj = mytype.GetInterface(typeof(IBusinessEngine).ToString(), true);
-                                if (obj != null)
+                                // Of the engines the assembly holds, only the one named in the
+                                // manifest is created.
+                                if (obj != null && mytype.FullName == manFile.CompleteName)
                                 {
                                     PluginTypes.AvailableBusinessEngine oAvBE = new PluginTypes.AvailableBusinessEngine();
                                     oAvBE.AssemblyPath = manFile.PathAbsoluteAssembly;
-                                    // The type created is the one named in the manifest, not the
-                                    // type found by the scan, so an assembly with several engines
-                                    // adds the same named engine more than once.
                                     oAvBE.Instance = Activator.CreateInstance(ass.GetType(manFile.CompleteName)) as IBusinessEngine;
                                     oAvBE.InternalManifestFile = manFile;
                                     oAvBE.InternalManifestFile.IsStarted = false;
@@ -1548,11 +1548,11 @@ namespace Executor
             if (myManifestFile.HasBeenMadeInitialization)
                 return true;
 
-            // The flag is set before Initialize, which then skips the plugin's own Initialize; the
-            // result depends only on IsStarted.
+            // Initialize runs the plugin's own Initialize once and marks it started; the result
+            // depends only on IsStarted.
+            this.Initialize(myManifestFile.Name);
             myManifestFile.HasBeenMadeInitialization = true;
 
-            this.Initialize(myManifestFile.CompleteName);
             return myManifestFile.IsStarted;
         }
         #endregion

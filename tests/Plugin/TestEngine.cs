@@ -14,6 +14,9 @@ namespace Tests.Plugin
     {
         public int Value;
         public ManifestFile Manifest;
+        public static int Made;
+
+        public TestEngine() { Made++; }
 
         private class Result : ActionResult
         {
@@ -55,5 +58,12 @@ namespace Tests.Plugin
         public ActionResult Cut(IManagedDocument oDocument, int iMacroActionID, string sActionID, Hashtable oData, object oReserved) { return new ActionResult(-1); }
         public ActionResult Paste(IManagedDocument oDocument, int iMacroActionID, string sActionID, Hashtable oData, object oReserved, bool newClonedCopy) { return new ActionResult(-1); }
         public bool CanBeMonitor { get; set; }
+    }
+
+    /// <summary>
+    /// A second engine in the same assembly.
+    /// </summary>
+    public class OtherTestEngine : TestEngine
+    {
     }
 }
