@@ -1029,6 +1029,12 @@ namespace CommissioningEvdEvo
                         MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
+            // The workspace is filled from the variables of a loaded 2CF.
+            if (varManager == null)
+            {
+                MessageBox.Show(T.Get("%PLUGIN.NOVALID2CFSELECTED%", "No valid 2CF file has been selected."));
+                return;
+            }
 
             string filename = "";
             if (saveAs || ConfigStore.File2CWPath == null || ConfigStore.File2CWPath == "")
