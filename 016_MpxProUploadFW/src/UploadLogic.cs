@@ -902,8 +902,8 @@ namespace MpxProUploadFW
         #region upload
         /// <summary>
         /// Polls the asynchronous upload. Progress is the service's percentage while the upload
-        /// service is still running, and 100 once it reports another service or OK. An interrupt
-        /// ends the upload through Upload3End.
+        /// service is still running (busy), and 100 once it reports another service or another
+        /// result. An interrupt ends the upload through Upload3End.
         /// </summary>
         public bool GetUploadStatus(out int progress)
         {
@@ -933,9 +933,9 @@ namespace MpxProUploadFW
 
                         Wrapper.Get_ServiceStatus(out status, out service, out percent);
 
-                        // While the upload service has not yet returned OK, the upload counts as
-                        // still running.
-                        if (service == SERVICE_IDS.UPLOAD_FW && status != RESULTS.RETVAL_OK)
+                        // While the upload service reports busy, the upload counts as still
+                        // running.
+                        if (service == SERVICE_IDS.UPLOAD_FW && status == RESULTS.RETVAL_DLL_BUSY)
                         {
                             progress = percent;
                             retVal = true;

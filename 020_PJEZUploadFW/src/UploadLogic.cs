@@ -660,12 +660,12 @@ namespace PJEZUploadFW
 
                     Wrapper.Get_ServiceStatus(out retVal, out serviceID, out percentage);
 
-                    // While the wrapper still reports the UPLOAD_FW service with a non-OK result,
+                    // While the wrapper still reports the UPLOAD_FW service with the busy result,
                     // the transfer is in progress and percentage is passed through. Any other
                     // combination is treated as finished, so progress is 100. Only RETVAL_OK or
                     // RETVAL_DLL_BUSY then count as a successful finish.
                     if ((serviceID == SERVICE_IDS.UPLOAD_FW) &&
-                        (retVal != RESULTS.RETVAL_OK))
+                        (retVal == RESULTS.RETVAL_DLL_BUSY))
                     {
                         progress = (int)percentage;
                         result = true;

@@ -273,6 +273,19 @@ namespace Tests.Devices
             Assert.Equal(version, bus[1]);
             Assert.Equal(version, bus[5]);
             Assert.Equal(node2, bus[2]);
+
+            // Node 9 (added by hand) is not on the bus: the library ends the upload with
+            // NODE_REJECTED, which the poll reports as a failure, not as an upload still running.
+            UploadLogic logic = ((StepControl)Step).Logic;
+            Assert.True(logic.Upload2Start());
+            int progress;
+            bool ok;
+            do
+                ok = logic.GetUploadStatus(out progress);
+            while (ok && progress < 100);
+            logic.Reset();
+            Assert.False(ok);
+            Assert.Equal(100, progress);
         }
 
         [Fact]
