@@ -1109,6 +1109,11 @@ namespace PJEZUploadFW
                                 "" + variable.WriteUploadability,
                                 "" + variable.WriteFirstStartup }));
                 }
+                else
+                {
+                    destFile.Close();
+                    return false;
+                }
             }
 
             destFile.Close();
