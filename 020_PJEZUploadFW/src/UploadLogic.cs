@@ -1199,6 +1199,11 @@ namespace PJEZUploadFW
                             }
                         }
                     }
+                    else
+                    {
+                        srcFile.Close();
+                        return false;
+                    }
                 }
 
                 srcFile.Close();
