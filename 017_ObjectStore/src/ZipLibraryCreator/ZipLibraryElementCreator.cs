@@ -1548,15 +1548,11 @@ namespace ObjectStore.ZipLibraryCreator
                 //wi7 filesecurity
                 if (!FileSystemPermissions.checkAndSetFileWritingAttributes(pathZip)) return false;
 
-                string oldFileName = Path.GetFileName(oldFullPathEntryName);
-                string newFileName = Path.GetFileName(newFullPathEntryName);
-
                 //Check that the oldName exists and new doesn't 
                 List<string> lst = ZipLibraryElementCreator.GetEntriesInZipStartWith(pathZip, "", true);
-                // The check compares file names only, against every entry name in upper case. It
-                // therefore only passes for entries at the root of the zip, and it refuses when
-                // the new name already exists.
-                if (lst.Contains(oldFileName.ToUpperInvariant()) && !lst.Contains(newFileName.ToUpperInvariant()))
+                // The check compares the full entry names against every entry name in upper case,
+                // and it refuses when the new name already exists.
+                if (lst.Contains(oldFullPathEntryName.ToUpperInvariant()) && !lst.Contains(newFullPathEntryName.ToUpperInvariant()))
                 {
                     ZipArchive arch = new ZipArchive(pathZip, FileAccess.ReadWrite);
                     Stream oldE = arch[oldFullPathEntryName];
