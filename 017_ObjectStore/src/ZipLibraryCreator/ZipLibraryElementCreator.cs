@@ -406,40 +406,52 @@ namespace ObjectStore.ZipLibraryCreator
 
             try
             {
-                zf = new ZipFile(fs);
-                entry = zf.GetEntry(entryName);
-            }
-            catch
-            {
-                return null;
-            }
+                try
+                {
+                    zf = new ZipFile(fs);
+                    entry = zf.GetEntry(entryName);
+                }
+                catch
+                {
+                    return null;
+                }
 
-            if (entry == null)
-            {
-                // The folder prefix comes from entryName itself, not from the library name. For
-                // example, "a.xml" is retried as "a/a.xml".
-                string libraryDirName = Path.GetFileNameWithoutExtension(entryName);
-                entryName = libraryDirName + "/" + entryName;
-                entry = zf.GetEntry(entryName);
-            }
-            if (entry == null)
-                return null;
+                if (entry == null)
+                {
+                    // The folder prefix comes from entryName itself, not from the library name. For
+                    // example, "a.xml" is retried as "a/a.xml".
+                    string libraryDirName = Path.GetFileNameWithoutExtension(entryName);
+                    entryName = libraryDirName + "/" + entryName;
+                    entry = zf.GetEntry(entryName);
+                }
+                if (entry == null)
+                    return null;
 
-            BinaryReader br = new BinaryReader(zf.GetInputStream(entry.ZipFileIndex));
+                BinaryReader br = new BinaryReader(zf.GetInputStream(entry.ZipFileIndex));
 
-            // The whole entry is read at once, so the entry size must fit in an int.
-            string fileContents_s = encoding.GetString(br.ReadBytes((int)entry.Size));
-            // Any leading characters before the first '<', such as a byte order mark, are
-            // stripped. Content with no '<' runs past the end of the string and throws.
-            while (fileContents_s[0] != '<')
-                fileContents_s = fileContents_s.Substring(1);
+                // The whole entry is read at once, so the entry size must fit in an int.
+                string fileContents_s = encoding.GetString(br.ReadBytes((int)entry.Size));
+                // Any leading characters before the first '<', such as a byte order mark, are
+                // stripped. Content with no '<' runs past the end of the string and throws.
+                while (fileContents_s[0] != '<')
+                    fileContents_s = fileContents_s.Substring(1);
             
 
-            IXMLNodeFactory factory = ObjectCreator.createObjectFromProperty(GlobalConfiguration.IMPL_XMLFACTORY, GlobalConfiguration.DEFAULT_IMPL_XMLFACTORY) as IXMLNodeFactory;
-            IXMLNode xmltree = factory.parse(fileContents_s, false);
-            zf.Close();
-            fs.Close();
-            return xmltree;
+                IXMLNodeFactory factory = ObjectCreator.createObjectFromProperty(GlobalConfiguration.IMPL_XMLFACTORY, GlobalConfiguration.DEFAULT_IMPL_XMLFACTORY) as IXMLNodeFactory;
+                IXMLNode xmltree = factory.parse(fileContents_s, false);
+                zf.Close();
+                fs.Close();
+                return xmltree;
+            }
+            finally
+            {
+                if (zf != null)
+                    zf.Close();
+                if (fs != null)
+                    fs.Close();
+                zf = null;
+                fs = null;
+            }
         }
 
 
