@@ -238,16 +238,26 @@ namespace ObjectStore.ZipLibraryCreator
             System.IO.FileStream fs = new System.IO.FileStream(libraryFileName, System.IO.FileMode.Open);
             ZipFile zf = null;
 
-            zf = new ZipFile( fs );
-            string entryName = "";
-            System.Collections.IEnumerator enumerator = zf.GetEnumerator();
-            // The first entry in the archive is taken as the header XML, whatever its name.
-            // CreateZipFromFolder writes the files in the order Directory.GetFiles returns them.
-            enumerator.MoveNext();
-            entryName = enumerator.Current.ToString();
-            zf.Close();
-            fs.Close();
-            return GetXMLFileFromZip(libraryFileName, entryName);
+            try
+            {
+                zf = new ZipFile( fs );
+                string entryName = "";
+                System.Collections.IEnumerator enumerator = zf.GetEnumerator();
+                // The first entry in the archive is taken as the header XML, whatever its name.
+                // CreateZipFromFolder writes the files in the order Directory.GetFiles returns them.
+                enumerator.MoveNext();
+                entryName = enumerator.Current.ToString();
+                zf.Close();
+                fs.Close();
+                return GetXMLFileFromZip(libraryFileName, entryName);
+            }
+            finally
+            {
+                if (zf != null)
+                    zf.Close();
+                if (fs != null)
+                    fs.Close();
+            }
         }
 
 
