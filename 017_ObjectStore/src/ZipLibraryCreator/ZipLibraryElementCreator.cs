@@ -279,50 +279,57 @@ namespace ObjectStore.ZipLibraryCreator
             ZipInputStream ziplibStream = new ZipInputStream(File.OpenRead(libraryFileName));
             ZipEntry entry;
             Metafile retMetafile = null;
-            while ((entry = ziplibStream.GetNextEntry()) != null)
+            try
             {
-                string fileName = entry.Name.ToUpperInvariant();
-                // The entry name is compared by suffix, case-insensitively, so a caller may pass a
-                // longer path that ends with the stored entry name. An empty entryName never
-                // matches here.
-                if (entryName.ToLowerInvariant().EndsWith(fileName.ToLowerInvariant()) && !string.IsNullOrEmpty(entryName))
+                while ((entry = ziplibStream.GetNextEntry()) != null)
                 {
-                    try
-                    {
-                        Metafile retMetafileOk = new Metafile(ziplibStream);
-                        ziplibStream.Close();
-                        // A match is found, so any fallback metafile read earlier is disposed
-                        // before the match is returned.
-                        if(retMetafile!=null)
-                        {
-                            retMetafile.Dispose();
-                            retMetafile = null;
-                        }
-                        return retMetafileOk;
-                    }
-                    catch
-                    {
-                    }
-                }
-                else
-                {
-                    // Any other entry that can be parsed as a metafile is kept as a fallback. Only
-                    // the first such entry is kept, and it is returned when no entry matches the
-                    // name.
-                    if (retMetafile == null)
+                    string fileName = entry.Name.ToUpperInvariant();
+                    // The entry name is compared by suffix, case-insensitively, so a caller may pass a
+                    // longer path that ends with the stored entry name. An empty entryName never
+                    // matches here.
+                    if (entryName.ToLowerInvariant().EndsWith(fileName.ToLowerInvariant()) && !string.IsNullOrEmpty(entryName))
                     {
                         try
                         {
-                            retMetafile = new Metafile(ziplibStream);
+                            Metafile retMetafileOk = new Metafile(ziplibStream);
+                            ziplibStream.Close();
+                            // A match is found, so any fallback metafile read earlier is disposed
+                            // before the match is returned.
+                            if(retMetafile!=null)
+                            {
+                                retMetafile.Dispose();
+                                retMetafile = null;
+                            }
+                            return retMetafileOk;
                         }
-                        catch (Exception)
+                        catch
                         {
                         }
                     }
+                    else
+                    {
+                        // Any other entry that can be parsed as a metafile is kept as a fallback. Only
+                        // the first such entry is kept, and it is returned when no entry matches the
+                        // name.
+                        if (retMetafile == null)
+                        {
+                            try
+                            {
+                                retMetafile = new Metafile(ziplibStream);
+                            }
+                            catch (Exception)
+                            {
+                            }
+                        }
+                    }
                 }
+                ziplibStream.Close();
+                return retMetafile;
             }
-            ziplibStream.Close();
-            return retMetafile;
+            finally
+            {
+                ziplibStream.Close();
+            }
         }
 
 
