@@ -361,7 +361,7 @@ namespace ObjectStore.ZipLibraryCreator
                 if (entry != null)
                 {
                     BinaryReader br = new BinaryReader(zf.GetInputStream(entry.ZipFileIndex));
-                    img = Image.FromStream(br.BaseStream);
+                    img = Image.FromStream(new MemoryStream(br.ReadBytes((int)entry.Size)));
                     br.Close();
                 }
                 if (img != null)
